@@ -1,0 +1,9 @@
+namespace Traversal
+{
+  /// <summary>
+  /// Sets no callbacks, so RunCallbacks does nothing for it.
+  /// </summary>
+  internal class CropHistoryEntry : HistoryEntryBase, IUndoableSettings
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+
+namespace Traversal
+{
+  internal class LockedHistoryEntry : HistoryEntryBase, IUndoableSettings
+	{
+		/// <summary>
+		/// No code shown assigns this field, so it stays false.
+		/// </summary>
+		private readonly bool locked;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsLocked()
+		{
+			return this.locked;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private LockedHistoryEntry()
+		{
+		}
+	}
+}

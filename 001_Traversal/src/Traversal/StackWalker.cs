@@ -1,0 +1,102 @@
+using System;
+using System.Collections.Generic;
+using MivaToNS.Editor.Metadata;
+
+namespace Traversal
+{
+    /// <summary>
+    /// Undo stack of settings changes. The stack must be assigned before any member is used; the
+    /// code shown never creates it.
+    /// </summary>
+    internal class StackWalker
+    {
+        private Stack<IUndoableSettings> items;
+        internal Callback OnComplete;
+
+        public delegate void Callback();
+
+        internal void PushItem(IUndoableSettings item)
+        {
+            // A change of the same type as the top entry is dropped, so repeated edits of one kind
+            // keep only the first. The four replayed entry types are exempt and always pushed.
+            if (items.Count > 0 && items.Peek().GetType().Equals(item.GetType()))
+            {
+                Type type = item.GetType();
+                if (!type.Equals(typeof(ReplayedEntryA))
+                    && !type.Equals(typeof(ReplayedEntryB))
+                    && !type.Equals(typeof(ReplayedEntryD))
+                    && !type.Equals(typeof(ReplayedEntryC)))
+                {
+                    return;
+                }
+            }
+
+            items.Push(item);
+        }
+
+        internal void Drain()
+        {
+            if (items.Count <= 0)
+            {
+                return;
+            }
+
+            IUndoableSettings item = items.Peek();
+            Type type = item.GetType();
+            // Only these three types trigger a replay; ReplayedEntryD on top is reverted through
+            // its own callbacks instead.
+            if (type.Equals(typeof(ReplayedEntryA))
+                || type.Equals(typeof(ReplayedEntryC))
+                || type.Equals(typeof(ReplayedEntryB)))
+            {
+                // The top entry is popped before replaying, so the replay runs only the entries
+                // that remain.
+                items.Pop();
+                Replay();
+                return;
+            }
+
+            item = items.Pop();
+            item.RunCallbacks();
+        }
+
+        private void Replay()
+        {
+            // When this check fails, the popped entry is gone and nothing is replayed.
+            if (!w.ResourceStrings.bfu(228))
+            {
+                return;
+            }
+
+            IUndoableSettings[] by = items.ToArray();
+            // ToArray yields top-first order; reversing makes the replay run oldest-first, e.g.
+            // pushes A, B, C replay as A then B.
+            Array.Reverse(by);
+            // OnComplete runs before the replay loop, and it throws if no handler is set.
+            OnComplete();
+
+            foreach (IUndoableSettings entry in by)
+            {
+                Type type = entry.GetType();
+                if (type.Equals(typeof(ReplayedEntryA))
+                    || type.Equals(typeof(ReplayedEntryC))
+                    || type.Equals(typeof(ReplayedEntryB))
+                    || type.Equals(typeof(ReplayedEntryD)))
+                {
+                    entry.RunCallbacks();
+                    // A full collection after each replayed step.
+                    GC.Collect();
+                }
+            }
+        }
+
+        internal bool HasItems()
+        {
+            if (items.Count > 0)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,155 @@
+namespace TwainCapture2 {
+    using Camera;
+    using DocumentManagement;
+    using Storage;
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Threading;
+    using TwCameraLib;
+    using BelreTo.Data;
+    using BelreTo.Utils;
+    using MivaToMain.Camera;
+    using MivaToNS;
+    using MivaToNS.Persistence;
+    using w;
+
+    internal class CameraCapture {
+        private static readonly CameraCapture instance = new CameraCapture();
+        private Image capturedImage;
+        private int frameCount;
+        private ManualResetEvent imageReady = new ManualResetEvent(false);
+        private string cameraName;
+        private string resolution;
+        private string secondaryResolution;
+        private IImageSource camera;
+
+        public static CameraCapture GetInstance() {
+            return instance;
+        }
+
+        private void SelectCamera() {
+            // When this check fails, the camera fields keep whatever values an earlier call left
+            // on this shared instance.
+            if (!ResourceStrings.bfu(184)) {
+                return;
+            }
+
+            SettingsXmlStore aw_LocalValue = SettingsXmlStore.Create();
+            if (aw_LocalValue.CameraSection.UseHardwareAcceleration) {
+                camera = CameraRegistry.GetCameraManager(CameraManagerType.DirectX, new DxCameraControl());
+            } else {
+                camera = CameraRegistry.GetCameraManager(CameraManagerType.DirectShow, null);
+            }
+
+            List<string> list_Cam = new List<string>(camera.GetDevices());
+            if (aw_LocalValue.CameraSection.RememberLastUsedCamera && list_Cam.Contains(aw_LocalValue.CameraSection.LastUsedCamera)) {
+                cameraName = aw_LocalValue.CameraSection.LastUsedCamera;
+            } else if (list_Cam.Contains(aw_LocalValue.CameraSection.DefaultCamera)) {
+                cameraName = aw_LocalValue.CameraSection.DefaultCamera;
+            }
+            // This falls back to the first device when neither the saved camera nor the default is
+            // present.
+            if (cameraName == null && list_Cam.Count > 0) {
+                cameraName = list_Cam[0];
+            }
+
+            List<string> names = new List<string>(camera.GetSources(cameraName));
+            if (aw_LocalValue.CameraSection.RememberLastUsedResolution && names.Contains(aw_LocalValue.CameraSection.LastUsedResolution)) {
+                resolution = aw_LocalValue.CameraSection.LastUsedResolution;
+            } else if (names.Contains(aw_LocalValue.CameraSection.DefaultResolution)) {
+                resolution = aw_LocalValue.CameraSection.DefaultResolution;
+            } else {
+                // This throws when the camera reports no sources. TryCaptureImage catches that and
+                // returns false.
+                resolution = names[0];
+            }
+
+            List<string> listResolution = new List<string>(camera.__nd0973c88f4644ac768acbec4(cameraName));
+            if (listResolution.Contains(aw_LocalValue.CameraSection.DefaultResolution)) {
+                secondaryResolution = aw_LocalValue.CameraSection.DefaultResolution;
+            } else if (listResolution.Count > 0) {
+                secondaryResolution = listResolution[0];
+            }
+        }
+
+        private void ReleaseCamera() {
+            camera.StartCapture();
+            camera.OnImageReceived -= new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
+            camera.OnStillImageCaptured -= new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
+        }
+
+        private void PrepareCapture() {
+            // Reset comes before the handlers are attached, so a signal left over from an earlier
+            // capture does not count for this one.
+            imageReady.Reset();
+            camera.OnImageReceived += new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
+            camera.OnStillImageCaptured += new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
+            camera.ApplySettings(cameraName, resolution, secondaryResolution);
+        }
+
+        private void HandleImage(object sender, ImageEventArgs e) {
+            // The first two frames after subscribing are skipped (frameCount 0 and 1), so the
+            // third frame is kept. Further frames are ignored until capturedImage is cleared
+            // again.
+            if (capturedImage == null && frameCount > 1) {
+                capturedImage = e.Data;
+                imageReady.Set();
+                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23444));
+                frameCount = 0;
+            }
+            frameCount++;
+        }
+
+        internal bool TryCaptureImage() {
+            try {
+                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23516));
+                SelectCamera();
+                PrepareCapture();
+
+                int attempts = 0;
+                // The loop always runs all 20 passes, whether or not a frame has arrived.
+                while (attempts < 20) {
+                    // Only this camera type gets an explicit photo request each pass. Other
+                    // sources deliver frames through OnImageReceived alone.
+                    global::Camera.CameraCapture photoCamera = camera as global::Camera.CameraCapture;
+                    if (photoCamera != null) {
+                        // Lets queued window messages be processed before each photo request.
+                        System.Windows.Forms.Application.DoEvents();
+                        photoCamera.TakePhoto();
+                    }
+                    // Once set, the event stays signalled until Reset, so the remaining waits
+                    // return at once. With no frame, the loop waits up to 20 × 500 ms = 10 s in
+                    // total.
+                    imageReady.WaitOne(500);
+                    attempts++;
+                }
+
+                ReleaseCamera();
+                SaveCapturedImage();
+                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23570));
+            } catch (Exception e) {
+                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23620) + e.Message);
+                return false;
+            }
+            return true;
+        }
+
+        private void SaveCapturedImage() {
+            // A fresh GUID key stores each capture as a separate item.
+            Guid id = Guid.NewGuid();
+            string key = id.ToString();
+            DocumentManager2.Instance().SetObject(key, TwUtil.ImageToByte(capturedImage));
+            StorageItem item = new StorageItem(DocumentManager2.Instance(), key, null);
+
+            List<StorageItem> items = new List<StorageItem>();
+            items.Add(item);
+            StorageImporter.aev().aew(items, MivaTo.Helper.GetUserDataFolder(), false);
+
+            capturedImage.Dispose();
+            // Clearing the image lets HandleImage accept a frame again on the next capture.
+            capturedImage = null;
+            SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23686));
+        }
+    }
+}

@@ -1,0 +1,466 @@
+using d;
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using BelreTo.Properties;
+using BelreTo.Styles;
+
+namespace App.Controls
+{
+	internal class NumericUpDown : Control
+	{
+		private const int TextLeft = 6;
+
+		private const int ButtonWidth = 12;
+
+		private const int ButtonHeight = 12;
+
+		private const int ButtonMargin = 4;
+
+		private ITwStyle style;
+
+		private static readonly object ValueChangedKey;
+
+		protected EventHandlerList eventHandlers;
+
+		private bool raiseValueChanged;
+
+		private Rectangle upButtonBounds;
+
+		private Rectangle downButtonBounds;
+
+		private bool upButtonHovered;
+
+		private bool downButtonHovered;
+
+		private IContainer components;
+
+		private InnerTextBox textBox;
+
+		[Bindable(true)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+		[EditorBrowsable(EditorBrowsableState.Always)]
+		[Browsable(true)]
+		public int Value
+		{
+			get
+			{
+				return GetTextValue();
+			}
+			set
+			{
+				SetValue(value);
+			}
+		}
+
+		[Browsable(false)]
+		public override bool Focused
+		{
+			get
+			{
+				// The inner text box holds the input focus, so focus is reported from it.
+				return textBox.Focused;
+			}
+		}
+
+		public event EventHandler ValueChanged
+		{
+			add
+			{
+				eventHandlers.AddHandler(ValueChangedKey, value);
+			}
+			remove
+			{
+				eventHandlers.RemoveHandler(ValueChangedKey, value);
+			}
+		}
+
+		protected override void OnHandleCreated(EventArgs a)
+		{
+			base.OnHandleCreated(a);
+			// Entering the parent means the pointer has left this control, so hover highlights are
+			// cleared there. This needs Parent to be set before the handle exists.
+			Parent.MouseEnter += ParentMouseEnter;
+			LayoutTextBox();
+			ApplyLayout();
+			textBox.Font = Font;
+			textBox.MouseEnter += TextBoxMouseEnter;
+			// Hit areas use the size at handle creation; OnResize does not recompute them. With
+			// Width 113 the up area spans x 94 to 111, around the icon drawn at x 97.
+			upButtonBounds = new Rectangle(base.Width - 4 - 12 - 3, 1, 17, 14);
+			downButtonBounds = new Rectangle(base.Width - 4 - 12 - 3, base.Height - 12 - 4 - 1, 17, 15);
+		}
+
+		protected override void ScaleControl(SizeF a, BoundsSpecified b)
+		{
+			base.ScaleControl(a, b);
+		}
+
+		/// <summary>
+		/// Unparsable text is reset from Value, which parses the same text and falls back to 0, so
+		/// a lone "-" or pasted letters become "0".
+		/// </summary>
+		private void TextBoxTextChanged(object a, EventArgs b)
+		{
+			int num;
+			if (int.TryParse(textBox.Text, out num))
+			{
+				// Value = num runs SetValue, whose flag is restored before OnValueChanged runs, so
+				// listeners are notified once here.
+				Value = num;
+				OnValueChanged(b);
+			}
+			else
+			{
+				textBox.Text = Value.ToString();
+			}
+		}
+
+		private void OnValueChanged(EventArgs a)
+		{
+			if (!raiseValueChanged)
+			{
+				return;
+			}
+			EventHandler eventHandler = (EventHandler)eventHandlers[ValueChangedKey];
+			if (eventHandler != null)
+			{
+				// Listeners receive an empty string as the sender, not this control.
+				eventHandler("", a);
+			}
+		}
+
+		private void ApplyLayout()
+		{
+		}
+
+		private void LayoutTextBox()
+		{
+			textBox.BorderStyle = BorderStyle.None;
+			// With the default 113 by 32 size this gives 88 by 28, placed at y 4.
+			textBox.Size = new Size(base.Width - 12 - 13, base.Height - 4);
+			int top = (base.Height - textBox.Size.Height) / 2;
+			textBox.Location = new Point(6, top + 2);
+		}
+
+		protected override void OnResize(EventArgs a)
+		{
+			LayoutTextBox();
+			ApplyLayout();
+			base.OnResize(a);
+		}
+
+		protected override void OnPaint(PaintEventArgs a)
+		{
+			a.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+			a.Graphics.CompositingQuality = CompositingQuality.HighQuality;
+			base.OnPaint(a);
+			DrawBorder(a);
+			DrawButtons(a);
+		}
+
+		private void TextBoxMouseWheel(object a, MouseEventArgs b)
+		{
+			// 120 is one wheel notch. Smaller deltas are ignored, and a multi-notch delta still
+			// moves by only one.
+			if (b.Delta >= 120)
+			{
+				Increment();
+			}
+			else if (b.Delta <= -120)
+			{
+				Decrement();
+			}
+		}
+
+		protected override void OnMouseWheel(MouseEventArgs a)
+		{
+			base.OnMouseWheel(a);
+			if (a.Delta >= 120)
+			{
+				Increment();
+			}
+			else if (a.Delta <= -120)
+			{
+				Decrement();
+			}
+		}
+
+		private void Decrement()
+		{
+			int a;
+			// A failed parse yields 0, so empty text steps to "1" or "-1". int.MaxValue + 1 wraps
+			// to int.MinValue in the default unchecked context.
+			int.TryParse(textBox.Text, out a);
+			textBox.Text = (a - 1).ToString();
+		}
+
+		private void Increment()
+		{
+			int a;
+			int.TryParse(textBox.Text, out a);
+			textBox.Text = (a + 1).ToString();
+		}
+
+		private void DrawBorder(PaintEventArgs a)
+		{
+			Graphics graphics = a.Graphics;
+			Brush brush = new SolidBrush(style.GetControlBorderColor());
+			using (Pen pen = new Pen(brush, 1.5f))
+			{
+				// A 1.5 pen inset by 1 with Width - 3 keeps the whole stroke inside the client
+				// area.
+				graphics.DrawRectangle(pen, 1f, 1f, (float)base.Width - 3f, (float)base.Height - 3f);
+			}
+			brush.Dispose();
+		}
+
+		private void DrawButtons(PaintEventArgs a)
+		{
+			Brush brush = new SolidBrush(style.GetControlBorderColor());
+			if (upButtonHovered)
+			{
+				// Hover fills are drawn before the icons so the arrows stay visible on top.
+				a.Graphics.FillRectangle(brush, upButtonBounds);
+			}
+			if (downButtonHovered)
+			{
+				a.Graphics.FillRectangle(brush, downButtonBounds);
+			}
+			brush.Dispose();
+			a.Graphics.DrawImage(TALBEVANResources.NumInputUp, base.Width - 4 - 12, 4, 12, 12);
+			a.Graphics.DrawImage(TALBEVANResources.NumInputDown, base.Width - 4 - 12, base.Height - 12 - 4, 12, 12);
+		}
+
+		private void TextBoxKeyPress(object a, KeyPressEventArgs b)
+		{
+			// Control characters pass so Backspace and clipboard shortcuts work. '-' is accepted
+			// at any position, so text like "5-" can appear and then fails to parse.
+			if (char.IsDigit(b.KeyChar) || b.KeyChar == '-' || char.IsControl(b.KeyChar))
+			{
+				b.Handled = false;
+			}
+			else
+			{
+				b.Handled = true;
+			}
+		}
+
+		private void UpButtonClick(object a, EventArgs b)
+		{
+			if (IsEmpty(textBox.Text))
+			{
+				textBox.Text = IntegrityGuard.avu(4746);
+			}
+			else if (IsInteger(textBox.Text))
+			{
+				Increment();
+			}
+			else
+			{
+				textBox.Text = IntegrityGuard.avu(4746);
+			}
+		}
+
+		public void SetValue(int a)
+		{
+			// ValueChanged is dropped only while the text is being assigned; the flag is back to
+			// true afterwards.
+			raiseValueChanged = false;
+			textBox.Text = a.ToString();
+			raiseValueChanged = true;
+			textBox.Invalidate();
+			Invalidate();
+		}
+
+		public void UpdateValue(int a)
+		{
+			SetValue(a);
+		}
+
+		public int GetTextValue()
+		{
+			int result;
+			int.TryParse(textBox.Text, out result);
+			return result;
+		}
+
+		private bool IsInteger(string a)
+		{
+			int num;
+			return int.TryParse(a, out num);
+		}
+
+		private bool IsEmpty(string a)
+		{
+			return a == null || a == string.Empty;
+		}
+
+		private void DownButtonClick(object a, EventArgs b)
+		{
+			if (IsEmpty(textBox.Text))
+			{
+				textBox.Text = IntegrityGuard.avu(4746);
+			}
+			else if (IsInteger(textBox.Text))
+			{
+				Decrement();
+			}
+			else
+			{
+				textBox.Text = IntegrityGuard.avu(4746);
+			}
+		}
+
+		protected override void OnMouseClick(MouseEventArgs a)
+		{
+			base.OnMouseClick(a);
+			// Both areas are tested against the current cursor position rather than the event
+			// location.
+			if (upButtonBounds.Contains(PointToClient(Cursor.Position)))
+			{
+				if (IsEmpty(textBox.Text))
+				{
+					textBox.Text = IntegrityGuard.avu(4746);
+				}
+				else if (IsInteger(textBox.Text))
+				{
+					Increment();
+				}
+				else
+				{
+					textBox.Text = IntegrityGuard.avu(4746);
+				}
+			}
+			if (downButtonBounds.Contains(PointToClient(Cursor.Position)))
+			{
+				if (IsEmpty(textBox.Text))
+				{
+					textBox.Text = IntegrityGuard.avu(4746);
+				}
+				else if (IsInteger(textBox.Text))
+				{
+					Decrement();
+				}
+				else
+				{
+					textBox.Text = IntegrityGuard.avu(4746);
+				}
+			}
+		}
+
+		protected override void OnMouseMove(MouseEventArgs a)
+		{
+			base.OnMouseMove(a);
+			// At most one button is marked as hovered, and every move repaints.
+			if (upButtonBounds.Contains(PointToClient(Cursor.Position)))
+			{
+				downButtonHovered = false;
+				upButtonHovered = true;
+			}
+			else
+			{
+				upButtonHovered = false;
+			}
+			if (downButtonBounds.Contains(PointToClient(Cursor.Position)))
+			{
+				upButtonHovered = false;
+				downButtonHovered = true;
+			}
+			else
+			{
+				downButtonHovered = false;
+			}
+			Invalidate();
+		}
+
+		private void ResetButtonHover()
+		{
+			upButtonHovered = false;
+			downButtonHovered = false;
+			Invalidate();
+		}
+
+		private void ParentMouseEnter(object a, EventArgs b)
+		{
+			ResetButtonHover();
+			base.OnLeave(b);
+		}
+
+		protected override void OnLeave(EventArgs a)
+		{
+			ResetButtonHover();
+			base.OnLeave(a);
+		}
+
+		protected override void OnMouseCaptureChanged(EventArgs a)
+		{
+			ResetButtonHover();
+			base.OnMouseCaptureChanged(a);
+		}
+
+		protected override void OnLostFocus(EventArgs a)
+		{
+			ResetButtonHover();
+			base.OnLostFocus(a);
+		}
+
+		private void TextBoxMouseEnter(object a, EventArgs b)
+		{
+			ResetButtonHover();
+			base.OnLostFocus(b);
+		}
+
+		private void NoOpMouseHandler(object a, MouseEventArgs b)
+		{
+		}
+
+		private void NoOpHandler(object a, EventArgs b)
+		{
+		}
+
+		private void NoOpMouseHandler2(object a, MouseEventArgs b)
+		{
+		}
+
+		private void NoOpHandler2(object a, EventArgs b)
+		{
+		}
+
+		protected override void Dispose(bool a)
+		{
+			if (a && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(a);
+		}
+
+		private void InitializeComponent()
+		{
+			textBox = new InnerTextBox();
+			SuspendLayout();
+			textBox.AutoSize = false;
+			textBox.BorderStyle = BorderStyle.None;
+			textBox.Font = new Font(IntegrityGuard.avu(964), 11f, FontStyle.Regular, GraphicsUnit.Point, 238);
+			textBox.Location = new Point(6, 8);
+			textBox.Margin = new Padding(3, 10, 3, 3);
+			textBox.Name = IntegrityGuard.avu(4752);
+			textBox.Size = new Size(88, 17);
+			textBox.TabIndex = 1;
+			textBox.KeyPress += TextBoxKeyPress;
+			Controls.Add(textBox);
+			Name = IntegrityGuard.avu(4770);
+			Size = new Size(113, 32);
+			ResumeLayout(false);
+			PerformLayout();
+		}
+
+		static NumericUpDown()
+		{
+			ValueChangedKey = new object();
+		}
+	}
+}
