@@ -59,7 +59,12 @@ namespace BelreTo
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static Color GetColorFromHex(string hex) => ColorTranslator.FromHtml(hex);
+            /// <summary>
+            /// True while a designer hosts the controls.
+            /// </summary>
+            public static bool IsDesignMode() => System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime;
+
+            public static Color GetColorFromHex(string hex) => ColorTranslator.FromHtml(hex.StartsWith("#") ? hex : "#" + hex);
 
             /// <summary>
             /// The crop size is truncated to whole pixels. The region is copied to the origin of
@@ -119,7 +124,24 @@ namespace BelreTo
                 get
                 {
                     if (_DPIScale == -1)
-                        _DPIScale = GetDeviceCaps(Graphics.FromHwnd(IntPtr.Zero).GetHdc(), (int)DeviceCap.LOGPIXELSX) / 96F;
+                    {
+                        using (Graphics screen = Graphics.FromHwnd(IntPtr.Zero))
+                        {
+                            IntPtr hdc = screen.GetHdc();
+                            try
+                            {
+                                _DPIScale = GetDeviceCaps(hdc, (int)DeviceCap.LOGPIXELSX) / 96F;
+                            }
+                            catch (EntryPointNotFoundException)
+                            {
+                                // No gdi32 (Mono): the screen's resolution is read managed.
+                                _DPIScale = -2;
+                            }
+                            screen.ReleaseHdc(hdc);
+                            if (_DPIScale == -2)
+                                _DPIScale = screen.DpiX / 96F;
+                        }
+                    }
 
                     return _DPIScale;
                 }

@@ -40,8 +40,8 @@ namespace TwLanguage
 			}
 			if (!silent)
 			{
-				MessageBox.Show(LanguageStrings.MergeCompletedMessage + new FileInfo(LanguageStrings.MergedFileName).FullName, LanguageStrings.MergeCompletedCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-				Process.Start(LanguageStrings.ExplorerProcess, LanguageStrings.ExplorerSelectArgument + new FileInfo(LanguageStrings.MergedFileName).FullName);
+				MessageBox.Show(LanguageStrings.MergeCompletedMessage + new FileInfo(mergedFile).FullName, LanguageStrings.MergeCompletedCaption, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				Process.Start(LanguageStrings.ExplorerProcess, LanguageStrings.ExplorerSelectArgument + new FileInfo(mergedFile).FullName);
 			}
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]

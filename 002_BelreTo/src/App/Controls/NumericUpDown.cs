@@ -37,7 +37,7 @@ namespace App.Controls
 
 		private IContainer components;
 
-		private InnerTextBox textBox;
+		private UIFramework.HelperTextBox textBox;
 
 		[Bindable(true)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
@@ -440,7 +440,7 @@ namespace App.Controls
 
 		private void InitializeComponent()
 		{
-			textBox = new InnerTextBox();
+			textBox = new UIFramework.HelperTextBox();
 			SuspendLayout();
 			textBox.AutoSize = false;
 			textBox.BorderStyle = BorderStyle.None;

@@ -8,9 +8,11 @@ namespace BelreTo.Controls {
         private int mOldValue;
         private int mNewValue;
 
-        /// <summary>
-        /// Read-only; no setter or constructor assigns it, so it stays 0.
-        /// </summary>
+        public TALBEVANTrackBarEventArgs(int oldValue, int newValue) {
+            mOldValue = oldValue;
+            mNewValue = newValue;
+        }
+
         public int OldValue {
             get { return mOldValue; }
         }

@@ -96,7 +96,7 @@ namespace BelreTo.Controls
         /// Sets the internal <see cref="ITwStyle"/> instance
         /// </summary>
         /// <param name="twStyle"></param>
-        internal void SetStyle(ITwStyle twStyle)
+        internal void SetTwStyle(ITwStyle twStyle)
         {
             // Only refreshes client colours; the border brush keeps whatever UpdateBorderBrush
             // last built until ConfirmButtonStyle is set.

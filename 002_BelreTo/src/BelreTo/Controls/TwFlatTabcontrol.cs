@@ -25,6 +25,11 @@ namespace BelreTo.Controls
 
 		private TwFlatTabControl tabControl;
 
+		public TwFlatTabControlFilter(TwFlatTabControl tabControl)
+		{
+			this.tabControl = tabControl;
+		}
+
 		// '
 		// ' Intercepts all Mouse Messages that even the mouse outside the scope of the form.
 		// ' While the mouse is outside the form the events of the FlatTabControl mouse is not
@@ -36,9 +41,9 @@ namespace BelreTo.Controls
 			// Message 514 is a left button release and 512 a mouse move; the cursor is converted
 			// to tab control coordinates.
 			if (msg.Msg == 514 && msg.HWnd != IntPtr.Zero) {
-				tabControl.zj(tabControl.PointToClient(Cursor.Position));
+				tabControl.handleButtonClick(tabControl.PointToClient(Cursor.Position));
 			} else if (msg.Msg == 512 && msg.HWnd != IntPtr.Zero) {
-				tabControl.zn(tabControl.PointToClient(Cursor.Position));
+				tabControl.handleMouseMove(tabControl.PointToClient(Cursor.Position));
 			}
 
 			// Returning false lets every message go on to its normal handler, so the filter only
@@ -51,13 +56,17 @@ namespace BelreTo.Controls
 
 	#region TwMenuItemEventArgs
 	/// <summary>
-	/// Event data for a menu item; ItemName has no setter here, so it stays null unless set from
-	/// inside the class.
+	/// Event data for a menu item: the name of the menu button pressed.
 	/// </summary>
 	public class TwMenuItemEventArgs : EventArgs
 	{
 
 		private string itemName;
+
+		public TwMenuItemEventArgs(string itemName)
+		{
+			this.itemName = itemName;
+		}
 
 		public string ItemName
 		{

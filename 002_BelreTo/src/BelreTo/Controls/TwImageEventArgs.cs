@@ -12,6 +12,14 @@ namespace BelreTo.Controls
         private string sFileFullPath;
         private string sStorageKey;
         private int iImageId;
+
+        public TwImageEventArgs(int imageId, string storageKey, string fileFullPath)
+        {
+            iImageId = imageId;
+            sStorageKey = storageKey;
+            sFileFullPath = fileFullPath;
+        }
+
         /// <summary>
         /// The storage key and numeric identifier are separate ways to identify the same image.
         /// </summary>

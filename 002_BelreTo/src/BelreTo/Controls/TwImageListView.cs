@@ -360,6 +360,25 @@ namespace BelreTo.Controls
         	return null;
         }
 		
+		public TwImageListView()
+		{
+			style							= new BelreTo.Styles.TwDefaultStyle();
+			selectedItems					= new List<int>();
+			imageTiles						= new Queue<ImageControl>();
+			historyList						= new Dictionary<int, object>();
+			listEventDelegates				= new EventHandlerList();
+			itemEditEventDelegates			= new EventHandlerList();
+			itemCountChangeEventDelegates	= new EventHandlerList();
+			itemSelectedChangeEventDelegates = new EventHandlerList();
+
+			scrollBar						= new HScrollBar();
+			scrollBar.Scroll				+= scrollBarScroll;
+			scrollBar.MouseWheel			+= barMouseWheel;
+			MouseWheel						+= imageMouseWheel;
+			Controls.Add(scrollBar);
+			InitComponent();
+		}
+
 		/// <summary>
 		/// Initializes the component.
 		/// </summary>

@@ -138,7 +138,7 @@ namespace BelreTo.Controls
                 if (_previewPicture == null)
                     return;
 
-                _previewPicture.BackgroundImage = value.Indexed2Image(PixelFormat.Format32bppArgb);
+                _previewPicture.BackgroundImage = TwUtil.Indexed2Image(value, PixelFormat.Format32bppArgb);
 
                 // The frame is recomputed only when the size changes, so replacing content of the
                 // same size keeps the current zoom and position.
@@ -164,22 +164,22 @@ namespace BelreTo.Controls
             if (_previewPicture == null)
                 return;
 
-            _previewPicture._enableSelection = enabled;
+            _previewPicture.AllowResizeOutsideImage = enabled;
 
             if (!enabled)
-                _previewPicture.CropInit();
+                _previewPicture.Unselect();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetSelection(RectangleF selectionRect)
         {
-            _previewPicture.CropInit(selectionRect);
+            _previewPicture.SetSelectionLocationScaled(selectionRect);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Rectangle GetSelection()
         {
-            return Rectangle.Round(_previewPicture.GetCurrentSelection(true));
+            return Rectangle.Round(_previewPicture.GetSelectionScaled(true));
         }
 
         public bool UseCensorTool
@@ -193,11 +193,11 @@ namespace BelreTo.Controls
                 {
                     if (value == true)
                     {
-                        _previewPicture.SetCursor(Cursors.Cross);
+                        _previewPicture.SetResizeCursor(Cursors.Cross);
                     }
                     else
                     {
-                        _previewPicture.SetCursor(Cursors.Default);
+                        _previewPicture.SetResizeCursor(Cursors.Default);
                     }
                 }
 
@@ -268,7 +268,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResizeImage(int newWidth, int newHeight)
         {
-            Image img = ((Bitmap)PreviewImage).ResizeBitmap(newWidth, newHeight);
+            Image img = TwUtil.ResizeBitmap((Bitmap)PreviewImage, newWidth, newHeight);
             LoadImage(img);
 
             EventHandler eh = (EventHandler)imageResizeEventDelegates[ImageResizeEvent];
@@ -286,7 +286,7 @@ namespace BelreTo.Controls
         private void SetPreviewImage(Image tmpImage)
         {
             _previewPicture = new TwSelectablePictureBox();
-            _previewPicture._enableSelection = false;
+            _previewPicture.AllowResizeOutsideImage = false;
             // Right button is reserved for selection, which leaves the left button free for
             // panning and censoring.
             _previewPicture.SelectionMouseButton = MouseButtons.Right;
@@ -294,7 +294,7 @@ namespace BelreTo.Controls
             _previewPicture.Size = tmpImage.Size;
             // The clone is converted to 32bpp ARGB so Graphics.FromImage works on it; indexed
             // pixel formats cannot host a Graphics.
-            _previewPicture.BackgroundImage = ((Image)tmpImage.Clone()).Indexed2Image(PixelFormat.Format32bppArgb);
+            _previewPicture.BackgroundImage = TwUtil.Indexed2Image((Image)tmpImage.Clone(), PixelFormat.Format32bppArgb);
 
             _previewPicture.MouseWheel += previewPicture_MouseWheel;
             _previewPicture.MouseMove += previewPicture_MouseMove;
@@ -324,7 +324,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseUp(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.SelectionEnabled())
+            if (_previewPicture.AllowResizeOutsideImage)
                 return;
 
             if (UseCensorTool == true && e.Button == MouseButtons.Left)
@@ -363,12 +363,12 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseDown(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.SelectionEnabled())
+            if (_previewPicture.AllowResizeOutsideImage)
                 return;
 
             if (UseCensorTool == true && e.Button == MouseButtons.Left)
             {
-                _previewPicture.CropInit();
+                _previewPicture.Unselect();
                 prevPoint = _previewPicture.PointToClient(Cursor.Position);
                 // Clears the last rectangle so a click with no movement raises OnCensor with
                 // default points.
@@ -391,7 +391,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseMove(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.SelectionEnabled())
+            if (_previewPicture.AllowResizeOutsideImage)
                 return;
 
             if (_onDrawing)
@@ -487,7 +487,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CropImage(RectangleF rectangle)
         {
-            _previewPicture.CropInit();
+            _previewPicture.Unselect();
             ICenterImage();
         }
 
@@ -505,7 +505,7 @@ namespace BelreTo.Controls
             EventHandler eh;
             EventHandler<TALBEVANCropEventArgs> eh2;
 
-            rect = _previewPicture.GetCurrentSelection(true);
+            rect = _previewPicture.GetSelectionScaled(true);
             // An empty selection means nothing to crop, so no events fire.
             if (rect == RectangleF.Empty)
                 return;
@@ -527,7 +527,7 @@ namespace BelreTo.Controls
 
             // Sends TAB to move keyboard focus off the viewer after the crop.
             SendKeys.Send("{TAB}");
-            _previewPicture.CropInit();
+            _previewPicture.Unselect();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -539,7 +539,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void mnuCrop_Click(object sender, EventArgs e)
         {
-            _previewPicture.CropInit();
+            _previewPicture.Unselect();
             SendKeys.Send("{TAB}");
 
         }
@@ -549,7 +549,7 @@ namespace BelreTo.Controls
         {
             // _menu is null unless SetupCropCM has run.
             if (ContextMenuEnabled)
-                _previewPicture.ShowContextMenuOnSelection(_menu);
+                _previewPicture.ShowSelectionRightClickContextMenu(_menu);
 
         }
         #endregion
@@ -566,7 +566,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetCursor(Cursor cur)
         {
-            _previewPicture.SetCursor(cur);
+            _previewPicture.SetResizeCursor(cur);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,7 +14,7 @@ namespace BelreTo.Controls
 
       private readonly int originX;
 
-      private ListViewEx listView;
+      private TwonlyColorListView listView;
       private ITwStyle style;
 
       private Pen borderPen;

@@ -377,22 +377,12 @@ namespace BelreTo.Controls
         }
 
         /// <summary>
-        /// Runs once before the type is first used. If the comparison fails, the loop never returns
-        /// and the type cannot be used.
+        /// Runs once before the type is first used.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         static TwTrackBar()
         {
-            if (d.ay.awr(Convert.ToBase64String(Type.GetTypeFromHandle(i.bd.e53w34m968awCm9P85taUZe(33554528)).Assembly.GetName().GetPublicKeyToken()), "y") != "2eYXsk4pRwi8qy43YlQ+mjrcZR30TwNYFKSnp9RE7Pk=")
-            {
-                while (true)
-                {
-                    d.ay.ce4DmfsmSrOT856tDgfrkMb();
-                }
-            }
             f.bc.SLV0fFIsptsZtjvFft17();
-            // Created after the check, so handler registration relies on the static constructor
-            // having completed.
             EventValueChanged = new object();
         }
 

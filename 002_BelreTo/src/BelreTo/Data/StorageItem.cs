@@ -15,6 +15,20 @@ namespace BelreTo.Data
         private byte[] _thumbnail;
         public string FilePath;
 
+        public StorageItem(IDocumentManager documentManager, string key, Image thumbnail)
+        {
+            DocumentManager = documentManager;
+            StorageKey = key;
+            if (thumbnail != null)
+                _thumbnail = ByteArrayFromImage(thumbnail);
+        }
+
+        public StorageItem(IDocumentManager documentManager, string key, Image thumbnail, string filePath)
+            : this(documentManager, key, thumbnail)
+        {
+            FilePath = filePath;
+        }
+
         #region "Private methods"
 
         private byte[] ByteArrayFromImage(Image img)

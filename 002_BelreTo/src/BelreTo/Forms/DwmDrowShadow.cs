@@ -246,7 +246,7 @@ namespace BelreTo.Forms
             base.OnMove(e);
             if (_shadowForm != null)
             {
-                _shadowForm.nu();
+                _shadowForm._PlaceFit();
             }
         }
 
@@ -326,9 +326,9 @@ namespace BelreTo.Forms
         private void InitShadowForm()
         {
             _shadowForm = new TwSizableAeroForm();
-            _shadowForm.nq = this;
+            _shadowForm._ChildForm = this;
             _shadowForm.Text = Text;
-            _shadowForm.nr = Enable_Dwm();
+            _shadowForm._ShownFlag = Enable_Dwm();
             // The companion is 16 px wider and 9 px taller and sits 8 px left and 1 px up. That
             // leaves 8 px on each side, 1 px above and 8 px below. For 800x450 at (100,100) it is
             // 816x459 at (92,99).

@@ -152,9 +152,9 @@ namespace BelreTo.Forms
 				offset = 10;
 
 			if (ShowIcon)
-				titleLabel.Location = new Point((int)(offset * TwUtil.DPIScale()), titleLabel.Location.Y);
+				titleLabel.Location = new Point((int)(offset * TwUtil.DPIScale), titleLabel.Location.Y);
 			else
-				titleLabel.Location = new Point((int)(offset * TwUtil.DPIScale()), titleLabel.Location.Y);
+				titleLabel.Location = new Point((int)(offset * TwUtil.DPIScale), titleLabel.Location.Y);
 		}
 
 		private void updateLayout()
@@ -274,10 +274,11 @@ namespace BelreTo.Forms
 		}
 
 		/// <summary>
-		/// Types are compared exactly, so subclasses of TwPanel, TwTabPage or TwButton get no
-		/// style. Tab page contents are visited and the recursion also reaches every nested child.
+		/// Types are compared exactly, so subclasses of TwGroupControl, TwPageView or TwButton get
+		/// no style. Tab page contents are visited and the recursion also reaches every nested
+		/// child.
 		/// </summary>
-		private void updateTexts(ControlCollection controls)
+		private void updateTexts(Control.ControlCollection controls)
 		{
 			foreach (Control c in controls)
 			{
@@ -288,8 +289,8 @@ namespace BelreTo.Forms
 						updateTexts(cc.Controls);
 					}
 				}
-				else if(c.GetType() == typeof(TwPanel)
-					|| c.GetType() == typeof(TwTabPage))
+				else if(c.GetType() == typeof(TwGroupControl)
+					|| c.GetType() == typeof(TwPageView))
 				{
 					((TwPageView)c).SetTwStyle(this._twStyle);
                 }

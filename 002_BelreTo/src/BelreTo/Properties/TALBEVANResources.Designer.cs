@@ -330,6 +330,16 @@ namespace BelreTo.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        public static System.Drawing.Bitmap PDFDefaultImage {
+            get {
+                object obj = ResourceManager.GetObject("PDFDefaultImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         public static System.Drawing.Bitmap NumInputDown {
             get {
                 object obj = ResourceManager.GetObject("NumInputDown", resourceCulture);

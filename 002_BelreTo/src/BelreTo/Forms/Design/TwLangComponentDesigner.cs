@@ -78,7 +78,7 @@ namespace BelreTo.Forms.Design
                 // with the rest.
                 List<Type> typesToExport = GetTypesToExport();
                 // Only the single form being designed is exported.
-                LanguageManager.ExportControls(dlg.FileName, forms, typesToExport, true);
+                LanguageManager.GenerateLanguageResourceXML(dlg.FileName, forms, typesToExport, true);
             }
         }
 
