@@ -1,3 +1,4 @@
+using w;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,3 +1,4 @@
+using w;
 using System.Windows.Forms;
 
 /// <summary>

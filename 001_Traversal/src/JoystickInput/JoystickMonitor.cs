@@ -8,6 +8,7 @@ namespace JoystickInput
     using System.Windows.Forms;
 
     using ExamResources;
+    using w;
 
     using SharpDX.DirectInput;
 

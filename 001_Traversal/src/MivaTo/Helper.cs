@@ -1,3 +1,4 @@
+using w;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -190,7 +191,7 @@ namespace MivaTo
         public static void SetResolution ( ComboBox cmbxCamera , ComboBox cmbxResolutions
             , string defaultCameraResolution , bool isCapturePin = true )
         {
-            Camera camera = null;
+            Touchless.Vision.Camera.Camera camera = null;
             if ( cmbxResolutions == null )
             {
                 return;
@@ -202,7 +203,7 @@ namespace MivaTo
             }
             if ( cmbxCamera.Items != null && cmbxCamera.SelectedIndex > -1 )
             {
-                camera = ( Camera ) cmbxCamera.SelectedItem;
+                camera = ( Touchless.Vision.Camera.Camera ) cmbxCamera.SelectedItem;
             }
             if ( camera == null )
             {

@@ -8,7 +8,6 @@ using BelreTo.Utils;
 using MivaTo;
 using System.IO;
 using System.Drawing.Imaging;
-using MivaToNS.Editor.CensorTool;
 using MivaToNS.Editor.History;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Drawing;
 using MivaToNS.Editor.History;
-using MivaToNS.Editor.Mode;
 
 namespace Traversal
 {

@@ -1,3 +1,4 @@
+using w;
 using System.Drawing;
 using System.Windows.Forms;
 

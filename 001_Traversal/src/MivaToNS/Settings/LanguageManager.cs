@@ -215,7 +215,7 @@ namespace MivaToNS.Settings
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SaveStaticFieldsFromClassToLanguageResources(XmlWriter resourceXML)
         {
-            FieldInfo[] fieldInfos = typeof (ResourceText).GetFields(BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.GetField);
+            FieldInfo[] fieldInfos = typeof (ExamResources.ExamStrings).GetFields(BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.GetField);
 
             for (int i = 0; i < fieldInfos.Length; i++)
             {
@@ -278,7 +278,7 @@ namespace MivaToNS.Settings
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void mergeStaticFieldsFromClassTextsToResources(LanguageManager handle)
         {
-            FieldInfo[] fieldInfos = typeof (ResourceText).GetFields(BindingFlags.NonPublic | BindingFlags.Static);
+            FieldInfo[] fieldInfos = typeof (ExamResources.ExamStrings).GetFields(BindingFlags.NonPublic | BindingFlags.Static);
 
             for (int i = 0; i < fieldInfos.Length; i++)
             {

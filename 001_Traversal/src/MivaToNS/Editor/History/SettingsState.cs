@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BelreTo.Controls;
-using MivaToNS.Editor.Metadata;
 
 namespace MivaToNS.Editor.History
 {
