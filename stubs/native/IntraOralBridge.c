@@ -1,0 +1,394 @@
+/*
+ * Stand-in for IntraOralBridge.dll, the X-ray sensor bridge that
+ * 001_Traversal/src/IntraOralCapture/SensorBridge.cs calls through P/Invoke.
+ *
+ * The sensor is the folder named by the environment variable TRAVERSAL_SENSOR_DIR. CheckSensor
+ * reports it ready when the folder holds image files. Each StartCapture takes the next image file
+ * of the folder (in byte order of the names, wrapping round after the last) and delivers its
+ * encoded bytes, on a worker thread as a sensor exposure would, through the callback set with
+ * SetImageReceivedCallback; Cancel drops a capture that has not been delivered yet. Log lines go
+ * to the callback set with SetLogCallback as UTF-16 text (what Mono passes for LPWStr).
+ *
+ * The sensor list and sensor information are SAFEARRAYs of strings on Windows; this bridge has
+ * neither and writes a null array. (Mono on Linux does not marshal SAFEARRAY parameters and
+ * throws before calling these two.)
+ */
+#include <dirent.h>
+#include <pthread.h>
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+
+#if defined(__i386__)
+#define BRIDGE_CALLBACK __attribute__((stdcall))
+#else
+#define BRIDGE_CALLBACK
+#endif
+
+#define STATE_IDLE 3072
+#define STATE_READY 3073
+#define STATE_CAPTURING 3074
+#define STATE_ERROR 3075
+
+#define SENSOR_DIR_VARIABLE "TRAVERSAL_SENSOR_DIR"
+
+typedef void (BRIDGE_CALLBACK *image_received_callback)(void *image_buffer, int image_size);
+typedef void (BRIDGE_CALLBACK *log_callback)(const uint16_t *message);
+
+static pthread_mutex_t bridge_lock = PTHREAD_MUTEX_INITIALIZER;
+static image_received_callback image_callback;
+static log_callback message_callback;
+static int state = STATE_IDLE;
+static unsigned long next_image;
+static pthread_t worker;
+static int worker_running;
+static int cancel_requested;
+
+static const char *const image_extensions[] = { ".bmp", ".png", ".jpg", ".jpeg", ".gif", ".tif", ".tiff", NULL };
+
+static void write_log(const char *text)
+{
+    log_callback callback;
+    pthread_mutex_lock(&bridge_lock);
+    callback = message_callback;
+    pthread_mutex_unlock(&bridge_lock);
+    if (callback == NULL)
+    {
+        return;
+    }
+
+    size_t length = strlen(text);
+    uint16_t *wide = malloc((length + 1) * sizeof(uint16_t));
+    if (wide == NULL)
+    {
+        return;
+    }
+    for (size_t i = 0; i < length; i++)
+    {
+        wide[i] = (unsigned char)text[i];
+    }
+    wide[length] = 0;
+    callback(wide);
+    free(wide);
+}
+
+static int is_image_file(const char *name)
+{
+    const char *dot = strrchr(name, '.');
+    if (dot == NULL)
+    {
+        return 0;
+    }
+    for (int i = 0; image_extensions[i] != NULL; i++)
+    {
+        if (strcasecmp(dot, image_extensions[i]) == 0)
+        {
+            return 1;
+        }
+    }
+    return 0;
+}
+
+static int compare_names(const void *first, const void *second)
+{
+    return strcmp(*(char *const *)first, *(char *const *)second);
+}
+
+static void free_names(char **names, size_t count)
+{
+    for (size_t i = 0; i < count; i++)
+    {
+        free(names[i]);
+    }
+    free(names);
+}
+
+/* The image file names of the sensor folder, sorted; NULL (count 0) when there are none. */
+static char **list_images(const char *folder, size_t *count)
+{
+    *count = 0;
+    DIR *directory = opendir(folder);
+    if (directory == NULL)
+    {
+        return NULL;
+    }
+
+    char **names = NULL;
+    size_t capacity = 0;
+    struct dirent *entry;
+    while ((entry = readdir(directory)) != NULL)
+    {
+        if (entry->d_name[0] == '.' || !is_image_file(entry->d_name))
+        {
+            continue;
+        }
+        if (*count == capacity)
+        {
+            size_t grown = capacity == 0 ? 16 : capacity * 2;
+            char **larger = realloc(names, grown * sizeof(char *));
+            if (larger == NULL)
+            {
+                break;
+            }
+            names = larger;
+            capacity = grown;
+        }
+        names[*count] = strdup(entry->d_name);
+        if (names[*count] == NULL)
+        {
+            break;
+        }
+        (*count)++;
+    }
+    closedir(directory);
+
+    if (*count == 0)
+    {
+        free(names);
+        return NULL;
+    }
+    qsort(names, *count, sizeof(char *), compare_names);
+    return names;
+}
+
+static const char *sensor_folder(void)
+{
+    const char *folder = getenv(SENSOR_DIR_VARIABLE);
+    return (folder == NULL || folder[0] == '\0') ? NULL : folder;
+}
+
+static void set_state(int value)
+{
+    pthread_mutex_lock(&bridge_lock);
+    state = value;
+    pthread_mutex_unlock(&bridge_lock);
+}
+
+static int read_file(const char *path, unsigned char **data, long *size)
+{
+    FILE *file = fopen(path, "rb");
+    if (file == NULL)
+    {
+        return 0;
+    }
+    int ok = 0;
+    if (fseek(file, 0, SEEK_END) == 0)
+    {
+        long length = ftell(file);
+        if (length >= 0 && length <= 0x7fffffffL && fseek(file, 0, SEEK_SET) == 0)
+        {
+            *data = malloc(length > 0 ? (size_t)length : 1);
+            if (*data != NULL && fread(*data, 1, (size_t)length, file) == (size_t)length)
+            {
+                *size = length;
+                ok = 1;
+            }
+            else
+            {
+                free(*data);
+                *data = NULL;
+            }
+        }
+    }
+    fclose(file);
+    return ok;
+}
+
+static void *capture_worker(void *argument)
+{
+    char *path = argument;
+    unsigned char *data = NULL;
+    long size = 0;
+    char line[4200];
+
+    if (!read_file(path, &data, &size))
+    {
+        snprintf(line, sizeof line, "Capture failed: cannot read %s", path);
+        write_log(line);
+        set_state(STATE_ERROR);
+        free(path);
+        return NULL;
+    }
+
+    pthread_mutex_lock(&bridge_lock);
+    int cancelled = cancel_requested;
+    image_received_callback callback = image_callback;
+    pthread_mutex_unlock(&bridge_lock);
+
+    if (cancelled)
+    {
+        write_log("Capture cancelled");
+        set_state(STATE_READY);
+    }
+    else
+    {
+        snprintf(line, sizeof line, "Image captured: %s (%ld bytes)", path, size);
+        write_log(line);
+        set_state(STATE_READY);
+        if (callback != NULL)
+        {
+            callback(data, (int)size);
+        }
+    }
+
+    free(data);
+    free(path);
+    return NULL;
+}
+
+/* Waits for the previous capture's worker, unless called from that worker (inside a callback). */
+static void join_worker(void)
+{
+    pthread_t previous;
+    pthread_mutex_lock(&bridge_lock);
+    int running = worker_running;
+    previous = worker;
+    if (running && pthread_equal(previous, pthread_self()))
+    {
+        /* The worker cleans up after itself when it ends. */
+        pthread_detach(previous);
+        worker_running = 0;
+        pthread_mutex_unlock(&bridge_lock);
+        return;
+    }
+    worker_running = 0;
+    pthread_mutex_unlock(&bridge_lock);
+    if (running)
+    {
+        pthread_join(previous, NULL);
+    }
+}
+
+void SetImageReceivedCallback(image_received_callback callback)
+{
+    pthread_mutex_lock(&bridge_lock);
+    image_callback = callback;
+    pthread_mutex_unlock(&bridge_lock);
+}
+
+void SetLogCallback(log_callback callback)
+{
+    pthread_mutex_lock(&bridge_lock);
+    message_callback = callback;
+    pthread_mutex_unlock(&bridge_lock);
+}
+
+void Cancel(void)
+{
+    pthread_mutex_lock(&bridge_lock);
+    cancel_requested = 1;
+    pthread_mutex_unlock(&bridge_lock);
+    join_worker();
+}
+
+void CheckSensor(void)
+{
+    const char *folder = sensor_folder();
+    size_t count = 0;
+    char **names = folder == NULL ? NULL : list_images(folder, &count);
+    free_names(names, count);
+
+    if (count == 0)
+    {
+        write_log(folder == NULL ? "No sensor: " SENSOR_DIR_VARIABLE " is not set" : "No sensor: the sensor folder holds no image");
+        set_state(STATE_ERROR);
+        return;
+    }
+    write_log("Sensor ready");
+    set_state(STATE_READY);
+}
+
+void GetSensorInfo(void **sensor_info_list)
+{
+    if (sensor_info_list != NULL)
+    {
+        *sensor_info_list = NULL;
+    }
+}
+
+void GetSensorList(void **sensor_list)
+{
+    if (sensor_list != NULL)
+    {
+        *sensor_list = NULL;
+    }
+}
+
+int GetState(void)
+{
+    pthread_mutex_lock(&bridge_lock);
+    int value = state;
+    pthread_mutex_unlock(&bridge_lock);
+    return value;
+}
+
+void StartCapture(int sensor_index, int customer_index, void *hwnd)
+{
+    (void)customer_index;
+    (void)hwnd;
+    char line[4200];
+
+    pthread_mutex_lock(&bridge_lock);
+    int busy = worker_running && state == STATE_CAPTURING;
+    pthread_mutex_unlock(&bridge_lock);
+    if (busy)
+    {
+        write_log("Capture already running");
+        return;
+    }
+    join_worker();
+
+    const char *folder = sensor_folder();
+    size_t count = 0;
+    char **names = folder == NULL ? NULL : list_images(folder, &count);
+    if (count == 0 || sensor_index < 0)
+    {
+        free_names(names, count);
+        write_log("Capture failed: no sensor");
+        set_state(STATE_ERROR);
+        return;
+    }
+
+    pthread_mutex_lock(&bridge_lock);
+    size_t index = (size_t)(next_image % count);
+    next_image = index + 1;
+    pthread_mutex_unlock(&bridge_lock);
+
+    size_t length = strlen(folder) + 1 + strlen(names[index]) + 1;
+    char *path = malloc(length);
+    if (path == NULL)
+    {
+        free_names(names, count);
+        set_state(STATE_ERROR);
+        return;
+    }
+    snprintf(path, length, "%s/%s", folder, names[index]);
+    free_names(names, count);
+
+    snprintf(line, sizeof line, "Capture started on sensor %d", sensor_index);
+    write_log(line);
+
+    pthread_mutex_lock(&bridge_lock);
+    cancel_requested = 0;
+    state = STATE_CAPTURING;
+    if (pthread_create(&worker, NULL, capture_worker, path) == 0)
+    {
+        worker_running = 1;
+        pthread_mutex_unlock(&bridge_lock);
+        return;
+    }
+    state = STATE_ERROR;
+    pthread_mutex_unlock(&bridge_lock);
+    free(path);
+    write_log("Capture failed: no worker thread");
+}
+
+void OnUserMessage(int code, void *data)
+{
+    (void)data;
+    char line[64];
+    snprintf(line, sizeof line, "User message %d", code);
+    write_log(line);
+}
