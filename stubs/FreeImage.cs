@@ -22,7 +22,7 @@ namespace FreeImageAPI
             }
             hasAlpha = Image.IsAlphaPixelFormat(bitmap.PixelFormat);
             pixels = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format32bppArgb);
-            pixels.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+            CopyResolution(bitmap, pixels);
             using (Graphics graphics = Graphics.FromImage(pixels))
             {
                 graphics.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));
@@ -70,7 +70,7 @@ namespace FreeImageAPI
                 return new Bitmap(pixels);
             }
             Bitmap result = new Bitmap(pixels.Width, pixels.Height, PixelFormat.Format24bppRgb);
-            result.SetResolution(pixels.HorizontalResolution, pixels.VerticalResolution);
+            CopyResolution(pixels, result);
             using (Graphics graphics = Graphics.FromImage(result))
             {
                 graphics.DrawImage(pixels, new Rectangle(0, 0, pixels.Width, pixels.Height));
@@ -84,6 +84,15 @@ namespace FreeImageAPI
             {
                 pixels.Dispose();
                 pixels = null;
+            }
+        }
+
+        private static void CopyResolution(Bitmap source, Bitmap target)
+        {
+            // libgdiplus reports 0 for a bitmap made in memory, which SetResolution refuses.
+            if (source.HorizontalResolution > 0 && source.VerticalResolution > 0)
+            {
+                target.SetResolution(source.HorizontalResolution, source.VerticalResolution);
             }
         }
 
