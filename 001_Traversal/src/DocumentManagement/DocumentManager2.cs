@@ -11,7 +11,7 @@ namespace DocumentManagement
 {
 	internal class DocumentManager2 : IDocumentManager
 	{
-        private IImageStorage imageStorage;
+        private IImageStorage imageStorage = new ImageStore();
 
         private static DocumentManager2 instance;
 

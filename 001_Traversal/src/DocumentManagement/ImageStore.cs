@@ -42,7 +42,7 @@ namespace DocumentManagement
             }
         }
 
-		private Dictionary<string, ImageStore.CacheEntry> entries;
+		private Dictionary<string, ImageStore.CacheEntry> entries = new Dictionary<string, ImageStore.CacheEntry>();
 
 		private object syncRoot = new object();
 

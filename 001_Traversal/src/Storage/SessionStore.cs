@@ -11,11 +11,15 @@ namespace Storage
     class SessionStore
     {
         private Logger logger = null;
-        private String tempFolder;
+        private String tempFolder = String.Empty;
         private int imageCounter = 0;
 
         private static SessionStore instance;
 
+        private SessionStore()
+        {
+            logger = CreateLogger();
+        }
 
         /// <summary>
         /// Lazy singleton with no locking, so two threads calling this first at the same time can
@@ -78,7 +82,12 @@ namespace Storage
             {
                 // Each save bumps the counter, so images get consecutive numbers; a failed save
                 // keeps the number for the next try.
-                String fileName = tempFolder + string.Format(w.ResourceStrings.bfv(38280), imageCounter);
+                String fileName = string.Format(w.ResourceStrings.bfv(38280), imageCounter);
+                // A name that leaves no place for the number gets it appended, so the captures
+                // stay numbered.
+                if (fileName == w.ResourceStrings.bfv(38280))
+                    fileName += imageCounter;
+                fileName = Path.Combine(tempFolder, fileName);
                 bitmap.Save(fileName, System.Drawing.Imaging.ImageFormat.Bmp);
                 imageCounter++;
             }

@@ -11,11 +11,17 @@ namespace MivaToMain.Settings
     {
         public string ContrastFilterStrength;
         public bool SimulationMode;
+        public bool NoPrompt;
+        public bool GenerateCompositeImage;
 
-        internal bool EnhancementEnabled;
-        internal bool InvertColors;
+        internal bool EnableConvolutionMask;
+        internal bool EnableColorInversion;
         internal int ContrastLevel;
-        internal Dictionary<string, string> FilterMappings;
+        internal Dictionary<string, string> FilterMappings = new Dictionary<string, string>();
+
+        // Pixel size of the sensor in µm, and the ruler's calibration ratio per sensor.
+        internal int aqq;
+        internal Dictionary<string, string> aqp = new Dictionary<string, string>();
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetTabName()
@@ -31,11 +37,15 @@ namespace MivaToMain.Settings
             return new Dictionary<string, object>
             {
                {"contrastFilterStrength",ContrastFilterStrength},
-               {"linkTWAINWANT",EnhancementEnabled.ToString()},
+               {"linkTWAINWANT",EnableConvolutionMask.ToString()},
                {"simulationMode",SimulationMode.ToString()},
-               {"afterCapturedInstantLoad",InvertColors.ToString()},
+               {"afterCapturedInstantLoad",EnableColorInversion.ToString()},
                {"currentUnit",ContrastLevel.ToString()},
                {"Demo_Dict",FilterMappings},
+               {"noPrompt",NoPrompt.ToString()},
+               {"generateCompositeImage",GenerateCompositeImage.ToString()},
+               {"pixelSize",aqq.ToString()},
+               {"sensorCalibration",aqp},
             };
         }
 
@@ -52,13 +62,13 @@ namespace MivaToMain.Settings
                 case "linkTWAINWANT":
                     // Unparsable text leaves the field false, because TryParse writes the default
                     // on failure.
-                    bool.TryParse((string)objValue, out EnhancementEnabled);
+                    bool.TryParse((string)objValue, out EnableConvolutionMask);
                     return;
                 case "simulationMode":
                     bool.TryParse((string)objValue, out SimulationMode);
                     return;
                 case "afterCapturedInstantLoad":
-                    bool.TryParse((string)objValue, out InvertColors);
+                    bool.TryParse((string)objValue, out EnableColorInversion);
                     break;
                 case "currentUnit":
                     // Unparsable text sets ContrastLevel to 0; a value that is not a string throws
@@ -67,6 +77,18 @@ namespace MivaToMain.Settings
                     return;
                 case "Demo_Dict":
                     FilterMappings = (Dictionary<string, string>)objValue;
+                    return;
+                case "noPrompt":
+                    bool.TryParse((string)objValue, out NoPrompt);
+                    return;
+                case "generateCompositeImage":
+                    bool.TryParse((string)objValue, out GenerateCompositeImage);
+                    return;
+                case "pixelSize":
+                    int.TryParse((string)objValue, out aqq);
+                    return;
+                case "sensorCalibration":
+                    aqp = (Dictionary<string, string>)objValue;
                     return;
             }
         }

@@ -15,10 +15,10 @@ namespace MivaToNS.Persistence
 	/// </summary>
 	class SettingsXmlStore
 	{
-		public TabSettings TabSection;
-		public GeneralSettings GeneralSection;
-		public CameraSettings CameraSection;
-		public XRaySettings XRaySection; 
+		public TabSettings TabSection = new TabSettings();
+		public GeneralSettings GeneralSection = new GeneralSettings();
+		public CameraSettings CameraSection = new CameraSettings();
+		public XRaySettings XRaySection = new XRaySettings(); 
 		
 		string AssemblyDirectory
 		{
@@ -70,9 +70,10 @@ namespace MivaToNS.Persistence
 			Dictionary<string, object> keySet = settings.GetKeyValues();
 			foreach (string key in keySet.Keys)
 			{
-				// The type of the current value chooses the format: a string is one text element,
-				// a dictionary is a list of child elements with an id attribute.
-				if (keySet[key] is string)
+				// The type of the current value chooses the format: a string (or a value not set
+				// yet) is one text element, a dictionary is a list of child elements with an id
+				// attribute.
+				if (keySet[key] is string || keySet[key] == null)
 				{
 					XmlNode node = document.DocumentElement.SelectSingleNode("/RemoteSettings/" + settings.GetTabName() + "/" + key);
 					if (node != null)
@@ -126,7 +127,11 @@ namespace MivaToNS.Persistence
 
 		internal static SettingsXmlStore Create()
 		{
-			return new SettingsXmlStore();
+			SettingsXmlStore store = new SettingsXmlStore();
+			if (!File.Exists(GlobalAccess.SettingsSavePath))
+				store.SaveSettings();
+			store.loadFile(GlobalAccess.SettingsSavePath);
+			return store;
 		}
 
 		void saveGroup(XmlWriter writer, ITabSettings settings)
@@ -135,7 +140,7 @@ namespace MivaToNS.Persistence
 			writer.WriteStartElement(settings.GetTabName());
 			foreach (string key in keyValues.Keys)
 			{
-				if (keyValues[key] is string)
+				if (keyValues[key] is string || keyValues[key] == null)
 				{
 					// A null value is written as an empty element, so it reads back as an empty
 					// string, not null.

@@ -30,7 +30,7 @@ namespace MivaToNS.Settings
         {
             // The tab name returned here names the tab these settings belong to, and the key names
             // below are used to store them.
-            return "4_Capture";
+            return "Capture";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

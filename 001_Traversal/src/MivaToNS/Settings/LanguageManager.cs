@@ -14,7 +14,7 @@ namespace MivaToNS.Settings
 {
     public class LanguageManager
     {
-        private Dictionary<string, string> languageSet;
+        private Dictionary<string, string> languageSet = new Dictionary<string, string>();
         private const string NoLocalizationKeywordInAttr = "LocalizationDisabled";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -150,7 +150,7 @@ namespace MivaToNS.Settings
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SaveStringsFromFormToLangPackageXML(Control controlInFormControls, XmlWriter resourceXML)
         {
-            if (controlInFormControls.GetType().IsSubclassOf(typeof (Form)))
+            if (controlInFormControls is TwTabForm)
             {
                 TwTabForm LanguageLocalization = (TwTabForm) controlInFormControls;
                 SaveStringToLangPackageXML(resourceXML, LanguageLocalization.Title);
@@ -234,7 +234,7 @@ namespace MivaToNS.Settings
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void iterateFormAndMergeTextsToResources(Control form, LanguageManager handle)
         {
-            if (form.GetType().IsSubclassOf(typeof (Form)))
+            if (form is TwTabForm)
             {
                 TwTabForm LanguageLocalization = (TwTabForm) form;
                 LanguageLocalization.Title = handle.mergeWithLang(LanguageLocalization.Title);
