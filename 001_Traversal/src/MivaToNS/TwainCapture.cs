@@ -53,7 +53,7 @@ namespace MivaToNS
       private SettingsXmlStore _setting;
       private TwainSource twainSource = new TwainSource();
 
-      private bool doExit = false;
+      private bool doExit = true;
 
       public bool IsContinousMode { get; internal set; }
       public bool IsLocalizationEnabled { get; set; }
@@ -87,6 +87,17 @@ namespace MivaToNS
 
       public TwainCapture()
       {
+         InitializeComponent();
+
+         InitializeForm();
+      }
+
+      /// <summary>
+      ///    Opens on the tab the caller asks for.
+      /// </summary>
+      public TwainCapture(DialogSwitch preShow)
+      {
+         pre_show = preShow;
          InitializeComponent();
 
          InitializeForm();
@@ -160,8 +171,7 @@ namespace MivaToNS
 
          InitializeIcon();
 
-         // pre_show is never assigned in this class, so it keeps its default value; which branch
-         // runs depends on what that default of DialogSwitch is.
+         // pre_show is the tab the caller asked for; None selects the default or last tab.
          if (pre_show != DialogSwitch.None)
             SelectDialogTab();
          else
@@ -671,7 +681,7 @@ namespace MivaToNS
       {
          try
          {
-            ((CameraCapture)GetCameraManager()).TakePhoto();
+            ((Camera.CameraCapture)GetCameraManager()).TakePhoto();
          }
          catch (Exception ex)
          {
@@ -895,15 +905,6 @@ namespace MivaToNS
       {
          SessionStore.GetInstance().LogMessage("Selected tab : " + tabTag);
 
-         // Indexes 1 and 2 are the exam and mount tabs by their TabIndex, so for them this returns
-         // before the CancelSensor branches below; only the camera tab reaches them. The list must
-         // follow any change in tab order.
-         if (nonImportableTabIndexes.Contains(FlatTabControl.SelectedIndex))
-         {
-            SessionStore.GetInstance().LogMessage("Tab is not handled : " + tabTag);
-            return;
-         }
-
          // Change the shown layout depending on the tab
          if (tabTag == CameraTab)
          {
@@ -919,6 +920,13 @@ namespace MivaToNS
          else if (tabTag == MountTab)
          {
             Template.CancelSensor();
+         }
+
+         // Indexes 1 and 2 are the exam and mount tabs by their TabIndex: their thumbnails are not
+         // imported. The list must follow any change in tab order.
+         if (nonImportableTabIndexes.Contains(FlatTabControl.SelectedIndex))
+         {
+            SessionStore.GetInstance().LogMessage("Tab is not handled : " + tabTag);
          }
       }
 
@@ -1122,6 +1130,7 @@ namespace MivaToNS
             ImportService.GetInstance().NextSession();
             thumbnailList.DiscardAll();
             Template.ClearCapturedImages();
+            mountPosition.ClearCapturedImages();
             displayPictureBox.BackgroundImage = null;
 
             // Hide camera living window if it exist
