@@ -22,7 +22,9 @@ namespace FreeImageAPI
             }
             hasAlpha = Image.IsAlphaPixelFormat(bitmap.PixelFormat);
             pixels = new Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format32bppArgb);
-            pixels.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
+            // A BMP read back under Mono can report a resolution of 0, which SetResolution refuses.
+            if (bitmap.HorizontalResolution > 0 && bitmap.VerticalResolution > 0)
+                pixels.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
             using (Graphics graphics = Graphics.FromImage(pixels))
             {
                 graphics.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height));

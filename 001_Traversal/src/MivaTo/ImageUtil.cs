@@ -436,7 +436,16 @@ namespace MivaTo
 				}
 			}
 
-			IntPtr h0 = CreateDIBSection(IntPtr.Zero, ref bi, DIB_RGB_COLORS, out bits0, IntPtr.Zero, 0);
+			IntPtr h0;
+			try
+			{
+				h0 = CreateDIBSection(IntPtr.Zero, ref bi, DIB_RGB_COLORS, out bits0, IntPtr.Zero, 0);
+			}
+			catch (DllNotFoundException)
+			{
+				// No gdi32/user32 (Mono): the same mapping onto the palette in managed code.
+				return GetIndexedImageManaged(original, bitCount);
+			}
 
 			IntPtr screenDC = GetDC(IntPtr.Zero);
 			IntPtr ptr = CreateCompatibleDC(screenDC);
@@ -461,6 +470,50 @@ namespace MivaTo
 		}
 	
 
+
+		/// <summary>
+		/// Managed equivalent of GetIndexedImage: each pixel takes the palette entry nearest its
+		/// gray level (black/white for 1 bit, the gray ramp for 8 bits).
+		/// </summary>
+		private static Bitmap GetIndexedImageManaged(Bitmap original, int bitCount)
+		{
+			int width = original.Width;
+			int height = original.Height;
+			Bitmap source = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+			using (Graphics g = Graphics.FromImage(source))
+				g.DrawImage(original, new Rectangle(0, 0, width, height));
+			BitmapData sourceData = source.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+			byte[] sourcePix = new byte[sourceData.Stride * height];
+			Marshal.Copy(sourceData.Scan0, sourcePix, 0, sourcePix.Length);
+			int sourceStride = sourceData.Stride;
+			source.UnlockBits(sourceData);
+			source.Dispose();
+
+			PixelFormat format = bitCount == 1 ? PixelFormat.Format1bppIndexed : PixelFormat.Format8bppIndexed;
+			Bitmap target = new Bitmap(width, height, format);
+			ColorPalette palette = target.Palette;
+			for (int i = 0; i < palette.Entries.Length; i++)
+				palette.Entries[i] = bitCount == 1 ? (i == 0 ? Color.Black : Color.White) : Color.FromArgb(i, i, i);
+			target.Palette = palette;
+
+			BitmapData targetData = target.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, format);
+			byte[] targetPix = new byte[targetData.Stride * height];
+			for (int y = 0; y < height; y++)
+			{
+				for (int x = 0; x < width; x++)
+				{
+					int i = y * sourceStride + x * 4;
+					int gray = (sourcePix[i] + sourcePix[i + 1] + sourcePix[i + 2]) / 3;
+					if (bitCount == 8)
+						targetPix[y * targetData.Stride + x] = (byte)gray;
+					else if (gray >= 128)
+						targetPix[y * targetData.Stride + x / 8] |= (byte)(128 >> (x % 8));
+				}
+			}
+			Marshal.Copy(targetPix, 0, targetData.Scan0, targetPix.Length);
+			target.UnlockBits(targetData);
+			return target;
+		}
 
 		/// <summary>
 		/// Returns a 1 bit black/white image, pixels brighter than the threshold become white.
@@ -527,9 +580,9 @@ namespace MivaTo
 
 				for (int x = 0; x < width; x++)
 				{
-					// Reads bytes 1, 2 and 3 of each 4-byte pixel in memory order. A set bit
+					// Sums blue, green and red, bytes 0, 1 and 2 of each 4-byte pixel. A set bit
 					// (palette entry 1) marks a pixel above the threshold.
-					if ((sourcePix[iter + 1] + sourcePix[iter + 2] + sourcePix[iter + 3]) > threshold)
+					if ((sourcePix[iter] + sourcePix[iter + 1] + sourcePix[iter + 2]) > threshold)
 					{
 						temp += (byte)tmp;
 					}

@@ -77,6 +77,55 @@ namespace MivaToNS
             InitializeCustom();
         }
 
+        /// <summary>
+        /// Opens the editor on the given image, fitted to the panel, with the output format taken
+        /// from the image's pixel format.
+        /// </summary>
+        public ImageEditor(Image image) : this()
+        {
+            _ms = new MemoryStream();
+            _Image = image;
+            Init_Img2();
+            imageViewer1.LoadImage(_Image2);
+            _updateSettings = true;
+            UpdateSettings(image.PixelFormat);
+            _updateSettings = false;
+            StoreCurrentSettings();
+            UpdatePreviewImage();
+            ResetSizeValues(this, EventArgs.Empty);
+            _fitToPanelCheckBox_OnValueChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The designer part, the history with its replay start, and the handlers the designer
+        /// code does not wire.
+        /// </summary>
+        void InitializeCustom()
+        {
+            InitializeComponent();
+            KeyPreview = true;
+            _history = new StackWalker();
+            _history.OnComplete = Init_Img2;
+            _undoButton.Enabled = false;
+            imageViewer1.ContextMenuEnabled = true;
+            _brightnessTrackBar.OnValueChanged += brightnessTrackBar_ValueChanged;
+            _contrastTrackBar.OnValueChanged += constTrackBar_ValueChanged;
+            _gammaTrackBar.OnValueChanged += gamTrackBar_ValueChanged;
+            _removeColorTrackBar.OnValueChanged += newSaturationTrackBar_ValueChanged;
+            _outputFormatComboBox.SelectedIndexChanged += _outputFormatComboBox_SelectedIndexChanged;
+            deskewNumericUpDown.ValueChanged += deskewNumericUpDown_ValueChanged;
+            _fitToPanelCheckBox.OnValueChanged += _fitToPanelCheckBox_OnValueChanged;
+            _ukRectangleFrameSizeWidth.ValueChanged += _ukRectangleFrameSizeWidth_ValueChanged;
+            _ukRectangleFrameSizeHeight.ValueChanged += _ukRectangleFrameSizeHeight_ValueChanged;
+            imageViewer1.OnCensor += imageViewer1_BrushCropEventArgs;
+            imageViewer1.OnImageCrop += imageViewer1_OnImageSelected;
+            imageViewer1.OnImageResize += ResetSizeValues;
+            _goLeft.Paint += ApplySettings;
+            _zoomIn.Paint += ApplySettings;
+            _zoomOut.Paint += ApplySettings;
+            _goRight.Paint += ApplySettings;
+        }
+
         #region ILocalization Members
 
         public bool IsLocalizationEnabled
@@ -209,9 +258,9 @@ namespace MivaToNS
                 return;
 
             // _newSettings still holds the value from the last store, so Retrieve yields the
-            // deskew value from before this edit. The entry keeps its negation.
+            // deskew value from before this edit.
             oldValue = Convert.ToInt32(_newSettings.Retrieve(deskewNumericUpDown));
-            AddHistoryEntry(new CanvasHistoryEntry(new HistoryEntryBase.IntAction(SetDeskewValue), -oldValue));
+            AddHistoryEntry(new CanvasHistoryEntry(new HistoryEntryBase.IntAction(SetDeskewValue), oldValue));
             UpdatePreviewImage();
         }
 
@@ -263,11 +312,11 @@ namespace MivaToNS
                     _removeColorTrackBar.Enabled = true;
                     break;
                 case ImageType.Gray:
-                    _outputFormatComboBox.SelectedIndex = 2;
+                    _outputFormatComboBox.SelectedIndex = 1;
                     _removeColorTrackBar.Enabled = false;
                     break;
                 case ImageType.Color:
-                    _outputFormatComboBox.SelectedIndex = 1;
+                    _outputFormatComboBox.SelectedIndex = 2;
                     _removeColorTrackBar.Enabled = false;
                     break;
             }
@@ -506,21 +555,21 @@ namespace MivaToNS
         }
 
         /// <summary>
-        /// The history entry holds the opposite rotation, so replaying it turns the image back to
-        /// where it was before this click.
+        /// The history entry holds this rotation, so the undo replay turns the image the same way
+        /// again.
         /// </summary>
         void _goRight_Click(object sender, EventArgs e)
         {
-            AddHistoryEntry(new LockedHistoryEntry(new HistoryEntryBase.VoidAction(RotateImageLeft)));
+            AddHistoryEntry(new LockedHistoryEntry(new HistoryEntryBase.VoidAction(RotateImageRight)));
             RotateImageRight();
         }
 
         /// <summary>
-        /// Mirror of the right-rotate click: the entry stores a right rotation as its inverse.
+        /// Mirror of the right-rotate click: the entry stores the left rotation.
         /// </summary>
         void _goLeft_Click(object sender, EventArgs e)
         {
-            AddHistoryEntry(new LockedHistoryEntry(new HistoryEntryBase.VoidAction(RotateImageRight)));
+            AddHistoryEntry(new LockedHistoryEntry(new HistoryEntryBase.VoidAction(RotateImageLeft)));
             RotateImageLeft();
         }
 

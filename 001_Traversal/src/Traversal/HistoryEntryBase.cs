@@ -86,9 +86,57 @@ namespace Traversal
 			}
 		}
 
+		/// <summary>
+		/// Hands this entry's settings state to the other entry; false when it has none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool ApplyTo(IUndoableSettings other)
+		{
+			if (this.settingsState == null)
+			{
+				return false;
+			}
+			other.SetSettingsState(this.settingsState);
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+			this.settingsState = null;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public HistoryEntryBase()
 		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected HistoryEntryBase(HistoryEntryBase.IntAction callback, int value)
+		{
+			this.zoomCallback = callback;
+			this.originX = value;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected HistoryEntryBase(HistoryEntryBase.IntPairAction callback, int value, int value1)
+		{
+			this.positionCallback = callback;
+			this.originX = value;
+			this.originY = value1;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected HistoryEntryBase(HistoryEntryBase.RectangleAction callback, RectangleF rectangle)
+		{
+			this.rectangleCallback = callback;
+			this.bounds = rectangle;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected HistoryEntryBase(HistoryEntryBase.VoidAction callback)
+		{
+			this.completedCallback = callback;
 		}
 	}
 }

@@ -19,5 +19,10 @@ namespace Traversal
 		private LockedHistoryEntry()
 		{
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LockedHistoryEntry(HistoryEntryBase.VoidAction callback) : base(callback)
+		{
+		}
 	}
 }

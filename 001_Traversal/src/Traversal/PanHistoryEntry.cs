@@ -1,9 +1,16 @@
+using System.Drawing;
+using System.Runtime.CompilerServices;
+
 namespace Traversal
 {
   /// <summary>
-  /// Sets no callbacks, so RunCallbacks does nothing for it.
+  /// Replays a rectangle (a crop) through its callback.
   /// </summary>
   internal class PanHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PanHistoryEntry(HistoryEntryBase.RectangleAction callback, RectangleF rectangle) : base(callback, rectangle)
+		{
+		}
 	}
 }

@@ -1,9 +1,15 @@
+using System.Runtime.CompilerServices;
+
 namespace Traversal
 {
   /// <summary>
-  /// Sets no callbacks, so RunCallbacks does nothing for it.
+  /// Replays a pair of values (a resize to width and height) through its callback.
   /// </summary>
   internal class RotateHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public RotateHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int value1) : base(callback, value, value1)
+		{
+		}
 	}
 }

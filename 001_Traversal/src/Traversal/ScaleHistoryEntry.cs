@@ -1,9 +1,15 @@
+using System.Runtime.CompilerServices;
+
 namespace Traversal
 {
   /// <summary>
-  /// Sets no callbacks, so RunCallbacks does nothing for it.
+  /// Replays one value (the brightness) through its callback.
   /// </summary>
   internal class ScaleHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ScaleHistoryEntry(HistoryEntryBase.IntAction callback, int value) : base(callback, value)
+		{
+		}
 	}
 }

@@ -4,12 +4,11 @@ using System.Collections.Generic;
 namespace Traversal
 {
     /// <summary>
-    /// Undo stack of settings changes. The stack must be assigned before any member is used; the
-    /// code shown never creates it.
+    /// Undo stack of settings changes.
     /// </summary>
     internal class StackWalker
     {
-        private Stack<IUndoableSettings> items;
+        private Stack<IUndoableSettings> items = new Stack<IUndoableSettings>();
         internal Callback OnComplete;
 
         public delegate void Callback();
@@ -21,10 +20,10 @@ namespace Traversal
             if (items.Count > 0 && items.Peek().GetType().Equals(item.GetType()))
             {
                 Type type = item.GetType();
-                if (!type.Equals(typeof(ReplayedEntryA))
-                    && !type.Equals(typeof(ReplayedEntryB))
-                    && !type.Equals(typeof(ReplayedEntryD))
-                    && !type.Equals(typeof(ReplayedEntryC)))
+                if (!type.Equals(typeof(PanHistoryEntry))
+                    && !type.Equals(typeof(RotateHistoryEntry))
+                    && !type.Equals(typeof(LockedHistoryEntry))
+                    && !type.Equals(typeof(PointSelectionEntry)))
                 {
                     return;
                 }
@@ -42,11 +41,12 @@ namespace Traversal
 
             IUndoableSettings item = items.Peek();
             Type type = item.GetType();
-            // Only these three types trigger a replay; ReplayedEntryD on top is reverted through
-            // its own callbacks instead.
-            if (type.Equals(typeof(ReplayedEntryA))
-                || type.Equals(typeof(ReplayedEntryC))
-                || type.Equals(typeof(ReplayedEntryB)))
+            // Crop, resize, censor and rotate trigger a replay; a settings entry on top is reverted
+            // through its own callbacks instead.
+            if (type.Equals(typeof(PanHistoryEntry))
+                || type.Equals(typeof(PointSelectionEntry))
+                || type.Equals(typeof(RotateHistoryEntry))
+                || type.Equals(typeof(LockedHistoryEntry)))
             {
                 // The top entry is popped before replaying, so the replay runs only the entries
                 // that remain.
@@ -77,10 +77,10 @@ namespace Traversal
             foreach (IUndoableSettings entry in by)
             {
                 Type type = entry.GetType();
-                if (type.Equals(typeof(ReplayedEntryA))
-                    || type.Equals(typeof(ReplayedEntryC))
-                    || type.Equals(typeof(ReplayedEntryB))
-                    || type.Equals(typeof(ReplayedEntryD)))
+                if (type.Equals(typeof(PanHistoryEntry))
+                    || type.Equals(typeof(PointSelectionEntry))
+                    || type.Equals(typeof(RotateHistoryEntry))
+                    || type.Equals(typeof(LockedHistoryEntry)))
                 {
                     entry.RunCallbacks();
                     // A full collection after each replayed step.

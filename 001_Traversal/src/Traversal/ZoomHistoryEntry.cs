@@ -1,9 +1,15 @@
+using System.Runtime.CompilerServices;
+
 namespace Traversal
 {
   /// <summary>
-  /// Sets no callbacks, so RunCallbacks does nothing for it.
+  /// Replays a pair of values (output format and remove-colour threshold) through its callback.
   /// </summary>
   internal class ZoomHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ZoomHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int value1) : base(callback, value, value1)
+		{
+		}
 	}
 }

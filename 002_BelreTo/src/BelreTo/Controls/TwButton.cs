@@ -20,6 +20,11 @@ namespace BelreTo.Controls
         protected ITwStyle TwStyle;
         private bool m_Confirmation;
 
+        public TwButton()
+        {
+            TwStyle = new TwDefaultStyle();
+        }
+
         #region Properties
 
         /// <summary>

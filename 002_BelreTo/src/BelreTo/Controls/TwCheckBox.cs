@@ -82,6 +82,10 @@ namespace BelreTo.Controls
 
 		public TwCheckBox()
 		{
+			valueChangedEventDelegates = new EventHandlerList();
+			toolTip1 = new ToolTip();
+			CheckBoxSize = TwUtil.GetDPIScaledValue(16);
+			LabelOffset = TwUtil.GetDPIScaledValue(6);
 			InitializeComponent();
 		}
 

@@ -40,6 +40,14 @@ namespace BelreTo.Controls
         private bool _useCensorTool;
         #endregion
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TwImageView()
+        {
+            _ms = new MemoryStream();
+            lockingObject = new Object();
+            SetupCropCM();
+        }
+
         #region events handlers
         private static readonly Object ImageCropEvent = new Object();
         protected EventHandlerList imageCropEventDelegates = new EventHandlerList();
@@ -593,7 +601,9 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PerformMouseWheelZoom(MouseEventArgs e)
         {
-            ((HandledMouseEventArgs)e).Handled = true;
+            // Mono passes a plain MouseEventArgs, which has no Handled flag.
+            if (e is HandledMouseEventArgs)
+                ((HandledMouseEventArgs)e).Handled = true;
 
             // Only full wheel notches of 120 or more zoom; smaller precision-wheel deltas are
             // ignored.

@@ -399,7 +399,7 @@ namespace BelreTo.Controls
         #endregion Backbone methods
 
         #region Properties
-        protected EventHandlerList selectionRightClickEventDelegates;
+        protected EventHandlerList selectionRightClickEventDelegates = new EventHandlerList();
 
         #endregion Properties
 

@@ -368,6 +368,13 @@ namespace BelreTo.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public TwTrackBar()
+        {
+            valueChangedEventDelegates = new EventHandlerList();
+            InitializeComponent();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             SuspendLayout();

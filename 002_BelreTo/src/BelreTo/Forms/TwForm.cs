@@ -33,6 +33,11 @@ namespace BelreTo.Forms
 		private Label titleLabel;
 		private PictureBox closeButton;
 
+		public TwForm()
+		{
+			InitializeComponent();
+		}
+
 		public TwLanguageComponent LanguageComponent
 		{
 

@@ -15,6 +15,10 @@ namespace MivaToNS.Editor.History
     {
         private Dictionary<string, object> parameters = new Dictionary<string, object>();
 
+        public SettingsState()
+        {
+        }
+
         /// <summary>
         /// Takes the given dictionary as its own without copying; Clone relies on passing a fresh
         /// one.
