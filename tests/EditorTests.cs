@@ -1,19 +1,195 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Reflection;
+using System.Windows.Forms;
+using BelreTo.Controls;
 using MivaToNS;
 using Xunit;
 
 namespace Traversal.Tests
 {
+    /// <summary>The image editor as the main window opens it: new ImageEditor(image), GetPreviewImage() on OK.</summary>
     public class EditorTests
     {
-        [Fact]
-        public void OpensOnTheImage()
+        // Left half olive (blue+green+red 330, but green+red+alpha 555), right half light blue, a black dot at (5,5).
+        static Bitmap Picture()
         {
-            using (var editor = new ImageEditor(new Bitmap(80, 40)))
+            var b = new Bitmap(80, 40, PixelFormat.Format32bppArgb);
+            using (var g = Graphics.FromImage(b))
             {
-                Assert.Equal(new Size(80, 40), editor.GetPreviewImage().Size);
+                g.FillRectangle(new SolidBrush(Color.FromArgb(150, 150, 30)), 0, 0, 40, 40);
+                g.FillRectangle(new SolidBrush(Color.FromArgb(150, 190, 230)), 40, 0, 40, 40);
+            }
+            b.SetPixel(5, 5, Color.Black);
+            return b;
+        }
+
+        static T F<T>(ImageEditor e, string name) => (T)typeof(ImageEditor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
+        static object Call(ImageEditor e, string name, params object[] args) => typeof(ImageEditor).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, args);
+        static void Key(ImageEditor e, Keys k) => Call(e, "ImageEditor_KeyDown", e, new KeyEventArgs(k));
+        static void Click(ImageEditor e, string button) => typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F<TwButton>(e, button), new object[] { EventArgs.Empty });
+        static Bitmap Preview(ImageEditor e) => new Bitmap(e.GetPreviewImage());
+
+        static double Mean(Bitmap b)
+        {
+            double sum = 0;
+            for (int y = 0; y < b.Height; y++)
+                for (int x = 0; x < b.Width; x++) { var c = b.GetPixel(x, y); sum += c.R + c.G + c.B; }
+            return sum / (3.0 * b.Width * b.Height);
+        }
+
+        [Fact]
+        public void OpensOnTheImageWithItsOutputFormat()
+        {
+            using (var colour = new ImageEditor(Picture()))
+            using (var gray = new ImageEditor(new Bitmap(30, 20, PixelFormat.Format8bppIndexed)))
+            {
+                Assert.Equal(new Size(80, 40), colour.GetPreviewImage().Size);
+                Assert.Equal("Color", F<TwComboBox>(colour, "_outputFormatComboBox").SelectedItem);
+                Assert.Equal("Gray", F<TwComboBox>(gray, "_outputFormatComboBox").SelectedItem);
+                Assert.True(F<TwImageView>(colour, "imageViewer1").FitToPanel);
+            }
+        }
+
+        [Fact]
+        public void BrightnessContrastAndGammaChangeThePreview_UndoTakesThemBack()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                double before = Mean(Preview(e));
+                F<TwTrackBar>(e, "_brightnessTrackBar").Value = 40;
+                double brighter = Mean(Preview(e));
+                Assert.True(brighter > before + 20);
+                F<TwTrackBar>(e, "_contrastTrackBar").Value = 50;
+                F<TwTrackBar>(e, "_gammaTrackBar").Value = 0;
+                var p = Preview(e).GetPixel(60, 20);
+                Assert.True(p.R == p.G && p.G == p.B);
+                Click(e, "_undoButton");
+                Click(e, "_undoButton");
+                Click(e, "_undoButton");
+                Assert.Equal(0, F<TwTrackBar>(e, "_brightnessTrackBar").Value);
+                Assert.Equal(before, Mean(Preview(e)), 0);
+            }
+        }
+
+        [Fact]
+        public void OutputFormatsBlackWhiteAndGray()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                var format = F<TwComboBox>(e, "_outputFormatComboBox");
+                format.SelectedIndex = 0;
+                var bw = Preview(e);
+                var colours = new HashSet<int>();
+                for (int x = 0; x < 80; x += 3) colours.Add(bw.GetPixel(x, 20).ToArgb());
+                Assert.Equal(2, colours.Count);
+                // Threshold: blue+green+red of the light half (570) is above 500, the dark half is not.
+                Assert.Equal(Color.White.ToArgb(), bw.GetPixel(60, 20).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), bw.GetPixel(20, 20).ToArgb());
+                format.SelectedIndex = 1;
+                var g = Preview(e).GetPixel(60, 20);
+                Assert.True(g.R == g.G && g.G == g.B && g.R > 150);
+            }
+        }
+
+        [Fact]
+        public void DeskewRotatesThePreview_UndoRestoresThePreviousAngle()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                var deskew = F<TwNumInputBoxNew>(e, "deskewNumericUpDown");
+                deskew.Value = 5;
+                F<TwTrackBar>(e, "_brightnessTrackBar").Value = 10;
+                deskew.Value = 20;
+                // Turned by 20 degrees, the top-left corner is the white background.
+                Assert.Equal(Color.White.ToArgb(), Preview(e).GetPixel(0, 0).ToArgb());
+                Click(e, "_undoButton");
+                Assert.Equal(5m, deskew.Value);
+            }
+        }
+
+        [Fact]
+        public void CropAndResizeGiveTheAskedSize_KeepRatioTiesThem()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(40, 0, 40, 20)));
+                Assert.Equal(new Size(40, 20), e.GetPreviewImage().Size);
+                Assert.True(Preview(e).GetPixel(5, 5).B > 200);
+                var width = F<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeWidth");
+                var height = F<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeHeight");
+                F<TwCheckBox>(e, "_keepRatioCheckBox").Value = true;
+                width.Value = 100;
+                Assert.Equal(50m, height.Value);
+                Click(e, "_resizeButton");
+                Assert.Equal(new Size(100, 50), e.GetPreviewImage().Size);
+            }
+        }
+
+        [Fact]
+        public void RotateSwapsWidthAndHeight_ZoomWorks()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                Key(e, Keys.R);
+                Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);
+                // Turned right, the dot at (5,5) moves to (34,5).
+                Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(34, 5).ToArgb());
+                Key(e, Keys.L);
+                Key(e, Keys.L);
+                Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);
+                Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(5, 74).ToArgb());
+                Call(e, "_zoomIn_Click", null, null);
+                Call(e, "_zoomOut_Click", null, null);
+            }
+        }
+
+        [Fact]
+        public void CensorBlacksTheRectangle_UndoBringsItBack()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                F<TwToggleSwitch>(e, "_censorToggle").Value = true;
+                Assert.True(F<TwImageView>(e, "imageViewer1").UseCensorTool);
+                Call(e, "imageViewer1_BrushCropEventArgs", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
+                Call(e, "UpdatePreviewImage");
+                Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
+                Click(e, "_undoButton");
+                Assert.Equal(Color.FromArgb(150, 190, 230).ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void UndoAfterRotateAndCropKeepsTheRotation()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                Key(e, Keys.R);
+                Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(0, 0, 20, 30)));
+                Assert.Equal(new Size(20, 30), e.GetPreviewImage().Size);
+                Click(e, "_undoButton");
+                Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);
+                Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(34, 5).ToArgb());
+                Click(e, "_undoButton");
+                Assert.Equal(new Size(80, 40), e.GetPreviewImage().Size);
+                Assert.False(F<TwButton>(e, "_undoButton").Enabled);
+            }
+        }
+
+        [Fact]
+        public void OkHandsTheEditBackAndCancelDoesNot()
+        {
+            using (var ok = new ImageEditor(Picture()))
+            using (var cancel = new ImageEditor(Picture()))
+            {
+                Key(ok, Keys.R);
+                Click(ok, "_okButton");
+                Assert.Equal(DialogResult.OK, ok.DialogResult);
+                Assert.Equal(new Size(40, 80), ok.GetPreviewImage().Size);
+                Click(cancel, "_cancelButton");
+                Assert.Equal(DialogResult.Cancel, cancel.DialogResult);
             }
         }
     }

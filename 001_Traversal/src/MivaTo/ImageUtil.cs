@@ -441,7 +441,7 @@ namespace MivaTo
 			{
 				h0 = CreateDIBSection(IntPtr.Zero, ref bi, DIB_RGB_COLORS, out bits0, IntPtr.Zero, 0);
 			}
-			catch (DllNotFoundException)
+			catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
 			{
 				// No gdi32/user32 (Mono): the same mapping onto the palette in managed code.
 				return GetIndexedImageManaged(original, bitCount);

@@ -15,7 +15,6 @@ namespace MivaToNS.Util
                 return image;
 
             Bitmap result = new Bitmap(image.Width, image.Height);
-            result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
             using (Graphics g = Graphics.FromImage(result))
             {
                 g.Clear(Color.White);
