@@ -80,7 +80,7 @@ namespace Camera
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public string[] GetResolutionList(string strMediaType)
+		public string[] GetFormats(string strMediaType)
 		{
 			return new string[0];
 		}
@@ -113,6 +113,11 @@ namespace Camera
 		public void StartCapture()
 		{
 			cameraControl.StopPreview();
+		}
+
+		public void StopCapture()
+		{
+			StartCapture();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,6 +158,14 @@ namespace Camera
 				ImageEventArgs iea = new ImageEventArgs(Image.FromStream(stream));
 				RaiseStillImageCaptured(iea);
 			}
+		}
+
+		public CameraCapture(DxCameraControl control)
+		{
+			imageReceivedHandlers = new EventHandlerList();
+			stillImageCapturedHandlers = new EventHandlerList();
+			cameraControl = control;
+			cameraControl.PhotoCaptured += OnPhotoBytes;
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ namespace Camera
     {
         private static DirectShowCameraManager directShowManager;
         private static CameraCapture cameraCapture;
+        private static Control cameraControl;
 
         /// <summary>
         /// Hands out one shared manager per type, so callers of the same type share camera state
@@ -27,9 +28,12 @@ namespace Camera
             if (camManagerType == MivaToMain.Camera.CameraManagerType.DirectX)
             {
                 // The control is cast to DxCameraControl, so passing any other control type throws
-                // an InvalidCastException. The control is only used on first creation.
-                if (cameraCapture == null)
+                // an InvalidCastException. A different control gets a new manager over it.
+                if (cameraCapture == null || control != cameraControl)
+                {
+                    cameraControl = control;
                     cameraCapture = new CameraCapture((TwCameraLib.DxCameraControl)control);
+                }
                 return cameraCapture;
             }
 

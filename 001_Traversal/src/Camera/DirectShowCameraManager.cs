@@ -111,7 +111,7 @@ namespace Camera
       return cameras[cameraName].SupportedCapturePinResolutions.ToArray();
     }
 
-    public string[] stillImageResolution(string cameraName)
+    public string[] GetFormats(string cameraName)
     {
       Camera camera = cameras[cameraName];
 
@@ -226,6 +226,11 @@ namespace Camera
 
       frameSource.Camera.Dispose();
       frameSource = null;
+    }
+
+    public void StopCapture()
+    {
+      StartCapture();
     }
 
     private void OnStillFrame(IFrameSource source, Frame frame, double fps)

@@ -29,7 +29,7 @@ namespace JoystickInput
 
         #endregion Static Fields
         #region Instance Fields
-        private Timer pollTimer;
+        private Timer pollTimer = new Timer();
 
         private Joystick[] joysticks;
 

@@ -15,6 +15,8 @@ namespace MivaToNS
   {
     private System.Drawing.Image image = null;
 
+    public ImageEventArgs(System.Drawing.Image image) { this.image = image; }
+
     /// <summary>
     /// Read-only; it returns the stored reference, not a copy.
     /// </summary>
@@ -29,6 +31,8 @@ namespace MivaToNS
   public class CollapsedEventArgs : EventArgs
   {
     private bool collapsed;
+
+    public CollapsedEventArgs(bool collapsed) { this.collapsed = collapsed; }
 
     public bool Data
     {

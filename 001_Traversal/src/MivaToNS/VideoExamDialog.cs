@@ -435,7 +435,7 @@ namespace MivaToNS
 		}
 		private void PropertiesButton_Click(object sender, EventArgs e)
 		{
-			GetCamera().ShowPropertiesDialog();
+			((DirectShowCameraManager)GetCamera()).ShowPropertiesDialog();
 		}
 		private void VideoExamDialog_Shown(object sender, EventArgs e)
 		{

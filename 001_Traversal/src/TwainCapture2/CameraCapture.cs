@@ -65,7 +65,7 @@ namespace TwainCapture2 {
                 resolution = names[0];
             }
 
-            List<string> listResolution = new List<string>(camera.__nd0973c88f4644ac768acbec4(cameraName));
+            List<string> listResolution = new List<string>(camera.GetFormats(cameraName));
             if (listResolution.Contains(aw_LocalValue.CameraSection.DefaultResolution)) {
                 secondaryResolution = aw_LocalValue.CameraSection.DefaultResolution;
             } else if (listResolution.Count > 0) {

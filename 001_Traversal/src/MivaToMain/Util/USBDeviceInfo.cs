@@ -26,7 +26,7 @@ namespace MivaToMain.Util
             // come.
             foreach (var device in collection)
             {
-                string deviceID = (string)device.GetPropertyValue("DeviceID");
+                string deviceID = (string)device.GetPropertyValue("Dependent");
                 devices.Add(new USBDeviceInfo(
                 deviceID
                 ));

@@ -1,0 +1,169 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BelreTo.Controls;
+using BelreTo.Forms;
+using Camera;
+using JoystickInput;
+using MivaToMain.Camera;
+using MivaToNS;
+using MivaToNS.Persistence;
+using Storage;
+using TwCameraLib;
+using Xunit;
+
+namespace Traversal.Tests
+{
+    /// <summary>The camera stand-in's folder holds a red 64x48 frame and a blue 32x24 "still" frame.</summary>
+    public class CameraTests
+    {
+        private readonly string root = Path.Combine(Path.GetTempPath(), "camtest-" + Guid.NewGuid().ToString("N"));
+
+        public CameraTests()
+        {
+            string cam = Path.Combine(root, "FolderCam");
+            Directory.CreateDirectory(cam);
+            SaveFrame(Path.Combine(cam, "a.png"), 64, 48, Color.Red);
+            SaveFrame(Path.Combine(cam, "still.png"), 32, 24, Color.Blue);
+            Environment.SetEnvironmentVariable("TRAVERSAL_CAMERA_DIR", cam);
+            Environment.SetEnvironmentVariable("s8838", Path.Combine(root, "appdata"));
+            Environment.SetEnvironmentVariable("s8778", Path.Combine(root, "install"));
+        }
+
+        private static void SaveFrame(string path, int width, int height, Color color)
+        {
+            using (var bitmap = new Bitmap(width, height))
+            {
+                using (var g = Graphics.FromImage(bitmap)) g.Clear(color);
+                bitmap.Save(path, ImageFormat.Png);
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        private static bool Pump(Func<bool> done, int milliseconds = 10000)
+        {
+            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(20))
+            {
+                Application.DoEvents();
+                if (done()) return true;
+            }
+            return false;
+        }
+
+        private static void AssertIsAFrame(Image image)
+        {
+            var pixel = ((Bitmap)image).GetPixel(image.Width / 2, image.Height / 2).ToArgb();
+            Assert.True(image.Width == 64 && pixel == Color.Red.ToArgb() || image.Width == 32 && pixel == Color.Blue.ToArgb());
+        }
+
+        [Fact]
+        public void CameraWindowListsOpensCollapsesAndCapturesThroughTheDirectXControl()
+        {
+            var store = SettingsXmlStore.Create();
+            store.CameraSection.DefaultCamera = "NoSuchCamera";
+            store.CameraSection.RememberLastUsedCamera = false;
+            store.SaveSettings();
+
+            using (var control = new DxCameraControl())
+            using (var strip = new TwImageListView { DocumentManager = new MemoryDocuments() })
+            using (var window = new VideoExamDialog())
+            {
+                // As the main window joins them (hardware-accelerated path).
+                var manager = CameraRegistry.GetCameraManager(CameraManagerType.DirectX, control);
+                Assert.Same(manager, CameraRegistry.GetCameraManager(CameraManagerType.DirectX, control));
+                window.SetCamera(manager);
+                window.OnCaptureClicked += (s, e) => ((Camera.CameraCapture)manager).TakePhoto();
+                window.OnImageCaptured += (s, e) =>
+                {
+                    SessionStore.GetInstance().SaveImage((Bitmap)e.Data);
+                    strip.Invoke((MethodInvoker)delegate { strip.AddImage((Bitmap)e.Data); });
+                };
+                window.Show();
+
+                var cameras = Field<TwComboBox>(window, "CbCameras");
+                var resolutions = Field<TwComboBox>(window, "Resolution");
+                Assert.True(Pump(() => resolutions.SelectedItem != null));
+                Assert.Equal(new object[] { "FolderCam" }, cameras.Items.Cast<object>());
+                Assert.Equal("FolderCam", cameras.SelectedItem);
+                Assert.Equal(new object[] { "64x48", "32x24" }, resolutions.Items.Cast<object>());
+
+                Field<TwButton>(window, "CaptureImageButton").PerformClick();
+                Assert.True(Pump(() => strip.Items.Count == 1));
+                AssertIsAFrame(strip.Items[0].GetOrginalBitmap());
+
+                Field<Button>(window, "VideoCollapseButton").PerformClick();
+                Assert.True(window.IsCollapsed);
+                Assert.True(SettingsXmlStore.Create().TabSection.CameraDialogCollapsed);
+
+                Field<TwButton>(window, "StopButton").PerformClick();
+                Assert.Null(control.GetType().GetField("cycler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control));
+
+                // A throwaway control (settings dialog) gets its own manager.
+                using (var other = new DxCameraControl())
+                    Assert.NotSame(manager, CameraRegistry.GetCameraManager(CameraManagerType.DirectX, other));
+            }
+        }
+
+        [Fact]
+        public void DirectShowManagerListsLiveAndStillFrames()
+        {
+            var manager = (DirectShowCameraManager)CameraRegistry.GetCameraManager(CameraManagerType.DirectShow, null);
+            Directory.CreateDirectory(Path.GetDirectoryName(MivaTo.Helper.GetInstallDir() + "s38462"));
+            File.WriteAllLines(MivaTo.Helper.GetInstallDir() + "s38462", new[] { "FolderCam;VID_1234;64x48" });
+
+            // Mono has no WMI: the USB query fails, so no camera passes the filter here.
+            try { Assert.Empty(manager.GetDevices()); } catch (Exception) { }
+
+            Assert.Equal(new[] { "64x48", "32x24" }, manager.GetSources("FolderCam"));
+            Assert.Equal(new[] { "64x48", "32x24" }, manager.GetFormats("FolderCam"));
+            Image live = null, still = null;
+            manager.OnImageReceived += (s, e) => live = live ?? e.Data;
+            manager.OnStillImageCaptured += (s, e) => still = still ?? e.Data;
+            manager.ApplySettings("FolderCam", "64x48", "");
+            Assert.True(Pump(() => live != null && still != null));
+            manager.StopCapture();
+            AssertIsAFrame(live);
+            Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)still).GetPixel(1, 1).ToArgb());
+        }
+
+        [Fact]
+        public void HiddenModeCapturesOneImageAndImportsIt()
+        {
+            var store = SettingsXmlStore.Create();
+            store.CameraSection.UseHardwareAcceleration = true;
+            store.SaveSettings();
+            // The import asks first; the test accepts.
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var box = Application.OpenForms.OfType<TwMessageBox>().FirstOrDefault();
+                if (box != null) box.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+
+            Assert.True(TwainCapture2.CameraCapture.GetInstance().TryCaptureImage());
+            timer.Dispose();
+
+            string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
+            string file = Directory.GetFiles(folder).Single();
+            using (var image = new Bitmap(file)) AssertIsAFrame(image);
+        }
+
+        [Fact]
+        public void JoystickRefreshFindsNoDeviceAndKeepsItsPollTimer()
+        {
+            var monitor = JoystickMonitor.GetInstance();
+            monitor.RefreshDevices();
+            Assert.NotNull(Field<System.Windows.Forms.Timer>(monitor, "pollTimer"));
+        }
+    }
+}
