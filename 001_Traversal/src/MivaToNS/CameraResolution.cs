@@ -15,7 +15,10 @@ namespace MivaToNS
   {
     private System.Drawing.Image image = null;
 
-    public ImageEventArgs(System.Drawing.Image image) { this.image = image; }
+    public ImageEventArgs(System.Drawing.Image image)
+    {
+      this.image = image;
+    }
 
     /// <summary>
     /// Read-only; it returns the stored reference, not a copy.
@@ -32,7 +35,10 @@ namespace MivaToNS
   {
     private bool collapsed;
 
-    public CollapsedEventArgs(bool collapsed) { this.collapsed = collapsed; }
+    public CollapsedEventArgs(bool collapsed)
+    {
+      this.collapsed = collapsed;
+    }
 
     public bool Data
     {
