@@ -6,9 +6,9 @@ namespace BelreTo.Forms
 	public class TwBlankForm : System.Windows.Forms.Form
 	{
 		/// <summary>
-		/// This stays null until SetTwStyle is called, and it is passed to the controls unchanged.
+		/// The default style until SetTwStyle is called; it is passed to the controls unchanged.
 		/// </summary>
-		private ITwStyle twStyle;
+		private ITwStyle twStyle = new TwDefaultStyle();
 		private TwLanguageComponent languageComponent;
 		private System.ComponentModel.IContainer components;
 		public TwLanguageComponent LanguageComponent
