@@ -22,7 +22,11 @@ namespace BelreTo.Controls
 
         public TwButton()
         {
+            base.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
             TwStyle = new TwDefaultStyle();
+            UpdateBorderBrush();
+            UpdateColors();
+            BackColorChanged += TwButton_BackColorChanged;
         }
 
         #region Properties
