@@ -3,10 +3,10 @@
  * 001_Traversal/src/IntraOralCapture/SensorBridge.cs calls through P/Invoke.
  *
  * The sensor is the folder named by the environment variable TRAVERSAL_SENSOR_DIR. CheckSensor
- * reports it ready when the folder holds image files. Each StartCapture takes the next image file
- * of the folder (in byte order of the names, wrapping round after the last) and delivers its
- * encoded bytes, on a worker thread as a sensor exposure would, through the callback set with
- * SetImageReceivedCallback; Cancel drops a capture that has not been delivered yet. Log lines go
+ * reports it ready when the folder holds image files. StartCapture arms the sensor: each image
+ * file of the folder (in byte order of the names) is an exposure, delivered in turn as its
+ * encoded bytes, on a worker thread, through the callback set with SetImageReceivedCallback;
+ * Cancel drops the exposures not delivered yet. Log lines go
  * to the callback set with SetLogCallback as UTF-16 text (what Mono passes for LPWStr).
  *
  * The sensor list and sensor information are SAFEARRAYs of strings on Windows; this bridge has
@@ -41,7 +41,6 @@ static pthread_mutex_t bridge_lock = PTHREAD_MUTEX_INITIALIZER;
 static image_received_callback image_callback;
 static log_callback message_callback;
 static int state = STATE_IDLE;
-static unsigned long next_image;
 static pthread_t worker;
 static int worker_running;
 static int cancel_requested;
@@ -196,45 +195,51 @@ static int read_file(const char *path, unsigned char **data, long *size)
     return ok;
 }
 
+struct capture_job
+{
+    char **paths;
+    size_t count;
+};
+
 static void *capture_worker(void *argument)
 {
-    char *path = argument;
-    unsigned char *data = NULL;
-    long size = 0;
+    struct capture_job *job = argument;
     char line[4200];
 
-    if (!read_file(path, &data, &size))
+    for (size_t i = 0; i < job->count; i++)
     {
-        snprintf(line, sizeof line, "Capture failed: cannot read %s", path);
-        write_log(line);
-        set_state(STATE_ERROR);
-        free(path);
-        return NULL;
-    }
+        unsigned char *data = NULL;
+        long size = 0;
+        if (!read_file(job->paths[i], &data, &size))
+        {
+            snprintf(line, sizeof line, "Capture failed: cannot read %s", job->paths[i]);
+            write_log(line);
+            continue;
+        }
 
-    pthread_mutex_lock(&bridge_lock);
-    int cancelled = cancel_requested;
-    image_received_callback callback = image_callback;
-    pthread_mutex_unlock(&bridge_lock);
+        pthread_mutex_lock(&bridge_lock);
+        int cancelled = cancel_requested;
+        image_received_callback callback = image_callback;
+        pthread_mutex_unlock(&bridge_lock);
 
-    if (cancelled)
-    {
-        write_log("Capture cancelled");
-        set_state(STATE_READY);
-    }
-    else
-    {
-        snprintf(line, sizeof line, "Image captured: %s (%ld bytes)", path, size);
+        if (cancelled)
+        {
+            free(data);
+            write_log("Capture cancelled");
+            break;
+        }
+        snprintf(line, sizeof line, "Image captured: %s (%ld bytes)", job->paths[i], size);
         write_log(line);
-        set_state(STATE_READY);
         if (callback != NULL)
         {
             callback(data, (int)size);
         }
+        free(data);
     }
 
-    free(data);
-    free(path);
+    set_state(STATE_READY);
+    free_names(job->paths, job->count);
+    free(job);
     return NULL;
 }
 
@@ -351,20 +356,26 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
         return;
     }
 
-    pthread_mutex_lock(&bridge_lock);
-    size_t index = (size_t)(next_image % count);
-    next_image = index + 1;
-    pthread_mutex_unlock(&bridge_lock);
-
-    size_t length = strlen(folder) + 1 + strlen(names[index]) + 1;
-    char *path = malloc(length);
-    if (path == NULL)
+    struct capture_job *job = malloc(sizeof *job);
+    if (job == NULL)
     {
         free_names(names, count);
         set_state(STATE_ERROR);
         return;
     }
-    snprintf(path, length, "%s/%s", folder, names[index]);
+    job->count = 0;
+    job->paths = malloc(count * sizeof(char *));
+    for (size_t i = 0; job->paths != NULL && i < count; i++)
+    {
+        size_t length = strlen(folder) + 1 + strlen(names[i]) + 1;
+        job->paths[i] = malloc(length);
+        if (job->paths[i] == NULL)
+        {
+            break;
+        }
+        snprintf(job->paths[i], length, "%s/%s", folder, names[i]);
+        job->count++;
+    }
     free_names(names, count);
 
     snprintf(line, sizeof line, "Capture started on sensor %d", sensor_index);
@@ -373,7 +384,7 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     pthread_mutex_lock(&bridge_lock);
     cancel_requested = 0;
     state = STATE_CAPTURING;
-    if (pthread_create(&worker, NULL, capture_worker, path) == 0)
+    if (pthread_create(&worker, NULL, capture_worker, job) == 0)
     {
         worker_running = 1;
         pthread_mutex_unlock(&bridge_lock);
@@ -381,7 +392,8 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     }
     state = STATE_ERROR;
     pthread_mutex_unlock(&bridge_lock);
-    free(path);
+    free_names(job->paths, job->count);
+    free(job);
     write_log("Capture failed: no worker thread");
 }
 

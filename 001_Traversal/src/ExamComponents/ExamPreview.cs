@@ -225,13 +225,13 @@ namespace ExamComponents
 
             switch (rot)
             {
-                case LayoutItem.RotationAngle.Ninety:
-                    // Ninety is applied as Rotate270 in GDI+ terms. OneEighty is Rotate180, and
+                case LayoutItem.RotationAngle.Rotate90:
+                    // Rotate90 is applied as Rotate270 in GDI+ terms. Rotate180 is Rotate180, and
                     // any other value leaves the image unchanged.
                     img.RotateFlip(RotateFlipType.Rotate270FlipNone);
                     break;
 
-                case LayoutItem.RotationAngle.OneEighty:
+                case LayoutItem.RotationAngle.Rotate180:
                     img.RotateFlip(RotateFlipType.Rotate180FlipNone);
                     break;
             }

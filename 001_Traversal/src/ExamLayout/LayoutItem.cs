@@ -23,6 +23,18 @@ namespace ExamLayout
         //Угол поворота
         protected RotationAngle Rotation;
 
+        internal enum RotationAngle
+        {
+            Rotate0,
+            Rotate90,
+            Rotate180
+        }
+
+        public LayoutItem(string name)
+        {
+            this.name = name;
+        }
+
         /// <summary>
         /// The loader passes this same name to the constructor, and it comes from the XML element
         /// name of the slot.

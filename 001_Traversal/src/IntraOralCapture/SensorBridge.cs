@@ -155,6 +155,20 @@ namespace IntraOralCapture
             // The state is read before the start request, so the log shows the state the sensor
             // was in when capture began.
             SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(33346) + sensorIndex + ResourceStrings.bfv(33408) + GetState());
+            // Name, serial and resolution of the sensor. Mono cannot marshal the SAFEARRAY: then
+            // the sensor reports no pixel size and the stored one is used.
+            string[] info = null;
+            try
+            {
+                GetSensorInfo(out info);
+            }
+            catch (Exception ex)
+            {
+                SessionStore.GetInstance().LogMessage(ex.Message);
+            }
+            SetCurrentSensorInfo(info != null && info.Length > 2
+                ? new SensorInfo { SensorName = info[0], SerialNumber = info[1], PixelSize = ParsePixelSize(info[2]) }
+                : new SensorInfo());
             StartCapture(sensorIndex, customerIndex, hwnd);
         }
 

@@ -126,6 +126,34 @@ namespace MivaToNS
         ToolStripButton btnCalibration;
         ToolStripLabel calibrationLabel;
 
+        public RulerView(Image image)
+        {
+            InitializeComponent();
+            stl = new TwDefaultStyle();
+            zoomLevels = new List<int> { 10, 25, 50, 75, 100, 150, 200, 300, 400, 800 };
+            zoomIndex = zoomLevels.IndexOf(100);
+            rulerSteps = new List<float> { 0.1f, 0.25f, 0.5f, 1f, 2f, 2.5f, 5f, 10f, 25f, 50f, 100f, 250f, 500f, 1000f, 2500f, 5000f, 10000f };
+            rulerFont = new Font(ResourceStrings.bfv(10406), 7f);
+            measureFont = new Font(ResourceStrings.bfv(10406), 9f);
+            // 18 µm, the bridge's own default, until the sensor or the settings give another.
+            pixelSize = 18;
+            ruleMode = RulerMode.Shift;
+            rulerUnit = MeasureUnit.Pixel;
+
+            picBox.Paint += picBox_Paint;
+            picBox.MouseDown += picBox_MouseDown;
+            picBox.MouseMove += picBox_MouseMove;
+            picBox.MouseUp += picBox_MouseUp;
+            viewPanel.Paint += viewPanel_Paint;
+            viewPanel.MouseMove += viewPanel_MouseMove;
+            viewPanel.Resize += viewPanel_Resize;
+
+            SetProperties();
+            SetImage(image);
+            ApplyZoom(zoomIndex, false);
+            UpdateCalibrationLabel();
+        }
+
         /// <summary>
         /// Переменная, хранящая состояние работы алгоритма
         /// </summary>
@@ -350,7 +378,10 @@ namespace MivaToNS
         /// </summary>
         private void HandleMouseWheel(MouseEventArgs e)
         {
-            ((HandledMouseEventArgs)e).Handled = true;
+            // Mono passes a plain MouseEventArgs.
+            HandledMouseEventArgs handled = e as HandledMouseEventArgs;
+            if (handled != null)
+                handled.Handled = true;
 
             // One notch is ±120. Smaller deltas change no zoom but still repaint.
             if (e.Delta >= 120)
@@ -839,7 +870,9 @@ namespace MivaToNS
         {
             MeasurementUnitDialog OFMyMeasurementDialog = new MeasurementUnitDialog();
             OFMyMeasurementDialog.PixelSize = pixelSize;
-            if (OFMyMeasurementDialog.ShowDialog() != DialogResult.OK)
+            // A pixel size of zero or less is ignored, as LoadPixelSize ignores a stored one; it
+            // would make the ruler step infinite.
+            if (OFMyMeasurementDialog.ShowDialog() != DialogResult.OK || OFMyMeasurementDialog.PixelSize <= 0)
                 return;
 
             pixelSize = OFMyMeasurementDialog.PixelSize;
@@ -937,6 +970,9 @@ namespace MivaToNS
         {
             float distance = GetDistance(endpoints.GetStartPoint().X, endpoints.GetStartPoint().Y,
                 endpoints.GetEndPoint().X, endpoints.GetEndPoint().Y);
+            // A click without a drag has no length to calibrate against.
+            if (distance <= 0f)
+                return;
             // Uses the raw, uncalibrated length so the dialog can derive a ratio against the known
             // length.
             float reportedDistance = pixelToAnyUnit(Math.Round((double)distance, 2), rulerUnit);

@@ -43,7 +43,7 @@ namespace MivaToMain.Measurement
     private void CalibrateDialog_Load(object sender, EventArgs e)
     {
       label1.Text = label1.Text + " " + UnitLabelProvider.GetUnitLabel(Unit) + " via Reporter";
-      calibratedLabel.Text = calibratedLabel.Text + " " + UnitLabelProvider.GetUnitLabel(Unit) + " via Reporter";
+      calibratedLabel.Text = calibratedLabel.Text + " " + UnitLabelProvider.GetUnitLabel(Unit);
       // Comma replaced so the reported value shows a dot, matching what the calibrated box
       // accepts.
       reportedTextBox.Text = ReportedDistance.ToString();

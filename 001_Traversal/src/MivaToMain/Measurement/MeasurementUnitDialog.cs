@@ -32,6 +32,11 @@ namespace MivaToMain.Measurement
             }
         }
 
+        public MeasurementUnitDialog()
+        {
+            this.InitializeComponent();
+        }
+
         private void BtnOk_Click(object sender, EventArgs e)
         {
             // Casting the decimal input to int drops any fractional part, so 18.7 becomes 18.
