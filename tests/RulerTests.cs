@@ -10,6 +10,9 @@ using MivaToNS;
 using MivaToNS.Persistence;
 using Xunit;
 
+// Tests share the process-wide app-data variable (s8838) and open forms: run them one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Traversal.Tests
 {
     /// <summary>Helpers for driving forms the way the user does.</summary>
