@@ -27,6 +27,13 @@ namespace ExamComponents
         private System.Drawing.Size lastImageSize;
         private System.ComponentModel.IContainer components;
 
+        public ExamPreview()
+        {
+            InitializeComponent();
+            colorScheme = new f.ColorScheme();
+            this.Paint += ExamPreview_Paint;
+        }
+
         /// <summary>
         /// Handles the Paint event of the preview and draws the background grid.
         /// </summary>
@@ -65,7 +72,7 @@ namespace ExamComponents
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.Windows.Forms.MouseEventArgs"/> instance containing the event data.</param>
-        private void Control_MouseLeave(object sender, MouseEventArgs e)
+        private void Control_MouseLeave(object sender, EventArgs e)
         {
             // Removes the highlight before the field is cleared; clearing the field first would
             // leave the old border on screen.
@@ -116,6 +123,8 @@ namespace ExamComponents
         internal bool ApplyImageToPages(Bitmap image)
         {
             bool result = false;
+            // Taken before WriteImage rotates the image in place.
+            this.lastImageSize = image.Size;
 
             // Slots are filled in layout order. The first slot that is neither marked as skipped
             // nor already holding an image gets the capture.
@@ -145,7 +154,6 @@ namespace ExamComponents
                 result = true;
                 break;
             }
-            this.lastImageSize = image.Size;
 
             return result;
         }
@@ -272,6 +280,10 @@ namespace ExamComponents
             // A click toggles the skip mark. The mark can only change while the slot has no image.
             pictureBox.Click += New_ForEditContainer_Click;
             pictureBox.MouseMove += PictureBox_MouseMove;
+            pictureBox.MouseLeave += Control_MouseLeave;
+            pictureBox.AllowDrop = true;
+            pictureBox.DragOver += PictureBox_DragOver;
+            pictureBox.DragDrop += ForDragDrop_DragDrop;
 
             pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
             pictureBox.Name = dcs.GetName();
@@ -686,12 +698,12 @@ namespace ExamComponents
 
                 // The layout-to-pixel factor is fixed by the first slot that gives a positive
                 // value. For example, a 2000 px wide capture at 60% is 1200 px, and over a slot
-                // 100 wide that gives floor(1200 / 100) = 12. A result of 0, when the image is
-                // narrower than the slot, is retried on the next item.
+                // 100 wide that gives floor(1200 / 100) = 12. An image narrower than the slot
+                // gives 1, not 0, so the slots keep their template size.
                 if (scale <= 0)
                 {
                     double imageWidth = bitmap.Size.Width;
-                    scale = (int)Math.Floor(imageWidth / item.GetSize().Width);
+                    scale = Math.Max(1, (int)Math.Floor(imageWidth / item.GetSize().Width));
                 }
 
                 // Template coordinates are multiplied by the same factor, so the relative layout

@@ -19,7 +19,7 @@ namespace ExamLayout
         //Название исследования
         private string name;
         //Список полей
-        private List<LayoutItem> items;
+        private List<LayoutItem> items = new List<LayoutItem>();
 
         /// <summary>
         /// Returns the exam name taken from the root element's attribute. It stays unset when that
