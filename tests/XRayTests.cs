@@ -13,6 +13,29 @@ namespace Traversal.Tests
     public class XRayTests
     {
         [Fact]
+        public void CompositeOfNarrowCapturesAndBlankSlotsKeepTheCaptureOrientation()
+        {
+            Ui.UseTempAppData();
+            var store = MivaToNS.Persistence.SettingsXmlStore.Create();
+            store.XRaySection.GenerateCompositeImage = true;
+            store.SaveSettings();
+            using (var form = new Form { Size = new Size(400, 400) })
+            {
+                var mount = new XRayMountControl { Dock = DockStyle.Fill };
+                form.Controls.Add(mount);
+                form.Show();
+                mount.templateBox.SelectedItem = "Bitewings.xml";
+                // A click marks the first slot to skip, so the capture fills the rotated one.
+                Ui.Call(mount.preview, "New_ForEditContainer_Click", mount.preview.Controls[0], EventArgs.Empty);
+                Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
+                Assert.Equal(new Size(60, 40), Ui.Get<Size>(mount.preview, "lastImageSize"));
+                // 60 px at 60% is narrower than the 120-wide slot: the composite is still built.
+                Assert.NotNull(mount.preview.RenderCompositeImage());
+                Assert.Equal(3, mount.GetImagesToImport().Count);
+            }
+        }
+
+        [Fact]
         public void TemplateSlotsFillFromTheSensorInOrder()
         {
             Ui.UseTempAppData();
