@@ -16,7 +16,7 @@ using Xunit;
 namespace Traversal.Tests
 {
     /// <summary>Helpers for driving forms the way the user does.</summary>
-    internal static class Ui
+    internal static partial class Ui
     {
         internal static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 

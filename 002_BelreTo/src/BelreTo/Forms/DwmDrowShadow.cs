@@ -86,14 +86,6 @@ namespace BelreTo.Forms
         protected UserControl ContainterForm = null;
         protected ITwStyle styleHelper;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public SizableForm()
-        {
-            InitializeComponent();
-            ContainterForm = new UserControl();
-            Controls.Add(ContainterForm);
-        }
-
         private const int CS_DROPSHADOW = 0x00020000;
         private const int WM_NCPAINT = 0x0085;
         private const int WM_PAINT = 0x000F;
