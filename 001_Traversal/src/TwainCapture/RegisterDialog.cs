@@ -21,6 +21,16 @@ namespace TwainCapture
 		private System.Windows.Forms.TextBox m_edtNo;
 		private System.Windows.Forms.ColumnHeader m_colName;
 		private System.Windows.Forms.ColumnHeader m_colValue;
+
+		public RegisterDialog()
+		{
+			InitializeComponent();
+		}
+
+		public RegisterDialog(string message) : this()
+		{
+			m_labInfoAbout.Text = message;
+		}
 		
         /// <summary>
         /// Clean up any resources being used.

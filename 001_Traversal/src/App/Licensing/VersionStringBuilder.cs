@@ -4,7 +4,7 @@ using Licensing;
 namespace App.Licensing {
     internal class VersionStringBuilder {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        public static string ComputeLocked(bool option1, bool option2, bool option3, bool option4, bool option5, bool option6) {
+        public static string Build(bool option1, bool option2, bool option3, bool option4, bool option5, bool option6) {
             // Both calls share one lock on SyncRoot, so other code locking it cannot run between
             // them.
             lock (ActivationLicenseProvider.SyncRoot) {

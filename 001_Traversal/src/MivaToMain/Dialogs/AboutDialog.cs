@@ -12,6 +12,7 @@ using BelreTo.Forms;
 using BelreTo.Styles;
 using MivaToMain.Properties;
 using ExamResources;
+using f;
 
 namespace MivaToMain.Dialogs
 {
@@ -28,6 +29,11 @@ namespace MivaToMain.Dialogs
         private PictureBox pictureBox1;
         private LinkLabel linkLabel2;
         private LinkLabel linkLabel1;
+
+        public AboutDialog()
+        {
+            InitializeComponent();
+        }
 
         /// <summary>
         /// Gets or sets flag to specify if localization should be applied when <see cref="InitializeLocalization"/> runs.

@@ -47,6 +47,16 @@ namespace MivaToMain.Dialogs
         private TwButton CopyMessageBtn;
         private Label notice2;
 
+        public RegistrationDialog()
+        {
+            InitializeComponent();
+        }
+
+        public RegistrationDialog(string message) : this()
+        {
+            pageView1.TitleText = message;
+        }
+
         /// <summary>
         /// UpdateLicense
         /// </summary>

@@ -63,6 +63,15 @@ namespace MivaToMain.Dialogs
         private TwCheckBox cbScanCaptureAutoImport;
         private TwCheckBox cbLastUsedMemory;
 
+        public SettingDialog()
+        {
+            settingBuffer = SettingsXmlStore.Create();
+            // Switching the camera manager takes effect only after a restart.
+            onChangeCamsReload = new List<String> { "checkHardware" };
+            IsLocalizationEnabled = true;
+            InitializeComponent();
+        }
+
         public bool IsLocalizationEnabled
         {
             get
@@ -171,7 +180,7 @@ namespace MivaToMain.Dialogs
             if (comboContrastFilter.SelectedIndex < 0)
                 comboContrastFilter.SelectedIndex = 0;
 
-            cbInvertColor.Value = !settingBuffer.XRaySection.EnableColorInversion;
+            cbInvertColor.Value = settingBuffer.XRaySection.EnableColorInversion;
 
             cbUseConvolutionMask.Value = settingBuffer.XRaySection.EnableConvolutionMask;
         }
@@ -266,9 +275,8 @@ namespace MivaToMain.Dialogs
         {
             settingBuffer.XRaySection.ContrastFilterStrength = (String)comboContrastFilter.SelectedItem;
 
-            // The checkbox is the negation of EnableColorInversion, as in loadImageProcessing.
-            // Both places must stay inverted together, or the setting flips on every save.
-            settingBuffer.XRaySection.EnableColorInversion = !cbInvertColor.Value;
+            // The checkbox is EnableColorInversion, as in loadImageProcessing.
+            settingBuffer.XRaySection.EnableColorInversion = cbInvertColor.Value;
             settingBuffer.XRaySection.EnableConvolutionMask = cbUseConvolutionMask.Value;
         }
 
@@ -650,6 +658,12 @@ namespace MivaToMain.Dialogs
             this.comboDefaultTab.ForeColor = System.Drawing.SystemColors.ControlText;
             this.comboDefaultTab.FormattingEnabled = true;
             this.comboDefaultTab.ItemHeight = 26;
+            this.comboDefaultTab.Items.AddRange(new object[]
+            {
+                "Camera",
+                "Existing Exam",
+                "Exam Template",
+            });
             this.comboDefaultTab.Location = new System.Drawing.Point(25, 84);
             this.comboDefaultTab.Name = "comboDefaultTab";
             this.comboDefaultTab.Size = new System.Drawing.Size(397, 32);

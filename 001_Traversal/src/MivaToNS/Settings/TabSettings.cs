@@ -19,7 +19,8 @@ namespace MivaToNS.Settings
 
 		public string LastUsed;
 
-		public int TransparencyAlpha;
+		// Opacity of the windows when transparency is enabled (255 is opaque).
+		public int TransparencyAlpha = 230;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetTabName()
