@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using App.Licensing;
+using App.Licensing2;
+using BelreTo.Controls;
+using BelreTo.Forms;
+using ExamResources;
+using MivaToMain.Dialogs;
+using Xunit;
+
+namespace Traversal.Tests
+{
+    /// <summary>Opens the dialogs as the main window's side buttons do, and answers the boxes they open.</summary>
+    internal static class DialogDriver
+    {
+        public static T Field<T>(object form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+        }
+
+        public static void Call(object form, string handler)
+        {
+            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
+                .Invoke(form, handler.EndsWith("Click") || handler.EndsWith("Clicked") ? new object[] { null, null } : null);
+        }
+
+        /// <summary>Runs the action while a timer answers each modal form it opens with the given answer.</summary>
+        public static void Answering(Func<Form, bool> answer, Action action)
+        {
+            using (var timer = new Timer { Interval = 200 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
+                        if (open.Modal && answer(open))
+                            open.Close();
+                };
+                timer.Start();
+                action();
+            }
+        }
+
+        /// <summary>Answers message boxes, recording their text.</summary>
+        public static Func<Form, bool> Boxes(List<string> texts)
+        {
+            return f =>
+            {
+                if (!(f is TwMessageBox)) return false;
+                texts.Add(string.Join("|", All(f).OfType<Label>().Select(l => l.Text)));
+                return true;
+            };
+        }
+
+        public static IEnumerable<Control> All(Control root)
+        {
+            foreach (Control c in root.Controls)
+            {
+                yield return c;
+                foreach (Control d in All(c)) yield return d;
+            }
+        }
+    }
+
+    public class RegistrationDialogTests
+    {
+        [Fact]
+        public void AnyKeyFileIsRefusedAndNothingIsGranted()
+        {
+            // The toolkit calls of 'Update' and of the status, in the dialog's order.
+            string key = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lic");
+            File.WriteAllText(key, "reg_name=Someone\nserial=1\nproduct=Full\n");
+            LicenseService.SetKeyPath(key);
+            Assert.Equal(ImportResult.BadKey, LicenseService.GetInstance().DecodeLicenseFile());
+            Assert.False(LicenseService.GetInstance().IsActive());
+            Assert.False(LicenseService.GetInstance().IsRegistered());
+            Assert.True(LicenseStatus.IsTrialExpired());
+            Assert.Empty(LicenseService.GetInstance().GetLicenses());
+            Assert.Equal(ImportResult.BadKey, LicenseProvider.GetLicenseRecord());
+        }
+
+        [Fact(Skip = "Needs the library run-time constructors of issue 3 (TwForm/SizableForm ContainterForm, TwButton, TwPageView)")]
+        public void OpensUnlicensedRefusesAnyKeyAndSurvivesTheWebsiteLink()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "reg" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string key = Path.Combine(dir, "made.lic");
+            File.WriteAllText(key, "KEY\nreg_name=Someone\nproduct=Full\n");
+            string copied = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), Application.ProductName + ".lic");
+
+            using (var form = new RegistrationDialog { StartPosition = FormStartPosition.CenterParent })
+            {
+                form.Show();
+                Application.DoEvents();
+                // Unlicensed: the registered-info title, no licence entries.
+                Assert.True(LicenseStatus.IsTrialExpired());
+                Assert.Equal(ExamStrings.UiText28, DialogDriver.Field<TwPageView>(form, "pageView1").TitleText);
+                Assert.False(DialogDriver.Field<Label>(form, "notice2").Visible);
+
+                // 'Update' with the key file: the toolkit refuses it, the BadKey message shows, nothing is copied.
+                var boxes = new List<string>();
+                var answer = DialogDriver.Boxes(boxes);
+                DialogDriver.Answering(f =>
+                {
+                    if (FileDialogDriver.Fill(f, key)) return false;
+                    return answer(f);
+                }, () => DialogDriver.Call(form, "openFileBtn_Click"));
+                Assert.Equal(new[] { ExamStrings.UiText32 }, boxes);
+                Assert.False(File.Exists(copied));
+                Assert.False(LicenseService.GetInstance().IsActive());
+                Assert.False(LicenseService.GetInstance().IsRegistered());
+
+                // The website link cannot be opened here; the code swallows that and the dialog stays.
+                DialogDriver.Call(form, "WebLinkLbl_LinkClicked");
+                Assert.True(form.Visible);
+                form.Close();
+            }
+        }
+    }
+
+    /// <summary>Types a file name into the open-file dialog and presses its Open button.</summary>
+    internal static class FileDialogDriver
+    {
+
+        public static bool Fill(Form f, string path)
+        {
+            var name = DialogDriver.All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+            if (name == null || f is TwForm) return false;
+            name.Text = path;
+            var open = DialogDriver.All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open");
+            open.PerformClick();
+            return true;
+        }
+    }
+
+    public class AboutDialogTests
+    {
+        [Fact(Skip = "Needs the library run-time constructors of issue 3 (TwForm/SizableForm ContainterForm, TwButton, TwPageView)")]
+        public void ShowsProductNameAndVersionAndSurvivesTheMoreInfoLink()
+        {
+            using (var form = new AboutDialog { StartPosition = FormStartPosition.CenterParent })
+            {
+                form.Show();
+                Application.DoEvents();
+                string title = DialogDriver.Field<TwPageView>(form, "m_PageView").TitleText;
+                Assert.StartsWith(Application.ProductName, title);
+                Assert.EndsWith(Application.ProductVersion, title);
+                Assert.NotNull(DialogDriver.Field<PictureBox>(form, "pictureBox1").BackgroundImage);
+
+                // No browser here: the 'more info' link swallows the failure, as the code does.
+                DialogDriver.Call(form, "linkLabel1_LinkClicked");
+                Assert.True(form.Visible);
+                form.Close();
+            }
+        }
+    }
+}
