@@ -31,14 +31,31 @@ namespace MivaToMain.Tabs.XRayExam
             templateBox = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
             Controls.Add(preview);
             Controls.Add(templateBox);
-            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates");
-            if (Directory.Exists(folder))
-                foreach (string file in Directory.GetFiles(folder, "*.xml"))
+            if (Directory.Exists(TemplateFolder))
+                foreach (string file in Directory.GetFiles(TemplateFolder, "*.xml"))
                     templateBox.Items.Add(Path.GetFileName(file));
-            templateBox.SelectedIndexChanged += (s, e) =>
-                preview.LoadPages(ExamDefinition.LoadFromXml(Path.Combine(folder, (string)templateBox.SelectedItem)));
+            templateBox.SelectedIndexChanged += (s, e) => LoadTemplate();
             imageReceived = OnImageReceived;
             VisibleChanged += (s, e) => { if (Visible) ArmSensor(); };
+        }
+
+        private static string TemplateFolder
+        {
+            get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Templates"); }
+        }
+
+        private void LoadTemplate()
+        {
+            preview.LoadPages(ExamDefinition.LoadFromXml(Path.Combine(TemplateFolder, (string)templateBox.SelectedItem)));
+        }
+
+        /// <summary>
+        /// Empties every slot: the chosen template's layout is drawn anew.
+        /// </summary>
+        public void ClearCapturedImages()
+        {
+            if (templateBox.SelectedItem != null)
+                LoadTemplate();
         }
 
         private void ArmSensor()
