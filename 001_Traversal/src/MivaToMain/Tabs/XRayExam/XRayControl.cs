@@ -40,6 +40,9 @@ namespace MivaToMain.Tabs.XRayExam
 
         private void OnImageReceived(IntPtr imageBuffer, int imageSize)
         {
+            // An image that arrives after the tab's window is gone has nowhere to go.
+            if (!IsHandleCreated)
+                return;
             byte[] data = new byte[imageSize];
             Marshal.Copy(imageBuffer, data, 0, imageSize);
             BeginInvoke(new Action(() => pageView.AddImage(new Bitmap(new MemoryStream(data)))));
