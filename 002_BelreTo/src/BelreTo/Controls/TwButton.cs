@@ -20,6 +20,15 @@ namespace BelreTo.Controls
         protected ITwStyle TwStyle;
         private bool m_Confirmation;
 
+        public TwButton()
+        {
+            base.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            TwStyle = new TwDefaultStyle();
+            UpdateBorderBrush();
+            UpdateColors();
+            BackColorChanged += TwButton_BackColorChanged;
+        }
+
         #region Properties
 
         /// <summary>

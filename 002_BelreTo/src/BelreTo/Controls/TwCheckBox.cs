@@ -82,6 +82,10 @@ namespace BelreTo.Controls
 
 		public TwCheckBox()
 		{
+			CheckBoxSize = TwUtil.GetDPIScaledValue(16);
+			LabelOffset = TwUtil.GetDPIScaledValue(30);
+			toolTip1 = new ToolTip();
+			valueChangedEventDelegates = new EventHandlerList();
 			InitializeComponent();
 		}
 

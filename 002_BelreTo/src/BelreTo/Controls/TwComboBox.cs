@@ -51,6 +51,17 @@ namespace BelreTo.Controls
 
 		#endregion
 
+		public TwComboBox()
+		{
+			SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+			DrawMode = DrawMode.OwnerDrawFixed;
+			promptText = "";
+			disabledForeColor = Color.Gray;
+			fixedBackColor = Color.White;
+			style = new TwDefaultStyle();
+			InitializeComponent();
+		}
+
 		#region Properties
 
 		[Category("Appearance"), DefaultValue(""), Browsable(true), EditorBrowsable(EditorBrowsableState.Always)]
@@ -191,7 +202,9 @@ namespace BelreTo.Controls
 			Size preferredSize = GetPreferredSize(Size.Empty);
 			// Item height follows the measured font on every paint, so the rows stay sized to the
 			// current font.
-			ItemHeight = preferredSize.Height;
+			// Only a change is assigned: under Mono the setter repaints at once, inside this paint.
+			if (ItemHeight != preferredSize.Height)
+				ItemHeight = preferredSize.Height;
 
 			// The arrow sits 20 pixels from the right edge and 6 above the middle; for a height of
 			// 32 its top is at y 10.

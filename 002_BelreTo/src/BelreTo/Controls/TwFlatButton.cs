@@ -15,6 +15,12 @@ namespace BelreTo.Controls
     /// </summary>
     public class TwFlatButton : Button
     {
+        public TwFlatButton()
+        {
+            mITwStyle = new TwDefaultStyle();
+            InitializeComponent();
+        }
+
         [Browsable(true), EditorBrowsable(EditorBrowsableState.Always)]
         [Bindable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override System.String Text

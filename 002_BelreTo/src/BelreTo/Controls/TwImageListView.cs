@@ -399,6 +399,7 @@ namespace BelreTo.Controls
 		/// <param name="fileFullPath">The full path of the image file.</param>
 		public void AddImage(string fileFullPath)
 		{
+			AddImageFile(fileFullPath);
 		}
 		
 		/// <summary>
@@ -1080,9 +1081,7 @@ namespace BelreTo.Controls
 				DocumentManager.DeleteObject(items[viewId].StorageKey);
 			
 			this.items.RemoveAt(viewId);
-			// As with DiscardSelected, custom data keyed to higher indexes is not shifted down
-			// when this item is removed.
-			this.historyList.Remove(viewId);
+			RemoveCustomDataAt(viewId);
 			selectedItems.Clear();
 			
 			UpdateImageControls();
@@ -1107,9 +1106,7 @@ namespace BelreTo.Controls
 					DocumentManager.DeleteObject(items[selectedItem].StorageKey);
 				
 				this.items.RemoveAt(selectedItem);
-				// historyList keys are item indexes and are not renumbered after a removal, so
-				// custom data of later items stays under their old index.
-				this.historyList.Remove(selectedItem);
+				RemoveCustomDataAt(selectedItem);
 			}
 			
 			this.selectedItems.Clear();
@@ -1120,6 +1117,23 @@ namespace BelreTo.Controls
 			ItemSelectedChanged();
 		}
 		
+		/// <summary>
+		/// Drops the custom data of a removed item and moves that of the later items down one
+		/// index, so it stays with its item.
+		/// </summary>
+		private void RemoveCustomDataAt(int index)
+		{
+			this.historyList.Remove(index);
+			for (int i = index + 1; i <= this.items.Count; i++)
+			{
+				if (this.historyList.ContainsKey(i))
+				{
+					this.historyList[i - 1] = this.historyList[i];
+					this.historyList.Remove(i);
+				}
+			}
+		}
+
 		/// <summary>
 		/// Removes all of the image controls.
 		/// </summary>
@@ -1306,10 +1320,9 @@ namespace BelreTo.Controls
 			}
 			else if(control.Name.StartsWith("TileEdit"))
 			{
-				// The Edit button reuses the tile's double click path, selecting the tile and
-				// raising the item double click event.
+				// The Edit button selects the tile and raises the item edit event.
 				OnTileSelect(control.Parent, e);
-				RaiseItemDoubleClick(control.Parent, e);
+				RaiseItemEditClick(control.Parent, e);
 			}
 			else if(control.Name.StartsWith("TileDelete"))
 			{
@@ -1331,6 +1344,18 @@ namespace BelreTo.Controls
 			int								itemId			= ((ImageControl)menuItem.GetContextMenu().SourceControl).Id;
 			
 			EventHandler<TwImageEventArgs>	eventHandler	= (EventHandler<TwImageEventArgs>)listEventDelegates[itemDoubleClickEventType];
+			if (eventHandler != null)
+				eventHandler(itemId.ToString(), new TwImageEventArgs(itemId, items[itemId].StorageKey, items[itemId].FilePath));
+		}
+
+		/// <summary>
+		/// Fires when an ItemEditClick event occurs.
+		/// </summary>
+		private void RaiseItemEditClick(object sender, EventArgs e)
+		{
+			int								itemId			= ((ImageControl)sender).Id;
+
+			EventHandler<TwImageEventArgs>	eventHandler	= (EventHandler<TwImageEventArgs>)itemEditEventDelegates[itemEditEventType];
 			if (eventHandler != null)
 				eventHandler(itemId.ToString(), new TwImageEventArgs(itemId, items[itemId].StorageKey, items[itemId].FilePath));
 		}

@@ -810,7 +810,7 @@ namespace BelreTo.Controls
         private void UpdateSelectedCounterString()
         {
             // The status shows the selected count over the total count of boxes.
-            StatusText = SelectedTextKeyword + " (" + _SelectedItem.Count + "/" + itemImage.Count;
+            StatusText = SelectedTextKeyword + " (" + _SelectedItem.Count + "/" + itemImage.Count + ")";
         }
 
         private void PlaceImageButton(int row, int width)
@@ -905,7 +905,7 @@ namespace BelreTo.Controls
         private void SetImageDocument(
             List<IImageInfo> imageInfos, string key, string path)
         {
-            string regexpattern_pdf = @".*" + Regex.Escape(Pdf.PdfFileExtension) + @"_(\d*)";
+            string regexpattern_pdf = @"(.*" + Regex.Escape(Pdf.PdfFileExtension) + @")_(\d*)";
             string regexpattern_tif = @"(.+)" + Regex.Escape(Pdf.TifFileExtensionDot) + @"_(\d{9})";
             Regex regex_pdf = new Regex(regexpattern_pdf, RegexOptions.IgnoreCase);
             Regex regex_tif = new Regex(regexpattern_tif, RegexOptions.IgnoreCase);
@@ -930,7 +930,7 @@ namespace BelreTo.Controls
             {
                 TiffImageInfo tiffImageInfo = new TiffImageInfo();
                 tiffImageInfo.FilePath = match_tif.Groups[1].Value;
-                tiffImageInfo.PageNum = Int32.Parse(match_tif.Groups[3].Value) + 1;
+                tiffImageInfo.PageNum = Int32.Parse(match_tif.Groups[2].Value) + 1;
                 tiffImageInfo.DocumentManager = DocumentManager;
                 if (DocumentManager.ContainsKey(key))
                 {

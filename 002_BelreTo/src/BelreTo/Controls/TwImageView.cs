@@ -40,6 +40,14 @@ namespace BelreTo.Controls
         private bool _useCensorTool;
         #endregion
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TwImageView()
+        {
+            lockingObject = new Object();
+            _ms = new MemoryStream();
+            SetupCropCM();
+        }
+
         #region events handlers
         private static readonly Object ImageCropEvent = new Object();
         protected EventHandlerList imageCropEventDelegates = new EventHandlerList();
@@ -547,7 +555,6 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void _previewPicture_OnSelectionRightClick(object sender, EventArgs e)
         {
-            // _menu is null unless SetupCropCM has run.
             if (ContextMenuEnabled)
                 _previewPicture.ShowSelectionRightClickContextMenu(_menu);
 
@@ -593,7 +600,9 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PerformMouseWheelZoom(MouseEventArgs e)
         {
-            ((HandledMouseEventArgs)e).Handled = true;
+            // Mono passes a plain MouseEventArgs, which has nothing to mark handled.
+            if (e is HandledMouseEventArgs)
+                ((HandledMouseEventArgs)e).Handled = true;
 
             // Only full wheel notches of 120 or more zoom; smaller precision-wheel deltas are
             // ignored.
@@ -610,8 +619,6 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ZoomBase(double zoomPercent)
         {
-            // lockingObject must be assigned before the first zoom, or lock throws; nothing shown
-            // here assigns it.
             lock (lockingObject)
             {
                 // isZooming only stops re-entry on the same thread; the lock alone would let a

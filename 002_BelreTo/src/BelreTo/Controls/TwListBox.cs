@@ -320,7 +320,7 @@ namespace BelreTo.Controls {
             for (int num = items.Count; num >= 0; num--) {
                 if (num == selectedIndex) {
                     items.RemoveAt(num);
-                    // Drops the checked entry stored under the removed index.
+                    // Drops the checked entry stored under the removed index and moves the later ones down.
                     ClearSelectedItem(num);
                     this.selectedIndex = -1;
                     InitialHideShow();
@@ -393,6 +393,13 @@ namespace BelreTo.Controls {
         private void ClearSelectedItem(int index) {
             if (itemsChecked.ContainsKey(index))
                 itemsChecked.Remove(index);
+            // The checked states of the later items move down one index with their items.
+            for (int i = index + 1; i <= items.Count; i++) {
+                if (itemsChecked.ContainsKey(i)) {
+                    itemsChecked[i - 1] = itemsChecked[i];
+                    itemsChecked.Remove(i);
+                }
+            }
         }
 
         protected override void OnMouseWheel(MouseEventArgs e) {

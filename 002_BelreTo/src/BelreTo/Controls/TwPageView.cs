@@ -15,6 +15,19 @@ namespace BelreTo.Controls
     [Designer(typeof(ParentControlDesigner))]
     public class TwPageView : TwPanel
     {
+        public TwPageView()
+        {
+            StatusText = "";
+            customClickEventDelegates = new EventHandlerList();
+            loadingBarTimer = new System.Windows.Forms.Timer();
+            headerAnimationCircle = new HeaderAnimationCircle { circleSize = 7f };
+            footerPanel = new TwPanel();
+            customFooterButton = new TwButton();
+            SetTwStyle(new TwDefaultStyle());
+            InitFooterPanel();
+            CreateCustomFooterButton();
+        }
+
         #region Public Properties
 
         [Category("Style")]

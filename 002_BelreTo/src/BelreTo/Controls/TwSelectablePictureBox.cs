@@ -46,6 +46,16 @@ namespace BelreTo.Controls
 
         #endregion Custom Properties
 
+        public TwSelectablePictureBox()
+        {
+            selectionDotQueBrush = new SolidBrush(Color.Black);
+            selectionDotBrush = new SolidBrush(Color.White);
+            selectedBrush = new SolidBrush(Color.FromArgb(64, Color.White));
+            selectionRightClickEventDelegates = new EventHandlerList();
+            SelectionMouseButton = MouseButtons.Left;
+            defaultResizeCursor = Cursors.Default;
+        }
+
         #region Custom Events
         static readonly object selectionRightClickEventKey = new object();
 
@@ -55,9 +65,7 @@ namespace BelreTo.Controls
         public MouseButtons SelectionMouseButton { get; internal set; }
 
         /// <summary>
-        /// The handler is stored in an EventHandlerList under a static key. The list is never
-        /// created in this class, so it must be assigned before handlers are added or the event is
-        /// raised.
+        /// The handler is stored in an EventHandlerList under a static key.
         /// </summary>
         public event EventHandler OnSelectionRightClick
         {

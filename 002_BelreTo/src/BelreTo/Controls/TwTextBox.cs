@@ -51,6 +51,14 @@ namespace BelreTo.Controls {
 
     #endregion Events
 
+    public TwTextBox() {
+      InitializeComponent();
+      if (mTextBox != null) {
+        mTextBox.LostFocus += mTextBox_LostFocus;
+        mTextBox.MouseMove += mTextBox_GotFocus;
+      }
+    }
+
     public ITwStyle Style {
       get {
         if (mStyle == null) {
@@ -174,9 +182,7 @@ namespace BelreTo.Controls {
       if (this.Enabled && !mTextBox.ReadOnly) {
         this.BackColor = Color.White;
       } else {
-        // Uses the field, not the Style getter, so this throws if no style was ever read or
-        // assigned.
-        this.BackColor = mStyle.GetControlDisabledColor();
+        this.BackColor = Style.GetControlDisabledColor();
       }
       mTextBox.BackColor = this.BackColor;
     }
@@ -196,9 +202,9 @@ namespace BelreTo.Controls {
 
       // Hover and inner-box focus both select the darker border.
       if (mMouseHover) {
-        brush = new SolidBrush(mStyle.GetControlBorderDarkColor());
+        brush = new SolidBrush(Style.GetControlBorderDarkColor());
       } else {
-        brush = new SolidBrush(mStyle.GetControlBorderColor());
+        brush = new SolidBrush(Style.GetControlBorderColor());
       }
 
       borderPen = new Pen(brush, 2);

@@ -41,6 +41,12 @@ namespace BelreTo.Controls
             }
         }
 
+        public TwToggleSwitch()
+        {
+            valueChangedEventDelegates = new EventHandlerList();
+            InitializeComponent();
+        }
+
         private void InitializeComponent()
         {
             SuspendLayout();

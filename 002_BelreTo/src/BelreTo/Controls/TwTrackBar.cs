@@ -45,6 +45,14 @@ namespace BelreTo.Controls
 
         private IContainer components;
 
+        public TwTrackBar()
+        {
+            defaultSize = new Size(166, DefaultHeight);
+            maxValue = 100;
+            valueChangedEventDelegates = new EventHandlerList();
+            InitializeComponent();
+        }
+
         [Description("")]
         [Category("Behavior")]
         public int MinValue

@@ -84,7 +84,7 @@ namespace BelreTo.Forms
         };
 
         protected UserControl ContainterForm = null;
-        private ITwStyle styleHelper;
+        protected ITwStyle styleHelper;
 
         private const int CS_DROPSHADOW = 0x00020000;
         private const int WM_NCPAINT = 0x0085;
@@ -117,6 +117,15 @@ namespace BelreTo.Forms
 
         [DllImport("dwmapi.dll")]
         public static extern int DwmIsCompositionEnabled(ref int pfEnabled);
+
+        public SizableForm()
+        {
+            _border = 1;
+            styleHelper = new TwDefaultStyle();
+            InitializeComponent();
+            ContainterForm = new UserControl();
+            Controls.Add(ContainterForm);
+        }
 
         public Form ShadowForm
         {
@@ -234,7 +243,6 @@ namespace BelreTo.Forms
             base.OnPaint(e);
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
             e.Graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
-            e.Graphics.FillRectangle(Brushes.Red, 0, 0, Width, Height);
             // The 3 px pen is centred on the path, so the 1 px inset and the size reduced by 3
             // keep the stroke inside the window.
             e.Graphics.DrawRectangle(new Pen(styleHelper.GetControlHighlightColor(), 3), 1, 1, Width - 3, Height - 3);

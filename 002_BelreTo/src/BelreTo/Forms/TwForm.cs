@@ -23,7 +23,6 @@ namespace BelreTo.Forms
 		private Point _mouseDownPoint;
 
 		private TwLanguageComponent _languageComponent;
-		private ITwStyle _twStyle;
 
 		private IContainer components;
 		private Panel titlePanel;
@@ -32,6 +31,13 @@ namespace BelreTo.Forms
 		private PictureBox maxRestoreButton;
 		private Label titleLabel;
 		private PictureBox closeButton;
+
+		public TwForm()
+		{
+			this.InitializeComponent();
+			this._showTitleBar = true;
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.Sizable;
+		}
 
 		public TwLanguageComponent LanguageComponent
 		{
@@ -138,7 +144,7 @@ namespace BelreTo.Forms
 
 		public void SetTwStyle(ITwStyle twStyle)
 		{
-			this._twStyle = twStyle;
+			this.styleHelper = twStyle;
 		}
 
 		private void updateTitleLayout()
@@ -292,11 +298,11 @@ namespace BelreTo.Forms
 				else if(c.GetType() == typeof(TwGroupControl)
 					|| c.GetType() == typeof(TwPageView))
 				{
-					((TwPageView)c).SetTwStyle(this._twStyle);
+					((TwPageView)c).SetTwStyle(this.styleHelper);
                 }
 				else if (c.GetType() == typeof(TwButton))
 				{
-					((TwButton)c).SetTwStyle(this._twStyle);
+					((TwButton)c).SetTwStyle(this.styleHelper);
 				}
 				updateTexts(c.Controls);
 			}

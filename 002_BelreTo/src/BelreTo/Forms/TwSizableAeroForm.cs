@@ -22,6 +22,14 @@ namespace BelreTo.Forms
 
         #endregion Declarations
 
+        public TwSizableAeroForm()
+        {
+            InitializeComponent();
+            Load += TwSizableAeroForm_Load;
+            Move += TwSizableAeroForm_Move;
+            ResizeEnd += AeroSharp_ResizeEnd;
+        }
+
         /// <summary>
         /// Makes the current form place-fit with its child
         /// </summary>

@@ -68,6 +68,12 @@ namespace BelreTo.Forms
         }
 
         #endregion
+        public TwSizableForm()
+        {
+            _style = new TwDefaultStyle();
+            InitializeComponent();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnLoad(EventArgs e)
         {
@@ -143,13 +149,8 @@ namespace BelreTo.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPaint(PaintEventArgs e)
         {
-            // The whole surface is filled first, so the highlight frame drawn next sits on top of
-            // the fill.
-            e.Graphics.FillRectangle(Brushes.Red, 0, 0, this.Width, this.Height);
-
             if (ChildForm != null)
             {
-                // _style must be set before a child is attached, or painting fails here.
                 using (Pen pen = new Pen(_style.GetControlHighlightColor()))
                 {
                     // The frame is drawn one pixel outside the child on every side. Width+1 and

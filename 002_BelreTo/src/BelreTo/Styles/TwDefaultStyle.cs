@@ -13,7 +13,7 @@ namespace BelreTo.Styles
     /// </summary>
     public class TwDefaultStyle : ITwStyle
     {
-        string fontName;
+        string fontName = "Segoe UI";
 
         FontFamily fontFamily;
 
@@ -39,7 +39,8 @@ namespace BelreTo.Styles
             if (fontFamily != null)
                 return fontFamily;
             name = GetPreferedFontName(fontName);
-            fontFamily = PrivateFontLoader.GetFontFamily(name);
+            // Without the font on the system or in the embedded data, the generic family is used.
+            fontFamily = PrivateFontLoader.GetFontFamily(name) ?? FontFamily.GenericSansSerif;
             return fontFamily;
         }
 

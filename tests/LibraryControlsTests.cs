@@ -1,0 +1,157 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using BelreTo.Controls;
+using BelreTo.Forms;
+using Xunit;
+
+namespace Traversal.Tests
+{
+    /// <summary>Mouse input sent to a control's own window procedure, as the window system does.</summary>
+    internal static class Mouse
+    {
+        private const int WM_MOUSEMOVE = 0x200, WM_LBUTTONDOWN = 0x201, WM_LBUTTONUP = 0x202, MK_LBUTTON = 1;
+
+        public static void Send(Control control, int msg, int x, int y, int keys)
+        {
+            Message m = Message.Create(control.Handle, msg, (IntPtr)keys, (IntPtr)((y << 16) | x));
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { m });
+            Application.DoEvents();
+        }
+
+        public static void Click(Control control, int x, int y)
+        {
+            Send(control, WM_LBUTTONDOWN, x, y, MK_LBUTTON);
+            Send(control, WM_LBUTTONUP, x, y, 0);
+        }
+
+        public static void Drag(Control control, int fromX, int toX, int y)
+        {
+            Send(control, WM_LBUTTONDOWN, fromX, y, MK_LBUTTON);
+            Send(control, WM_MOUSEMOVE, toX, y, MK_LBUTTON);
+            Send(control, WM_LBUTTONUP, toX, y, 0);
+        }
+
+        /// <summary>Shows the form, lets it paint and draws it into a bitmap.</summary>
+        public static Bitmap ShowAndPaint(Form form)
+        {
+            form.Show();
+            Application.DoEvents();
+            Bitmap bitmap = new Bitmap(form.Width, form.Height);
+            form.DrawToBitmap(bitmap, new Rectangle(Point.Empty, form.Size));
+            return bitmap;
+        }
+    }
+
+    public class LibraryControlsTests
+    {
+        [Fact]
+        public void FormWithTheProgramsControlsPaints()
+        {
+            using (var form = new TwForm { Size = new Size(800, 600) })
+            using (var image = new Bitmap(64, 48))
+            {
+                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill };
+                var imageView = new TwImageView { Size = new Size(120, 90) };
+                var tabs = new TwFlatTabControl { Size = new Size(200, 100) };
+                tabs.TabPages.Add("one", "One");
+                var combo = new TwComboBox();
+                combo.Items.Add("a");
+                flow.Controls.AddRange(new Control[] {
+                    new TwButton { Text = "b" }, new TwFlatButton { Text = "f", ButtonImage = image }, new TwCheckBox { Text = "c" },
+                    combo, new TwTrackBar(), new TwToggleSwitch(), new TwTextBox { Text = "t" }, imageView,
+                    new TwImageListView { Size = new Size(200, 100), DocumentManager = new MemoryDocuments() },
+                    new TwDevider { Thickness = 1, Length = 40 }, tabs, new TwPageView { Size = new Size(200, 150), TitleText = "p" },
+                    new TwImagePageView { Size = new Size(420, 200), DocumentManager = new MemoryDocuments() }, new TwNumInputBoxNew(),
+                    new TwGroupControl { Size = new Size(100, 100) } });
+                AddToContent(form, flow);
+                imageView.LoadImage(image);
+
+                Mouse.ShowAndPaint(form).Dispose();
+                imageView.ZoomIn();
+            }
+        }
+
+        [Fact]
+        public void TrackBarDragChangesValueAndRaisesOnValueChanged()
+        {
+            using (var form = new TwForm())
+            {
+                var bar = new TwTrackBar { Width = 110, MinValue = 0, MaxValue = 100 };
+                AddToContent(form, bar);
+                Mouse.ShowAndPaint(form).Dispose();
+                int raised = 0;
+                bar.OnValueChanged += (s, e) => raised++;
+
+                Mouse.Drag(bar, 5, 55, 16);
+
+                Assert.Equal(55, bar.Value);
+                Assert.True(raised > 0);
+            }
+        }
+
+        [Fact]
+        public void CheckBoxAndToggleSwitchClicksFlipValue()
+        {
+            using (var form = new TwForm())
+            {
+                var check = new TwCheckBox { Text = "check" };
+                var toggle = new TwToggleSwitch { Top = 40 };
+                AddToContent(form, check);
+                AddToContent(form, toggle);
+                Mouse.ShowAndPaint(form).Dispose();
+                int raised = 0;
+                check.OnValueChanged += (s, e) => raised++;
+
+                Mouse.Click(check, 10, 10);
+                Mouse.Click(toggle, 10, 10);
+
+                Assert.True(check.Value);
+                Assert.Equal(1, raised);
+                Assert.True(toggle.Value);
+                Mouse.Click(check, 10, 10);
+                Assert.False(check.Value);
+            }
+        }
+
+        [Fact]
+        public void ImageListViewShowsItsImagesAndRaisesSelectionAndEdit()
+        {
+            using (var form = new TwForm())
+            using (var red = new Bitmap(40, 30))
+            using (var blue = new Bitmap(40, 30))
+            {
+                var view = new TwImageListView { Size = new Size(600, 130), DocumentManager = new MemoryDocuments() };
+                AddToContent(form, view);
+                Mouse.ShowAndPaint(form).Dispose();
+                view.AddImage(red);
+                view.AddImage(blue);
+                Application.DoEvents();
+                int selected = 0, doubleClicked = 0;
+                string edited = null;
+                view.OnItemSelectedChanged += (s, e) => selected++;
+                view.OnItemEditClick += (s, e) => edited = (string)s;
+                view.OnItemDoubleClick += (s, e) => doubleClicked++;
+
+                Control tile = view.Controls["imageControl_1"];
+                Assert.True(tile.Visible);
+                Assert.NotNull(tile.BackgroundImage);
+                Mouse.Click(tile, 5, 5);
+                Assert.Equal(1, selected);
+                Assert.Equal(view.Items[1], Assert.Single(view.SelectedItems));
+
+                Control edit = view.Controls["imageControl_0"].Controls["TileEdit"];
+                Mouse.Click(edit, 2, 2);
+                Assert.Equal("0", edited);
+                Assert.Equal(0, doubleClicked);
+            }
+        }
+
+        internal static void AddToContent(TwForm form, Control control)
+        {
+            var content = (Control)typeof(SizableForm).GetField("ContainterForm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            content.Controls.Add(control);
+        }
+    }
+}
