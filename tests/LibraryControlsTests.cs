@@ -148,6 +148,77 @@ namespace Traversal.Tests
             }
         }
 
+        [Fact]
+        public void TabFormSwitchesPagesFromItsSideButtonsAndCollapses()
+        {
+            using (var form = new TwTabForm())
+            using (var images = new ImageList())
+            using (var bottom = new ImageList())
+            {
+                foreach (string name in new[] { "one", "two", "three" })
+                {
+                    form.FlatTabControl.TabPages.Add(name, name.ToUpper());
+                    images.Images.Add(name, new Bitmap(16, 16));
+                }
+                bottom.Images.Add("SettingsButton", new Bitmap(16, 16));
+                form.SideButtonImageList = images;
+                form.SideBottomButtons = bottom;
+                form.UseBottomBar = true;
+                var keys = new System.Collections.Generic.List<string>();
+                int collapsed = 0;
+                form.OnSideButtonClick += (s, e) => keys.Add((string)s);
+                form.OnCollapsed += (s, e) => collapsed++;
+                Mouse.ShowAndPaint(form).Dispose();
+
+                Mouse.Click(SideButton(form, "three"), 5, 5);
+                Assert.Equal("three", form.FlatTabControl.SelectedTab.Name);
+                Mouse.Click(SideButton(form, "SettingsButton"), 5, 5);
+                Assert.Equal(new[] { "three", "SettingsButton" }, keys);
+                Assert.True(form.BottomPanel.Visible);
+
+                Mouse.Click(form.Controls.Find("CollapseButton", true)[0], 5, 5);
+                Assert.True(form.IsSideBarCollapsed);
+                Assert.Equal(1, collapsed);
+                Assert.True(form.Controls.Find("SideBar", true)[0].Width < 100);
+            }
+        }
+
+        private static Control SideButton(TwTabForm form, string key)
+        {
+            return System.Linq.Enumerable.Single(form.Controls.Find(key, true), c => c is TwFlatButton);
+        }
+
+        [Fact]
+        public void MessageBoxReturnsThePressedButton()
+        {
+            EventHandler press = null;
+            press = (s, e) =>
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    if (!(open is TwMessageBox))
+                        continue;
+                    Application.Idle -= press;
+                    Control no = System.Linq.Enumerable.Single(Descendants(open), c => c is TwButton && ((TwButton)c).DialogResult == DialogResult.No);
+                    Mouse.Click(no, 5, 5);
+                    return;
+                }
+            };
+            Application.Idle += press;
+
+            Assert.Equal(DialogResult.No, TwMessageBox.Show("text", "caption", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question));
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
         internal static void AddToContent(TwForm form, Control control)
         {
             var content = (Control)typeof(SizableForm).GetField("ContainterForm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
