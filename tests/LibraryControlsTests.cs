@@ -74,6 +74,38 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void FormWithTheOtherControlsPaints()
+        {
+            using (var form = new TwForm { Size = new Size(800, 600) })
+            using (var blank = new TwBlankForm())
+            using (var sizable = new TwSizableForm())
+            {
+                var list = new TwListBox { Size = new Size(150, 120), CheckboxEnabled = true };
+                list.AddItem("a");
+                list.AddMenuButton("add", new Bitmap(16, 16));
+                var listView = new TwListViewEx { Size = new Size(200, 120) };
+                listView.Columns.Add("name", 80);
+                listView.Items.Add("item");
+                var upDown = new App.Controls.NumericUpDown();
+                var flow = new FlowLayoutPanel { Dock = DockStyle.Fill };
+                flow.Controls.AddRange(new Control[] { list, listView, upDown,
+                    new TwProgressBar { Value = 50 }, new TwTransparentPanel() });
+                flow.ContextMenuStrip = new TwContextMenu();
+                AddToContent(form, flow);
+                Mouse.ShowAndPaint(form).Dispose();
+                Mouse.ShowAndPaint(blank).Dispose();
+                Mouse.ShowAndPaint(sizable).Dispose();
+
+                int changed = 0;
+                upDown.ValueChanged += (s, e) => changed++;
+                upDown.Value = 3;
+                Assert.Equal(3, upDown.Value);
+                Mouse.Click(list, 40, 10);
+                Assert.Equal(0, list.SelectedIndex);
+            }
+        }
+
+        [Fact]
         public void TrackBarDragChangesValueAndRaisesOnValueChanged()
         {
             using (var form = new TwForm())

@@ -24,6 +24,11 @@ namespace BelreTo
         /// The base handler runs first. After that, a column-width query for column 0 is sent on to
         /// the parent window with the same arguments.
         /// </summary>
+        public TwonlyColorListView()
+        {
+            Theme = new TwDefaultStyle();
+        }
+
         protected override void WndProc(ref Message m)
         {
             base.WndProc(ref m);

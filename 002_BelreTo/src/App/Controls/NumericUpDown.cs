@@ -39,6 +39,16 @@ namespace App.Controls
 
 		private UIFramework.HelperTextBox textBox;
 
+		public NumericUpDown()
+		{
+			style = new TwDefaultStyle();
+			eventHandlers = new EventHandlerList();
+			raiseValueChanged = true;
+			InitializeComponent();
+			textBox.TextChanged += TextBoxTextChanged;
+			textBox.MouseWheel += TextBoxMouseWheel;
+		}
+
 		[Bindable(true)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		[EditorBrowsable(EditorBrowsableState.Always)]

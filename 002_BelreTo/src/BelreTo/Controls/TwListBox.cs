@@ -35,6 +35,29 @@ namespace BelreTo.Controls {
         private int selectedIndex;
         private Rectangle headerRectangle;
 
+        public TwListBox() {
+            buttonHeight = TwUtil.GetDPIScaledValue(itemIconSize + 2);
+            keyNameButtons = new Dictionary<String, Bitmap>();
+            itemRectangles = new Dictionary<int, Rectangle>();
+            items = new List<String>();
+            itemsChecked = new Dictionary<int, bool>();
+            twStyle = new TwDefaultStyle();
+            lineBorderPen = new Pen(twStyle.GetControlBorderColor());
+            headerFont = new Font(twStyle.GetFontFamily(), 10F, FontStyle.Bold);
+            itemFont = new Font(twStyle.GetFontFamily(), 9F);
+            itemTextColorBrush = new SolidBrush(twStyle.GetListItemSelectionColor());
+            menuButtonBackColorBrush = new SolidBrush(twStyle.GetControlForeColor());
+            selectedIndex = -1;
+            selectedIndexChangedEventDelegates = new EventHandlerList();
+            buttonClickEventDelegates = new EventHandlerList();
+            verticalScroll = new VScrollBar();
+            verticalScroll.Scroll += Vertscroll_Scroll;
+            horizontalScroll = new HScrollBar();
+            horizontalScroll.Scroll += Horbscroll_Scroll;
+            Controls.Add(verticalScroll);
+            Controls.Add(horizontalScroll);
+        }
+
         public int SelectedIndex {
             get {
                 return selectedIndex;

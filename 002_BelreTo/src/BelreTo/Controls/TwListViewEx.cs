@@ -35,6 +35,19 @@ namespace BelreTo.Controls
 
       #region Public API
 
+      public TwListViewEx()
+      {
+         originX = TwUtil.GetDPIScaledValue(30);
+         style = new TwDefaultStyle();
+         borderPen = new Pen(style.GetControlBorderColor());
+         backgroundBrush = new SolidBrush(style.GetControlForeColor());
+         buttonIcons = new Dictionary<string, Bitmap>();
+         columnSplitterRect = new List<Rectangle>();
+         buttonClickEventDelegates = new System.ComponentModel.EventHandlerList();
+         listView = new TwonlyColorListView();
+         View = View.Details;
+      }
+
       public void AddMenuButton(string keyName, Bitmap icon)
       {         
          // Throws if the key is already registered, since keys must be unique in the dictionary.

@@ -17,6 +17,14 @@ namespace BelreTo.Controls
         private const int marqueeMovementPerTick = 3;
         private int marqueeDrawPosition = 0;
 
+        public TwProgressBar()
+        {
+            style = new BelreTo.Styles.TwDefaultStyle();
+            progressBrush = new SolidBrush(style.GetControlHighlightDarkColor());
+            // Only without visual styles is the bar painted here.
+            if (!Application.RenderWithVisualStyles)
+                SetStyle(ControlStyles.UserPaint, true);
+        }
 
         protected override void OnHandleCreated(EventArgs e)
         {
