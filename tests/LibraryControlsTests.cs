@@ -6,6 +6,9 @@ using BelreTo.Controls;
 using BelreTo.Forms;
 using Xunit;
 
+// WinForms under Mono runs on one thread: tests that create controls must not run in parallel.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Traversal.Tests
 {
     /// <summary>Mouse input sent to a control's own window procedure, as the window system does.</summary>

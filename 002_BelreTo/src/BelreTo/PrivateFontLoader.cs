@@ -73,7 +73,9 @@ namespace BelreTo
 
         static private void LoadCustomFonts()
         {
-            BurnFontFamily();
+            // The embedded data is added once; a name it does not hold must not load it again.
+            if (collection.Families.Length == 0)
+                BurnFontFamily();
         }
 
         static private void BurnFontFamily()

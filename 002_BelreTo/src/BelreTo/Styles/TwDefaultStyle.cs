@@ -99,7 +99,7 @@ namespace BelreTo.Styles
 
         public Color GetControlDisabledColor()
         {
-            return TwUtil.GetColorFromHex("c9c9c9c9");
+            return TwUtil.GetColorFromHex("ffc9c9c9");
         }
     }
 }
