@@ -72,6 +72,8 @@ namespace Traversal.Tests
                 imageView.LoadImage(image);
 
                 Mouse.ShowAndPaint(form).Dispose();
+                // Mono passes the wheel as a plain MouseEventArgs.
+                Mouse.Send(imageView, 0x20A, 60, 45, 120 << 16);
                 imageView.ZoomIn();
             }
         }
