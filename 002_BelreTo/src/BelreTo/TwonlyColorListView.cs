@@ -20,15 +20,15 @@ namespace BelreTo
 
         private ColorHeaderListViewHeaderControl headerControl;
 
-        /// <summary>
-        /// The base handler runs first. After that, a column-width query for column 0 is sent on to
-        /// the parent window with the same arguments.
-        /// </summary>
         public TwonlyColorListView()
         {
             Theme = new TwDefaultStyle();
         }
 
+        /// <summary>
+        /// The base handler runs first. After that, a column-width query for column 0 is sent on to
+        /// the parent window with the same arguments.
+        /// </summary>
         protected override void WndProc(ref Message m)
         {
             base.WndProc(ref m);

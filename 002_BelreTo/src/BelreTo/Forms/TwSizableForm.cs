@@ -68,6 +68,7 @@ namespace BelreTo.Forms
         }
 
         #endregion
+
         public TwSizableForm()
         {
             _style = new TwDefaultStyle();
