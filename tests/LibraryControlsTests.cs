@@ -186,6 +186,40 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void FlatTabControlRaisesOnMenuButtonClickThroughItsMessageFilter()
+        {
+            using (var form = new TwForm { Size = new Size(500, 300) })
+            using (var closer = new Timer { Interval = 5000 })
+            {
+                var tabs = new TwFlatTabControl { Dock = DockStyle.Fill };
+                tabs.TabPages.Add("one", "One");
+                tabs.AddTopMenuButton(new Bitmap(40, 40), "menu");
+                AddToContent(form, tabs);
+                string clicked = null;
+                tabs.OnMenuButtonClick += (s, e) => { clicked = e.ItemName; form.Close(); };
+                closer.Tick += (s, e) => form.Close();
+                EventHandler release = null;
+                release = (s, e) =>
+                {
+                    Application.Idle -= release;
+                    closer.Start();
+                    tabs.Refresh();
+                    Cursor.Position = tabs.PointToScreen(new Point(tabs.Width - 30, 20));
+                    // The button release goes through the message loop, as the mouse sends it.
+                    MethodInfo post = System.Linq.Enumerable.First(
+                        typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public),
+                        m => m.Name == "PostMessage" && m.GetParameters().Length == 4 && m.GetParameters()[0].ParameterType == typeof(IntPtr));
+                    post.Invoke(null, new object[] { tabs.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, 0x202), IntPtr.Zero, IntPtr.Zero });
+                };
+                Application.Idle += release;
+
+                form.ShowDialog();
+
+                Assert.Equal("menu", clicked);
+            }
+        }
+
+        [Fact]
         public void TabFormSwitchesPagesFromItsSideButtonsAndCollapses()
         {
             using (var form = new TwTabForm())
