@@ -10,8 +10,6 @@ using MivaToNS;
 using MivaToNS.Persistence;
 using Xunit;
 
-// Tests share the process-wide app-data variable (s8838) and open forms: run them one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Traversal.Tests
 {

@@ -4,6 +4,9 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
+// Tests share the process-wide app-data variable (s8838) and open forms: run them one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Traversal.Tests
 {
     /// <summary>

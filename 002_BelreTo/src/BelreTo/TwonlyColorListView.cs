@@ -20,6 +20,11 @@ namespace BelreTo
 
         private ColorHeaderListViewHeaderControl headerControl;
 
+        public TwonlyColorListView()
+        {
+            Theme = new TwDefaultStyle();
+        }
+
         /// <summary>
         /// The base handler runs first. After that, a column-width query for column 0 is sent on to
         /// the parent window with the same arguments.

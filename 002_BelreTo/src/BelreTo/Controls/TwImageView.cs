@@ -43,8 +43,8 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TwImageView()
         {
-            _ms = new MemoryStream();
             lockingObject = new Object();
+            _ms = new MemoryStream();
             SetupCropCM();
         }
 
@@ -555,7 +555,6 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void _previewPicture_OnSelectionRightClick(object sender, EventArgs e)
         {
-            // _menu is null unless SetupCropCM has run.
             if (ContextMenuEnabled)
                 _previewPicture.ShowSelectionRightClickContextMenu(_menu);
 
@@ -601,7 +600,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PerformMouseWheelZoom(MouseEventArgs e)
         {
-            // Mono passes a plain MouseEventArgs, which has no Handled flag.
+            // Mono passes a plain MouseEventArgs, which has nothing to mark handled.
             if (e is HandledMouseEventArgs)
                 ((HandledMouseEventArgs)e).Handled = true;
 
@@ -620,8 +619,6 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ZoomBase(double zoomPercent)
         {
-            // lockingObject must be assigned before the first zoom, or lock throws; nothing shown
-            // here assigns it.
             lock (lockingObject)
             {
                 // isZooming only stops re-entry on the same thread; the lock alone would let a

@@ -35,6 +35,29 @@ namespace BelreTo.Controls {
         private int selectedIndex;
         private Rectangle headerRectangle;
 
+        public TwListBox() {
+            buttonHeight = TwUtil.GetDPIScaledValue(itemIconSize + 2);
+            keyNameButtons = new Dictionary<String, Bitmap>();
+            itemRectangles = new Dictionary<int, Rectangle>();
+            items = new List<String>();
+            itemsChecked = new Dictionary<int, bool>();
+            twStyle = new TwDefaultStyle();
+            lineBorderPen = new Pen(twStyle.GetControlBorderColor());
+            headerFont = new Font(twStyle.GetFontFamily(), 10F, FontStyle.Bold);
+            itemFont = new Font(twStyle.GetFontFamily(), 9F);
+            itemTextColorBrush = new SolidBrush(twStyle.GetListItemSelectionColor());
+            menuButtonBackColorBrush = new SolidBrush(twStyle.GetControlForeColor());
+            selectedIndex = -1;
+            selectedIndexChangedEventDelegates = new EventHandlerList();
+            buttonClickEventDelegates = new EventHandlerList();
+            verticalScroll = new VScrollBar();
+            verticalScroll.Scroll += Vertscroll_Scroll;
+            horizontalScroll = new HScrollBar();
+            horizontalScroll.Scroll += Horbscroll_Scroll;
+            Controls.Add(verticalScroll);
+            Controls.Add(horizontalScroll);
+        }
+
         public int SelectedIndex {
             get {
                 return selectedIndex;
@@ -320,7 +343,7 @@ namespace BelreTo.Controls {
             for (int num = items.Count; num >= 0; num--) {
                 if (num == selectedIndex) {
                     items.RemoveAt(num);
-                    // Drops the checked entry stored under the removed index.
+                    // Drops the checked entry stored under the removed index and moves the later ones down.
                     ClearSelectedItem(num);
                     this.selectedIndex = -1;
                     InitialHideShow();
@@ -393,6 +416,13 @@ namespace BelreTo.Controls {
         private void ClearSelectedItem(int index) {
             if (itemsChecked.ContainsKey(index))
                 itemsChecked.Remove(index);
+            // The checked states of the later items move down one index with their items.
+            for (int i = index + 1; i <= items.Count; i++) {
+                if (itemsChecked.ContainsKey(i)) {
+                    itemsChecked[i - 1] = itemsChecked[i];
+                    itemsChecked.Remove(i);
+                }
+            }
         }
 
         protected override void OnMouseWheel(MouseEventArgs e) {

@@ -45,6 +45,14 @@ namespace BelreTo.Controls
 
         private IContainer components;
 
+        public TwTrackBar()
+        {
+            defaultSize = new Size(166, DefaultHeight);
+            maxValue = 100;
+            valueChangedEventDelegates = new EventHandlerList();
+            InitializeComponent();
+        }
+
         [Description("")]
         [Category("Behavior")]
         public int MinValue
@@ -365,13 +373,6 @@ namespace BelreTo.Controls
                 components.Dispose();
             }
             base.Dispose(disposing);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public TwTrackBar()
-        {
-            valueChangedEventDelegates = new EventHandlerList();
-            InitializeComponent();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
