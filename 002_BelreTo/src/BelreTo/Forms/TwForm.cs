@@ -200,6 +200,8 @@ namespace BelreTo.Forms
 
 			this.iconBox.Visible = this.ShowIcon;
 			this.updateTitleLayout();
+			// Auto scaling in base.OnLoad resizes the content too; it is fitted under the title again.
+			this.updateLayout();
 			this.minimizeButton.Visible = this.MinimizeBox;
 			this.minimizeButton.Enabled = this.MinimizeBox;
 			this.maxRestoreButton.Visible = this.MaximizeBox;
