@@ -65,7 +65,7 @@ namespace Traversal.Tests
             Assert.True(image.Width == 64 && pixel == Color.Red.ToArgb() || image.Width == 32 && pixel == Color.Blue.ToArgb());
         }
 
-        [Fact(Skip = "Segfaults in libgdiplus (XGetGeometry) during VideoExamDialog.Show under Xvfb; not resolved yet")]
+        [Fact]
         public void CameraWindowListsOpensCollapsesAndCapturesThroughTheDirectXControl()
         {
             var store = SettingsXmlStore.Create();
@@ -85,7 +85,7 @@ namespace Traversal.Tests
                 window.OnImageCaptured += (s, e) =>
                 {
                     SessionStore.GetInstance().SaveImage((Bitmap)e.Data);
-                    strip.Invoke((MethodInvoker)delegate { strip.AddImage((Bitmap)e.Data); });
+                    window.Invoke((MethodInvoker)delegate { strip.AddImage((Bitmap)e.Data); });
                 };
                 window.Show();
 
@@ -100,12 +100,12 @@ namespace Traversal.Tests
                 Assert.True(Pump(() => strip.Items.Count == 1));
                 AssertIsAFrame(strip.Items[0].GetOrginalBitmap());
 
+                Field<TwButton>(window, "StopButton").PerformClick();
+                Assert.Null(control.GetType().GetField("cycler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control));
+
                 Field<Button>(window, "VideoCollapseButton").PerformClick();
                 Assert.True(window.IsCollapsed);
                 Assert.True(SettingsXmlStore.Create().TabSection.CameraDialogCollapsed);
-
-                Field<TwButton>(window, "StopButton").PerformClick();
-                Assert.Null(control.GetType().GetField("cycler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control));
 
                 // A throwaway control (settings dialog) gets its own manager.
                 using (var other = new DxCameraControl())
@@ -134,7 +134,7 @@ namespace Traversal.Tests
             Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)still).GetPixel(1, 1).ToArgb());
         }
 
-        [Fact(Skip = "TryCaptureImage returns false under the test runner; cause not traced yet")]
+        [Fact]
         public void HiddenModeCapturesOneImageAndImportsIt()
         {
             var store = SettingsXmlStore.Create();

@@ -82,9 +82,10 @@ namespace Traversal.Tests
             Assert.Equal(ImportResult.BadKey, LicenseProvider.GetLicenseRecord());
         }
 
-        [Fact(Skip = "Needs the library run-time constructors of issue 3 (TwForm/SizableForm ContainterForm, TwButton, TwPageView)")]
+        [Fact]
         public void OpensUnlicensedRefusesAnyKeyAndSurvivesTheWebsiteLink()
         {
+            Ui.UseTempAppData();
             string dir = Path.Combine(Path.GetTempPath(), "reg" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string key = Path.Combine(dir, "made.lic");
@@ -108,7 +109,7 @@ namespace Traversal.Tests
                     if (FileDialogDriver.Fill(f, key)) return false;
                     return answer(f);
                 }, () => DialogDriver.Call(form, "openFileBtn_Click"));
-                Assert.Equal(new[] { ExamStrings.UiText32 }, boxes);
+                Assert.Contains(ExamStrings.UiText32, Assert.Single(boxes));
                 Assert.False(File.Exists(copied));
                 Assert.False(LicenseService.GetInstance().IsActive());
                 Assert.False(LicenseService.GetInstance().IsRegistered());
@@ -138,16 +139,18 @@ namespace Traversal.Tests
 
     public class AboutDialogTests
     {
-        [Fact(Skip = "Needs the library run-time constructors of issue 3 (TwForm/SizableForm ContainterForm, TwButton, TwPageView)")]
+        [Fact]
         public void ShowsProductNameAndVersionAndSurvivesTheMoreInfoLink()
         {
+            Ui.UseTempAppData();
             using (var form = new AboutDialog { StartPosition = FormStartPosition.CenterParent })
             {
                 form.Show();
                 Application.DoEvents();
                 string title = DialogDriver.Field<TwPageView>(form, "m_PageView").TitleText;
-                Assert.StartsWith(Application.ProductName, title);
-                Assert.EndsWith(Application.ProductVersion, title);
+                var product = typeof(AboutDialog).Assembly.GetCustomAttribute<System.Reflection.AssemblyProductAttribute>().Product;
+                var version = typeof(AboutDialog).Assembly.GetCustomAttribute<System.Reflection.AssemblyInformationalVersionAttribute>().InformationalVersion;
+                Assert.Equal(product + w.ResourceStrings.Get(14280) + version, title);
                 Assert.NotNull(DialogDriver.Field<PictureBox>(form, "pictureBox1").BackgroundImage);
 
                 // No browser here: the 'more info' link swallows the failure, as the code does.

@@ -8,7 +8,6 @@ namespace JoystickInput
     using System.Windows.Forms;
 
     using ExamResources;
-    using w;
 
     using SharpDX.DirectInput;
 
