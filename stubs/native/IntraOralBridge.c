@@ -6,7 +6,7 @@
  * reports it ready when the folder holds image files. StartCapture arms the sensor: each image
  * file of the folder (in byte order of the names) is an exposure, delivered in turn as its
  * encoded bytes, on a worker thread, through the callback set with SetImageReceivedCallback;
- * Cancel drops the exposures not delivered yet. Log lines go
+ * Cancel drops the exposures not delivered yet and leaves the sensor idle. Log lines go
  * to the callback set with SetLogCallback as UTF-16 text (what Mono passes for LPWStr).
  *
  * The sensor list and sensor information are SAFEARRAYs of strings on Windows; this bridge has
@@ -286,6 +286,8 @@ void Cancel(void)
     cancel_requested = 1;
     pthread_mutex_unlock(&bridge_lock);
     join_worker();
+    /* A cancelled sensor is disarmed: back to idle until the next StartCapture. */
+    set_state(STATE_IDLE);
 }
 
 void CheckSensor(void)

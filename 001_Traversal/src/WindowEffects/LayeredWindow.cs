@@ -37,11 +37,19 @@ namespace WindowEffects
         /// </summary>
         internal static void SetOpacity(IntPtr handle, int opacity)
         {
-            // Other extended styles are kept by ORing the layered flag into the current value
-            // rather than replacing it.
-            SetWindowLong(handle, -20, GetWindowLong(handle, -20) | 0x00080000U);
-            // The flag 2 selects alpha blending, so the colour key argument is ignored.
-            SetLayeredWindowAttributes(handle, 0U, (byte)opacity, 2U);
+            try
+            {
+                // Other extended styles are kept by ORing the layered flag into the current value
+                // rather than replacing it.
+                SetWindowLong(handle, -20, GetWindowLong(handle, -20) | 0x00080000U);
+                // The flag 2 selects alpha blending, so the colour key argument is ignored.
+                SetLayeredWindowAttributes(handle, 0U, (byte)opacity, 2U);
+            }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            {
+                // No user32 (Mono): the form's own opacity gives the same whole-window alpha.
+                ((System.Windows.Forms.Form)System.Windows.Forms.Control.FromHandle(handle)).Opacity = (byte)opacity / 255.0;
+            }
         }
         #endregion Public Methods and Operators
     }

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using BelreTo.Controls;
+using BelreTo.Forms;
+using IntraOralCapture;
+using MivaToMain.Dialogs;
+using MivaToNS;
+using MivaToNS.Persistence;
+using Xunit;
+
+namespace Traversal.Tests
+{
+    /// <summary>The main window as Program creates it: new TwainCapture(preShow), then shown.</summary>
+    public class MainWindowTests
+    {
+        private static SettingsXmlStore Settings(Action<SettingsXmlStore> change)
+        {
+            Ui.UseTempAppData();
+            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", null);
+            Environment.SetEnvironmentVariable("TRAVERSAL_CAMERA_DIR", null);
+            var store = SettingsXmlStore.Create();
+            change(store);
+            store.SaveSettings();
+            return store;
+        }
+
+        private static MivaToNS.TwainCapture Open(DialogSwitch preShow = DialogSwitch.None)
+        {
+            var form = new MivaToNS.TwainCapture(preShow);
+            form.Show();
+            Ui.Pump(() => false, 300);
+            return form;
+        }
+
+        private static Control SideButton(Form form, string key)
+        {
+            return DialogDriver.All(form).OfType<TwFlatButton>().Single(b => key.Equals(b.Tag));
+        }
+
+        [Fact]
+        public void OpensOnTheDefaultTabRestoresTheSideBarSwitchesTabsAndSavesTheLastTab()
+        {
+            Settings(s => { s.TabSection.DefaultTab = "Existing Exam"; s.TabSection.SideBarCollapsed = true; });
+            using (var form = Open())
+            {
+                Assert.Equal(new[] { "CameraTab", "ExamTab", "MountTab" }, form.FlatTabControl.TabPages.Cast<TabPage>().Select(p => p.Name));
+                Assert.Equal("ExamTab", form.FlatTabControl.SelectedTab.Name);
+                Assert.Equal("Image Capture", form.Title);
+                Assert.True(form.IsSideBarCollapsed);
+                Assert.Equal(4, DialogDriver.All(form).OfType<TwFlatButton>().Count(b => b.Text == "" && b.Tag is string && ((string)b.Tag).EndsWith("Button")));
+
+                form.CollapseSideBar(false);
+                Assert.False(SettingsXmlStore.Create().TabSection.SideBarCollapsed);
+
+                ((Button)SideButton(form, "MountTab")).PerformClick();
+                Assert.Equal("MountTab", form.FlatTabControl.SelectedTab.Name);
+                form.Close();
+            }
+            Assert.Equal("Exam Template", SettingsXmlStore.Create().TabSection.LastUsed);
+        }
+
+        [Fact]
+        public void TheCallersTabWinsAndLeavingAnXRayTabDisarmsTheSensor()
+        {
+            Settings(s => s.TabSection.DefaultTab = "Camera");
+            string sensor = Path.Combine(Path.GetTempPath(), "sensor-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sensor);
+            using (var image = new Bitmap(30, 20)) image.Save(Path.Combine(sensor, "a.png"), ImageFormat.Png);
+            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
+            using (var form = Open(DialogSwitch.XRay))
+            {
+                Assert.Equal("ExamTab", form.FlatTabControl.SelectedTab.Name);
+                Assert.True(Ui.Pump(() => SensorBridge.GetState() == SensorBridge.StateReady));
+                form.FlatTabControl.SelectTab("MountTab");
+                Assert.Equal(SensorBridge.StateIdle, SensorBridge.GetState());
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void SideButtonsOpenTheDialogsAndReportWhatCannotBeOpened()
+        {
+            Settings(s => { s.TabSection.DefaultTab = "Existing Exam"; s.CameraSection.UseHardwareAcceleration = true; });
+            using (var form = Open())
+            {
+                var opened = new List<Type>();
+                var boxes = new List<string>();
+                var box = DialogDriver.Boxes(boxes);
+                foreach (string key in new[] { "SettingsButton", "AboutButton", "RegisterButton", "WebsiteButton" })
+                    DialogDriver.Answering(f => { opened.Add(f.GetType()); return box(f) || f is TwForm; },
+                        () => ((Button)SideButton(form, key)).PerformClick());
+                Assert.Equal(new[] { typeof(SettingDialog), typeof(AboutDialog), typeof(RegistrationDialog), typeof(TwMessageBox) }, opened.Distinct());
+                Assert.Contains(ExamResources.ExamStrings.UiText09, Assert.Single(boxes));
+                Assert.True(form.Visible);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void TranslatesFromTheLanguageFileAndAppliesTransparency()
+        {
+            Settings(s => { s.GeneralSection.Language = "MainWindowTest"; s.TabSection.EnableTransparency = true; s.TabSection.TransparencyAlpha = 204; s.TabSection.DefaultTab = "Existing Exam"; });
+            string dir = Path.GetDirectoryName(new Uri(typeof(MivaToNS.TwainCapture).Assembly.CodeBase).LocalPath);
+            File.WriteAllText(Path.Combine(dir, "MainWindowTest.lang"),
+                "<Resource><langString key=\"Image Capture\" value=\"Bildaufnahme\" /><langString key=\"Exam Template\" value=\"Vorlage\" /></Resource>");
+            using (var form = Open())
+            {
+                Assert.Equal("Bildaufnahme", form.Title);
+                Assert.Equal("Vorlage", form.FlatTabControl.TabPages["MountTab"].Text);
+                Assert.Equal(0.8, form.Opacity, 2);
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void MessageCode67CapturesIntoTheThumbnailsWhileTheCameraTabIsShown()
+        {
+            Settings(s => { s.CameraSection.UseHardwareAcceleration = true; s.TabSection.DefaultTab = "Camera"; });
+            string camera = Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(camera);
+            using (var image = new Bitmap(64, 48))
+            {
+                using (var g = Graphics.FromImage(image)) g.Clear(Color.Red);
+                image.Save(Path.Combine(camera, "frame.png"), ImageFormat.Png);
+            }
+            Environment.SetEnvironmentVariable("TRAVERSAL_CAMERA_DIR", camera);
+            using (var form = Open())
+            {
+                var thumbnails = DialogDriver.Field<TwImageListView>(form, "thumbnailList");
+                Assert.True(Ui.Pump(() => DialogDriver.Field<VideoExamDialog>(form, "livingWindow")?.Visible == true));
+                Ui.Call(form, "TwainSource_MessageReceived", 66);
+                Ui.Call(form, "TwainSource_MessageReceived", 67);
+                Assert.True(Ui.Pump(() => thumbnails.Items.Count > 0));
+                Assert.Single(thumbnails.Items);
+                Assert.Equal(Color.Red.ToArgb(), thumbnails.Items[0].GetOrginalBitmap().GetPixel(10, 10).ToArgb());
+
+                // Closing imports the thumbnails, after asking.
+                var boxes = new List<string>();
+                DialogDriver.Answering(f => { f.DialogResult = DialogResult.OK; return DialogDriver.Boxes(boxes)(f); }, form.Close);
+                Assert.Single(boxes);
+            }
+            string folder = Storage.ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
+            Assert.Single(Directory.GetFiles(folder));
+        }
+    }
+}
