@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ExamComponents.CustomControl;
+using ImageTransformViews;
+using MivaToNS;
 using MivaToMain.Tabs.XRayExam;
 using Xunit;
 
@@ -12,10 +15,113 @@ namespace Traversal.Tests
 {
     public class XRayTests
     {
+        /// <summary>Fills the sensor stand-in's folder with the given number of pictures.</summary>
+        private static void Sensor(int pictures)
+        {
+            string sensor = Path.Combine(Path.GetTempPath(), "sensor-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sensor);
+            for (int i = 0; i < pictures; i++)
+                new Bitmap(60, 40).Save(Path.Combine(sensor, i + ".png"), ImageFormat.Png);
+            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
+        }
+
+        /// <summary>Runs the action, closing the ruler windows it opens; returns how many opened.</summary>
+        private static int Rulers(Action action)
+        {
+            int opened = 0;
+            DialogDriver.Answering(f => f is RulerView && ++opened > 0, action);
+            return opened;
+        }
+
+        [Fact]
+        public void ExistingExamListsTheSensorImagesOpensTheRulerAndClears()
+        {
+            Ui.UseTempAppData();
+            Sensor(2);
+            using (var form = new Form { Size = new Size(600, 500) })
+            {
+                var exam = new XRayControl { Dock = DockStyle.Fill, Visible = false };
+                form.Controls.Add(exam);
+                form.Show();
+                exam.Visible = true;
+                Assert.True(Ui.Pump(() => exam.GetCapturedImages().Count == 2));
+                exam.CancelSensor();
+
+                var view = Ui.Get<ImageTransformPageView>(exam, "pageView");
+                var box = DialogDriver.All(view).OfType<PictureBox>().First(b => b.Name.StartsWith(BelreTo.Utils.Pdf.ImageFilePrefix));
+                Assert.Equal(1, Rulers(() => Ui.Call(view, "ImageBox_DoubleClick", box, EventArgs.Empty)));
+                // What a right-click sets before the (blocking) menu opens; its first item opens the ruler.
+                typeof(ContextMenu).GetField("src_control", Ui.Any).SetValue(box.ContextMenu, box);
+                Assert.Equal(1, Rulers(() => box.ContextMenu.MenuItems[0].PerformClick()));
+
+                // Import All, as the main window calls it with the X-ray NoPrompt setting.
+                Assert.Equal(2, Import(exam.GetCapturedImages()));
+                exam.ClearCapturedImages();
+                Assert.Empty(exam.GetCapturedImages());
+            }
+        }
+
+        /// <summary>Right-clicks the control (WM_CONTEXTMENU): its menu strip opens with it as the source.</summary>
+        private static ContextMenuStrip RightClick(Control c)
+        {
+            Point p = c.PointToScreen(new Point(5, 5));
+            Ui.Call(c, "WndProc", Message.Create(c.Handle, 0x7B, c.Handle, (IntPtr)((p.Y << 16) | p.X)));
+            return c.ContextMenuStrip;
+        }
+
+        /// <summary>Imports as Import All does without a prompt; returns how many files were written.</summary>
+        private static int Import(List<BelreTo.Data.StorageItem> items)
+        {
+            var files = Storage.StorageImporter.GetInstance().Import(items, MivaTo.Helper.GetUserDataFolder(), true);
+            return files.Count(File.Exists);
+        }
+
+        [Fact]
+        public void TemplateSlotsTurnSkipClearOpenTheRulerAndImportWithTheComposite()
+        {
+            Ui.UseTempAppData();
+            Sensor(0); // the sensor the shown tab arms delivers nothing here
+            var store = MivaToNS.Persistence.SettingsXmlStore.Create();
+            store.XRaySection.GenerateCompositeImage = true;
+            store.SaveSettings();
+            using (var form = new Form { Size = new Size(400, 400) })
+            {
+                var mount = new XRayMountControl { Dock = DockStyle.Fill };
+                form.Controls.Add(mount);
+                form.Show();
+                mount.templateBox.SelectedItem = "Bitewings.xml";
+                var slots = mount.preview.Controls.OfType<ExamPictureBox>().ToList();
+                Assert.Equal(new[] { "Left", "Right" }, slots.Select(b => b.Name));
+                Assert.All(slots, b => Assert.NotNull(b.BackgroundImage));
+
+                // A landscape capture fills the plain slot as is and the rotated one turned.
+                Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
+                Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
+                Assert.True(slots[0].Image.Width > slots[0].Image.Height);
+                Assert.True(slots[1].Image.Width < slots[1].Image.Height);
+
+                // Menu: the second item clears the first slot, the first item opens the ruler.
+                RightClick(slots[0]).Items[1].PerformClick();
+                Assert.Null(slots[0].OriginalImage);
+                var menu = RightClick(slots[1]);
+                Assert.Equal(1, Rulers(() => menu.Items[0].PerformClick()));
+                menu.Close();
+
+                // A click marks the emptied slot to skip: no slot is free for the next capture.
+                Ui.Call(mount.preview, "New_ForEditContainer_Click", slots[0], EventArgs.Empty);
+                Assert.True(slots[0].IsDirty);
+                Assert.False(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
+
+                // One file per slot, then the composite.
+                Assert.Equal(3, Import(mount.GetImagesToImport()));
+            }
+        }
+
         [Fact]
         public void CompositeOfNarrowCapturesAndBlankSlotsKeepTheCaptureOrientation()
         {
             Ui.UseTempAppData();
+            Sensor(0); // the sensor the shown tab arms delivers nothing here
             var store = MivaToNS.Persistence.SettingsXmlStore.Create();
             store.XRaySection.GenerateCompositeImage = true;
             store.SaveSettings();
@@ -39,12 +145,7 @@ namespace Traversal.Tests
         public void TemplateSlotsFillFromTheSensorInOrder()
         {
             Ui.UseTempAppData();
-            string sensor = Path.Combine(Path.GetTempPath(), "sensor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(sensor);
-            new Bitmap(60, 40).Save(Path.Combine(sensor, "a.png"), ImageFormat.Png);
-            new Bitmap(60, 40).Save(Path.Combine(sensor, "b.png"), ImageFormat.Png);
-            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
-
+            Sensor(2);
             using (var form = new Form { Size = new Size(400, 400) })
             {
                 var mount = new XRayMountControl { Dock = DockStyle.Fill, Visible = false };

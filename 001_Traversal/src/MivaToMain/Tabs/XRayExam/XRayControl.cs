@@ -26,7 +26,7 @@ namespace MivaToMain.Tabs.XRayExam
 
         public XRayControl()
         {
-            pageView = new ImageTransformPageView { Dock = DockStyle.Fill, DocumentManager = DocumentManager2.Instance() };
+            pageView = new ImageTransformPageView { Dock = DockStyle.Fill, DocumentManager = DocumentManager2.Instance(), EnableImageTransformMenu = true };
             Controls.Add(pageView);
             imageReceived = OnImageReceived;
             VisibleChanged += (s, e) => { if (Visible) ArmSensor(); };
