@@ -74,7 +74,9 @@ namespace Traversal.Tests
         {
             var session = SessionStore.GetInstance();
             string folder = session.GetTempFolder();
-            DateTime start = DateTime.UtcNow.AddSeconds(-2);
+            int counter = Ui.Get<int>(session, "imageCounter");
+            var saved = new[] { counter, counter + 1 }.Select(n => Path.Combine(folder, "s38280" + n)).ToList();
+            saved.ForEach(File.Delete);
             using (var bitmap = new Bitmap(24, 16))
             {
                 session.SaveImage(bitmap);
@@ -83,8 +85,7 @@ namespace Traversal.Tests
             string line = "core test " + Guid.NewGuid();
             session.LogMessage(line);
 
-            var saved = Directory.GetFiles(folder, "s38280*").Where(f => File.GetLastWriteTimeUtc(f) >= start).ToList();
-            Assert.Equal(2, saved.Count);
+            Assert.All(saved, f => Assert.True(File.Exists(f)));
             using (var image = Image.FromFile(saved[0]))
                 Assert.Equal(new Size(24, 16), image.Size);
             Assert.Contains(line, File.ReadAllText(Path.Combine(folder, "s38252")));
