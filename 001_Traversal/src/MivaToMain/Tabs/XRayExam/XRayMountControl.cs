@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using BelreTo.Controls;
 using BelreTo.Data;
 using ExamComponents;
 using ExamLayout;
-using IntraOralCapture;
 
 namespace MivaToMain.Tabs.XRayExam
 {
@@ -16,14 +13,10 @@ namespace MivaToMain.Tabs.XRayExam
     /// 'Exam Template' tab: the chosen template's layout; each image the sensor delivers fills the
     /// next free slot.
     /// </summary>
-    public class XRayMountControl : UserControl
+    public class XRayMountControl : SensorTab
     {
-        public TwFlatButton ImportAllButton { get; set; }
-
         internal readonly ComboBox templateBox;
         internal readonly ExamPreview preview;
-        // Kept referenced for as long as the bridge may call it.
-        private readonly SensorBridge.ImageReceivedCallback imageReceived;
 
         public XRayMountControl()
         {
@@ -35,8 +28,6 @@ namespace MivaToMain.Tabs.XRayExam
                 foreach (string file in Directory.GetFiles(TemplateFolder, "*.xml"))
                     templateBox.Items.Add(Path.GetFileName(file));
             templateBox.SelectedIndexChanged += (s, e) => LoadTemplate();
-            imageReceived = OnImageReceived;
-            VisibleChanged += (s, e) => { if (Visible) ArmSensor(); };
         }
 
         private static string TemplateFolder
@@ -58,25 +49,9 @@ namespace MivaToMain.Tabs.XRayExam
                 LoadTemplate();
         }
 
-        private void ArmSensor()
+        protected override void AddCapture(Bitmap image)
         {
-            SensorBridge.SetImageReceivedCallback(imageReceived);
-            SensorBridge.Instance().BeginCapture(0, 0, Handle);
-        }
-
-        private void OnImageReceived(IntPtr imageBuffer, int imageSize)
-        {
-            // An image that arrives after the tab's window is gone has nowhere to go.
-            if (!IsHandleCreated)
-                return;
-            byte[] data = new byte[imageSize];
-            Marshal.Copy(imageBuffer, data, 0, imageSize);
-            BeginInvoke(new Action(() => preview.ApplyImageToPages(new Bitmap(new MemoryStream(data)))));
-        }
-
-        public void CancelSensor()
-        {
-            SensorBridge.CancelCapture();
+            preview.ApplyImageToPages(image);
         }
 
         public List<StorageItem> GetImagesToImport()
