@@ -75,7 +75,8 @@ namespace Traversal.Tests
             using (var form = Open(DialogSwitch.XRay))
             {
                 Assert.Equal("ExamTab", form.FlatTabControl.SelectedTab.Name);
-                Assert.True(Ui.Pump(() => SensorBridge.GetState() == SensorBridge.StateReady));
+                var exam = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayControl>(form, "Template");
+                Assert.True(Ui.Pump(() => exam.GetCapturedImages().Count == 1));
                 form.FlatTabControl.SelectTab("MountTab");
                 Assert.Equal(SensorBridge.StateIdle, SensorBridge.GetState());
                 form.Close();

@@ -4,9 +4,10 @@
  *
  * The sensor is the folder named by the environment variable TRAVERSAL_SENSOR_DIR. CheckSensor
  * reports it ready when the folder holds image files. StartCapture arms the sensor: each image
- * file of the folder (in byte order of the names) is an exposure, delivered in turn as its
- * encoded bytes, on a worker thread, through the callback set with SetImageReceivedCallback;
- * Cancel drops the exposures not delivered yet and leaves the sensor idle. Log lines go
+ * file of the folder (in byte order of the names) is an exposure, delivered once, in turn, as its
+ * encoded bytes, on a worker thread, through the callback set with SetImageReceivedCallback; when
+ * all have been delivered the armed sensor waits. Cancel drops the exposures not delivered yet
+ * (the next StartCapture delivers them) and leaves the sensor idle. Log lines go
  * to the callback set with SetLogCallback as UTF-16 text (what Mono passes for LPWStr).
  *
  * The sensor list and sensor information are SAFEARRAYs of strings on Windows; this bridge has
@@ -44,6 +45,9 @@ static int state = STATE_IDLE;
 static pthread_t worker;
 static int worker_running;
 static int cancel_requested;
+/* The folder whose exposures are being delivered, and how many of them have been. */
+static char exposed_folder[4096];
+static size_t exposed;
 
 static const char *const image_extensions[] = { ".bmp", ".png", ".jpg", ".jpeg", ".gif", ".tif", ".tiff", NULL };
 
@@ -235,6 +239,9 @@ static void *capture_worker(void *argument)
             callback(data, (int)size);
         }
         free(data);
+        pthread_mutex_lock(&bridge_lock);
+        exposed++;
+        pthread_mutex_unlock(&bridge_lock);
     }
 
     set_state(STATE_READY);
@@ -358,6 +365,22 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
         return;
     }
 
+    pthread_mutex_lock(&bridge_lock);
+    if (strcmp(exposed_folder, folder) != 0)
+    {
+        snprintf(exposed_folder, sizeof exposed_folder, "%s", folder);
+        exposed = 0;
+    }
+    size_t first = exposed;
+    pthread_mutex_unlock(&bridge_lock);
+    if (first >= count)
+    {
+        free_names(names, count);
+        write_log("Armed: waiting for an exposure");
+        set_state(STATE_CAPTURING);
+        return;
+    }
+
     struct capture_job *job = malloc(sizeof *job);
     if (job == NULL)
     {
@@ -367,15 +390,15 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     }
     job->count = 0;
     job->paths = malloc(count * sizeof(char *));
-    for (size_t i = 0; job->paths != NULL && i < count; i++)
+    for (size_t i = first; job->paths != NULL && i < count; i++)
     {
         size_t length = strlen(folder) + 1 + strlen(names[i]) + 1;
-        job->paths[i] = malloc(length);
-        if (job->paths[i] == NULL)
+        job->paths[job->count] = malloc(length);
+        if (job->paths[job->count] == NULL)
         {
             break;
         }
-        snprintf(job->paths[i], length, "%s/%s", folder, names[i]);
+        snprintf(job->paths[job->count], length, "%s/%s", folder, names[i]);
         job->count++;
     }
     free_names(names, count);
