@@ -177,20 +177,5 @@ namespace Traversal.Tests
                 Assert.False(F<TwButton>(e, "_undoButton").Enabled);
             }
         }
-
-        [Fact]
-        public void OkHandsTheEditBackAndCancelDoesNot()
-        {
-            using (var ok = new ImageEditor(Picture()))
-            using (var cancel = new ImageEditor(Picture()))
-            {
-                Key(ok, Keys.R);
-                Click(ok, "_okButton");
-                Assert.Equal(DialogResult.OK, ok.DialogResult);
-                Assert.Equal(new Size(40, 80), ok.GetPreviewImage().Size);
-                Click(cancel, "_cancelButton");
-                Assert.Equal(DialogResult.Cancel, cancel.DialogResult);
-            }
-        }
     }
 }

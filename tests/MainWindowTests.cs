@@ -118,10 +118,9 @@ namespace Traversal.Tests
             }
         }
 
-        [Fact]
-        public void MessageCode67CapturesIntoTheThumbnailsWhileTheCameraTabIsShown()
+        private static void UseCamera(bool autoImport)
         {
-            Settings(s => { s.CameraSection.UseHardwareAcceleration = true; s.TabSection.DefaultTab = "Camera"; });
+            Settings(s => { s.CameraSection.UseHardwareAcceleration = true; s.CameraSection.UseCaptureAutoImport = autoImport; s.TabSection.DefaultTab = "Camera"; });
             string camera = Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(camera);
             using (var image = new Bitmap(64, 48))
@@ -130,6 +129,24 @@ namespace Traversal.Tests
                 image.Save(Path.Combine(camera, "frame.png"), ImageFormat.Png);
             }
             Environment.SetEnvironmentVariable("TRAVERSAL_CAMERA_DIR", camera);
+        }
+
+        private static string[] Imported()
+        {
+            string folder = Storage.ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
+            return Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
+        }
+
+        private static Func<Form, bool> AnswerOk(List<string> boxes)
+        {
+            return f => { f.DialogResult = DialogResult.OK; return DialogDriver.Boxes(boxes)(f); };
+        }
+
+        [Fact]
+        public void MessageCode67CapturesIntoTheThumbnailsAndClosingImportsThem()
+        {
+            UseCamera(false);
+            var boxes = new List<string>();
             using (var form = Open())
             {
                 var thumbnails = DialogDriver.Field<TwImageListView>(form, "thumbnailList");
@@ -141,12 +158,53 @@ namespace Traversal.Tests
                 Assert.Equal(Color.Red.ToArgb(), thumbnails.Items[0].GetOrginalBitmap().GetPixel(10, 10).ToArgb());
 
                 // Closing imports the thumbnails, after asking.
-                var boxes = new List<string>();
-                DialogDriver.Answering(f => { f.DialogResult = DialogResult.OK; return DialogDriver.Boxes(boxes)(f); }, form.Close);
-                Assert.Single(boxes);
+                DialogDriver.Answering(AnswerOk(boxes), form.Close);
             }
-            string folder = Storage.ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
-            Assert.Single(Directory.GetFiles(folder));
+            Assert.Single(boxes);
+            Assert.Single(Imported());
+        }
+
+        [Fact]
+        public void WithAutoImportACaptureIsImportedAtOnceAndTheWindowCloses()
+        {
+            UseCamera(true);
+            var boxes = new List<string>();
+            using (var form = Open())
+            {
+                Assert.True(Ui.Pump(() => DialogDriver.Field<VideoExamDialog>(form, "livingWindow")?.Visible == true));
+                DialogDriver.Answering(AnswerOk(boxes), () =>
+                {
+                    Ui.Call(form, "TwainSource_MessageReceived", 67);
+                    Assert.True(Ui.Pump(() => !form.Visible));
+                });
+                Assert.Empty(DialogDriver.Field<TwImageListView>(form, "thumbnailList").Items);
+            }
+            Assert.Single(boxes);
+            using (var image = new Bitmap(Assert.Single(Imported())))
+                Assert.Equal(Color.Red.ToArgb(), image.GetPixel(10, 10).ToArgb());
+        }
+
+        [Fact]
+        public void EditingAThumbnailPutsTheEditedImageBackAndCancelLeavesIt()
+        {
+            Settings(s => s.TabSection.DefaultTab = "Existing Exam");
+            using (var form = Open())
+            {
+                var thumbnails = DialogDriver.Field<TwImageListView>(form, "thumbnailList");
+                thumbnails.AddImage(new Bitmap(80, 40));
+                var item = new TwImageEventArgs(0, thumbnails.Items[0].StorageKey, null);
+                foreach (string button in new[] { "_cancelButton", "_okButton" })
+                    DialogDriver.Answering(f =>
+                    {
+                        if (!(f is ImageEditor)) return false;
+                        Ui.Call(f, "ImageEditor_KeyDown", f, new KeyEventArgs(Keys.R));
+                        DialogDriver.Field<TwButton>(f, button).PerformClick();
+                        return false;
+                    }, () => Ui.Call(form, "thumbnailList_OnItemEditClick", thumbnails, item));
+                // Had Cancel kept the turn, OK would have turned it back.
+                Assert.Equal(new Size(40, 80), thumbnails.Items[0].GetOrginalBitmap().Size);
+                form.Close();
+            }
         }
     }
 }
