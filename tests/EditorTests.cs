@@ -156,7 +156,9 @@ namespace Traversal.Tests
                 Call(e, "imageViewer1_BrushCropEventArgs", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
                 Call(e, "UpdatePreviewImage");
                 Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
-                Click(e, "_undoButton");
+                // Ctrl+Z presses the Undo button, which answers once the window is shown.
+                e.Show();
+                Key(e, Keys.Control | Keys.Z);
                 Assert.Equal(Color.FromArgb(150, 190, 230).ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
             }
         }
