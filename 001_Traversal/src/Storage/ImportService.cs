@@ -39,11 +39,6 @@ namespace Storage
             return instance;
         }
 
-        public int Session
-        {
-            get { return session; }
-        }
-
         public bool IsEnded
         {
             get { return ended; }
@@ -91,6 +86,9 @@ namespace Storage
                     MessageBoxButtons.OKCancel, MessageBoxIcon.Question) != DialogResult.OK)
                 return files;
 
+            // An import after the session ended starts the next one.
+            if (ImportService.GetInstance().IsEnded)
+                ImportService.GetInstance().NextSession();
             string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(userDataPath));
             Directory.CreateDirectory(folder);
             foreach (StorageItem item in items)
