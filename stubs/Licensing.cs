@@ -1,9 +1,8 @@
-// Stand-in for the licence toolkit (App.Licensing: LicenseService, License, ImportResult; the
-// older toolkit's Licensing.LicenseManager, Licensing.MachineIdentifier and
-// Protection.LicenseGuard) and for the members of the protector's licence runtime
-// (Licensing.ActivationLicenseProvider) that in-build code calls. It never grants a licence: every
-// key file is refused, nothing is registered or active, no licence entry or feature exists, and no
-// key, setting or date changes that. It only computes the machine code shown for registration.
+// Stand-in for the licence toolkit (App.Licensing: LicenseService, License, ImportResult) and for
+// the members of the protector's licence runtime (Licensing.ActivationLicenseProvider) that
+// in-build code calls. It never grants a licence: every key file is refused, nothing is registered
+// or active, no licence entry or feature exists, and no key, setting or date changes that. It only
+// computes the machine code shown for registration.
 using System;
 using System.Collections;
 using System.IO;
@@ -210,93 +209,11 @@ namespace App.Licensing
 
 namespace Licensing
 {
-    public enum KeyCopyResult
-    {
-        KeyCopyInvalid,
-        KeyCopyRead,
-        KeyCopyAccess,
-        KeyCopyInvalidProduct,
-        KeyCopyOk
-    }
-
-    /// <summary>
-    /// The older toolkit's licence manager: no licence, and every loaded key file refused.
-    /// </summary>
-    public class LicenseManager
-    {
-        private static readonly LicenseManager Instance = new LicenseManager();
-        private KeyCopyResult status = KeyCopyResult.KeyCopyInvalid;
-
-        private LicenseManager()
-        {
-        }
-
-        public static LicenseManager GetInstance()
-        {
-            return Instance;
-        }
-
-        /// <summary>
-        /// Reads a key file and records the outcome: a file that cannot be read gives KeyCopyRead
-        /// (KeyCopyAccess when access is denied), and any file that can be read KeyCopyInvalid.
-        /// </summary>
-        public static void LoadKeyFile(string path)
-        {
-            KeyCopyResult result;
-            try
-            {
-                File.ReadAllBytes(path);
-                result = KeyCopyResult.KeyCopyInvalid;
-            }
-            catch (UnauthorizedAccessException)
-            {
-                result = KeyCopyResult.KeyCopyAccess;
-            }
-            catch (Exception)
-            {
-                result = KeyCopyResult.KeyCopyRead;
-            }
-            lock (Instance)
-            {
-                Instance.status = result;
-            }
-        }
-
-        public KeyCopyResult GetStatus()
-        {
-            lock (this)
-            {
-                return status;
-            }
-        }
-
-        public bool IsLicenseValid()
-        {
-            return false;
-        }
-
-        /// <summary>
-        /// Offering a key file is allowed (it is then refused).
-        /// </summary>
-        public bool IsRegistrationAllowed()
-        {
-            return true;
-        }
-
-        /// <summary>
-        /// The licence's entries (name to value): none.
-        /// </summary>
-        public SortedList GetInfo()
-        {
-            return new SortedList();
-        }
-    }
-
     /// <summary>
     /// The machine code a user quotes to register: six groups of four hexadecimal digits, one per
     /// machine property, "0000" for a property left out.
     /// </summary>
-    public static class MachineIdentifier
+    internal static class MachineIdentifier
     {
         public static string GetMachineId(bool includeName, bool includeSystem, bool includeProcessors, bool includeDomain, bool includeVersion, bool includeDirectory)
         {
@@ -385,25 +302,6 @@ namespace Licensing
                 }
             }
             return true;
-        }
-    }
-}
-
-namespace Protection
-{
-    /// <summary>
-    /// The older toolkit's guard: the (stand-in) licence module is loaded and holds no licence.
-    /// </summary>
-    public static class LicenseGuard
-    {
-        public static bool IsLoaded()
-        {
-            return true;
-        }
-
-        public static string GetMessage()
-        {
-            return "No licence is registered.";
         }
     }
 }

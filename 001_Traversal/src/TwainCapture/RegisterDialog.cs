@@ -200,12 +200,12 @@ namespace TwainCapture
 			// The licence info is fetched from the manager on every pass, so Count and the indexed
 			// lookups always read the same collection; entries whose key contains "InfoHash" are
 			// left out of the list.
-			for(index = 0; index < Licensing.LicenseManager.GetInstance().GetInfo().Count; index++)
+			for(index = 0; index < App.Licensing.LicenseService.GetInstance().GetLicenses().Count; index++)
 			{
-				strName = Licensing.LicenseManager.GetInstance().GetInfo().GetKey(index).ToString();
+				strName = App.Licensing.LicenseService.GetInstance().GetLicenses().GetKey(index).ToString();
 				if (strName.Contains("InfoHash"))
 					continue;
-				strValue = Licensing.LicenseManager.GetInstance().GetInfo().GetByIndex(index).ToString();
+				strValue = App.Licensing.LicenseService.GetInstance().GetLicenses().GetByIndex(index).ToString();
 				m_lstInfo.Items.Add(new ListViewItem(new string[]{strName, strValue}));
 			}
 		}
@@ -217,21 +217,21 @@ namespace TwainCapture
         /// <param name="e"></param>
 		private void RegisterDialog_Load(object sender, System.EventArgs e)
 		{
-            m_edtNo.Text = Licensing.MachineIdentifier.GetMachineId(true, true, true, true, true, true) + " - " + Application.ProductVersion.Replace(".", "");
+            m_edtNo.Text = Licensing.ActivationLicenseProvider.blm(true, true, true, true, true, true) + " - " + Application.ProductVersion.Replace(".", "");
 			this.Text = Application.ProductName + " registration information";
-            // The licence details and the register button are only shown when the guard reports a
-            // loaded licence; otherwise the heading shows the guard's message instead.
-            if (Protection.LicenseGuard.IsLoaded())
+            // The licence details and the register button are only shown for an active licence;
+            // otherwise the heading shows the licence status instead.
+            if (App.Licensing.LicenseService.GetInstance().IsActive())
             {
                 FillInfo();
-                if (Licensing.LicenseManager.GetInstance().IsRegistrationAllowed())
+                if (!App.Licensing.LicenseService.GetInstance().IsRegistered())
                 {
                     m_butRegister.Show();
                 }
             }
             else
             {
-                m_labInfoAbout.Text = Protection.LicenseGuard.GetMessage();
+                m_labInfoAbout.Text = App.Licensing2.LicenseStatus.GetLicenseStatusText();
             }
 		}
 
@@ -246,18 +246,19 @@ namespace TwainCapture
 			{
 				OpenFileDialog fileDialog;
 				string strDir;
-				Licensing.KeyCopyResult eResult;
+				App.Licensing.ImportResult eResult;
 
 				strDir = Path.GetDirectoryName(Application.ExecutablePath);
 				fileDialog = new OpenFileDialog();
 				fileDialog.Filter = string.Format("{0} licence file (*.lic)|*.lic", Application.ProductName);
 				if (fileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 				{
-					Licensing.LicenseManager.LoadKeyFile(fileDialog.FileName);
-					// Either a successful copy status or a valid licence after loading counts as
-					// success, so the file is accepted even if the status alone is not KeyCopyOk.
-					if (Licensing.LicenseManager.GetInstance().GetStatus() == Licensing.KeyCopyResult.KeyCopyOk
-						|| Licensing.LicenseManager.GetInstance().IsLicenseValid())
+					App.Licensing.LicenseService.SetKeyPath(fileDialog.FileName);
+					// Either a successful import or an active licence after loading counts as
+					// success, so the file is accepted even if the result alone is not Success.
+					eResult = App.Licensing.LicenseService.GetInstance().DecodeLicenseFile();
+					if (eResult == App.Licensing.ImportResult.Success
+						|| App.Licensing.LicenseService.GetInstance().IsActive())
 					{
 						// The chosen file is copied next to the executable as the product name
 						// with a .lic extension, overwriting any existing copy.
@@ -272,19 +273,15 @@ namespace TwainCapture
 					{
 						// Each failing status gets its own message, and any status not listed here
 						// falls back to a general one.
-						eResult = Licensing.LicenseManager.GetInstance().GetStatus();
 						switch(eResult)
 						{
-							case Licensing.KeyCopyResult.KeyCopyRead:
+							case App.Licensing.ImportResult.NotFound:
 								MessageBox.Show(string.Format("Read only"));
 								break;
-							case Licensing.KeyCopyResult.KeyCopyAccess:
-								MessageBox.Show("Access denied");
-								break;
-							case Licensing.KeyCopyResult.KeyCopyInvalid:
+							case App.Licensing.ImportResult.BadKey:
 								MessageBox.Show("Not a valid key file");
 								break;
-							case Licensing.KeyCopyResult.KeyCopyInvalidProduct:
+							case App.Licensing.ImportResult.WrongProduct:
 								MessageBox.Show("Key file is for another product");
 								break;
 							default:
