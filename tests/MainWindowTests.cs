@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BelreTo.Controls;
 using BelreTo.Forms;
+using ExamComponents.CustomControl;
 using IntraOralCapture;
 using MivaToMain.Dialogs;
 using MivaToNS;
@@ -204,6 +205,24 @@ namespace Traversal.Tests
                 // Had Cancel kept the turn, OK would have turned it back.
                 Assert.Equal(new Size(40, 80), thumbnails.Items[0].GetOrginalBitmap().Size);
                 form.Close();
+            }
+        }
+
+        [Fact]
+        public void InContinuousModeAnImportClearsBothXRayTabsAndHidesTheWindow()
+        {
+            Settings(s => { s.TabSection.DefaultTab = "Exam Template"; s.XRaySection.NoPrompt = true; });
+            using (var form = Open())
+            {
+                form.IsContinousMode = true;
+                var mount = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
+                mount.templateBox.SelectedItem = "Bitewings.xml";
+                Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
+                Ui.Call(form, "btnImportAll_Click", null, null);
+                Assert.False(form.Visible);
+                Assert.All(mount.preview.Controls.OfType<ExamPictureBox>(), b => Assert.Null(b.OriginalImage));
+                // The import went into the session that has just ended.
+                Assert.NotEmpty(Directory.GetFiles(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()), "*.png", SearchOption.AllDirectories));
             }
         }
     }
