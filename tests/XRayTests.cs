@@ -76,20 +76,27 @@ namespace Traversal.Tests
             return files.Count(File.Exists);
         }
 
-        [Fact]
-        public void TemplateSlotsTurnSkipClearOpenTheRulerAndImportWithTheComposite()
+        /// <summary>The Exam Template tab, shown with the shipped Bitewings template, the composite on.</summary>
+        private static XRayMountControl ShowBitewingsWithComposite(Form form)
         {
             Ui.UseTempAppData();
             Sensor(0); // the sensor the shown tab arms delivers nothing here
             var store = MivaToNS.Persistence.SettingsXmlStore.Create();
             store.XRaySection.GenerateCompositeImage = true;
             store.SaveSettings();
+            var mount = new XRayMountControl { Dock = DockStyle.Fill };
+            form.Controls.Add(mount);
+            form.Show();
+            mount.templateBox.SelectedItem = "Bitewings.xml";
+            return mount;
+        }
+
+        [Fact]
+        public void TemplateSlotsTurnSkipClearOpenTheRulerAndImportWithTheComposite()
+        {
             using (var form = new Form { Size = new Size(400, 400) })
             {
-                var mount = new XRayMountControl { Dock = DockStyle.Fill };
-                form.Controls.Add(mount);
-                form.Show();
-                mount.templateBox.SelectedItem = "Bitewings.xml";
+                var mount = ShowBitewingsWithComposite(form);
                 var slots = mount.preview.Controls.OfType<ExamPictureBox>().ToList();
                 Assert.Equal(new[] { "Left", "Right" }, slots.Select(b => b.Name));
                 Assert.All(slots, b => Assert.NotNull(b.BackgroundImage));
@@ -120,17 +127,9 @@ namespace Traversal.Tests
         [Fact]
         public void CompositeOfNarrowCapturesAndBlankSlotsKeepTheCaptureOrientation()
         {
-            Ui.UseTempAppData();
-            Sensor(0); // the sensor the shown tab arms delivers nothing here
-            var store = MivaToNS.Persistence.SettingsXmlStore.Create();
-            store.XRaySection.GenerateCompositeImage = true;
-            store.SaveSettings();
             using (var form = new Form { Size = new Size(400, 400) })
             {
-                var mount = new XRayMountControl { Dock = DockStyle.Fill };
-                form.Controls.Add(mount);
-                form.Show();
-                mount.templateBox.SelectedItem = "Bitewings.xml";
+                var mount = ShowBitewingsWithComposite(form);
                 // A click marks the first slot to skip, so the capture fills the rotated one.
                 Ui.Call(mount.preview, "New_ForEditContainer_Click", mount.preview.Controls[0], EventArgs.Empty);
                 Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));

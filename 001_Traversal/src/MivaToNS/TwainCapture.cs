@@ -85,11 +85,8 @@ namespace MivaToNS
       private XRayMountControl mountPosition;
       private ImageList sideButtonImageList;
 
-      public TwainCapture()
+      public TwainCapture() : this(DialogSwitch.None)
       {
-         InitializeComponent();
-
-         InitializeForm();
       }
 
       /// <summary>

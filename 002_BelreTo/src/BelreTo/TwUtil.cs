@@ -58,12 +58,12 @@ namespace BelreTo
 
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             /// <summary>
             /// True while a designer hosts the controls.
             /// </summary>
             public static bool IsDesignMode() => System.ComponentModel.LicenseManager.UsageMode == System.ComponentModel.LicenseUsageMode.Designtime;
 
+            [MethodImpl(MethodImplOptions.NoInlining)]
             public static Color GetColorFromHex(string hex) => ColorTranslator.FromHtml(hex.StartsWith("#") ? hex : "#" + hex);
 
             /// <summary>
@@ -134,11 +134,13 @@ namespace BelreTo
                             }
                             catch (EntryPointNotFoundException)
                             {
-                                // No gdi32 (Mono): the screen's resolution is read managed.
-                                _DPIScale = -2;
                             }
-                            screen.ReleaseHdc(hdc);
-                            if (_DPIScale == -2)
+                            finally
+                            {
+                                screen.ReleaseHdc(hdc);
+                            }
+                            // No gdi32 (Mono): the screen's resolution is read managed.
+                            if (_DPIScale == -1)
                                 _DPIScale = screen.DpiX / 96F;
                         }
                     }

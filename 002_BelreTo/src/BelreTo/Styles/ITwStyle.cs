@@ -13,9 +13,7 @@ namespace BelreTo.Styles
         Color GetControlBorderDarkColor();
         Color GetControlHighlightDarkColor();
         Color GetControlDisabledColor();
-        Color GetButtonNormalColor();
         Color GetButtonTextNormalColor();
-        Color GetButtonTextHighlightlColor();
         Color GetSideBarMouseOver();
         Color GetFlatTabPageColor();
         Color GetListItemSelectionColor();
