@@ -65,10 +65,10 @@ namespace Stubs
         }
 
         /// <summary>
-        /// The distinct sizes of the frames, as "WIDTHxHEIGHT", in frame order; files that are not
-        /// readable images are left out.
+        /// The distinct sizes of the frames, as width, separator and height, in frame order; files
+        /// that are not readable images are left out.
         /// </summary>
-        internal static List<string> GetResolutions(string folder)
+        internal static List<string> GetResolutions(string folder, string separator)
         {
             List<string> resolutions = new List<string>();
             foreach (string file in GetFrameFiles(folder))
@@ -78,7 +78,7 @@ namespace Stubs
                     using (FileStream stream = File.OpenRead(file))
                     using (Image image = Image.FromStream(stream, false, false))
                     {
-                        string resolution = FormatResolution(image.Width, image.Height);
+                        string resolution = image.Width + separator + image.Height;
                         if (!resolutions.Contains(resolution))
                         {
                             resolutions.Add(resolution);
@@ -90,11 +90,6 @@ namespace Stubs
                 }
             }
             return resolutions;
-        }
-
-        internal static string FormatResolution(int width, int height)
-        {
-            return width + "x" + height;
         }
 
         /// <summary>

@@ -3,7 +3,8 @@
 // FrameFolder.cs): its image files, in name order, are the frames, cycled at the camera's frame
 // rate. A frame file whose name starts with "still" also stands for a press of the camera's
 // snapshot button: after its live frame the same frame is raised as the still frame. With the
-// variable unset or empty there is no camera.
+// variable unset or empty there is no camera. Its resolutions are written with the program's own
+// (hidden) width-height separator, as the program parses them.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -69,7 +70,8 @@ namespace Touchless.Vision.Camera
         public string Name { get; private set; }
 
         /// <summary>
-        /// The distinct frame sizes of the folder, as "WIDTHxHEIGHT".
+        /// The distinct frame sizes of the folder, written with the separator the program splits
+        /// them on (a hidden string, so its placeholder).
         /// </summary>
         public List<string> SupportedCapturePinResolutions
         {
@@ -132,7 +134,7 @@ namespace Touchless.Vision.Camera
         {
             if (resolutions == null)
             {
-                resolutions = Directory.Exists(folder) ? FrameFolder.GetResolutions(folder) : new List<string>();
+                resolutions = Directory.Exists(folder) ? FrameFolder.GetResolutions(folder, w.ResourceStrings.bfv(38604)) : new List<string>();
             }
             return new List<string>(resolutions);
         }

@@ -51,7 +51,7 @@ namespace TwCameraLib
         public List<string> GetMediaTypeList(string cameraId)
         {
             string folder = FindFolder(cameraId);
-            return folder == null ? new List<string>() : FrameFolder.GetResolutions(folder);
+            return folder == null ? new List<string>() : FrameFolder.GetResolutions(folder, "x");
         }
 
         /// <summary>

@@ -114,23 +114,27 @@ namespace Traversal.Tests
         }
 
         [Fact]
-        public void DirectShowManagerListsLiveAndStillFrames()
+        public void DirectShowManagerListsOnlyListedAttachedCamerasAndTheirFrames()
         {
             var manager = (DirectShowCameraManager)CameraRegistry.GetCameraManager(CameraManagerType.DirectShow, null);
-            // GetDevices fills its camera map, then its filter fails here (no entry assembly for
-            // the install folder under the test runner; no WMI for the USB query under Mono).
-            try { Assert.Empty(manager.GetDevices()); } catch (Exception) { }
+            // The supported-camera list: the stand-in camera, one that is not attached, a comment.
+            string list = MivaTo.Helper.GetInstallDir() + w.ResourceStrings.bfv(38462);
+            Directory.CreateDirectory(Path.GetDirectoryName(list));
+            File.WriteAllLines(list, new[] { "FolderCam;VID_1234&PID_5678;64x48", "OtherCam;VID_9999&PID_0001;", "s38510 FolderCam;VID_1234" });
+            Environment.SetEnvironmentVariable("TRAVERSAL_USB_DEVICES", "USB\\VID_1234&PID_5678\\1;USB\\VID_9999&PID_0002\\1");
+            Assert.Equal(new[] { "FolderCam" }, manager.GetDevices());
+            Environment.SetEnvironmentVariable("TRAVERSAL_USB_DEVICES", null);
+            Assert.Empty(manager.GetDevices());
 
-            Assert.Equal(new[] { "64x48", "32x24" }, manager.GetSources("FolderCam"));
-            Assert.Equal(new[] { "64x48", "32x24" }, manager.GetFormats("FolderCam"));
+            Assert.Equal(new[] { "64s3860448", "32s3860424" }, manager.GetSources("FolderCam"));
+            Assert.Equal(new[] { "64s3860448", "32s3860424" }, manager.GetFormats("FolderCam"));
             Image live = null, still = null;
             manager.OnImageReceived += (s, e) => live = live ?? e.Data;
             manager.OnStillImageCaptured += (s, e) => still = still ?? e.Data;
-            // The resolution separator is a hidden string, so "" (file size) is passed.
-            manager.ApplySettings("FolderCam", "", "");
+            manager.ApplySettings("FolderCam", "32s3860424", "");
             Assert.True(Pump(() => live != null && still != null));
             manager.StopCapture();
-            AssertIsAFrame(live);
+            Assert.Equal(32, live.Width);
             Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)still).GetPixel(1, 1).ToArgb());
         }
 

@@ -148,9 +148,8 @@ namespace Traversal.Tests
                 form.Show();
                 Application.DoEvents();
                 string title = DialogDriver.Field<TwPageView>(form, "m_PageView").TitleText;
-                var product = typeof(AboutDialog).Assembly.GetCustomAttribute<System.Reflection.AssemblyProductAttribute>().Product;
-                var version = typeof(AboutDialog).Assembly.GetCustomAttribute<System.Reflection.AssemblyInformationalVersionAttribute>().InformationalVersion;
-                Assert.Equal(product + w.ResourceStrings.Get(14280) + version, title);
+                // The running program's name and version (here the test runner's).
+                Assert.Equal(Application.ProductName + w.ResourceStrings.Get(14280) + Application.ProductVersion, title);
                 Assert.NotNull(DialogDriver.Field<PictureBox>(form, "pictureBox1").BackgroundImage);
 
                 // No browser here: the 'more info' link swallows the failure, as the code does.

@@ -30,9 +30,8 @@ namespace Traversal.Tests
         }
 
         /// <summary>
-        /// Writes the settings file through the program's store, hardware acceleration on: the
-        /// DirectShow manager looks up the install folder through the entry assembly, which the
-        /// test runner's domain does not have (the program has it, and DirectShow lists no camera).
+        /// Writes the settings file through the program's store, hardware acceleration on (with
+        /// no supported-camera list, DirectShow lists no camera).
         /// </summary>
         private static void Write(Action<SettingsXmlStore> change)
         {
@@ -116,16 +115,21 @@ namespace Traversal.Tests
                 Assert.Equal(new object[] { "64x48", "32x24" }, F<TwComboBox>(form, "comboResList").Items.Cast<object>());
                 F<TwComboBox>(form, "comboResList").SelectedItem = "32x24";
                 Click(F<TwCheckBox>(form, "cbRememberResolution"));
-
-                // Switching the camera manager takes effect after a restart: Save says so.
-                Click(F<TwCheckBox>(form, "checkHardware"));
-                Assert.Contains(ExamStrings.UiText05, Assert.Single(Save(form)));
+                Assert.Empty(Save(form));
             }
             var read = SettingsXmlStore.Create();
-            Assert.False(read.CameraSection.UseHardwareAcceleration);
             Assert.True(read.CameraSection.RememberLastUsedResolution);
             Assert.Equal("SetCam", read.CameraSection.DefaultCamera);
             Assert.Equal("32x24", read.CameraSection.DefaultResolution);
+
+            // Switching the camera manager reloads the page and takes effect after a restart.
+            using (var form = Open())
+            {
+                Click(F<TwCheckBox>(form, "checkHardware"));
+                Assert.Empty(F<TwComboBox>(form, "comboCams").Items);
+                Assert.Contains(ExamStrings.UiText05, Assert.Single(Save(form)));
+            }
+            Assert.False(SettingsXmlStore.Create().CameraSection.UseHardwareAcceleration);
         }
 
         [Fact]
