@@ -133,6 +133,14 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void SaveIsAConfirmButtonInTheProgramsColourScheme()
+        {
+            Write(file => { });
+            using (var form = Open())
+                Assert.Equal(Color.FromArgb(0, 120, 215).ToArgb(), F<TwButton>(form, "btnSave").BackColor.ToArgb());
+        }
+
+        [Fact]
         public void SaveWritesEveryPageAndCancelWritesNothing()
         {
             Write(file => { });

@@ -103,6 +103,7 @@ namespace MivaToNS
         void InitializeCustom()
         {
             InitializeComponent();
+            SetTwStyle(new f.ColorScheme());
             KeyPreview = true;
             _history = new StackWalker();
             _history.OnComplete = Init_Img2;

@@ -139,6 +139,7 @@ namespace MivaToNS
 		public VideoExamDialog()
 		{
 			InitializeComponent();
+			SetTwStyle(new f.ColorScheme());
 			// The designer size and button location are captured before Load can collapse the
 			// panel, so UnCollapse can restore them.
 			defaultSize = Size;

@@ -50,6 +50,7 @@ namespace MivaToMain.Dialogs
         public RegistrationDialog()
         {
             InitializeComponent();
+            SetTwStyle(new f.ColorScheme());
         }
 
         public RegistrationDialog(string message) : this()

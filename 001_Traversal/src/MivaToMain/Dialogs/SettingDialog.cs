@@ -70,6 +70,7 @@ namespace MivaToMain.Dialogs
             onChangeCamsReload = new List<String> { "checkHardware" };
             IsLocalizationEnabled = true;
             InitializeComponent();
+            SetTwStyle(new f.ColorScheme());
         }
 
         public bool IsLocalizationEnabled

@@ -15,6 +15,7 @@ namespace MivaToMain.Measurement
     public CalibrateDialog() : base()
     {
       InitializeComponent();
+      SetTwStyle(new f.ColorScheme());
     }
 
     private void armedButton_Click(object sender, EventArgs e)

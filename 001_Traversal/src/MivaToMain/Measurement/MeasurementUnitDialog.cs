@@ -35,6 +35,7 @@ namespace MivaToMain.Measurement
         public MeasurementUnitDialog()
         {
             this.InitializeComponent();
+            this.SetTwStyle(new f.ColorScheme());
         }
 
         private void BtnOk_Click(object sender, EventArgs e)

@@ -11,6 +11,11 @@ namespace BelreTo.Forms
 		private ITwStyle twStyle = new TwDefaultStyle();
 		private TwLanguageComponent languageComponent;
 		private System.ComponentModel.IContainer components;
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public TwBlankForm()
+		{
+			this.InitializeComponent();
+		}
 		public TwLanguageComponent LanguageComponent
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
