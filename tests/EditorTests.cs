@@ -129,6 +129,31 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void RightDragSelectsInFitMode_CropImageCropsIt_NotWithTheCensorBrush()
+        {
+            using (var e = new ImageEditor(Picture()))
+            {
+                var viewer = F<TwImageView>(e, "imageViewer1");
+                Control box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TwSelectablePictureBox>(viewer.Controls));
+                RightDragOverHalf(box);
+                viewer.PerformCrop();
+                Assert.Equal(new Size(40, 20), e.GetPreviewImage().Size);
+                F<TwToggleSwitch>(e, "_censorToggle").Value = true;
+                RightDragOverHalf(box);
+                Assert.Equal(Rectangle.Empty, viewer.GetSelection());
+            }
+        }
+
+        /// <summary>A right-drag from the corner over half the fitted picture, rounded up.</summary>
+        static void RightDragOverHalf(Control box)
+        {
+            int x = (box.Width + 1) / 2, y = (box.Height + 1) / 2;
+            Mouse.Send(box, 0x204, 0, 0, 2);
+            Mouse.Send(box, 0x200, x, y, 2);
+            Mouse.Send(box, 0x205, x, y, 0);
+        }
+
+        [Fact]
         public void RotateSwapsWidthAndHeight_ZoomWorks()
         {
             using (var e = new ImageEditor(Picture()))

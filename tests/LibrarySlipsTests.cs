@@ -80,6 +80,34 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void ImagePageViewPaintsItsAddItemsTile()
+        {
+            using (var form = new TwForm { Size = new Size(600, 400) })
+            {
+                var view = new TwImagePageView { Dock = DockStyle.Fill, DocumentManager = new MemoryDocuments(), ImageButtonVisible = true };
+                LibraryControlsTests.AddToContent(form, view);
+                Mouse.ShowAndPaint(form).Dispose();
+                Control tile = form.Controls.Find("pictureBoxAddImage", true)[0];
+                using (var painted = new Bitmap(tile.Width, tile.Height))
+                    tile.DrawToBitmap(painted, new Rectangle(Point.Empty, tile.Size));
+            }
+        }
+
+        [Fact]
+        public void ListBoxClearAllDropsTheCheckMarks()
+        {
+            using (var list = new TwListBox())
+            {
+                list.Items = new[] { "a", "b" };
+                list.SetItemsChecked(new[] { 1 }, true);
+                list.ClearAll();
+                list.AddItem("c");
+                list.AddItem("d");
+                Assert.Empty(list.CheckedItems());
+            }
+        }
+
+        [Fact]
         public void ListsKeepPerItemDataOnTheirItems()
         {
             using (var form = new TwForm())

@@ -383,6 +383,17 @@ namespace MivaToNS
             // Each preview pass allocates new full-size bitmaps, so a collection is forced after
             // every refresh.
             GC.Collect();
+            UpdateSelection();
+        }
+
+        /// <summary>
+        /// A right-drag selects (and 'Crop Image' on its menu crops) while the picture is fitted to
+        /// the panel and the censor brush is off: the viewer stops panning and censoring while
+        /// selection is on, and does not pan or zoom in fit mode.
+        /// </summary>
+        void UpdateSelection()
+        {
+            imageViewer1.EnableSelection(_fitToPanelCheckBox.Value && !_censorToggle.Value);
         }
 
         /// <summary>
@@ -393,6 +404,7 @@ namespace MivaToNS
             imageViewer1.FitToPanel = _fitToPanelCheckBox.Value;
             imageViewer1.PerformLayout();
             AdjustDynamicDesign();
+            UpdateSelection();
         }
 
         void imageViewer1_BrushCropEventArgs(object sender, TALBEVANBrushEventArgs e)
@@ -683,6 +695,7 @@ namespace MivaToNS
             // Off uses the default cursor and the off label, on uses the cross cursor and the on
             // label.
             imageViewer1.UseCensorTool = _censorToggle.Value;
+            UpdateSelection();
             if (_censorToggle.Value == false)
             {
                 imageViewer1.SetCursor(System.Windows.Forms.Cursors.Default);

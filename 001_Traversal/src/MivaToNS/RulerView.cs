@@ -128,6 +128,7 @@ namespace MivaToNS
 
         public RulerView(Image image)
         {
+            IsLocalizationEnabled = true;
             InitializeComponent();
             stl = new TwDefaultStyle();
             zoomLevels = new List<int> { 10, 25, 50, 75, 100, 150, 200, 300, 400, 800 };

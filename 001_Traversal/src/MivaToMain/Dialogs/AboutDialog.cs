@@ -32,6 +32,7 @@ namespace MivaToMain.Dialogs
 
         public AboutDialog()
         {
+            IsLocalizationEnabled = true;
             InitializeComponent();
         }
 

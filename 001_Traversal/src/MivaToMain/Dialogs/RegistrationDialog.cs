@@ -49,6 +49,7 @@ namespace MivaToMain.Dialogs
 
         public RegistrationDialog()
         {
+            IsLocalizationEnabled = true;
             InitializeComponent();
         }
 

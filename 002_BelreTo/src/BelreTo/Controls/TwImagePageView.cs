@@ -1590,6 +1590,8 @@ namespace BelreTo.Controls
                                 Locale.GetString("OpenFileDialogFilter.Tiff") + Locale.GetString("OpenFileDialogFilter.TiffFile") + @"|" +
                                 Locale.GetString("OpenFileDialogFilter.Image") + Locale.GetString("OpenFileDialogFilter.ImageFiles");
 
+            _FileNameLabelFont = new Font(TwStyle.GetFontFamily(), 9);
+
             InitializeViewControl();
             InitializeHeaderButton();
         }

@@ -196,6 +196,7 @@ namespace BelreTo.Controls {
 
         public void ClearAll() {
             items.Clear();
+            itemsChecked.Clear();
             selectedIndex = -1;
             verticalScroll.Value = 0;
             horizontalScroll.Value = 0;
