@@ -107,18 +107,24 @@ namespace Traversal.Tests
             Assert.False(documents.ContainsKey(key));
         }
 
-        [Fact]
-        public void ImportWritesEachItemIntoTheSessionFolderAndNextSessionMovesOn()
+        private static List<StorageItem> Items(int count)
         {
-            string appData = NewAppData();
             var documents = DocumentManager2.Instance();
             var items = new List<StorageItem>();
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < count; i++)
             {
                 string key = Guid.NewGuid().ToString();
                 documents.SetObject(key, Png(30 + i, 20));
                 items.Add(new StorageItem(documents, key, null));
             }
+            return items;
+        }
+
+        [Fact]
+        public void ImportWritesEachItemIntoTheSessionFolderAndNextSessionMovesOn()
+        {
+            string appData = NewAppData();
+            var items = Items(2);
             string userData = MivaTo.Helper.GetUserDataFolder();
             string userFolder = Path.GetDirectoryName(userData);
 
@@ -132,6 +138,20 @@ namespace Traversal.Tests
             StorageImporter.GetInstance().Import(items.GetRange(0, 1), userData, true);
             Assert.Single(Directory.GetFiles(second));
             Assert.Equal(2, Directory.GetFiles(first).Length);
+        }
+
+        [Fact]
+        public void ARunsFirstImportFollowsTheHighestSessionFolderOfEarlierRuns()
+        {
+            NewAppData();
+            string userData = MivaTo.Helper.GetUserDataFolder();
+            string userFolder = Path.GetDirectoryName(userData);
+            Directory.CreateDirectory(Path.Combine(userFolder, "Session9"));
+            Directory.CreateDirectory(Path.Combine(userFolder, "Session12"));
+            // A new run starts without an import service.
+            typeof(ImportService).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            string file = Assert.Single(StorageImporter.GetInstance().Import(Items(1), userData, true));
+            Assert.Equal(Path.Combine(userFolder, "Session13"), Path.GetDirectoryName(file));
         }
 
         [Fact]

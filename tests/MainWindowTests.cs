@@ -66,20 +66,35 @@ namespace Traversal.Tests
         }
 
         [Fact]
-        public void TheCallersTabWinsAndLeavingAnXRayTabDisarmsTheSensor()
+        public void TheCallersTabWinsAndEachXRayTabShownTakesTheNextExposure()
         {
-            Settings(s => s.TabSection.DefaultTab = "Camera");
-            string sensor = Path.Combine(Path.GetTempPath(), "sensor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(sensor);
-            using (var image = new Bitmap(30, 20)) image.Save(Path.Combine(sensor, "a.png"), ImageFormat.Png);
-            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
+            Settings(s => { s.TabSection.DefaultTab = "Camera"; s.XRaySection.NoPrompt = true; });
+            string sensor = XRayTests.Sensor(1);
             using (var form = Open(DialogSwitch.XRay))
             {
                 Assert.Equal("ExamTab", form.FlatTabControl.SelectedTab.Name);
                 var exam = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayControl>(form, "Template");
+                var mount = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
                 Assert.True(Ui.Pump(() => exam.GetCapturedImages().Count == 1));
+                new Bitmap(60, 40).Save(Path.Combine(sensor, "1.png"), ImageFormat.Png);
                 form.FlatTabControl.SelectTab("MountTab");
-                Assert.Equal(SensorBridge.StateIdle, SensorBridge.GetState());
+                Assert.True(Ui.Pump(() => mount.GetImagesToImport().Count > 0));
+                new Bitmap(60, 40).Save(Path.Combine(sensor, "2.png"), ImageFormat.Png);
+                form.FlatTabControl.SelectTab("ExamTab");
+                Assert.True(Ui.Pump(() => exam.GetCapturedImages().Count == 2));
+                form.Close();
+            }
+            Assert.Equal(SensorBridge.StateIdle, SensorBridge.GetState());
+        }
+
+        [Fact]
+        public void AnXRayImageEnablesImportAll()
+        {
+            Settings(s => s.XRaySection.NoPrompt = true);
+            XRayTests.Sensor(1);
+            using (var form = Open(DialogSwitch.XRayTemplate))
+            {
+                Assert.True(Ui.Pump(() => DialogDriver.Field<TwFlatButton>(form, "btnImportAll").Enabled));
                 form.Close();
             }
         }

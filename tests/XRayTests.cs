@@ -15,14 +15,15 @@ namespace Traversal.Tests
 {
     public class XRayTests
     {
-        /// <summary>Fills the sensor stand-in's folder with the given number of pictures.</summary>
-        private static void Sensor(int pictures)
+        /// <summary>Fills the sensor stand-in's folder with the given number of pictures; returns the folder.</summary>
+        internal static string Sensor(int pictures)
         {
             string sensor = Path.Combine(Path.GetTempPath(), "sensor-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sensor);
             for (int i = 0; i < pictures; i++)
                 new Bitmap(60, 40).Save(Path.Combine(sensor, i + ".png"), ImageFormat.Png);
             Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
+            return sensor;
         }
 
         /// <summary>Runs the action, closing the ruler windows it opens; returns how many opened.</summary>
@@ -137,6 +138,17 @@ namespace Traversal.Tests
                 // 60 px at 60% is narrower than the 120-wide slot: the composite is still built.
                 Assert.NotNull(mount.preview.RenderCompositeImage());
                 Assert.Equal(3, mount.GetImagesToImport().Count);
+            }
+        }
+
+        [Fact]
+        public void TemplateTabOpensOnItsFirstTemplateReadyForACapture()
+        {
+            Ui.UseTempAppData();
+            using (var mount = new XRayMountControl())
+            {
+                Assert.Equal(0, mount.templateBox.SelectedIndex);
+                Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
             }
         }
 

@@ -198,8 +198,9 @@ namespace MivaTo
 				nHeight = newSize.Height;
 			}
 
-			// The output is always 24bpp RGB whatever the input format, so alpha is dropped.
-			Bitmap result = new Bitmap(nWidth, nHeight, PixelFormat.Format24bppRgb);
+			// The output is always 32bpp RGB without alpha whatever the input format, so alpha is
+			// dropped (Mono's PictureBox does not draw a 24bpp image of its own size).
+			Bitmap result = new Bitmap(nWidth, nHeight, PixelFormat.Format32bppRgb);
 			using (Graphics g = Graphics.FromImage(result))
 				g.DrawImage(b, 0, 0, nWidth, nHeight);
 			GC.Collect();

@@ -988,6 +988,7 @@ namespace MivaToNS
             Helper.DeleteTempFolder();
 
             Template.CancelSensor();
+            mountPosition.CancelSensor();
 
             // The closing import only runs when the user closes the window and doExit is set;
             // hideComponent clears doExit after any import so that closing does not import twice.

@@ -24,13 +24,15 @@ namespace Storage
     }
 
     /// <summary>
-    /// Numbered import sessions: each session's images go into its own folder.
+    /// Numbered import sessions: each session's images go into its own folder. A run's first
+    /// session follows the highest session folder an earlier run left.
     /// </summary>
     class ImportService
     {
         private static ImportService instance;
         private int session = 1;
         private bool ended;
+        private bool started;
 
         public static ImportService GetInstance()
         {
@@ -49,7 +51,24 @@ namespace Storage
         /// </summary>
         public string GetSessionFolder(string folder)
         {
+            if (!started)
+            {
+                started = true;
+                session += HighestSession(folder);
+            }
             return Path.Combine(folder, "Session" + session);
+        }
+
+        private static int HighestSession(string folder)
+        {
+            int highest = 0;
+            foreach (string directory in Directory.GetDirectories(folder, "Session*"))
+            {
+                int number;
+                if (int.TryParse(Path.GetFileName(directory).Substring("Session".Length), out number) && number > highest)
+                    highest = number;
+            }
+            return highest;
         }
 
         public void NextSession()

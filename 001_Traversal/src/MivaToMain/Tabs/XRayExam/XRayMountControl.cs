@@ -28,6 +28,8 @@ namespace MivaToMain.Tabs.XRayExam
                 foreach (string file in Directory.GetFiles(TemplateFolder, "*.xml"))
                     templateBox.Items.Add(Path.GetFileName(file));
             templateBox.SelectedIndexChanged += (s, e) => LoadTemplate();
+            if (templateBox.Items.Count > 0)
+                templateBox.SelectedIndex = 0;
         }
 
         private static string TemplateFolder
