@@ -13,6 +13,9 @@ namespace Traversal.Tests
     /// <summary>The image editor as the main window opens it: new ImageEditor(image), GetPreviewImage() on OK.</summary>
     public class EditorTests
     {
+        // The editor reads the settings when it loads, as in the program, where the app data is set.
+        public EditorTests() { Ui.UseTempAppData(); }
+
         // Left half olive (blue+green+red 330, but green+red+alpha 555), right half light blue, a black dot at (5,5).
         static Bitmap Picture()
         {
