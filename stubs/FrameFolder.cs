@@ -115,7 +115,7 @@ namespace Stubs
     /// Steps through the frame files of a folder on a timer thread, starting with the first file
     /// and wrapping round after the last; the folder is listed again at every step.
     /// </summary>
-    internal sealed class FrameCycler : IDisposable
+    internal sealed class FrameCycler
     {
         private readonly object sync = new object();
         private readonly string folder;
@@ -142,17 +142,6 @@ namespace Stubs
                 lock (sync)
                 {
                     return currentFile;
-                }
-            }
-        }
-
-        internal bool IsRunning
-        {
-            get
-            {
-                lock (sync)
-                {
-                    return timer != null;
                 }
             }
         }
@@ -187,11 +176,6 @@ namespace Stubs
                     Monitor.Wait(sync);
                 }
             }
-        }
-
-        public void Dispose()
-        {
-            Stop();
         }
 
         private void OnTick(object state)

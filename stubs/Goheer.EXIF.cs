@@ -14,16 +14,7 @@ namespace Goheer.EXIF
     {
         private static readonly Dictionary<int, string> TagNames = new Dictionary<int, string>
         {
-            { 0x010E, "ImageDescription" },
-            { 0x010F, "Make" },
-            { 0x0110, "Model" },
             { 0x0112, "Orientation" },
-            { 0x011A, "XResolution" },
-            { 0x011B, "YResolution" },
-            { 0x0128, "ResolutionUnit" },
-            { 0x0131, "Software" },
-            { 0x0132, "DateTime" },
-            { 0x9003, "DateTimeOriginal" },
         };
 
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();

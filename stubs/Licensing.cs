@@ -253,55 +253,23 @@ namespace Licensing
 
     /// <summary>
     /// The members of the protector's licence runtime that in-build code calls: the machine code
-    /// (blm, with bkr choosing whether a computed code may be reused) under a shared lock.
+    /// (blm) under a shared lock.
     /// </summary>
     public static class ActivationLicenseProvider
     {
         public static readonly object SyncRoot = new object();
 
-        private static bool useCachedCode;
-        private static bool[] cachedFlags;
-        private static string cachedCode;
-
         /// <summary>
-        /// Whether blm may return the code computed last for the same properties.
+        /// Whether blm may reuse a code it computed before; the in-build caller passes false, and
+        /// this stand-in computes each code anew.
         /// </summary>
         public static void bkr(bool useCache)
         {
-            lock (SyncRoot)
-            {
-                useCachedCode = useCache;
-            }
         }
 
         public static string blm(bool option1, bool option2, bool option3, bool option4, bool option5, bool option6)
         {
-            bool[] flags = { option1, option2, option3, option4, option5, option6 };
-            lock (SyncRoot)
-            {
-                if (!useCachedCode || cachedCode == null || !SameFlags(flags, cachedFlags))
-                {
-                    cachedCode = MachineIdentifier.GetMachineId(option1, option2, option3, option4, option5, option6);
-                    cachedFlags = flags;
-                }
-                return cachedCode;
-            }
-        }
-
-        private static bool SameFlags(bool[] first, bool[] second)
-        {
-            if (second == null || first.Length != second.Length)
-            {
-                return false;
-            }
-            for (int i = 0; i < first.Length; i++)
-            {
-                if (first[i] != second[i])
-                {
-                    return false;
-                }
-            }
-            return true;
+            return MachineIdentifier.GetMachineId(option1, option2, option3, option4, option5, option6);
         }
     }
 }

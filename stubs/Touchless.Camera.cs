@@ -15,9 +15,6 @@ namespace Touchless.Vision.Contracts
 {
     public interface IFrameSource
     {
-        void StartFrameCapture();
-
-        void StopFrameCapture();
     }
 
     public class Frame
@@ -123,11 +120,6 @@ namespace Touchless.Vision.Camera
         public void Dispose()
         {
             resolutions = null;
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
 
         private List<string> GetResolutions()

@@ -35,7 +35,6 @@ namespace Traversal.Tests
     {
         private readonly Dictionary<string, byte[]> objects = new Dictionary<string, byte[]>();
 
-        public void OpenDocument(string index) { }
         public int GetNumberOfPages(string index) { return 1; }
         public void ReleaseDocument(string index) { }
         public void ExtractPage(string index, int sourcePageIndex, int destPageIndex) { }

@@ -7,16 +7,14 @@
  * file of the folder (in byte order of the names) is an exposure, delivered once, in turn, as its
  * encoded bytes, on a worker thread, through the callback set with SetImageReceivedCallback; when
  * all have been delivered the armed sensor waits. Cancel drops the exposures not delivered yet
- * (the next StartCapture delivers them) and leaves the sensor idle. Log lines go
- * to the callback set with SetLogCallback as UTF-16 text (what Mono passes for LPWStr).
+ * (the next StartCapture delivers them) and leaves the sensor idle.
  *
- * The sensor list and sensor information are SAFEARRAYs of strings on Windows; this bridge has
- * neither and writes a null array. (Mono on Linux does not marshal SAFEARRAY parameters and
- * throws before calling these two.)
+ * The sensor information is a SAFEARRAY of strings on Windows; this bridge has none and
+ * writes a null array. (Mono on Linux does not marshal SAFEARRAY parameters and throws before
+ * calling it.)
  */
 #include <dirent.h>
 #include <pthread.h>
-#include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
@@ -36,11 +34,9 @@
 #define SENSOR_DIR_VARIABLE "TRAVERSAL_SENSOR_DIR"
 
 typedef void (BRIDGE_CALLBACK *image_received_callback)(void *image_buffer, int image_size);
-typedef void (BRIDGE_CALLBACK *log_callback)(const uint16_t *message);
 
 static pthread_mutex_t bridge_lock = PTHREAD_MUTEX_INITIALIZER;
 static image_received_callback image_callback;
-static log_callback message_callback;
 static int state = STATE_IDLE;
 static pthread_t worker;
 static int worker_running;
@@ -50,32 +46,6 @@ static char exposed_folder[4096];
 static size_t exposed;
 
 static const char *const image_extensions[] = { ".bmp", ".png", ".jpg", ".jpeg", ".gif", ".tif", ".tiff", NULL };
-
-static void write_log(const char *text)
-{
-    log_callback callback;
-    pthread_mutex_lock(&bridge_lock);
-    callback = message_callback;
-    pthread_mutex_unlock(&bridge_lock);
-    if (callback == NULL)
-    {
-        return;
-    }
-
-    size_t length = strlen(text);
-    uint16_t *wide = malloc((length + 1) * sizeof(uint16_t));
-    if (wide == NULL)
-    {
-        return;
-    }
-    for (size_t i = 0; i < length; i++)
-    {
-        wide[i] = (unsigned char)text[i];
-    }
-    wide[length] = 0;
-    callback(wide);
-    free(wide);
-}
 
 static int is_image_file(const char *name)
 {
@@ -208,7 +178,6 @@ struct capture_job
 static void *capture_worker(void *argument)
 {
     struct capture_job *job = argument;
-    char line[4200];
 
     for (size_t i = 0; i < job->count; i++)
     {
@@ -216,8 +185,6 @@ static void *capture_worker(void *argument)
         long size = 0;
         if (!read_file(job->paths[i], &data, &size))
         {
-            snprintf(line, sizeof line, "Capture failed: cannot read %s", job->paths[i]);
-            write_log(line);
             continue;
         }
 
@@ -229,11 +196,8 @@ static void *capture_worker(void *argument)
         if (cancelled)
         {
             free(data);
-            write_log("Capture cancelled");
             break;
         }
-        snprintf(line, sizeof line, "Image captured: %s (%ld bytes)", job->paths[i], size);
-        write_log(line);
         if (callback != NULL)
         {
             callback(data, (int)size);
@@ -280,13 +244,6 @@ void SetImageReceivedCallback(image_received_callback callback)
     pthread_mutex_unlock(&bridge_lock);
 }
 
-void SetLogCallback(log_callback callback)
-{
-    pthread_mutex_lock(&bridge_lock);
-    message_callback = callback;
-    pthread_mutex_unlock(&bridge_lock);
-}
-
 void Cancel(void)
 {
     pthread_mutex_lock(&bridge_lock);
@@ -306,11 +263,9 @@ void CheckSensor(void)
 
     if (count == 0)
     {
-        write_log(folder == NULL ? "No sensor: " SENSOR_DIR_VARIABLE " is not set" : "No sensor: the sensor folder holds no image");
         set_state(STATE_ERROR);
         return;
     }
-    write_log("Sensor ready");
     set_state(STATE_READY);
 }
 
@@ -319,14 +274,6 @@ void GetSensorInfo(void **sensor_info_list)
     if (sensor_info_list != NULL)
     {
         *sensor_info_list = NULL;
-    }
-}
-
-void GetSensorList(void **sensor_list)
-{
-    if (sensor_list != NULL)
-    {
-        *sensor_list = NULL;
     }
 }
 
@@ -342,14 +289,12 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
 {
     (void)customer_index;
     (void)hwnd;
-    char line[4200];
 
     pthread_mutex_lock(&bridge_lock);
     int busy = worker_running && state == STATE_CAPTURING;
     pthread_mutex_unlock(&bridge_lock);
     if (busy)
     {
-        write_log("Capture already running");
         return;
     }
     join_worker();
@@ -360,7 +305,6 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     if (count == 0 || sensor_index < 0)
     {
         free_names(names, count);
-        write_log("Capture failed: no sensor");
         set_state(STATE_ERROR);
         return;
     }
@@ -376,7 +320,6 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     if (first >= count)
     {
         free_names(names, count);
-        write_log("Armed: waiting for an exposure");
         set_state(STATE_CAPTURING);
         return;
     }
@@ -403,9 +346,6 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     }
     free_names(names, count);
 
-    snprintf(line, sizeof line, "Capture started on sensor %d", sensor_index);
-    write_log(line);
-
     pthread_mutex_lock(&bridge_lock);
     cancel_requested = 0;
     state = STATE_CAPTURING;
@@ -419,13 +359,4 @@ void StartCapture(int sensor_index, int customer_index, void *hwnd)
     pthread_mutex_unlock(&bridge_lock);
     free_names(job->paths, job->count);
     free(job);
-    write_log("Capture failed: no worker thread");
-}
-
-void OnUserMessage(int code, void *data)
-{
-    (void)data;
-    char line[64];
-    snprintf(line, sizeof line, "User message %d", code);
-    write_log(line);
 }

@@ -115,6 +115,7 @@ namespace Camera
 			cameraControl.StopPreview();
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void StopCapture()
 		{
 			StartCapture();
@@ -160,6 +161,7 @@ namespace Camera
 			}
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CameraCapture(DxCameraControl control)
 		{
 			imageReceivedHandlers = new EventHandlerList();

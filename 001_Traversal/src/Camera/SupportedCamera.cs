@@ -11,13 +11,10 @@ namespace Camera
             string[] fields = line.Split(';');
             Name = fields[0].Trim();
             ID = fields.Length > 1 ? fields[1].Trim() : "";
-            Resolution = fields.Length > 2 ? fields[2].Trim() : "";
         }
 
         public string Name { get; private set; }
 
         public string ID { get; private set; }
-
-        public string Resolution { get; private set; }
     }
 }

@@ -130,7 +130,6 @@ namespace MivaToNS
         {
             IsLocalizationEnabled = true;
             InitializeComponent();
-            stl = new TwDefaultStyle();
             zoomLevels = new List<int> { 10, 25, 50, 75, 100, 150, 200, 300, 400, 800 };
             zoomIndex = zoomLevels.IndexOf(100);
             rulerSteps = new List<float> { 0.1f, 0.25f, 0.5f, 1f, 2f, 2.5f, 5f, 10f, 25f, 50f, 100f, 250f, 500f, 1000f, 2500f, 5000f, 10000f };

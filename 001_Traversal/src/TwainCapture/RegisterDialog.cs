@@ -217,7 +217,7 @@ namespace TwainCapture
         /// <param name="e"></param>
 		private void RegisterDialog_Load(object sender, System.EventArgs e)
 		{
-            m_edtNo.Text = Licensing.ActivationLicenseProvider.blm(true, true, true, true, true, true) + " - " + Application.ProductVersion.Replace(".", "");
+            m_edtNo.Text = App.Licensing.VersionStringBuilder.Build(true, true, true, true, true, true) + " - " + Application.ProductVersion.Replace(".", "");
 			this.Text = Application.ProductName + " registration information";
             // The licence details and the register button are only shown for an active licence;
             // otherwise the heading shows the licence status instead.

@@ -1351,6 +1351,8 @@ namespace BelreTo.Controls
 		/// <summary>
 		/// Fires when an ItemEditClick event occurs.
 		/// </summary>
+		/// <param name="sender">The ImageControl selected.</param>
+		/// <param name="e">The arguments associated with the Control.</param>
 		private void RaiseItemEditClick(object sender, EventArgs e)
 		{
 			int								itemId			= ((ImageControl)sender).Id;

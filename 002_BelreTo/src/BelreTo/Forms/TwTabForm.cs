@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using BelreTo.Controls;
-using BelreTo.Styles;
-using BelreTo.Utils;
 
 namespace BelreTo.Forms
 {
@@ -20,7 +18,6 @@ namespace BelreTo.Forms
         private const int SideButtonHeight = 64;
         private const int BottomButtonSize = 40;
 
-        private readonly ITwStyle style = new TwDefaultStyle();
         private readonly Panel sideBar;
         private readonly Label titleLabel;
         private readonly Label subTitleLabel;
@@ -54,7 +51,7 @@ namespace BelreTo.Forms
             flatTabControl.ControlRemoved += (sender, e) => BuildSideButtons();
             flatTabControl.SelectedIndexChanged += (sender, e) => UpdateSideButtonColors();
 
-            sideBar = new Panel { Dock = DockStyle.Left, Width = SideBarWidth, BackColor = style.GetFlatTabPageColor(), Name = "SideBar" };
+            sideBar = new Panel { Dock = DockStyle.Left, Width = SideBarWidth, BackColor = styleHelper.GetFlatTabPageColor(), Name = "SideBar" };
             titleLabel = new Label { Dock = DockStyle.Top, Height = 36, Font = new Font(FontFamily.GenericSansSerif, 14F), Padding = new Padding(8, 6, 0, 0) };
             subTitleLabel = new Label { Dock = DockStyle.Top, Height = 28, ForeColor = Color.DimGray, Padding = new Padding(10, 0, 0, 0) };
             sideButtonPanel = new Panel { Dock = DockStyle.Fill };
@@ -193,7 +190,7 @@ namespace BelreTo.Forms
             foreach (Control button in sideButtonPanel.Controls)
             {
                 bool selected = flatTabControl.SelectedTab != null && flatTabControl.SelectedTab.Name == button.Name;
-                button.BackColor = selected ? style.GetSideBarMouseOver() : sideBar.BackColor;
+                button.BackColor = selected ? styleHelper.GetSideBarMouseOver() : sideBar.BackColor;
             }
         }
 

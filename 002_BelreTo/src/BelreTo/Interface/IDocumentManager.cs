@@ -5,7 +5,6 @@ namespace BelreTo.Interface
     /// </summary>
     public interface IDocumentManager
     {
-        void OpenDocument(string index);
         int GetNumberOfPages(string index);
         void ReleaseDocument(string index);
         void ExtractPage(string index, int sourcePageIndex, int destPageIndex);
@@ -24,7 +23,6 @@ namespace BelreTo.Interface
     public interface IImageStorage
     {
         bool ContainsKey(string index);
-        void DeleteAll();
         void DeleteObject(string index);
         object GetObject(string index);
         void SetObject(string index, object obj);
