@@ -1,13 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using BelreTo.Controls;
-using BelreTo.Forms;
 using Camera;
 using JoystickInput;
 using MivaToMain.Camera;
@@ -35,28 +34,14 @@ namespace Traversal.Tests
             Environment.SetEnvironmentVariable("s8778", Path.Combine(root, "install"));
         }
 
-        private static void SaveFrame(string path, int width, int height, Color color)
+        /// <summary>Saves a PNG picture of the given size in one colour.</summary>
+        internal static void SaveFrame(string path, int width, int height, Color color)
         {
             using (var bitmap = new Bitmap(width, height))
             {
                 using (var g = Graphics.FromImage(bitmap)) g.Clear(color);
                 bitmap.Save(path, ImageFormat.Png);
             }
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        private static bool Pump(Func<bool> done, int milliseconds = 10000)
-        {
-            for (var end = DateTime.Now.AddMilliseconds(milliseconds); DateTime.Now < end; Thread.Sleep(20))
-            {
-                Application.DoEvents();
-                if (done()) return true;
-            }
-            return false;
         }
 
         private static void AssertIsAFrame(Image image)
@@ -89,21 +74,21 @@ namespace Traversal.Tests
                 };
                 window.Show();
 
-                var cameras = Field<TwComboBox>(window, "CbCameras");
-                var resolutions = Field<TwComboBox>(window, "Resolution");
-                Assert.True(Pump(() => resolutions.SelectedItem != null));
+                var cameras = Ui.Get<TwComboBox>(window, "CbCameras");
+                var resolutions = Ui.Get<TwComboBox>(window, "Resolution");
+                Assert.True(Ui.Pump(() => resolutions.SelectedItem != null, 10000));
                 Assert.Equal(new object[] { "FolderCam" }, cameras.Items.Cast<object>());
                 Assert.Equal("FolderCam", cameras.SelectedItem);
                 Assert.Equal(new object[] { "64x48", "32x24" }, resolutions.Items.Cast<object>());
 
-                Field<TwButton>(window, "CaptureImageButton").PerformClick();
-                Assert.True(Pump(() => strip.Items.Count == 1));
+                Ui.Get<TwButton>(window, "CaptureImageButton").PerformClick();
+                Assert.True(Ui.Pump(() => strip.Items.Count == 1, 10000));
                 AssertIsAFrame(strip.Items[0].GetOrginalBitmap());
 
-                Field<TwButton>(window, "StopButton").PerformClick();
+                Ui.Get<TwButton>(window, "StopButton").PerformClick();
                 Assert.Null(control.GetType().GetField("cycler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control));
 
-                Field<Button>(window, "VideoCollapseButton").PerformClick();
+                Ui.Get<Button>(window, "VideoCollapseButton").PerformClick();
                 Assert.True(window.IsCollapsed);
                 Assert.True(SettingsXmlStore.Create().TabSection.CameraDialogCollapsed);
 
@@ -132,7 +117,7 @@ namespace Traversal.Tests
             manager.OnImageReceived += (s, e) => live = live ?? e.Data;
             manager.OnStillImageCaptured += (s, e) => still = still ?? e.Data;
             manager.ApplySettings("FolderCam", "32s3860424", "");
-            Assert.True(Pump(() => live != null && still != null));
+            Assert.True(Ui.Pump(() => live != null && still != null, 10000));
             manager.StopCapture();
             Assert.Equal(32, live.Width);
             Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)still).GetPixel(1, 1).ToArgb());
@@ -145,16 +130,8 @@ namespace Traversal.Tests
             store.CameraSection.UseHardwareAcceleration = true;
             store.SaveSettings();
             // The import asks first; the test accepts.
-            var timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var box = Application.OpenForms.OfType<TwMessageBox>().FirstOrDefault();
-                if (box != null) box.DialogResult = DialogResult.OK;
-            };
-            timer.Start();
-
-            Assert.True(TwainCapture2.CameraCapture.GetInstance().TryCaptureImage());
-            timer.Dispose();
+            DialogDriver.Answering(DialogDriver.AnswerOk(new List<string>()),
+                () => Assert.True(TwainCapture2.CameraCapture.GetInstance().TryCaptureImage()));
 
             string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
             string file = Directory.GetFiles(folder).Single();
@@ -166,7 +143,7 @@ namespace Traversal.Tests
         {
             var monitor = JoystickMonitor.GetInstance();
             monitor.RefreshDevices();
-            Assert.NotNull(Field<System.Windows.Forms.Timer>(monitor, "pollTimer"));
+            Assert.NotNull(Ui.Get<System.Windows.Forms.Timer>(monitor, "pollTimer"));
         }
     }
 }

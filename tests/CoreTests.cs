@@ -16,15 +16,6 @@ namespace Traversal.Tests
 {
     public class CoreTests
     {
-        /// <summary>Points the program's app-data folder (env var s8838) at a new temp folder.</summary>
-        private static string NewAppData()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "core-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("s8838", folder);
-            return folder;
-        }
-
         private static byte[] Png(int width, int height)
         {
             using (var bitmap = new Bitmap(width, height))
@@ -38,7 +29,7 @@ namespace Traversal.Tests
         [Fact]
         public void SettingsWrittenByOneStoreAreReadBackByCreate()
         {
-            NewAppData();
+            Ui.UseTempAppData();
             var store = SettingsXmlStore.Create();
             // A new file gives the start a default tab it can look up.
             Assert.True(File.Exists(GlobalAccess.SettingsSavePath));
@@ -123,7 +114,7 @@ namespace Traversal.Tests
         [Fact]
         public void ImportWritesEachItemIntoTheSessionFolderAndNextSessionMovesOn()
         {
-            string appData = NewAppData();
+            Ui.UseTempAppData();
             var items = Items(2);
             string userData = MivaTo.Helper.GetUserDataFolder();
             string userFolder = Path.GetDirectoryName(userData);
@@ -143,7 +134,7 @@ namespace Traversal.Tests
         [Fact]
         public void ARunsFirstImportFollowsTheHighestSessionFolderOfEarlierRuns()
         {
-            NewAppData();
+            Ui.UseTempAppData();
             string userData = MivaTo.Helper.GetUserDataFolder();
             string userFolder = Path.GetDirectoryName(userData);
             Directory.CreateDirectory(Path.Combine(userFolder, "Session9"));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using App.Licensing;
 using App.Licensing2;
@@ -17,17 +16,6 @@ namespace Traversal.Tests
     /// <summary>Opens the dialogs as the main window's side buttons do, and answers the boxes they open.</summary>
     internal static class DialogDriver
     {
-        public static T Field<T>(object form, string name)
-        {
-            return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-        }
-
-        public static void Call(object form, string handler)
-        {
-            form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static)
-                .Invoke(form, handler.EndsWith("Click") || handler.EndsWith("Clicked") ? new object[] { null, null } : null);
-        }
-
         /// <summary>Runs the action while a timer answers each modal form it opens with the given answer.</summary>
         public static void Answering(Func<Form, bool> answer, Action action)
         {
@@ -55,6 +43,13 @@ namespace Traversal.Tests
             };
         }
 
+        /// <summary>Answers each modal form with OK, closing the message boxes and recording their text.</summary>
+        public static Func<Form, bool> AnswerOk(List<string> boxes)
+        {
+            return f => { f.DialogResult = DialogResult.OK; return Boxes(boxes)(f); };
+        }
+
+        /// <summary>All controls under the root, depth first.</summary>
         public static IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)
@@ -98,8 +93,8 @@ namespace Traversal.Tests
                 Application.DoEvents();
                 // Unlicensed: the registered-info title, no licence entries.
                 Assert.True(LicenseStatus.IsTrialExpired());
-                Assert.Equal(ExamStrings.UiText28, DialogDriver.Field<TwPageView>(form, "pageView1").TitleText);
-                Assert.False(DialogDriver.Field<Label>(form, "notice2").Visible);
+                Assert.Equal(ExamStrings.UiText28, Ui.Get<TwPageView>(form, "pageView1").TitleText);
+                Assert.False(Ui.Get<Label>(form, "notice2").Visible);
 
                 // 'Update' with the key file: the toolkit refuses it, the BadKey message shows, nothing is copied.
                 var boxes = new List<string>();
@@ -108,14 +103,14 @@ namespace Traversal.Tests
                 {
                     if (FileDialogDriver.Fill(f, key)) return false;
                     return answer(f);
-                }, () => DialogDriver.Call(form, "openFileBtn_Click"));
+                }, () => Ui.Call(form, "openFileBtn_Click", null, null));
                 Assert.Contains(ExamStrings.UiText32, Assert.Single(boxes));
                 Assert.False(File.Exists(copied));
                 Assert.False(LicenseService.GetInstance().IsActive());
                 Assert.False(LicenseService.GetInstance().IsRegistered());
 
                 // The website link cannot be opened here; the code swallows that and the dialog stays.
-                DialogDriver.Call(form, "WebLinkLbl_LinkClicked");
+                Ui.Call(form, "WebLinkLbl_LinkClicked", null, null);
                 Assert.True(form.Visible);
                 form.Close();
             }
@@ -125,7 +120,6 @@ namespace Traversal.Tests
     /// <summary>Types a file name into the open-file dialog and presses its Open button.</summary>
     internal static class FileDialogDriver
     {
-
         public static bool Fill(Form f, string path)
         {
             var name = DialogDriver.All(f).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
@@ -147,13 +141,13 @@ namespace Traversal.Tests
             {
                 form.Show();
                 Application.DoEvents();
-                string title = DialogDriver.Field<TwPageView>(form, "m_PageView").TitleText;
+                string title = Ui.Get<TwPageView>(form, "m_PageView").TitleText;
                 // The running program's name and version (here the test runner's).
                 Assert.Equal(Application.ProductName + w.ResourceStrings.Get(14280) + Application.ProductVersion, title);
-                Assert.NotNull(DialogDriver.Field<PictureBox>(form, "pictureBox1").BackgroundImage);
+                Assert.NotNull(Ui.Get<PictureBox>(form, "pictureBox1").BackgroundImage);
 
                 // No browser here: the 'more info' link swallows the failure, as the code does.
-                DialogDriver.Call(form, "linkLabel1_LinkClicked");
+                Ui.Call(form, "linkLabel1_LinkClicked", null, null);
                 Assert.True(form.Visible);
                 form.Close();
             }

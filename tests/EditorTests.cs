@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BelreTo.Controls;
@@ -17,7 +18,7 @@ namespace Traversal.Tests
         public EditorTests() { Ui.UseTempAppData(); }
 
         // Left half olive (blue+green+red 330, but green+red+alpha 555), right half light blue, a black dot at (5,5).
-        static Bitmap Picture()
+        private static Bitmap Picture()
         {
             var b = new Bitmap(80, 40, PixelFormat.Format32bppArgb);
             using (var g = Graphics.FromImage(b))
@@ -29,13 +30,11 @@ namespace Traversal.Tests
             return b;
         }
 
-        static T F<T>(ImageEditor e, string name) => (T)typeof(ImageEditor).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(e);
-        static object Call(ImageEditor e, string name, params object[] args) => typeof(ImageEditor).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(e, args);
-        static void Key(ImageEditor e, Keys k) => Call(e, "ImageEditor_KeyDown", e, new KeyEventArgs(k));
-        static void Click(ImageEditor e, string button) => typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(F<TwButton>(e, button), new object[] { EventArgs.Empty });
-        static Bitmap Preview(ImageEditor e) => new Bitmap(e.GetPreviewImage());
+        private static void Key(ImageEditor e, Keys k) => Ui.Call(e, "ImageEditor_KeyDown", e, new KeyEventArgs(k));
+        private static void Click(ImageEditor e, string button) => typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Ui.Get<TwButton>(e, button), new object[] { EventArgs.Empty });
+        private static Bitmap Preview(ImageEditor e) => new Bitmap(e.GetPreviewImage());
 
-        static double Mean(Bitmap b)
+        private static double Mean(Bitmap b)
         {
             double sum = 0;
             for (int y = 0; y < b.Height; y++)
@@ -50,9 +49,9 @@ namespace Traversal.Tests
             using (var gray = new ImageEditor(new Bitmap(30, 20, PixelFormat.Format8bppIndexed)))
             {
                 Assert.Equal(new Size(80, 40), colour.GetPreviewImage().Size);
-                Assert.Equal("Color", F<TwComboBox>(colour, "_outputFormatComboBox").SelectedItem);
-                Assert.Equal("Gray", F<TwComboBox>(gray, "_outputFormatComboBox").SelectedItem);
-                Assert.True(F<TwImageView>(colour, "imageViewer1").FitToPanel);
+                Assert.Equal("Color", Ui.Get<TwComboBox>(colour, "_outputFormatComboBox").SelectedItem);
+                Assert.Equal("Gray", Ui.Get<TwComboBox>(gray, "_outputFormatComboBox").SelectedItem);
+                Assert.True(Ui.Get<TwImageView>(colour, "imageViewer1").FitToPanel);
             }
         }
 
@@ -62,17 +61,17 @@ namespace Traversal.Tests
             using (var e = new ImageEditor(Picture()))
             {
                 double before = Mean(Preview(e));
-                F<TwTrackBar>(e, "_brightnessTrackBar").Value = 40;
+                Ui.Get<TwTrackBar>(e, "_brightnessTrackBar").Value = 40;
                 double brighter = Mean(Preview(e));
                 Assert.True(brighter > before + 20);
-                F<TwTrackBar>(e, "_contrastTrackBar").Value = 50;
-                F<TwTrackBar>(e, "_gammaTrackBar").Value = 0;
+                Ui.Get<TwTrackBar>(e, "_contrastTrackBar").Value = 50;
+                Ui.Get<TwTrackBar>(e, "_gammaTrackBar").Value = 0;
                 var p = Preview(e).GetPixel(60, 20);
                 Assert.True(p.R == p.G && p.G == p.B);
                 Click(e, "_undoButton");
                 Click(e, "_undoButton");
                 Click(e, "_undoButton");
-                Assert.Equal(0, F<TwTrackBar>(e, "_brightnessTrackBar").Value);
+                Assert.Equal(0, Ui.Get<TwTrackBar>(e, "_brightnessTrackBar").Value);
                 Assert.Equal(before, Mean(Preview(e)), 0);
             }
         }
@@ -82,7 +81,7 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                var format = F<TwComboBox>(e, "_outputFormatComboBox");
+                var format = Ui.Get<TwComboBox>(e, "_outputFormatComboBox");
                 format.SelectedIndex = 0;
                 var bw = Preview(e);
                 var colours = new HashSet<int>();
@@ -102,9 +101,9 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                var deskew = F<TwNumInputBoxNew>(e, "deskewNumericUpDown");
+                var deskew = Ui.Get<TwNumInputBoxNew>(e, "deskewNumericUpDown");
                 deskew.Value = 5;
-                F<TwTrackBar>(e, "_brightnessTrackBar").Value = 10;
+                Ui.Get<TwTrackBar>(e, "_brightnessTrackBar").Value = 10;
                 deskew.Value = 20;
                 // Turned by 20 degrees, the top-left corner is the white background.
                 Assert.Equal(Color.White.ToArgb(), Preview(e).GetPixel(0, 0).ToArgb());
@@ -118,12 +117,12 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(40, 0, 40, 20)));
+                Ui.Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(40, 0, 40, 20)));
                 Assert.Equal(new Size(40, 20), e.GetPreviewImage().Size);
                 Assert.True(Preview(e).GetPixel(5, 5).B > 200);
-                var width = F<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeWidth");
-                var height = F<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeHeight");
-                F<TwCheckBox>(e, "_keepRatioCheckBox").Value = true;
+                var width = Ui.Get<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeWidth");
+                var height = Ui.Get<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeHeight");
+                Ui.Get<TwCheckBox>(e, "_keepRatioCheckBox").Value = true;
                 width.Value = 100;
                 Assert.Equal(50m, height.Value);
                 Click(e, "_resizeButton");
@@ -136,19 +135,19 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                var viewer = F<TwImageView>(e, "imageViewer1");
-                Control box = System.Linq.Enumerable.Single(System.Linq.Enumerable.OfType<TwSelectablePictureBox>(viewer.Controls));
+                var viewer = Ui.Get<TwImageView>(e, "imageViewer1");
+                Control box = viewer.Controls.OfType<TwSelectablePictureBox>().Single();
                 RightDragOverHalf(box);
                 viewer.PerformCrop();
                 Assert.Equal(new Size(40, 20), e.GetPreviewImage().Size);
-                F<TwToggleSwitch>(e, "_censorToggle").Value = true;
+                Ui.Get<TwToggleSwitch>(e, "_censorToggle").Value = true;
                 RightDragOverHalf(box);
                 Assert.Equal(Rectangle.Empty, viewer.GetSelection());
             }
         }
 
         /// <summary>A right-drag from the corner over half the fitted picture, rounded up.</summary>
-        static void RightDragOverHalf(Control box)
+        private static void RightDragOverHalf(Control box)
         {
             int x = (box.Width + 1) / 2, y = (box.Height + 1) / 2;
             Mouse.Send(box, 0x204, 0, 0, 2);
@@ -169,8 +168,8 @@ namespace Traversal.Tests
                 Key(e, Keys.L);
                 Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);
                 Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(5, 74).ToArgb());
-                Call(e, "_zoomIn_Click", null, null);
-                Call(e, "_zoomOut_Click", null, null);
+                Ui.Call(e, "_zoomIn_Click", null, null);
+                Ui.Call(e, "_zoomOut_Click", null, null);
             }
         }
 
@@ -179,10 +178,10 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                F<TwToggleSwitch>(e, "_censorToggle").Value = true;
-                Assert.True(F<TwImageView>(e, "imageViewer1").UseCensorTool);
-                Call(e, "imageViewer1_BrushCropEventArgs", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
-                Call(e, "UpdatePreviewImage");
+                Ui.Get<TwToggleSwitch>(e, "_censorToggle").Value = true;
+                Assert.True(Ui.Get<TwImageView>(e, "imageViewer1").UseCensorTool);
+                Ui.Call(e, "imageViewer1_BrushCropEventArgs", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
+                Ui.Call(e, "UpdatePreviewImage");
                 Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
                 // Ctrl+Z presses the Undo button, which answers once the window is shown.
                 e.Show();
@@ -197,14 +196,14 @@ namespace Traversal.Tests
             using (var e = new ImageEditor(Picture()))
             {
                 Key(e, Keys.R);
-                Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(0, 0, 20, 30)));
+                Ui.Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(0, 0, 20, 30)));
                 Assert.Equal(new Size(20, 30), e.GetPreviewImage().Size);
                 Click(e, "_undoButton");
                 Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);
                 Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(34, 5).ToArgb());
                 Click(e, "_undoButton");
                 Assert.Equal(new Size(80, 40), e.GetPreviewImage().Size);
-                Assert.False(F<TwButton>(e, "_undoButton").Enabled);
+                Assert.False(Ui.Get<TwButton>(e, "_undoButton").Enabled);
             }
         }
     }

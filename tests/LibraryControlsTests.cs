@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BelreTo.Controls;
 using BelreTo.Forms;
 using Xunit;
-
 
 namespace Traversal.Tests
 {
@@ -204,9 +205,8 @@ namespace Traversal.Tests
                     tabs.Refresh();
                     Cursor.Position = tabs.PointToScreen(new Point(tabs.Width - 30, 20));
                     // The button release goes through the message loop, as the mouse sends it.
-                    MethodInfo post = System.Linq.Enumerable.First(
-                        typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public),
-                        m => m.Name == "PostMessage" && m.GetParameters().Length == 4 && m.GetParameters()[0].ParameterType == typeof(IntPtr));
+                    MethodInfo post = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetMethods(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
+                        .First(m => m.Name == "PostMessage" && m.GetParameters().Length == 4 && m.GetParameters()[0].ParameterType == typeof(IntPtr));
                     post.Invoke(null, new object[] { tabs.Handle, Enum.ToObject(post.GetParameters()[1].ParameterType, 0x202), IntPtr.Zero, IntPtr.Zero });
                 };
                 Application.Idle += release;
@@ -233,7 +233,7 @@ namespace Traversal.Tests
                 form.SideButtonImageList = images;
                 form.SideBottomButtons = bottom;
                 form.UseBottomBar = true;
-                var keys = new System.Collections.Generic.List<string>();
+                var keys = new List<string>();
                 int collapsed = 0;
                 form.OnSideButtonClick += (s, e) => keys.Add((string)s);
                 form.OnCollapsed += (s, e) => collapsed++;
@@ -254,7 +254,7 @@ namespace Traversal.Tests
 
         private static Control SideButton(TwTabForm form, string key)
         {
-            return System.Linq.Enumerable.Single(form.Controls.Find(key, true), c => c is TwFlatButton);
+            return form.Controls.Find(key, true).Single(c => c is TwFlatButton);
         }
 
         [Fact]
@@ -268,7 +268,7 @@ namespace Traversal.Tests
                     if (!(open is TwMessageBox))
                         continue;
                     Application.Idle -= press;
-                    Control no = System.Linq.Enumerable.Single(Descendants(open), c => c is TwButton && ((TwButton)c).DialogResult == DialogResult.No);
+                    Control no = DialogDriver.All(open).Single(c => c is TwButton && ((TwButton)c).DialogResult == DialogResult.No);
                     Mouse.Click(no, 5, 5);
                     return;
                 }
@@ -276,16 +276,6 @@ namespace Traversal.Tests
             Application.Idle += press;
 
             Assert.Equal(DialogResult.No, TwMessageBox.Show("text", "caption", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question));
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
-        {
-            foreach (Control child in parent.Controls)
-            {
-                yield return child;
-                foreach (Control grandChild in Descendants(child))
-                    yield return grandChild;
-            }
         }
 
         internal static void AddToContent(TwForm form, Control control)

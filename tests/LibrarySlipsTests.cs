@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BelreTo.Controls;
@@ -64,7 +65,7 @@ namespace Traversal.Tests
                 Mouse.ShowAndPaint(form).Dispose();
                 view.AddImage(image);
                 Application.DoEvents();
-                Control box = System.Linq.Enumerable.Single(form.Controls.Find("_0", true));
+                Control box = form.Controls.Find("_0", true).Single();
                 Mouse.Click(box, 5, 5);
                 Assert.Equal("Selected (1/1)", view.Status);
 

@@ -19,7 +19,7 @@ namespace Traversal.Tests
     /// <summary>The main window as Program creates it: new TwainCapture(preShow), then shown.</summary>
     public class MainWindowTests
     {
-        private static SettingsXmlStore Settings(Action<SettingsXmlStore> change)
+        private static void Settings(Action<SettingsXmlStore> change)
         {
             Ui.UseTempAppData();
             Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", null);
@@ -27,7 +27,6 @@ namespace Traversal.Tests
             var store = SettingsXmlStore.Create();
             change(store);
             store.SaveSettings();
-            return store;
         }
 
         private static MivaToNS.TwainCapture Open(DialogSwitch preShow = DialogSwitch.None)
@@ -38,7 +37,7 @@ namespace Traversal.Tests
             return form;
         }
 
-        private static Control SideButton(Form form, string key)
+        private static TwFlatButton SideButton(Form form, string key)
         {
             return DialogDriver.All(form).OfType<TwFlatButton>().Single(b => key.Equals(b.Tag));
         }
@@ -58,7 +57,7 @@ namespace Traversal.Tests
                 form.CollapseSideBar(false);
                 Assert.False(SettingsXmlStore.Create().TabSection.SideBarCollapsed);
 
-                ((Button)SideButton(form, "MountTab")).PerformClick();
+                SideButton(form, "MountTab").PerformClick();
                 Assert.Equal("MountTab", form.FlatTabControl.SelectedTab.Name);
                 form.Close();
             }
@@ -73,8 +72,8 @@ namespace Traversal.Tests
             using (var form = Open(DialogSwitch.XRay))
             {
                 Assert.Equal("ExamTab", form.FlatTabControl.SelectedTab.Name);
-                var exam = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayControl>(form, "Template");
-                var mount = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
+                var exam = Ui.Get<MivaToMain.Tabs.XRayExam.XRayControl>(form, "Template");
+                var mount = Ui.Get<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
                 Assert.True(Ui.Pump(() => exam.GetCapturedImages().Count == 1));
                 new Bitmap(60, 40).Save(Path.Combine(sensor, "1.png"), ImageFormat.Png);
                 form.FlatTabControl.SelectTab("MountTab");
@@ -94,7 +93,7 @@ namespace Traversal.Tests
             XRayTests.Sensor(1);
             using (var form = Open(DialogSwitch.XRayTemplate))
             {
-                Assert.True(Ui.Pump(() => DialogDriver.Field<TwFlatButton>(form, "btnImportAll").Enabled));
+                Assert.True(Ui.Pump(() => Ui.Get<TwFlatButton>(form, "btnImportAll").Enabled));
                 form.Close();
             }
         }
@@ -110,7 +109,7 @@ namespace Traversal.Tests
                 var box = DialogDriver.Boxes(boxes);
                 foreach (string key in new[] { "SettingsButton", "AboutButton", "RegisterButton", "WebsiteButton" })
                     DialogDriver.Answering(f => { opened.Add(f.GetType()); return box(f) || f is TwForm; },
-                        () => ((Button)SideButton(form, key)).PerformClick());
+                        () => SideButton(form, key).PerformClick());
                 Assert.Equal(new[] { typeof(SettingDialog), typeof(AboutDialog), typeof(RegistrationDialog), typeof(TwMessageBox) }, opened.Distinct());
                 Assert.Contains(ExamResources.ExamStrings.UiText09, Assert.Single(boxes));
                 Assert.True(form.Visible);
@@ -139,11 +138,7 @@ namespace Traversal.Tests
             Settings(s => { s.CameraSection.UseHardwareAcceleration = true; s.CameraSection.UseCaptureAutoImport = autoImport; s.TabSection.DefaultTab = "Camera"; });
             string camera = Path.Combine(Path.GetTempPath(), "camera-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(camera);
-            using (var image = new Bitmap(64, 48))
-            {
-                using (var g = Graphics.FromImage(image)) g.Clear(Color.Red);
-                image.Save(Path.Combine(camera, "frame.png"), ImageFormat.Png);
-            }
+            CameraTests.SaveFrame(Path.Combine(camera, "frame.png"), 64, 48, Color.Red);
             Environment.SetEnvironmentVariable("TRAVERSAL_CAMERA_DIR", camera);
         }
 
@@ -153,11 +148,6 @@ namespace Traversal.Tests
             return Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
         }
 
-        private static Func<Form, bool> AnswerOk(List<string> boxes)
-        {
-            return f => { f.DialogResult = DialogResult.OK; return DialogDriver.Boxes(boxes)(f); };
-        }
-
         [Fact]
         public void MessageCode67CapturesIntoTheThumbnailsAndClosingImportsThem()
         {
@@ -165,8 +155,8 @@ namespace Traversal.Tests
             var boxes = new List<string>();
             using (var form = Open())
             {
-                var thumbnails = DialogDriver.Field<TwImageListView>(form, "thumbnailList");
-                Assert.True(Ui.Pump(() => DialogDriver.Field<VideoExamDialog>(form, "livingWindow")?.Visible == true));
+                var thumbnails = Ui.Get<TwImageListView>(form, "thumbnailList");
+                Assert.True(Ui.Pump(() => Ui.Get<VideoExamDialog>(form, "livingWindow")?.Visible == true));
                 Ui.Call(form, "TwainSource_MessageReceived", 66);
                 Ui.Call(form, "TwainSource_MessageReceived", 67);
                 Assert.True(Ui.Pump(() => thumbnails.Items.Count > 0));
@@ -174,7 +164,7 @@ namespace Traversal.Tests
                 Assert.Equal(Color.Red.ToArgb(), thumbnails.Items[0].GetOrginalBitmap().GetPixel(10, 10).ToArgb());
 
                 // Closing imports the thumbnails, after asking.
-                DialogDriver.Answering(AnswerOk(boxes), form.Close);
+                DialogDriver.Answering(DialogDriver.AnswerOk(boxes), form.Close);
             }
             Assert.Single(boxes);
             Assert.Single(Imported());
@@ -187,13 +177,13 @@ namespace Traversal.Tests
             var boxes = new List<string>();
             using (var form = Open())
             {
-                Assert.True(Ui.Pump(() => DialogDriver.Field<VideoExamDialog>(form, "livingWindow")?.Visible == true));
-                DialogDriver.Answering(AnswerOk(boxes), () =>
+                Assert.True(Ui.Pump(() => Ui.Get<VideoExamDialog>(form, "livingWindow")?.Visible == true));
+                DialogDriver.Answering(DialogDriver.AnswerOk(boxes), () =>
                 {
                     Ui.Call(form, "TwainSource_MessageReceived", 67);
                     Assert.True(Ui.Pump(() => !form.Visible));
                 });
-                Assert.Empty(DialogDriver.Field<TwImageListView>(form, "thumbnailList").Items);
+                Assert.Empty(Ui.Get<TwImageListView>(form, "thumbnailList").Items);
             }
             Assert.Single(boxes);
             using (var image = new Bitmap(Assert.Single(Imported())))
@@ -206,7 +196,7 @@ namespace Traversal.Tests
             Settings(s => s.TabSection.DefaultTab = "Existing Exam");
             using (var form = Open())
             {
-                var thumbnails = DialogDriver.Field<TwImageListView>(form, "thumbnailList");
+                var thumbnails = Ui.Get<TwImageListView>(form, "thumbnailList");
                 thumbnails.AddImage(new Bitmap(80, 40));
                 var item = new TwImageEventArgs(0, thumbnails.Items[0].StorageKey, null);
                 foreach (string button in new[] { "_cancelButton", "_okButton" })
@@ -214,7 +204,7 @@ namespace Traversal.Tests
                     {
                         if (!(f is ImageEditor)) return false;
                         Ui.Call(f, "ImageEditor_KeyDown", f, new KeyEventArgs(Keys.R));
-                        DialogDriver.Field<TwButton>(f, button).PerformClick();
+                        Ui.Get<TwButton>(f, button).PerformClick();
                         return false;
                     }, () => Ui.Call(form, "thumbnailList_OnItemEditClick", thumbnails, item));
                 // Had Cancel kept the turn, OK would have turned it back.
@@ -230,7 +220,7 @@ namespace Traversal.Tests
             using (var form = Open())
             {
                 form.IsContinousMode = true;
-                var mount = DialogDriver.Field<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
+                var mount = Ui.Get<MivaToMain.Tabs.XRayExam.XRayMountControl>(form, "mountPosition");
                 mount.templateBox.SelectedItem = "Bitewings.xml";
                 Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
                 Ui.Call(form, "btnImportAll_Click", null, null);

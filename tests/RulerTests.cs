@@ -1,8 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using IntraOralCapture;
 using MivaToMain.Measurement;
@@ -10,48 +7,15 @@ using MivaToNS;
 using MivaToNS.Persistence;
 using Xunit;
 
-
 namespace Traversal.Tests
 {
-    /// <summary>Helpers for driving forms the way the user does.</summary>
-    internal static partial class Ui
-    {
-        internal static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-        internal static T Get<T>(object o, string field) { return (T)o.GetType().GetField(field, Any).GetValue(o); }
-
-        internal static object Call(object o, string method, params object[] args) { return o.GetType().GetMethod(method, Any).Invoke(o, args); }
-
-        /// <summary>Runs the action on the first shown form of type T (a modal dialog opened next).</summary>
-        internal static void OnDialog<T>(Action<T> action) where T : Form
-        {
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (s, e) =>
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Stop();
-                action(form);
-            };
-            timer.Start();
-        }
-
-        internal static void UseTempAppData()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "traversal-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("s8838", folder);
-            Environment.SetEnvironmentVariable("s8778", folder);
-        }
-    }
-
     public class RulerTests
     {
         public RulerTests() { Ui.UseTempAppData(); }
 
-        private static RulerView Open(int width = 200, int height = 100)
+        private static RulerView Open()
         {
-            var view = new RulerView(new Bitmap(width, height));
+            var view = new RulerView(new Bitmap(200, 100));
             view.Show();
             Application.DoEvents();
             return view;
@@ -70,7 +34,8 @@ namespace Traversal.Tests
 
         private static float Reading(RulerView view, double pixels, MeasureUnit unit)
         {
-            return (float)Ui.Call(view, "pixelToAnyUnit", pixels * Ui.Get<float>(view, "calibrationRatio") is var r && r > 0 ? r : pixels, unit);
+            double calibrated = pixels * Ui.Get<float>(view, "calibrationRatio");
+            return (float)Ui.Call(view, "pixelToAnyUnit", calibrated > 0 ? calibrated : pixels, unit);
         }
 
         private static void SetPixelSize(RulerView view, int microns)

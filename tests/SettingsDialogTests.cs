@@ -49,7 +49,7 @@ namespace Traversal.Tests
             return form;
         }
 
-        private static T F<T>(SettingDialog form, string name) => DialogDriver.Field<T>(form, name);
+        private static T F<T>(SettingDialog form, string name) => Ui.Get<T>(form, name);
 
         private static bool Ticked(SettingDialog form, string name) => F<TwCheckBox>(form, name).Value;
 
@@ -183,16 +183,14 @@ namespace Traversal.Tests
         public void CheckSensorReachesTheSensor()
         {
             Write(file => { });
-            string sensor = Path.Combine(Path.GetTempPath(), "setsensor-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(sensor);
-            Environment.SetEnvironmentVariable("TRAVERSAL_SENSOR_DIR", sensor);
+            string sensor = XRayTests.Sensor(0);
             using (var form = Open())
             {
                 // An empty sensor folder is no sensor; with an exposure in it the sensor is ready.
-                DialogDriver.Call(form, "refreshBtn_Click");
+                Ui.Call(form, "refreshBtn_Click", null, null);
                 Assert.Equal(SensorBridge.StateError, SensorBridge.GetState());
                 new Bitmap(60, 40).Save(Path.Combine(sensor, "a.png"), ImageFormat.Png);
-                DialogDriver.Call(form, "refreshBtn_Click");
+                Ui.Call(form, "refreshBtn_Click", null, null);
                 Assert.Equal(SensorBridge.StateReady, SensorBridge.GetState());
                 form.Close();
             }

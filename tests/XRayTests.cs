@@ -164,11 +164,7 @@ namespace Traversal.Tests
                 form.Show();
                 mount.templateBox.SelectedItem = "Bitewings.xml";
                 mount.Visible = true;
-                for (int i = 0; i < 50 && mount.preview.Controls.OfType<ExamPictureBox>().Count(b => b.Image != null) < 2; i++)
-                {
-                    System.Threading.Thread.Sleep(20);
-                    Application.DoEvents();
-                }
+                Ui.Pump(() => mount.preview.Controls.OfType<ExamPictureBox>().Count(b => b.Image != null) >= 2, 1000);
                 var boxes = mount.preview.Controls.OfType<ExamPictureBox>().ToList();
                 Assert.Equal(2, boxes.Count(b => b.OriginalImage != null));
                 Assert.Equal(2, mount.GetImagesToImport().Count);
