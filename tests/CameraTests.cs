@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BelreTo.Controls;
 using Camera;
@@ -86,7 +85,7 @@ namespace Traversal.Tests
                 AssertIsAFrame(strip.Items[0].GetOrginalBitmap());
 
                 Ui.Get<TwButton>(window, "StopButton").PerformClick();
-                Assert.Null(control.GetType().GetField("cycler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(control));
+                Assert.Null(Ui.Get<object>(control, "cycler"));
 
                 Ui.Get<Button>(window, "VideoCollapseButton").PerformClick();
                 Assert.True(window.IsCollapsed);
