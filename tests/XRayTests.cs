@@ -153,6 +153,15 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void TemplateWithACommentAmongItsSlotsLoads()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(file, "<Template><s10372 s10386=\"Commented\"/><s10206><!-- one slot -->"
+                + "<Left s10262=\"10\" s10284=\"10\" s10234=\"120\" s10248=\"90\" s10306=\"False\" s10322=\"False\" s10334=\"\"/></s10206></Template>");
+            Assert.Equal("Left", ExamLayout.ExamDefinition.LoadFromXml(file).GetItems().Single().GetName());
+        }
+
+        [Fact]
         public void TemplateSlotsFillFromTheSensorInOrder()
         {
             Ui.UseTempAppData();

@@ -783,9 +783,12 @@ namespace ExamComponents
                 if ((maxWidth > instance.Width) || (maxHeight > instance.Height))
                 {
                     // The enlarged copy keeps the old content at the top left and fills new area
-                    // with black. The graphics are recreated because the old ones draw on the
-                    // replaced bitmap.
-                    instance = ExtendBitmap(instance, maxWidth, maxHeight);
+                    // with black. The old graphics and bitmap are released, and the graphics are
+                    // recreated on the enlarged bitmap.
+                    Bitmap extended = ExtendBitmap(instance, maxWidth, maxHeight);
+                    grap.Dispose();
+                    instance.Dispose();
+                    instance = extended;
                     grap = Graphics.FromImage(instance);
                 }
             }

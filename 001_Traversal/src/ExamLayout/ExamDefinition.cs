@@ -98,7 +98,8 @@ namespace ExamLayout
             foreach (XmlNode elementNode in layoutNode.ChildNodes)
             {
                 //Чтение поля
-                ReadLayoutElement(doc, elementNode, examDefinition);
+                if (elementNode.NodeType == XmlNodeType.Element) // a comment among the slots is no slot
+                    ReadLayoutElement(doc, elementNode, examDefinition);
             }
         }
         #endregion
