@@ -134,7 +134,7 @@ namespace Traversal.Tests
     public class AboutDialogTests
     {
         [Fact]
-        public void ShowsProductNameAndVersionAndSurvivesTheMoreInfoLink()
+        public void ShowsProductNameAndVersionAndSurvivesBothLinks()
         {
             Ui.UseTempAppData();
             using (var form = new AboutDialog { StartPosition = FormStartPosition.CenterParent })
@@ -146,8 +146,9 @@ namespace Traversal.Tests
                 Assert.Equal(Application.ProductName + w.ResourceStrings.Get(14280) + Application.ProductVersion, title);
                 Assert.NotNull(Ui.Get<PictureBox>(form, "pictureBox1").BackgroundImage);
 
-                // No browser here: the 'more info' link swallows the failure, as the code does.
+                // No browser here: the 'more info' and contact links swallow the failure.
                 Ui.Call(form, "linkLabel1_LinkClicked", null, null);
+                Ui.Call(form, "linkLabel2_LinkClicked", null, null);
                 Assert.True(form.Visible);
                 form.Close();
             }

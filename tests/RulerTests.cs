@@ -150,5 +150,23 @@ namespace Traversal.Tests
                 Assert.Equal("1.5", Ui.Get<BelreTo.Controls.TwTextBox>(dialog, "reportedTextBox").Text);
             }
         }
+
+        [Fact]
+        public void CalibrateDialogReadsADecimalCommaUnderACommaLocale()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using (var dialog = new CalibrateDialog { Unit = MeasureUnit.Milimeter, ReportedDistance = 1.5f })
+                {
+                    dialog.Show();
+                    Ui.Get<BelreTo.Controls.TwTextBox>(dialog, "calibratedTextBox").Text = "3,0";
+                    Ui.Call(dialog, "armedButton_Click", dialog, EventArgs.Empty);
+                    Assert.Equal(2f, dialog.CalibrationRatio);
+                }
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
     }
 }

@@ -59,8 +59,10 @@ namespace ImageTransformViews
                 imageKey = itemImage[pictureBox.Name];
                 // ShowDialog blocks until the dialog closes; the image is decoded from the stored
                 // bytes on every call.
-                RulerView view = new RulerView(Bitmap.FromStream(new MemoryStream(DocumentManager.GetObject(imageKey))));
-                view.ShowDialog();
+                using (MemoryStream stream = new MemoryStream(DocumentManager.GetObject(imageKey)))
+                using (Image image = Bitmap.FromStream(stream))
+                using (RulerView view = new RulerView(image))
+                    view.ShowDialog();
             }
             catch (Exception ex)
             {

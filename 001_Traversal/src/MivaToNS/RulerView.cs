@@ -301,6 +301,7 @@ namespace MivaToNS
             // The transform must be reset before returning, or later drawing in this paint pass
             // would stay rotated.
             e.Graphics.ResetTransform();
+            matrix.Dispose();
             label.Dispose();
             linePen.Dispose();
         }
@@ -618,6 +619,7 @@ namespace MivaToNS
                     e.Graphics.Transform = matrix;
                     e.Graphics.DrawString(value.ToString(), rulerFont, Brushes.Black, textPoint);
                     e.Graphics.ResetTransform();
+                    matrix.Dispose();
                 }
 
                 if (halfPosition >= 0f)

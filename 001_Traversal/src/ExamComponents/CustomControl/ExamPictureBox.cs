@@ -31,7 +31,9 @@ namespace ExamComponents.CustomControl
         /// </summary>
         internal void DrawNameLabel()
         {
+            Image previous = this.BackgroundImage;
             this.BackgroundImage = new Bitmap(Width, Height);
+            previous?.Dispose();
             using (Font font = new Font(ResourceStrings.bfv(10406), 9f))
             {
                 using (Graphics graphics = Graphics.FromImage(this.BackgroundImage))
@@ -49,7 +51,9 @@ namespace ExamComponents.CustomControl
         /// </summary>
         internal void DrawCross()
         {
+            Image previous = this.BackgroundImage;
             this.BackgroundImage = new Bitmap(Width, Height);
+            previous?.Dispose();
             using (Font font = new Font(ResourceStrings.bfv(10406), 9f))
             {
                 using (Pen pen = new Pen(Brushes.Red))

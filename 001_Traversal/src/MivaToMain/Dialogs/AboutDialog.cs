@@ -108,9 +108,9 @@ namespace MivaToMain.Dialogs
         private void linkLabel2_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The contact target is built by joining two resource strings before it is passed to
-            // Process.Start; unlike ShowMoreInfo, an exception here reaches the caller.
-            Process.Start(ResourceStrings.Get(35208) +
-                          ExamStrings.UiText53);
+            // Process.Start; as in ShowMoreInfo, a failure to open it is swallowed.
+            try { Process.Start(ResourceStrings.Get(35208) + ExamStrings.UiText53); }
+            catch { }
         }
 
         /// <summary>

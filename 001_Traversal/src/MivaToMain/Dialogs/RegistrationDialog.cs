@@ -93,7 +93,11 @@ namespace MivaToMain.Dialogs
         /// Shows the dialog with the specified message.
         /// </summary>
         /// <param name="message">The message.</param>
-        public static void ShowMessage(string message) => new RegistrationDialog(message).ShowDialog();
+        public static void ShowMessage(string message)
+        {
+            using (var dialog = new RegistrationDialog(message))
+                dialog.ShowDialog();
+        }
 
         /// <summary>
         /// Gets or sets a value indicating whether the localization is enabled.

@@ -22,9 +22,9 @@ namespace MivaToMain.Measurement
     {
       float value;
       // Invariant-culture parse first so "1.5" works under any locale; if that fails, commas
-      // become dots and the current culture is tried.
+      // become dots and the invariant culture is tried again, so "1,5" is 1.5 too.
       if (!float.TryParse(calibratedTextBox.Text, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out value) &&
-          !float.TryParse(calibratedTextBox.Text.Replace(',', '.'), out value))
+          !float.TryParse(calibratedTextBox.Text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
       {
         BelreTo.Forms.TwMessageBox.Show(LocRm.GetString("InvalidCalibrateValue"), LocRm.GetString("App_Title"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation);
         return;

@@ -110,25 +110,27 @@ namespace MivaToNS.Settings
                                              };
 
             // The writer is created before any output, so an invalid or locked target path fails
-            // before anything is written.
-            var resourceXML = XmlWriter.Create(LangPackageFileName, settings);
-            resourceXML.WriteStartElement("Resource");
-
-            // Without this reset, strings written by an earlier export would be left out of this
-            // file.
-            doneStrings.Clear();
-
-            foreach (Form imaForm in formList)
+            // before anything is written; it is closed even when walking the forms fails.
+            using (var resourceXML = XmlWriter.Create(LangPackageFileName, settings))
             {
-                SaveStringsFromFormToLangPackageXML(imaForm, resourceXML);
+                resourceXML.WriteStartElement("Resource");
+
+                // Without this reset, strings written by an earlier export would be left out of this
+                // file.
+                doneStrings.Clear();
+
+                foreach (Form imaForm in formList)
+                {
+                    SaveStringsFromFormToLangPackageXML(imaForm, resourceXML);
+                }
+
+                SaveStaticFieldsFromClassToLanguageResources(resourceXML);
+
+                // The root element is never closed explicitly; Close ends the open elements while
+                // finishing the document.
+                resourceXML.Flush();
+                resourceXML.Close();
             }
-
-            SaveStaticFieldsFromClassToLanguageResources(resourceXML);
-
-            // The root element is never closed explicitly; Close ends the open elements while
-            // finishing the document.
-            resourceXML.Flush();
-            resourceXML.Close();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
