@@ -60,6 +60,9 @@ namespace Traversal.Tests
                 SideButton(form, "MountTab").PerformClick();
                 Assert.Equal("MountTab", form.FlatTabControl.SelectedTab.Name);
                 form.Close();
+                // The closed window leaves no handler on the shared joystick monitor or the capture source.
+                Assert.Null(Ui.Get<Delegate>(Ui.Get<TwainSource>(form, "twainSource"), "MessageReceived"));
+                Assert.DoesNotContain(form, Ui.Get<Delegate>(JoystickInput.JoystickMonitor.GetInstance(), "StateChanged")?.GetInvocationList().Select(d => d.Target) ?? new object[0]);
             }
             Assert.Equal("Exam Template", SettingsXmlStore.Create().TabSection.LastUsed);
         }
@@ -175,10 +178,11 @@ namespace Traversal.Tests
         {
             UseCamera(true);
             var boxes = new List<string>();
+            bool offTheUiThread = false;
             using (var form = Open())
             {
                 Assert.True(Ui.Pump(() => Ui.Get<VideoExamDialog>(form, "livingWindow")?.Visible == true));
-                DialogDriver.Answering(DialogDriver.AnswerOk(boxes), () =>
+                DialogDriver.Answering(f => { offTheUiThread |= f.InvokeRequired; return DialogDriver.AnswerOk(boxes)(f); }, () =>
                 {
                     Ui.Call(form, "TwainSource_MessageReceived", 67);
                     Assert.True(Ui.Pump(() => !form.Visible));
@@ -186,6 +190,8 @@ namespace Traversal.Tests
                 Assert.Empty(Ui.Get<TwImageListView>(form, "thumbnailList").Items);
             }
             Assert.Single(boxes);
+            // The photo arrives on a camera thread; the import asks on the UI thread.
+            Assert.False(offTheUiThread);
             using (var image = new Bitmap(Assert.Single(Imported())))
                 Assert.Equal(Color.Red.ToArgb(), image.GetPixel(10, 10).ToArgb());
         }

@@ -133,6 +133,21 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void AFileWithoutTheStoredCameraOpensOnTheFirstCamera()
+        {
+            Write(file => { });
+            string path = GlobalAccess.SettingsSavePath;
+            File.WriteAllText(path, File.ReadAllText(path).Replace("<defaultCamera />", "").Replace("<defaultResolution />", ""));
+            using (var form = Open())
+            {
+                Assert.Equal("SetCam", Selected(form, "comboCams"));
+                Assert.Equal("64x48", Selected(form, "comboResList"));
+                // The pages after the capture page are filled as well.
+                Assert.Equal("Camera", Selected(form, "comboDefaultTab"));
+            }
+        }
+
+        [Fact]
         public void SaveIsAConfirmButtonInTheProgramsColourScheme()
         {
             Write(file => { });

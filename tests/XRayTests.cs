@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using ExamComponents.CustomControl;
 using ImageTransformViews;
@@ -169,6 +171,22 @@ namespace Traversal.Tests
                 Assert.Equal(2, boxes.Count(b => b.OriginalImage != null));
                 Assert.Equal(2, mount.GetImagesToImport().Count);
                 mount.CancelSensor();
+            }
+        }
+
+        [Fact]
+        public void SensorPixelSizeReadsADecimalCommaUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal(25.0, (double)Ui.Call(IntraOralCapture.SensorBridge.Instance(), "ParsePixelSize", "0,025"), 6);
+                Assert.Equal(20.0, (double)Ui.Call(IntraOralCapture.SensorBridge.Instance(), "ParsePixelSize", "0.020\\x"), 6);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }

@@ -117,10 +117,10 @@ namespace IntraOralCapture
                 // Only the part before the first backslash is parsed, so "0.020\x" yields 0.020
                 // and then 20.
                 string[] array = resolution.Split(new char[] { '\\' });
-                // Invariant culture first; a comma decimal is retried with the current culture
-                // after swapping ',' for '.', so "0,025" becomes 0.025 and then 25.
+                // Invariant culture first; a comma decimal is retried after swapping ',' for '.',
+                // so "0,025" becomes 0.025 and then 25.
                 if (!double.TryParse(array[0], NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num)
-                    && !double.TryParse(array[0].Replace(',', '.'), out num))
+                    && !double.TryParse(array[0].Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num))
                 {
                     // A failed TryParse sets num to 0, so the default has to be restored here.
                     num = 0.018;

@@ -230,12 +230,12 @@ namespace MivaToNS
       #endregion initialization
 
       /// <summary>
-      ///    Process data sent in the joystick thread.
+      ///    Process a button press of the joystick.
       /// </summary>
       private void JoysticksHelper_JoystickChanged()
       {
-         // This handler runs on the joystick thread and reads the tab control from that thread
-         // before capturing.
+         // The joystick monitor raises this from its poll timer's tick, on the UI thread, so the
+         // tab control is read directly before capturing.
          if (FlatTabControl.SelectedTab.Name.Equals(CameraTab))
             CaptureImage();
       }
@@ -248,6 +248,14 @@ namespace MivaToNS
       /// </param>
       private void TwainSource_MessageReceived(int code)
       {
+         // The capture source raises its messages on its own thread; the tab control and the
+         // picture box are read on the UI thread.
+         if (InvokeRequired)
+         {
+            Invoke(new Action<int>(TwainSource_MessageReceived), code);
+            return;
+         }
+
          // Only code 67 from the capture source triggers a capture, and only while the camera tab
          // is selected.
          if (FlatTabControl.SelectedTab.Name.Equals(CameraTab) && code == 67)
@@ -734,7 +742,9 @@ namespace MivaToNS
                      new StorageItem(DocumentManager2.Instance(), key, null)
                   };
 
-                  VariousListMethod(imported, false, false);
+                  // The import shows dialogs and closes or hides the form, so it runs on the UI
+                  // thread, like the thumbnails below.
+                  Invoke((MethodInvoker)delegate { VariousListMethod(imported, false, false); });
                }
                else
                {
@@ -1160,6 +1170,14 @@ namespace MivaToNS
          if (disposing && components != null)
          {
             components.Dispose();
+         }
+
+         // The joystick monitor is shared and the capture source keeps reading, so their handlers
+         // are detached from the disposed form.
+         if (disposing)
+         {
+            JoystickMonitor.GetInstance().StateChanged -= JoysticksHelper_JoystickChanged;
+            twainSource.MessageReceived -= TwainSource_MessageReceived;
          }
 
          base.Dispose(disposing);

@@ -456,7 +456,7 @@ namespace MivaToNS
 			{
 				CbCameras.SelectedItem = settings.CameraSection.LastUsedCamera;
 			}
-			else if (CbCameras.Items.Contains(settings.CameraSection.DefaultCamera))
+			else if (settings.CameraSection.DefaultCamera != null && CbCameras.Items.Contains(settings.CameraSection.DefaultCamera))
 			{
 				CbCameras.SelectedItem = settings.CameraSection.DefaultCamera;
 			}
@@ -522,7 +522,7 @@ namespace MivaToNS
 			{
 				Resolution.SelectedItem = settings.CameraSection.LastUsedResolution;
 			}
-			else if (Resolution.Items.Contains(settings.CameraSection.DefaultResolution))
+			else if (settings.CameraSection.DefaultResolution != null && Resolution.Items.Contains(settings.CameraSection.DefaultResolution))
 			{
 				Resolution.SelectedItem = settings.CameraSection.DefaultResolution;
 			}

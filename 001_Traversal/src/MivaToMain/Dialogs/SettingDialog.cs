@@ -359,7 +359,7 @@ namespace MivaToMain.Dialogs
         /// </summary>
         private void selectIfExists(TwComboBox combo, string value)
         {
-            if (combo.Items.Contains(value))
+            if (value != null && combo.Items.Contains(value))
             {
                 combo.SelectedItem = value;
             }

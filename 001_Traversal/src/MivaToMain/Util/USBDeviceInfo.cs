@@ -24,15 +24,20 @@ namespace MivaToMain.Util
 
             // Each row is one controller-to-device association, so duplicate IDs are kept as they
             // come.
-            foreach (var device in collection)
+            try
             {
-                string deviceID = (string)device.GetPropertyValue("Dependent");
-                devices.Add(new USBDeviceInfo(
-                deviceID
-                ));
+                foreach (var device in collection)
+                {
+                    string deviceID = (string)device.GetPropertyValue("Dependent");
+                    devices.Add(new USBDeviceInfo(
+                    deviceID
+                    ));
+                }
             }
-
-            collection.Dispose();
+            finally
+            {
+                collection.Dispose();
+            }
             // An empty list, never null, when nothing matches.
             return devices;
         }
