@@ -152,6 +152,82 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void CheckBoxPaintsItsBoxLeftOfItsLabel()
+        {
+            using (var form = new TwForm())
+            {
+                var check = new TwCheckBox { Text = "check" };
+                AddToContent(form, check);
+                Mouse.ShowAndPaint(form).Dispose();
+                using (var painted = new Bitmap(check.Width, check.Height))
+                {
+                    check.DrawToBitmap(painted, new Rectangle(Point.Empty, check.Size));
+                    // The unchecked box's left edge runs from y 8 to 24 at x 8; its inside stays clear.
+                    Assert.True(painted.GetPixel(8, 16).GetBrightness() < 0.5f);
+                    for (int x = 11; x < 22; x++)
+                        Assert.Equal(check.Parent.BackColor.ToArgb(), painted.GetPixel(x, 16).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void ControlsFollowChangesMadeAtRunTime()
+        {
+            using (var form = new TwForm { Size = new Size(500, 300) })
+            {
+                var combo = new TwComboBox();
+                combo.Items.Add(DayOfWeek.Monday);
+                combo.SelectedIndex = 0;
+                Assert.Equal("Monday", combo.PromptText);
+
+                var tabs = new TwFlatTabControl { Size = new Size(400, 100), ItemSize = new Size(130, 40) };
+                tabs.TabPages.Add("one", "One");
+                tabs.ShowTabItems = false;
+                tabs.ShowTabItems = true;
+                Assert.Equal(new Size(130, 40), tabs.ItemSize);
+
+                // A menu button drawn at a new width takes its clicks there.
+                tabs.AddTopMenuButton(new Bitmap(40, 40), "menu");
+                string clicked = null;
+                tabs.OnMenuButtonClick += (s, e) => clicked = e.ItemName;
+                using (var bitmap = new Bitmap(400, 100))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    tabs.DrawControl(g);
+                    tabs.Width = 300;
+                    tabs.DrawControl(g);
+                }
+                tabs.handleButtonClick(new Point(260, 20));
+                Assert.Equal("menu", clicked);
+
+                var button = new TwFlatButton { Text = "old" };
+                AddToContent(form, button);
+                Mouse.ShowAndPaint(form).Dispose();
+                int invalidated = 0, changed = 0;
+                button.Invalidated += (s, e) => invalidated++;
+                button.TextChanged += (s, e) => changed++;
+                button.Text = "new";
+                Assert.True(invalidated > 0);
+                Assert.Equal(1, changed);
+
+                // A marquee bar whose handle was recreated keeps one timer, as a new one has.
+                var fresh = new TwProgressBar { Style = ProgressBarStyle.Marquee, Top = 100 };
+                var bar = new TwProgressBar { Style = ProgressBarStyle.Marquee, Top = 130 };
+                AddToContent(form, fresh);
+                AddToContent(form, bar);
+                for (int i = 0; i < 4; i++)
+                    typeof(Control).GetMethod("RecreateHandle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, null);
+                int freshTicks = 0, ticks = 0;
+                fresh.Invalidated += (s, e) => freshTicks++;
+                bar.Invalidated += (s, e) => ticks++;
+                var watch = System.Diagnostics.Stopwatch.StartNew();
+                while (watch.ElapsedMilliseconds < 300)
+                    Application.DoEvents();
+                Assert.InRange(ticks, 1, freshTicks * 3 / 2 + 3);
+            }
+        }
+
+        [Fact]
         public void ImageListViewShowsItsImagesAndRaisesSelectionAndEdit()
         {
             using (var form = new TwForm())

@@ -152,9 +152,8 @@ namespace BelreTo.Controls
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
 			hasSelection = !(SelectedIndex == -1);
-			// The cast assumes the selected item is a string or null; any other item type throws
-			// here.
-			PromptText = (string)SelectedItem;
+			// The item's display text, as the list draws it; null gives an empty prompt.
+			PromptText = GetItemText(SelectedItem);
 			base.OnSelectedIndexChanged(e);
 			Invalidate();
 		}

@@ -49,9 +49,9 @@ namespace BelreTo.Controls
             }
             set
             {
-                // The stored value is already scaled, so reading Length and writing it back scales
-                // it a second time.
-                m_Length = TwUtil.GetDPIScaledValue(value);
+                // The value is kept unscaled, so reading Length and writing it back keeps it; the
+                // size is scaled when it is set.
+                m_Length = value;
 
                 if (DesignMode)
                     PerformLayout();
@@ -93,11 +93,11 @@ namespace BelreTo.Controls
             {
                 // Length runs along the orientation axis and Thickness across it; any other
                 // orientation is treated as vertical.
-                Size = new Size(Length, Thickness);
+                Size = new Size(TwUtil.GetDPIScaledValue(Length), Thickness);
                 return;
             }
 
-            Size = new Size(Thickness, Length);
+            Size = new Size(Thickness, TwUtil.GetDPIScaledValue(Length));
         }
 
         #endregion// Methods

@@ -25,10 +25,10 @@ namespace BelreTo.Controls
         [Bindable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override System.String Text
         {
-            // The caption is kept in a private field, so setting Text does not reach the base
-            // Button and does not repaint by itself.
+            // The caption is kept in a private field; the base Button gets it first, while the
+            // getter still returns the old caption, and the button repaints.
             get { return mButtonText; }
-            set { mButtonText = value; }
+            set { base.Text = value; mButtonText = value; Invalidate(); }
         }
 
         [Category("Style"), Description("Button style settings")]
@@ -88,7 +88,8 @@ namespace BelreTo.Controls
                 if (Enabled)
                     g.DrawImage(ButtonImage, LocX, y, ImageWidth, ImageHeight);
                 else
-                    ControlPaint.DrawImageDisabled(e.Graphics, ButtonImage, LocX, y, BackColor);
+                    using (Image scaledImage = new Bitmap(ButtonImage, ImageWidth, ImageHeight))
+                        ControlPaint.DrawImageDisabled(e.Graphics, scaledImage, LocX, y, BackColor);
             }
 
             // An empty caption skips all text drawing.

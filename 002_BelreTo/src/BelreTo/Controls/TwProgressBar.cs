@@ -16,6 +16,7 @@ namespace BelreTo.Controls
         private const int marqueeWidthFraction = 5;
         private const int marqueeMovementPerTick = 3;
         private int marqueeDrawPosition = 0;
+        private Timer timer = null;
 
         public TwProgressBar()
         {
@@ -33,11 +34,19 @@ namespace BelreTo.Controls
             //Force redraw so the marquee keeps moving.
             if (!DesignMode && Style == ProgressBarStyle.Marquee)
             {
-                // The timer lives for the life of the control and only invalidates, so each tick
+                // The timer lives for the life of the handle and only invalidates, so each tick
                 // moves the marquee by one paint.
-                Timer timer = new Timer { Interval = (25), Enabled = true };
+                timer = new Timer { Interval = (25), Enabled = true };
                 timer.Tick += OnProgressDraw;
             }
+        }
+
+        protected override void OnHandleDestroyed(EventArgs e)
+        {
+            // A recreated handle starts a new timer, so this one goes with the old handle.
+            if (timer != null)
+                timer.Dispose();
+            base.OnHandleDestroyed(e);
         }
 
         private void OnProgressDraw(object sender, EventArgs e)
@@ -87,9 +96,9 @@ namespace BelreTo.Controls
                 {
                     Rectangle rect = e.ClipRectangle;
 
-                    // Fill width is proportional to Value over Maximum, e.g. 50 of 100 on 200
-                    // pixels gives 100; a Maximum of zero is not guarded.
-                    rect.Width = (int)(rect.Width * ((double)Value / (double)Maximum));
+                    // Fill width is proportional to Value over the range from Minimum to Maximum,
+                    // e.g. 50 of 0..100 on 200 pixels gives 100; an empty range is not guarded.
+                    rect.Width = (int)(rect.Width * ((double)(Value - Minimum) / (double)(Maximum - Minimum)));
 
                     e.Graphics.FillRectangle(Brushes.Silver, 0, 0, e.ClipRectangle.Width, e.ClipRectangle.Height);
                     e.Graphics.FillRectangle(progressBrush, 0,

@@ -166,7 +166,11 @@ namespace BelreTo.Controls {
       // 26.04 -> 26 -> 13.0.
       mFontSize = (float)(System.Math.Round(mFontSize * 0.6f * 2f, MidpointRounding.AwayFromZero) / 2);
 
+      Font oldFont = mTextBox.Font;
       mTextBox.Font = new Font(this.Font.FontFamily, mFontSize, this.Font.Style);
+      // The replaced font is released unless it is the panel's own, which the Font setter shares.
+      if (oldFont != this.Font)
+        oldFont.Dispose();
       // Centres the inner box vertically once its height has followed the new font.
       marginTop = (this.Height - mTextBox.Height) / 2;
 
