@@ -80,8 +80,10 @@ namespace Traversal.Tests
                 Assert.Equal("FolderCam", cameras.SelectedItem);
                 Assert.Equal(new object[] { "64x48", "32x24" }, resolutions.Items.Cast<object>());
 
+                // Selecting the camera and the resolution opened it twice; one capture still gives one picture.
                 Ui.Get<TwButton>(window, "CaptureImageButton").PerformClick();
                 Assert.True(Ui.Pump(() => strip.Items.Count == 1, 10000));
+                Assert.False(Ui.Pump(() => strip.Items.Count > 1, 1000));
                 AssertIsAFrame(strip.Items[0].GetOrginalBitmap());
 
                 Ui.Get<TwButton>(window, "StopButton").PerformClick();
@@ -94,6 +96,27 @@ namespace Traversal.Tests
                 // A throwaway control (settings dialog) gets its own manager.
                 using (var other = new DxCameraControl())
                     Assert.NotSame(manager, CameraRegistry.GetCameraManager(CameraManagerType.DirectX, other));
+            }
+        }
+
+        [Fact]
+        public void DirectXManagerRunsFromStartToStopAndFeedsEveryStillListener()
+        {
+            using (var control = new DxCameraControl())
+            {
+                var manager = (Camera.CameraCapture)CameraRegistry.GetCameraManager(CameraManagerType.DirectX, control);
+                Image first = null, second = null;
+                manager.OnStillImageCaptured += (s, e) => first = e.Data;
+                manager.OnStillImageCaptured += (s, e) => second = e.Data;
+                manager.ApplySettings("FolderCam", "64x48", "");
+                manager.StartCapture();
+                Assert.NotNull(Ui.Get<object>(control, "cycler"));
+                Assert.True(Ui.Pump(() => Ui.Get<object>(control, "currentFrame") != null));
+                manager.TakePhoto();
+                Assert.True(Ui.Pump(() => first != null && second != null, 10000));
+                AssertIsAFrame(first);
+                manager.StopCapture();
+                Assert.Null(Ui.Get<object>(control, "cycler"));
             }
         }
 
@@ -112,11 +135,13 @@ namespace Traversal.Tests
 
             Assert.Equal(new[] { "64s3860448", "32s3860424" }, manager.GetSources("FolderCam"));
             Assert.Equal(new[] { "64s3860448", "32s3860424" }, manager.GetFormats("FolderCam"));
-            Image live = null, still = null;
+            Image live = null, still = null, alsoLive = null;
             manager.OnImageReceived += (s, e) => live = live ?? e.Data;
+            manager.OnImageReceived += (s, e) => alsoLive = alsoLive ?? e.Data;
             manager.OnStillImageCaptured += (s, e) => still = still ?? e.Data;
             manager.ApplySettings("FolderCam", "32s3860424", "");
-            Assert.True(Ui.Pump(() => live != null && still != null, 10000));
+            manager.StartCapture();
+            Assert.True(Ui.Pump(() => live != null && alsoLive != null && still != null, 10000));
             manager.StopCapture();
             Assert.Equal(32, live.Width);
             Assert.Equal(Color.Blue.ToArgb(), ((Bitmap)still).GetPixel(1, 1).ToArgb());
@@ -131,6 +156,8 @@ namespace Traversal.Tests
             // The import asks first; the test accepts.
             DialogDriver.Answering(DialogDriver.AnswerOk(new List<string>()),
                 () => Assert.True(TwainCapture2.CameraCapture.GetInstance().TryCaptureImage()));
+            // The camera is stopped after the capture.
+            Assert.Null(Ui.Get<object>(Ui.Get<object>(Ui.Get<object>(TwainCapture2.CameraCapture.GetInstance(), "camera"), "cameraControl"), "cycler"));
 
             string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
             string file = Directory.GetFiles(folder).Single();

@@ -36,10 +36,6 @@ namespace Camera
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-				// Each add throws away the old list, so only the most recently added handler is
-				// kept and earlier subscribers stop getting calls.
-				stillImageCapturedHandlers.Dispose();
-				stillImageCapturedHandlers = new EventHandlerList();
 				stillImageCapturedHandlers.AddHandler(StillImageCapturedKey, value);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -54,10 +50,6 @@ namespace Camera
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-				// Same rule as OnStillImageCaptured: a new subscriber replaces any handler added
-				// before it.
-				imageReceivedHandlers.Dispose();
-				imageReceivedHandlers = new EventHandlerList();
 				imageReceivedHandlers.AddHandler(ImageReceivedKey, value);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -112,13 +104,13 @@ namespace Camera
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void StartCapture()
 		{
-			cameraControl.StopPreview();
+			// ApplySettings has already started the preview in the chosen media type.
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void StopCapture()
 		{
-			StartCapture();
+			cameraControl.StopPreview();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -152,13 +144,11 @@ namespace Camera
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnPhotoBytes(byte[] bytes)
 		{
-			// The photo bytes are decoded into an Image, and still-image listeners are called
-			// before the stream is disposed.
-			using (MemoryStream stream = new MemoryStream(bytes))
-			{
-				ImageEventArgs iea = new ImageEventArgs(Image.FromStream(stream));
-				RaiseStillImageCaptured(iea);
-			}
+			// The photo bytes are decoded into an Image. The stream stays open, as the Image reads
+			// from it for as long as it lives.
+			MemoryStream stream = new MemoryStream(bytes);
+			ImageEventArgs iea = new ImageEventArgs(Image.FromStream(stream));
+			RaiseStillImageCaptured(iea);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -24,11 +24,8 @@ namespace Camera
 
     public event EventHandler<ImageEventArgs> OnImageReceived
     {
-      // Each add replaces the handler list, so only the most recent subscriber receives frames.
       add
       {
-        imageReceivedHandlers.Dispose();
-        imageReceivedHandlers = new System.ComponentModel.EventHandlerList();
         imageReceivedHandlers.AddHandler(imageReceivedKey, value);
       }
       remove
@@ -44,11 +41,8 @@ namespace Camera
 
     public event EventHandler<ImageEventArgs> OnStillImageCaptured
     {
-      // Same as the live-frame event: a new subscriber replaces the previous one.
       add
       {
-        stillImageCapturedHandlers.Dispose();
-        stillImageCapturedHandlers = new System.ComponentModel.EventHandlerList();
         stillImageCapturedHandlers.AddHandler(stillImageCapturedKey, value);
       }
       remove
@@ -185,10 +179,10 @@ namespace Camera
 
       SessionStore.GetInstance().LogMessage(w.ResourceStrings.bfv(38614) + cameraName + w.ResourceStrings.bfv(14280) + captureImageResolution);
 
-      // StartCapture actually stops and disposes the current source, so a running camera is
-      // released before the new one opens.
+      // StopCapture stops and disposes the current source, so a running camera is released
+      // before the new one opens.
       if (frameSource != null)
-        StartCapture();
+        StopCapture();
 
       // The dictionary indexer throws for an unknown name, so the null check below never hides a
       // missing camera.
@@ -214,7 +208,7 @@ namespace Camera
       SessionStore.GetInstance().LogMessage(w.ResourceStrings.bfv(38680));
     }
 
-    public void StartCapture()
+    public void StopCapture()
     {
       if (frameSource == null)
         return;
@@ -228,9 +222,9 @@ namespace Camera
       frameSource = null;
     }
 
-    public void StopCapture()
+    public void StartCapture()
     {
-      StartCapture();
+      // ApplySettings has already started the frame capture.
     }
 
     private void OnStillFrame(IFrameSource source, Frame frame, double fps)

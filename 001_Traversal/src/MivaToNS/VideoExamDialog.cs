@@ -224,7 +224,7 @@ namespace MivaToNS
 		{
 			try
 			{
-				GetCamera().StartCapture();
+				GetCamera().StopCapture();
 			}
 			catch (Exception ex)
 			{
@@ -258,6 +258,9 @@ namespace MivaToNS
 				// Reset before applying settings, so imageEvent signals only a frame that arrives
 				// after this open.
 				imageEvent.Reset();
+				// Removed first, so opening again does not add a second copy of each handler.
+				GetCamera().OnImageReceived -= Camera_OnImageReceived;
+				GetCamera().OnStillImageCaptured -= Camera_OnStillImageCaptured;
 				GetCamera().OnImageReceived += Camera_OnImageReceived;
 				GetCamera().OnStillImageCaptured += Camera_OnStillImageCaptured;
 				// The options string is always empty here.
@@ -352,7 +355,7 @@ namespace MivaToNS
 		}
 		private void StopButton_Click(object sender, EventArgs e)
 		{
-			// The host's OnCameraStop runs before the camera's StartCapture call in UpdateCamera.
+			// The host's OnCameraStop runs before the camera's StopCapture call in UpdateCamera.
 			SessionStore.GetInstance().LogMessage("StopButton_Click(): start");
 			if (OnCameraStop != null)
 			{
@@ -748,6 +751,7 @@ namespace MivaToNS
 			this.Name = "VideoExamDialog";
 			this.Text = "VideoExamDialog";
 			this.Load += new System.EventHandler(VideoExamDialog_Load);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(VideoExamDialog_Paint);
 			this.Shown += new System.EventHandler(VideoExamDialog_Shown);
 			base.ResumeLayout(false);
 			base.PerformLayout();

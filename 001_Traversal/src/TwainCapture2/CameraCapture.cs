@@ -43,6 +43,9 @@ namespace TwainCapture2 {
             }
 
             List<string> list_Cam = new List<string>(camera.GetDevices());
+            // Values left from an earlier call may belong to a camera that is gone.
+            cameraName = null;
+            secondaryResolution = null;
             if (aw_LocalValue.CameraSection.RememberLastUsedCamera && list_Cam.Contains(aw_LocalValue.CameraSection.LastUsedCamera)) {
                 cameraName = aw_LocalValue.CameraSection.LastUsedCamera;
             } else if (list_Cam.Contains(aw_LocalValue.CameraSection.DefaultCamera)) {
@@ -74,7 +77,7 @@ namespace TwainCapture2 {
         }
 
         private void ReleaseCamera() {
-            camera.StartCapture();
+            camera.StopCapture();
             camera.OnImageReceived -= new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
             camera.OnStillImageCaptured -= new EventHandler<MivaToNS.ImageEventArgs>(HandleImage);
         }
@@ -130,6 +133,9 @@ namespace TwainCapture2 {
                 SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23570));
             } catch (Exception e) {
                 SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(23620) + e.Message);
+                if (camera != null) {
+                    ReleaseCamera();
+                }
                 return false;
             }
             return true;
