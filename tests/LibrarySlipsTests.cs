@@ -1,13 +1,17 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using BelreTo;
 using BelreTo.Controls;
 using BelreTo.Forms;
 using BelreTo.Interface;
 using BelreTo.Styles;
+using BelreTo.Utils;
 using Xunit;
 
 namespace Traversal.Tests
@@ -140,6 +144,94 @@ namespace Traversal.Tests
                 list.SetItemsChecked(new[] { 2 }, true);
                 list.RemoveItem(0);
                 Assert.Equal(new[] { "c" }, list.CheckedItems());
+            }
+        }
+
+        [Fact]
+        public void ListBoxRangesItsScrollBarForAddedItems()
+        {
+            using (var form = new TwForm())
+            {
+                var list = new TwListBox { Size = new Size(150, 100) };
+                LibraryControlsTests.AddToContent(form, list);
+                Mouse.ShowAndPaint(form).Dispose();
+                list.Items = new[] { "a", "b", "c" };
+                list.AddItem("d");
+                list.AddItem("e");
+                VScrollBar bar = list.Controls.OfType<VScrollBar>().Single();
+                Assert.True(bar.Visible);
+                Assert.Equal(2, bar.Maximum);
+
+                // Once the items fit again, the list shows from its first item.
+                list.SelectedIndex = 4;
+                list.RemoveItem(4);
+                list.RemoveItem(3);
+                Assert.Equal(0, bar.Value);
+            }
+        }
+
+        [Fact]
+        public void TransparentControlPaintsTheSiblingBehindIt()
+        {
+            using (var form = new Form { ClientSize = new Size(200, 200) })
+            using (var painted = new Bitmap(40, 40))
+            {
+                var front = new Panel { Bounds = new Rectangle(40, 40, 40, 40) };
+                form.Controls.Add(front);
+                form.Controls.Add(new Panel { BackColor = Color.Red, Bounds = new Rectangle(50, 50, 50, 50) });
+                form.Show();
+                Application.DoEvents();
+                using (Graphics g = Graphics.FromImage(painted))
+                    TwUtil.MakeTransparentControl(front, g);
+                Assert.Equal(0, painted.GetPixel(5, 5).A);
+                Assert.Equal(Color.Red.ToArgb(), painted.GetPixel(15, 15).ToArgb());
+            }
+            // The wide service-pack string takes 128 characters of 2 bytes.
+            Assert.Equal(284, Marshal.SizeOf(typeof(TwUtil.OSVERSIONINFOEX)));
+        }
+
+        [Fact]
+        public void ListViewPaintsSelectedRowsBelowItsHiddenHeaderAndNamesItsButtons()
+        {
+            using (var form = new TwForm())
+            {
+                var view = new TwListViewEx { Size = new Size(200, 120) };
+                LibraryControlsTests.AddToContent(form, view);
+                string clicked = null;
+                view.OnMenuButtonClick += (s, e) => clicked = e.ButtonName;
+                view.AddMenuButton("add", new Bitmap(16, 16));
+                Mouse.ShowAndPaint(form).Dispose();
+                Mouse.Click(view.Controls["icon_headeradd"], 2, 2);
+                Assert.Equal("add", clicked);
+            }
+
+            using (var list = new TwonlyColorListView { View = View.Details, Size = new Size(200, 100) })
+            using (var host = new Control())
+            using (var rows = new Bitmap(200, 100))
+            {
+                // A selected row paints in the style's selection colour.
+                list.Columns.Add("name", 80);
+                ListViewItem item = list.Items.Add("item");
+                item.Selected = true;
+                list.CreateControl();
+                using (Graphics g = Graphics.FromImage(rows))
+                    typeof(ListView).GetMethod("OnDrawItem", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list,
+                        new object[] { new DrawListViewItemEventArgs(g, item, item.Bounds, 0, ListViewItemStates.Selected) });
+                Assert.NotEqual(Color.White.ToArgb(), rows.GetPixel(item.Bounds.Width - 2, item.Bounds.Y + 2).ToArgb());
+
+                var header = new ColorHeaderListViewHeaderControl(host.Handle, list);
+                header.headerHeight(20);
+                var layout = new NativeMethods.HDLAYOUT { prc = Marshal.AllocHGlobal(16), pwpos = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(NativeMethods.WINDOWPOS))) };
+                Marshal.StructureToPtr(new NativeMethods.RECT { right = 200, bottom = 100 }, layout.prc, false);
+                IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(layout));
+                Marshal.StructureToPtr(layout, lParam, false);
+                Message m = Message.Create(host.Handle, 0x1205, IntPtr.Zero, lParam);
+                typeof(NativeWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(header, new object[] { m });
+                header.ReleaseHandle();
+                Assert.Equal(0, ((NativeMethods.RECT)Marshal.PtrToStructure(layout.prc, typeof(NativeMethods.RECT))).top);
+                Marshal.FreeHGlobal(layout.prc);
+                Marshal.FreeHGlobal(layout.pwpos);
+                Marshal.FreeHGlobal(lParam);
             }
         }
     }

@@ -41,6 +41,7 @@ namespace BelreTo
             [DllImport("ntdll.dll", CharSet = CharSet.Unicode, SetLastError = true)]
             [System.Security.SecurityCritical]
             internal static extern int RtlGetVersion(ref OSVERSIONINFOEX versionInfo);
+            [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
             internal struct OSVERSIONINFOEX
             {
                 internal int dwOSVersionInfoSize;
@@ -466,9 +467,9 @@ namespace BelreTo
                             // The bitmap is created only once the first overlap is found, so
                             // controls with nothing behind them allocate nothing.
                             if (bmp == null)
-                                bmp = new Bitmap(control.Width, control.Height);
+                                bmp = new Bitmap(parent.Width, parent.Height);
 
-                            ii.DrawToBitmap(bmp, new Rectangle(new Point(20, 20), control.Size));
+                            ii.DrawToBitmap(bmp, iibounds);
                         }
                     }
                     catch (Exception)

@@ -51,7 +51,7 @@ namespace BelreTo
                 headerControl = new ColorHeaderListViewHeaderControl(headerHandle, this);
 
                 // The header's on-screen height is recorded only if the window rectangle can be
-                // read; otherwise it stays 0 and the layout hides nothing.
+                // read; otherwise it stays 0.
                 if (NativeMethods.GetWindowRect(new HandleRef(null, headerHandle), out headerRect))
                     headerControl.headerHeight(headerRect.bottom - headerRect.top);
             }
@@ -102,7 +102,8 @@ namespace BelreTo
             Graphics g = Graphics.FromImage(RedrawByWitdt);
 
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-            g.FillRectangle(new SolidBrush(this.BackColor), new Rectangle(new Point(e.Bounds.X, 0), e.Bounds.Size));
+            using (Brush back = new SolidBrush(this.BackColor))
+                g.FillRectangle(back, new Rectangle(new Point(e.Bounds.X, 0), e.Bounds.Size));
 
             if (e.Item.ImageList != null && e.Item.ImageIndex > -1)
             {
@@ -122,7 +123,8 @@ namespace BelreTo
             // The selection fill covers the whole bitmap after the icon is drawn, so it paints
             // over the icon on selected rows.
             if (e.Item.Selected)
-                g.FillRectangle(new SolidBrush(Theme.GetListItemSelectionColor()), new Rectangle(0, 0, RedrawByWitdt.Width, RedrawByWitdt.Height));
+                using (Brush selection = new SolidBrush(Theme.GetListItemSelectionColor()))
+                    g.FillRectangle(selection, new Rectangle(0, 0, RedrawByWitdt.Width, RedrawByWitdt.Height));
 
             int it = 0;
             Rectangle DrawBounds;
@@ -144,12 +146,13 @@ namespace BelreTo
                 // the StringFormat.
                 textSize = TextRenderer.MeasureText(g, ExtraItem.Text, this.Font, textSize, formatFlags);
 
-                g.DrawString(ExtraItem.Text, this.Font, new SolidBrush(System.Drawing.Color.Black), DrawBounds, GetStringFormatFlags());
+                using (StringFormat format = GetStringFormatFlags())
+                    g.DrawString(ExtraItem.Text, this.Font, System.Drawing.Brushes.Black, DrawBounds, format);
 
                 it++;
             }
 
-            e.Graphics.DrawImage((System.Drawing.Image)RedrawByWitdt.Clone(), new System.Drawing.Point(0, e.Item.Bounds.Location.Y));
+            e.Graphics.DrawImage(RedrawByWitdt, new System.Drawing.Point(0, e.Item.Bounds.Location.Y));
 
             g.Dispose();
             RedrawByWitdt.Dispose();
@@ -215,8 +218,8 @@ namespace BelreTo
         }
         /// <summary>
         /// Header messages are intercepted here. On HDM_LAYOUT the header is given zero height and
-        /// the list's client rectangle starts above the top by the stored header height, so the
-        /// rows take the header's space.
+        /// the list's client rectangle starts right below it, at the top, so the rows take the
+        /// header's space.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
@@ -239,9 +242,9 @@ namespace BelreTo
                     wndpos.cx = rect.right - rect.left;
                     wndpos.cy = windowHeight;
 
-                    // The top is moved up by the measured header height, not set to zero, so the
-                    // first row's position depends on the value recorded in OnHandleCreated.
-                    rect.top = -headerHeight();
+                    // The list area starts right below the zero-height header, so the first row
+                    // is shown whole at the top.
+                    rect.top = wndpos.y + wndpos.cy;
 
                     Marshal.StructureToPtr(rect, layout.prc, false);
                     Marshal.StructureToPtr(wndpos, layout.pwpos, false);

@@ -54,14 +54,20 @@ namespace TwLanguage
 				File.Delete(tempFile);
 			}
 			XmlWriter writer = XmlWriter.Create(tempFile, LanguageManager.CreateWriterSettings());
-			writer.WriteStartElement(LanguageStrings.RootElement);
-			// The existing merged file is copied first and the source file second, so on a key
-			// clash the earlier entry wins when the file is loaded.
-			LanguageManager.CopyLanguageItems(mergedFile, writer);
-			LanguageManager.CopyLanguageItems(sourceFile, writer);
-			// The writer must be closed before the delete and move below, or the temp file would
-			// still be locked and incomplete.
-			writer.Close();
+			try
+			{
+				writer.WriteStartElement(LanguageStrings.RootElement);
+				// The existing merged file is copied first and the source file second, so on a key
+				// clash the earlier entry wins when the file is loaded.
+				LanguageManager.CopyLanguageItems(mergedFile, writer);
+				LanguageManager.CopyLanguageItems(sourceFile, writer);
+			}
+			finally
+			{
+				// The writer must be closed before the delete and move below, or the temp file
+				// would still be locked and incomplete; a failed copy closes it too.
+				writer.Close();
+			}
 			if (File.Exists(mergedFile))
 			{
 				File.Delete(mergedFile);

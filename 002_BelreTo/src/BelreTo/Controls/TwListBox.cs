@@ -324,15 +324,13 @@ namespace BelreTo.Controls {
 
         /// <summary>
         /// Adding an item always clears the selection. Update flushes any pending paint before the
-        /// visibility check.
+        /// invalidate, which also re-ranges the scroll bars for the new item.
         /// </summary>
         public void AddItem(String itemText) {
             items.Add(itemText);
             selectedIndex = -1;
             Update();
-            if (IsItemVisible(items.Count - 1)) {
-                this.Invalidate();
-            }
+            this.Invalidate();
         }
 
         public void RemoveItem(int selectedIndex) {
@@ -492,6 +490,7 @@ namespace BelreTo.Controls {
                 horizontalScroll.Visible = true;
                 horizontalScroll.Enabled = true;
             } else {
+                horizontalScroll.Value = 0;
                 horizontalScroll.Visible = false;
                 horizontalScroll.Enabled = false;
             }
@@ -525,6 +524,8 @@ namespace BelreTo.Controls {
                 verticalScroll.Visible = true;
                 verticalScroll.Enabled = true;
             } else {
+                // Once every item fits, the list shows again from its first item.
+                verticalScroll.Value = 0;
                 verticalScroll.Visible = false;
                 verticalScroll.Enabled = false;
             }

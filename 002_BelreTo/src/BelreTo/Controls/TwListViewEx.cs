@@ -311,12 +311,14 @@ namespace BelreTo.Controls
                // pixels short of the column width; with no wrapping or trimming, long titles are
                // simply cut off.
                var rect = new Rectangle(1 + x + 5, TwUtil.GetDPIScaledValue(10), column.Width - 4, originX);
-               e.Graphics.DrawString(column.Text, Font, Brushes.Black, rect, SetFormatFlag());
+               using (var format = SetFormatFlag())
+                  e.Graphics.DrawString(column.Text, Font, Brushes.Black, rect, format);
                // Columns are laid out with a 1-pixel gap, so for widths 100 and 80 at offset 0 the
                // dividers sit at x = 102 and x = 183.
                x += column.Width + 1;
 
-               e.Graphics.DrawLine(new Pen(Color.LightGray, 2), 1 + x, 1, 1 + x, originX);
+               using (var pen = new Pen(Color.LightGray, 2))
+                  e.Graphics.DrawLine(pen, 1 + x, 1, 1 + x, originX);
 
                // The grab area for a divider is 3 pixels wide starting at x, and its index in the
                // list matches the column to its left.

@@ -202,9 +202,10 @@ namespace BelreTo.Controls
             {
                 Point location = e.Location;
                 int x = location.X;
-                // Maps pixels to values. With Min 0, Max 100 and Width 110, each pixel is worth 1,
-                // so x = 55 gives 55.
-                float unit = (float)(maxValue - minValue) / (float)(Width - 10);
+                // Maps pixels to values over the width less the scaled 5 px inset on each side, as
+                // the thumb is drawn. With Min 0, Max 100 and Width 110 at 100 %, each pixel is
+                // worth 1, so x = 55 gives 55.
+                float unit = (float)(maxValue - minValue) / (float)(Width - TwUtil.GetDPIScaledValue(5) * 2);
                 Value = (int)(x * unit + minValue);
                 // Reading Value here returns the clamped result of the setter; each reassignment
                 // raises OnValueChanged again.
@@ -217,8 +218,7 @@ namespace BelreTo.Controls
                     Value = maxValue;
                 }
             }
-            // Hover is tested against the unscaled image size, while painting uses the DPI-scaled
-            // size.
+            // Hover is tested against the DPI-scaled image size that painting uses.
             Rectangle bounds = GetIndicatorBounds();
             if (bounds.Contains(e.Location))
             {
@@ -288,7 +288,8 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Rectangle GetIndicatorBounds()
         {
-            return new Rectangle(GetIndicatorLocation(), GetIndicatorImage().Size);
+            Image indicator = GetIndicatorImage();
+            return new Rectangle(GetIndicatorLocation(), new Size(TwUtil.GetDPIScaledValue(indicator.Width), TwUtil.GetDPIScaledValue(indicator.Height)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -160,7 +160,7 @@ namespace BelreTo.Forms
         {
             bool handled = false;
 
-            if (m.Msg == WM_NCHITTEST || m.Msg == WM_MOUSEMOVE)
+            if (m.Msg == WM_NCHITTEST)
             {
                 Size s = Size;
                 // The low word of LParam is the screen X and the high word is Y. They are mapped

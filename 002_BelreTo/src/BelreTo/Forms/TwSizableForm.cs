@@ -94,8 +94,8 @@ namespace BelreTo.Forms
                 return;
             }
 
-            // WM_NCHITTEST or WM_MOUSEMOVE
-            if (m.Msg == 0x84 || m.Msg == 0x200)
+            // WM_NCHITTEST
+            if (m.Msg == 0x84)
             {
                 Size MySize = Size;
 
