@@ -136,6 +136,8 @@ namespace Traversal.Tests
             using (var e = new ImageEditor(Picture()))
             {
                 var viewer = Ui.Get<TwImageView>(e, "imageViewer1");
+                // The crop is asked for below, so no context menu waits on a release over the box.
+                viewer.ContextMenuEnabled = false;
                 Control box = viewer.Controls.OfType<TwSelectablePictureBox>().Single();
                 RightDragOverHalf(box);
                 viewer.PerformCrop();
@@ -146,11 +148,12 @@ namespace Traversal.Tests
             }
         }
 
-        /// <summary>A right-drag from the corner over half the fitted picture, rounded up.</summary>
+        /// <summary>A right-drag from the corner past the far corner and back over half the fitted picture, rounded up.</summary>
         private static void RightDragOverHalf(Control box)
         {
             int x = (box.Width + 1) / 2, y = (box.Height + 1) / 2;
             Mouse.Send(box, 0x204, 0, 0, 2);
+            Mouse.Send(box, 0x200, box.Width - 1, box.Height - 1, 2);
             Mouse.Send(box, 0x200, x, y, 2);
             Mouse.Send(box, 0x205, x, y, 0);
         }

@@ -185,6 +185,46 @@ namespace Traversal.Tests
         }
 
         [Fact]
+        public void ImageListViewDiscardsByItemIndexAndScrollsBackWhenAllFit()
+        {
+            using (var form = new TwForm())
+            using (var image = new Bitmap(40, 30))
+            {
+                var view = new TwImageListView { Size = new Size(600, 130), DocumentManager = new MemoryDocuments() };
+                AddToContent(form, view);
+                Mouse.ShowAndPaint(form).Dispose();
+                for (int i = 0; i < 6; i++)
+                    view.AddImage(image);
+                string[] keys = view.Items.Select(item => item.StorageKey).ToArray();
+                view.ScrollToEnd();
+
+                // Discard takes the item's index, here of an item scrolled out of sight.
+                view.Discard(1);
+                view.Discard(4);
+                Assert.Equal(new[] { keys[0], keys[2], keys[3], keys[4] }, view.Items.Select(item => item.StorageKey));
+                // The four left fit, so the first is drawn at the left again.
+                Control first = view.Controls.Cast<Control>().Single(c => c.Name.StartsWith("imageControl_") && view.GetImageId(c.Name) == 0);
+                Assert.Equal(2, first.Left);
+            }
+        }
+
+        [Fact]
+        public void ImageViewGivesBackTheLastLoadedImage()
+        {
+            using (var view = new TwImageView { Size = new Size(120, 90) })
+            using (var first = new Bitmap(40, 30))
+            using (var second = new Bitmap(20, 10))
+            {
+                view.LoadImage(first);
+                Assert.Equal(new Size(40, 30), view.GetOriginalImage().Size);
+                view.LoadImage(second);
+                Assert.Equal(new Size(20, 10), view.GetOriginalImage().Size);
+                view.ResetToOriginal();
+                Assert.Equal(new Size(20, 10), view.PreviewImage.Size);
+            }
+        }
+
+        [Fact]
         public void FlatTabControlRaisesOnMenuButtonClickThroughItsMessageFilter()
         {
             using (var form = new TwForm { Size = new Size(500, 300) })

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using BelreTo.Controls;
 using BelreTo.Forms;
@@ -68,6 +69,12 @@ namespace Traversal.Tests
                 Control box = form.Controls.Find("_0", true).Single();
                 Mouse.Click(box, 5, 5);
                 Assert.Equal("Selected (1/1)", view.Status);
+                // Shift-clicking the same box again keeps the range to that box.
+                view.AddImage(image);
+                Shift(true);
+                Mouse.Click(box, 5, 5);
+                Shift(false);
+                Assert.Equal("Selected (1/2)", view.Status);
 
                 var infos = new List<IImageInfo>();
                 MethodInfo read = typeof(TwImagePageView).GetMethod("SetImageDocument", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -77,6 +84,35 @@ namespace Traversal.Tests
                 Assert.Equal("/scans/doc.pdf", pdf.FilePath);
                 Assert.Equal(2, pdf.PageNum);
                 Assert.Equal(4, Assert.IsType<TiffImageInfo>(infos[1]).PageNum);
+            }
+        }
+
+        /// <summary>Holds or releases Shift in the X11 keyboard state that Control.ModifierKeys reads.</summary>
+        private static void Shift(bool down)
+        {
+            object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            ((byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard))[0x10] = (byte)(down ? 0x80 : 0);
+        }
+
+        [Fact]
+        public void ImagePageViewLoadsItsFilesWhileImagesAreAdded()
+        {
+            using (var form = new TwForm { Size = new Size(600, 400) })
+            using (var image = new Bitmap(40, 30))
+            {
+                var documents = new MemoryDocuments();
+                var view = new TwImagePageView { Dock = DockStyle.Fill, DocumentManager = documents };
+                LibraryControlsTests.AddToContent(form, view);
+                Mouse.ShowAndPaint(form).Dispose();
+                string[] files = { Path.Combine(Path.GetTempPath(), "library-page-a.png"), Path.Combine(Path.GetTempPath(), "library-page-b.png") };
+                foreach (string file in files)
+                    image.Save(file);
+
+                view.AddFiles(files);
+                // A picture is added while the loader thread is still at the first file.
+                Thread.Sleep(500);
+                view.AddImage(image);
+                Assert.True(Ui.Pump(() => files.All(documents.ContainsKey)));
             }
         }
 

@@ -737,11 +737,12 @@ namespace BelreTo.Controls
 			// This checks to see if there actually is enough images to fill the view.
 			scrollBar.Visible = items.Count > maxTile;
 			
-			// With no items the offset is forced back to zero, so that the next add starts from
-			// the left.
-			if(items.Count == 0)
+			// When every item fits the offset is forced back to zero, so that the items are drawn
+			// from the left and the next add starts there.
+			if(items.Count <= maxTile)
 			{
 				scrollBar.Value = 0;
+				scrollBarValue = 0;
 			}
 
 			// minTile is the index of the image there we are starting
@@ -1163,7 +1164,8 @@ namespace BelreTo.Controls
 		{
 			int myIndex = ((ImageControl)view).Id;
 			
-			if(myIndex >= this.items.Count - 1)
+			// A hidden tile shows no item and has the id -1.
+			if(myIndex < 0 || myIndex >= this.items.Count - 1)
 				return;
 			
 			StorageItem save = items[myIndex];
@@ -1382,11 +1384,14 @@ namespace BelreTo.Controls
 		/// <param name="imageId">The item to remove.</param>
 		public void Discard(int imageId)
 		{
-			// As with MoveRight, the number names a tile slot, and the item removed is the one
-			// that slot currently shows.
-			string tileName = tilePrefix + imageId;
-			if (this.Controls.ContainsKey(tileName))
-				RemoveTile(this.Controls[tileName]);
+			// The number is the item's index, whether or not a tile shows it now; like a removed
+			// tile, it leaves nothing selected.
+			if (imageId >= 0 && imageId < this.items.Count)
+			{
+				selectedItems.Clear();
+				selectedItems.Add(imageId);
+				DiscardSelected();
+			}
 		}
 		
 		/// <summary>

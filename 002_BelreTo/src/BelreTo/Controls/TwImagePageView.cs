@@ -1205,35 +1205,42 @@ namespace BelreTo.Controls
         {
             string[] fileNames = (string[])parameter;
 
-            foreach (string file in fileNames)
+            try
             {
-                // One file can back several boxes if it was added more than once. Each matching
-                // box is handled.
-                foreach (string key in itemImage.Keys)
+                foreach (string file in fileNames)
                 {
-                    if (!itemImage[key].Equals(file))
+                    // One file can back several boxes if it was added more than once. Each
+                    // matching box is handled. The boxes are looked up and set on the UI thread,
+                    // which adds and removes them meanwhile.
+                    foreach (string key in (string[])Invoke(new Func<string, string[]>(FindImageKeys), file))
                     {
-                        continue;
+                        Image image = LoadImage(file);
+                        if (image == null)
+                        {
+                            continue;
+                        }
+
+                        Image thumbnailImage = TwUtil.ResizeBitmap((Bitmap)image, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, true, PixelFormat.Format32bppArgb);
+
+                        // The stored object is written only when a box still shows the placeholder.
+                        // A box that is missing counts as loaded, so nothing is written for it.
+                        Invoke(new MethodInvoker(delegate
+                        {
+                            if (!IsThumbnailLoaded(key))
+                            {
+                                AddImageToPanel(key, thumbnailImage);
+                                DocumentManager.SetObject(file, TwUtil.ImageToByte(image));
+                            }
+                        }));
+
+                        image.Dispose();
                     }
-
-                    Image image = LoadImage(file);
-                    if (image == null)
-                    {
-                        continue;
-                    }
-
-                    Image thumbnailImage = TwUtil.ResizeBitmap((Bitmap)image, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, true, PixelFormat.Format32bppArgb);
-
-                    // The stored object is written only when a box still shows the placeholder. A
-                    // box that is missing counts as loaded, so nothing is written for it.
-                    if (!IsThumbnailLoaded(key))
-                    {
-                        AddImageToPanel(key, thumbnailImage);
-                        DocumentManager.SetObject(file, TwUtil.ImageToByte(image));
-                    }
-
-                    image.Dispose();
                 }
+            }
+            catch (InvalidOperationException ex)
+            {
+                // The view was closed while loading, so there is no UI thread to hand the boxes to.
+                Console.WriteLine("Error while loading images: " + ex.Message);
             }
         }
 
@@ -1552,7 +1559,7 @@ namespace BelreTo.Controls
                 }
                 else if (isBound)
                 {
-                    inRange = true;
+                    inRange = !_FirstSelectedItem.Equals(_LastSelectedItem);
                     _SelectedItem.Add(c.Name);
                 }
             }

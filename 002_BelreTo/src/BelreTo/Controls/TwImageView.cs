@@ -160,6 +160,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetToOriginal()
         {
+            _ms.Position = 0;
             LoadImage(Image.FromStream(_ms));
         }
         #endregion
@@ -216,6 +217,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Image GetOriginalImage()
         {
+            _ms.Position = 0;
             return Image.FromStream(_ms);
         }
 
@@ -226,8 +228,9 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadImage(Image tmpImage)
         {
-            // The incoming image is appended to _ms as BMP. ResetToOriginal and GetOriginalImage
-            // decode from that stream, which must exist and be positioned where decoding expects.
+            // The incoming image is kept in a new _ms as BMP, for ResetToOriginal and
+            // GetOriginalImage, which decode it from the start.
+            _ms = new MemoryStream();
             tmpImage.Save(_ms, ImageFormat.Bmp);
             // The old picture box is removed and disposed before a new one is built, so its event
             // handlers go with it.
@@ -489,7 +492,7 @@ namespace BelreTo.Controls
             mnuCrop = _menu.MenuItems.Add("Crop Image");
             mnuCropMax = _menu.MenuItems.Add("Crop to Maximum");
             mnuCrop.Click += IMenuCropClick;
-            mnuCropMax.Click += mnuCrop_Click;
+            mnuCropMax.Click += mnuCropMax_Click;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

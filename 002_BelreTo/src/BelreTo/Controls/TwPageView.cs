@@ -172,6 +172,11 @@ namespace BelreTo.Controls
             this.TwStyle = twStyle;
             customFooterButton.SetTwStyle(twStyle);
 
+            // The fonts, brush and pen of the previous style are released first.
+            titleFont?.Dispose();
+            sectionTitleFont?.Dispose();
+            statusTextFgBrush?.Dispose();
+            statusTextFgPen?.Dispose();
             titleFont = new Font(TwStyle.GetFontFamily(), 18);
             sectionTitleFont = new Font(TwStyle.GetFontFamily(), 9);
 
@@ -422,7 +427,7 @@ namespace BelreTo.Controls
             // title text wraps before reaching the strip.
             if (subHeaderVisible)
             {
-                headerTitleWidth = Width - SubHeaderWidth - TwUtil.GetDPIScaledValue(20);
+                headerTitleWidth = Width - GetSubHeaderWidth() - TwUtil.GetDPIScaledValue(20);
             }
 
             //Calculate rectangle bounds for title text + padding
@@ -558,6 +563,8 @@ namespace BelreTo.Controls
         private void StartLoadingBarAnimation()
         {
             loadingBarTimer.Interval = 5;
+            // Removed first, so that starting again does not add a second handler.
+            loadingBarTimer.Tick -= new EventHandler(loadingBarTimer_Tick);
             loadingBarTimer.Tick += new EventHandler(loadingBarTimer_Tick);
             loadingBarTimer.Start();
         }

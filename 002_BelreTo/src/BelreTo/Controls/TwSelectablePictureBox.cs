@@ -310,10 +310,11 @@ namespace BelreTo.Controls
 
                     topLeftSelectable.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
                 }
-                else if (e.Button == SelectionMouseButton && !topLeftSelectable.Contains(e.Location))
+                else if (e.Button == SelectionMouseButton && (pictureBoxResizeAnchorTemp == ResizeAnchors.None || !topLeftSelectable.Contains(e.Location)))
                 {
-                    // Min and Abs let the drag go in any direction and still give a top-left
-                    // origin and a positive size.
+                    // A drag that began away from the box follows the cursor, inward too. Min and
+                    // Abs let the drag go in any direction and still give a top-left origin and a
+                    // positive size.
                     topLeftSelectable.Location = new Point(Math.Min(mouseDownLocation.X, mouseCurrentPosition.X), Math.Min(mouseDownLocation.Y, mouseCurrentPosition.Y));
                     topLeftSelectable.Size = new Size(Math.Abs(mouseDownLocation.X - mouseCurrentPosition.X), Math.Abs(mouseDownLocation.Y - mouseCurrentPosition.Y));
                 }
