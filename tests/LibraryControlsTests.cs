@@ -216,7 +216,7 @@ namespace Traversal.Tests
                 AddToContent(form, fresh);
                 AddToContent(form, bar);
                 for (int i = 0; i < 4; i++)
-                    typeof(Control).GetMethod("RecreateHandle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, null);
+                    Ui.Call(bar, "RecreateHandle");
                 int freshTicks = 0, ticks = 0;
                 fresh.Invalidated += (s, e) => freshTicks++;
                 bar.Invalidated += (s, e) => ticks++;

@@ -95,7 +95,7 @@ namespace Traversal.Tests
         private static void Shift(bool down)
         {
             object keyboard = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            ((byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard))[0x10] = (byte)(down ? 0x80 : 0);
+            Ui.Get<byte[]>(keyboard, "key_state_table")[0x10] = (byte)(down ? 0x80 : 0);
         }
 
         [Fact]
@@ -251,8 +251,7 @@ namespace Traversal.Tests
                 item.Selected = true;
                 list.CreateControl();
                 using (Graphics g = Graphics.FromImage(rows))
-                    typeof(ListView).GetMethod("OnDrawItem", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list,
-                        new object[] { new DrawListViewItemEventArgs(g, item, item.Bounds, 0, ListViewItemStates.Selected) });
+                    Ui.Call(list, "OnDrawItem", new DrawListViewItemEventArgs(g, item, item.Bounds, 0, ListViewItemStates.Selected));
                 Assert.NotEqual(Color.White.ToArgb(), rows.GetPixel(item.Bounds.Width - 2, item.Bounds.Y + 2).ToArgb());
 
                 var header = new ColorHeaderListViewHeaderControl(host.Handle, list);
@@ -262,7 +261,7 @@ namespace Traversal.Tests
                 IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(layout));
                 Marshal.StructureToPtr(layout, lParam, false);
                 Message m = Message.Create(host.Handle, 0x1205, IntPtr.Zero, lParam);
-                typeof(NativeWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(header, new object[] { m });
+                Ui.Call(header, "WndProc", m);
                 header.ReleaseHandle();
                 Assert.Equal(0, ((NativeMethods.RECT)Marshal.PtrToStructure(layout.prc, typeof(NativeMethods.RECT))).top);
                 Marshal.FreeHGlobal(layout.prc);

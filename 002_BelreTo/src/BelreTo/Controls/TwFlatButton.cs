@@ -25,8 +25,8 @@ namespace BelreTo.Controls
         [Bindable(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public override System.String Text
         {
-            // The caption is kept in a private field; the base Button gets it first, while the
-            // getter still returns the old caption, and the button repaints.
+            // The caption is kept in a private field. The base Button gets it first, as its setter
+            // skips a value equal to what the getter returns; then the button repaints.
             get { return mButtonText; }
             set { base.Text = value; mButtonText = value; Invalidate(); }
         }
