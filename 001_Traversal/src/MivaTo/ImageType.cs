@@ -1,0 +1,7 @@
+namespace MivaTo {
+    public enum ImageType {
+        Color,
+        BW,
+        Gray
+    }
+}

@@ -1,0 +1,6 @@
+namespace MivaToMain.Camera {
+    public enum CameraManagerType {
+        DirectShow,
+        DirectX
+    }
+}

@@ -1,0 +1,3 @@
+namespace MivaToMain {
+    public delegate void  JoystickNotify();
+}

@@ -1,0 +1,8 @@
+namespace MivaToMain.Measurement {
+    public enum MeasureUnit {
+        Pixel,
+        Micron,
+        Milimeter,
+        Inch
+    }
+}

@@ -1,0 +1,9 @@
+namespace MivaToNS {
+    public enum DialogSwitch {
+        None,
+        Camera,
+        XRay,
+        XRayTemplate,
+        XRaySingleMode
+    }
+}

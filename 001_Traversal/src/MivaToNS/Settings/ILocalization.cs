@@ -1,0 +1,6 @@
+namespace MivaToNS.Settings {
+    public interface ILocalization {
+        bool IsLocalizationEnabled {get;set;}
+        void InitializeLocalization();
+    }
+}
