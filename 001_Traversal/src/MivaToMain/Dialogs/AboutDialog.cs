@@ -74,15 +74,14 @@ namespace MivaToMain.Dialogs
             Close();
         }
 
-        private void AboutDialog_Load_2(object sender, EventArgs e)
+        private void AboutDialog_Load(object sender, EventArgs e)
         {
             // Localization runs before the title is set, so SetTitleText overwrites whatever title
             // ApplyLocalization assigned with the product name and version.
             InitializeLocalization();
             SetTitleText();
 
-            ITwStyle theme = new ColorScheme();
-            SetTwStyle(theme);
+            SetTwStyle(new ColorScheme());
         }
 
         private void SetTitleText()
@@ -231,7 +230,7 @@ namespace MivaToMain.Dialogs
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = ResourceStrings.Get(18718);
-            this.Load += new EventHandler(this.AboutDialog_Load_2);
+            this.Load += new EventHandler(this.AboutDialog_Load);
             this.ContainterForm.ResumeLayout(false);
             this.m_PageView.ResumeLayout(false);
             this.m_PageView.PerformLayout();
