@@ -122,11 +122,11 @@ namespace MivaToMain.Dialogs
                 LanguageManager.ApplyLocalization(this, value.GeneralSection.Language);
         }
         /// <summary>
-        /// licInfoLabel_Click
+        /// closeBtn_Click
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void licInfoLabel_Click(object sender, EventArgs e)
+        private void closeBtn_Click(object sender, EventArgs e)
         {
             // Wired to the Ok button, so clicking it just closes the dialog.
             Close();
@@ -417,7 +417,7 @@ namespace MivaToMain.Dialogs
             this.closeBtn.TabIndex = 30;
             this.closeBtn.Text = "Ok";
             this.closeBtn.UseVisualStyleBackColor = false;
-            this.closeBtn.Click += new System.EventHandler(this.licInfoLabel_Click);
+            this.closeBtn.Click += new System.EventHandler(this.closeBtn_Click);
             // 
             // pageView1
             // 
