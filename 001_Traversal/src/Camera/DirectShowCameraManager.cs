@@ -71,7 +71,7 @@ namespace Camera
         List<USBDeviceInfo> usbDevices;
         foreach (var line in lines)
         {
-          string entry = WindowEffects.StringHelper.akl(line, w.ResourceStrings.bfv(38510));
+          string entry = WindowEffects.StringHelper.TextBefore(line, w.ResourceStrings.bfv(38510));
           entries.Add(entry);
         }
 
