@@ -41,9 +41,9 @@ namespace WindowEffects
             {
                 // Other extended styles are kept by ORing the layered flag into the current value
                 // rather than replacing it.
-                SetWindowLong(handle, -20, GetWindowLong(handle, -20) | 0x00080000U);
-                // The flag 2 selects alpha blending, so the colour key argument is ignored.
-                SetLayeredWindowAttributes(handle, 0U, (byte)opacity, 2U);
+                SetWindowLong(handle, GwlExStyle, GetWindowLong(handle, GwlExStyle) | WsExLayered);
+                // LwaAlpha selects alpha blending, so the colour key argument is ignored.
+                SetLayeredWindowAttributes(handle, 0U, (byte)opacity, LwaAlpha);
             }
             catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
             {
