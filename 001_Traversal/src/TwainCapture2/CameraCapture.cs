@@ -35,44 +35,44 @@ namespace TwainCapture2 {
                 return;
             }
 
-            SettingsXmlStore aw_LocalValue = SettingsXmlStore.Create();
-            if (aw_LocalValue.CameraSection.UseHardwareAcceleration) {
+            SettingsXmlStore settings = SettingsXmlStore.Create();
+            if (settings.CameraSection.UseHardwareAcceleration) {
                 camera = CameraRegistry.GetCameraManager(CameraManagerType.DirectX, new DxCameraControl());
             } else {
                 camera = CameraRegistry.GetCameraManager(CameraManagerType.DirectShow, null);
             }
 
-            List<string> list_Cam = new List<string>(camera.GetDevices());
+            List<string> cameraNames = new List<string>(camera.GetDevices());
             // Values left from an earlier call may belong to a camera that is gone.
             cameraName = null;
             secondaryResolution = null;
-            if (aw_LocalValue.CameraSection.RememberLastUsedCamera && list_Cam.Contains(aw_LocalValue.CameraSection.LastUsedCamera)) {
-                cameraName = aw_LocalValue.CameraSection.LastUsedCamera;
-            } else if (list_Cam.Contains(aw_LocalValue.CameraSection.DefaultCamera)) {
-                cameraName = aw_LocalValue.CameraSection.DefaultCamera;
+            if (settings.CameraSection.RememberLastUsedCamera && cameraNames.Contains(settings.CameraSection.LastUsedCamera)) {
+                cameraName = settings.CameraSection.LastUsedCamera;
+            } else if (cameraNames.Contains(settings.CameraSection.DefaultCamera)) {
+                cameraName = settings.CameraSection.DefaultCamera;
             }
             // This falls back to the first device when neither the saved camera nor the default is
             // present.
-            if (cameraName == null && list_Cam.Count > 0) {
-                cameraName = list_Cam[0];
+            if (cameraName == null && cameraNames.Count > 0) {
+                cameraName = cameraNames[0];
             }
 
-            List<string> names = new List<string>(camera.GetSources(cameraName));
-            if (aw_LocalValue.CameraSection.RememberLastUsedResolution && names.Contains(aw_LocalValue.CameraSection.LastUsedResolution)) {
-                resolution = aw_LocalValue.CameraSection.LastUsedResolution;
-            } else if (names.Contains(aw_LocalValue.CameraSection.DefaultResolution)) {
-                resolution = aw_LocalValue.CameraSection.DefaultResolution;
+            List<string> sources = new List<string>(camera.GetSources(cameraName));
+            if (settings.CameraSection.RememberLastUsedResolution && sources.Contains(settings.CameraSection.LastUsedResolution)) {
+                resolution = settings.CameraSection.LastUsedResolution;
+            } else if (sources.Contains(settings.CameraSection.DefaultResolution)) {
+                resolution = settings.CameraSection.DefaultResolution;
             } else {
                 // This throws when the camera reports no sources. TryCaptureImage catches that and
                 // returns false.
-                resolution = names[0];
+                resolution = sources[0];
             }
 
-            List<string> listResolution = new List<string>(camera.GetFormats(cameraName));
-            if (listResolution.Contains(aw_LocalValue.CameraSection.DefaultResolution)) {
-                secondaryResolution = aw_LocalValue.CameraSection.DefaultResolution;
-            } else if (listResolution.Count > 0) {
-                secondaryResolution = listResolution[0];
+            List<string> formats = new List<string>(camera.GetFormats(cameraName));
+            if (formats.Contains(settings.CameraSection.DefaultResolution)) {
+                secondaryResolution = settings.CameraSection.DefaultResolution;
+            } else if (formats.Count > 0) {
+                secondaryResolution = formats[0];
             }
         }
 
@@ -143,8 +143,7 @@ namespace TwainCapture2 {
 
         private void SaveCapturedImage() {
             // A fresh GUID key stores each capture as a separate item.
-            Guid id = Guid.NewGuid();
-            string key = id.ToString();
+            string key = Guid.NewGuid().ToString();
             DocumentManager2.Instance().SetObject(key, TwUtil.ImageToByte(capturedImage));
             StorageItem item = new StorageItem(DocumentManager2.Instance(), key, null);
 
