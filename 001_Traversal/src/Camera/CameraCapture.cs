@@ -147,8 +147,8 @@ namespace Camera
 			// The photo bytes are decoded into an Image. The stream stays open, as the Image reads
 			// from it for as long as it lives.
 			MemoryStream stream = new MemoryStream(bytes);
-			ImageEventArgs iea = new ImageEventArgs(Image.FromStream(stream));
-			RaiseStillImageCaptured(iea);
+			ImageEventArgs args = new ImageEventArgs(Image.FromStream(stream));
+			RaiseStillImageCaptured(args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
