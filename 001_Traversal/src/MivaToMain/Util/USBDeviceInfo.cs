@@ -29,9 +29,7 @@ namespace MivaToMain.Util
                 foreach (var device in collection)
                 {
                     string deviceID = (string)device.GetPropertyValue("Dependent");
-                    devices.Add(new USBDeviceInfo(
-                    deviceID
-                    ));
+                    devices.Add(new USBDeviceInfo(deviceID));
                 }
             }
             finally
