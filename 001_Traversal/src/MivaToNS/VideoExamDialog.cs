@@ -501,8 +501,7 @@ namespace MivaToNS
 				string[] resolutions = table[(string)CbCameras.SelectedItem].Resolutions;
 				for (index = 0; index < resolutions.Length; index++)
 				{
-					string item = resolutions[index];
-					Resolution.Items.Add(item);
+					Resolution.Items.Add(resolutions[index]);
 				}
 				// Setting the selected resolution also fires Resolution_SelectedIndexChanged, so
 				// the camera can be opened again by the call below.
