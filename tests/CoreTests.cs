@@ -43,8 +43,8 @@ namespace Traversal.Tests
             store.CameraSection.RememberLastUsedCamera = true;
             store.XRaySection.NoPrompt = true;
             store.XRaySection.EnableColorInversion = true;
-            store.XRaySection.aqq = 19;
-            store.XRaySection.aqp.Add("sensor-1", "0.5");
+            store.XRaySection.PixelSize = 19;
+            store.XRaySection.SensorCalibrations.Add("sensor-1", "0.5");
             store.SaveSettings();
 
             var read = SettingsXmlStore.Create();
@@ -56,8 +56,8 @@ namespace Traversal.Tests
             Assert.True(read.CameraSection.RememberLastUsedCamera);
             Assert.True(read.XRaySection.NoPrompt);
             Assert.True(read.XRaySection.EnableColorInversion);
-            Assert.Equal(19, read.XRaySection.aqq);
-            Assert.Equal("0.5", read.XRaySection.aqp["sensor-1"]);
+            Assert.Equal(19, read.XRaySection.PixelSize);
+            Assert.Equal("0.5", read.XRaySection.SensorCalibrations["sensor-1"]);
         }
 
         [Fact]

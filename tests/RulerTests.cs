@@ -90,7 +90,7 @@ namespace Traversal.Tests
                 Assert.Equal(100f, Reading(view, 100, MeasureUnit.Pixel));
 
                 SetPixelSize(view, 20);
-                Assert.Equal(20, SettingsXmlStore.Create().XRaySection.aqq);
+                Assert.Equal(20, SettingsXmlStore.Create().XRaySection.PixelSize);
                 Assert.Equal(2f, Reading(view, 100, MeasureUnit.Milimeter));
                 Ui.Call(view, "MillimetrMeters_Click", view, EventArgs.Empty);
                 view.Refresh();
@@ -108,7 +108,7 @@ namespace Traversal.Tests
         {
             SensorBridge.Instance().BeginCapture(0, 0, IntPtr.Zero);
             var store = SettingsXmlStore.Create();
-            store.XRaySection.aqq = 10;
+            store.XRaySection.PixelSize = 10;
             store.SaveSettings();
 
             using (var view = Open())

@@ -1002,7 +1002,7 @@ namespace MivaToNS
         private void SavePixelSize(int value)
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
-            store.XRaySection.aqq = value;
+            store.XRaySection.PixelSize = value;
             store.SaveSettings();
         }
 
@@ -1013,8 +1013,8 @@ namespace MivaToNS
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
             // A stored value of zero or less is ignored, and pixelSize keeps its current value.
-            if (store.XRaySection.aqq > 0)
-                pixelSize = store.XRaySection.aqq;
+            if (store.XRaySection.PixelSize > 0)
+                pixelSize = store.XRaySection.PixelSize;
         }
 
         /// <summary>
@@ -1031,10 +1031,10 @@ namespace MivaToNS
             // ratio is never found again.
             string key = sensor.SensorName + ResourceStrings.bfv(8944) + sensor.SerialNumber;
             // Overwrites an existing entry instead of adding a duplicate key.
-            if (store.XRaySection.aqp.ContainsKey(key))
-                store.XRaySection.aqp[key] = ratio.ToString();
+            if (store.XRaySection.SensorCalibrations.ContainsKey(key))
+                store.XRaySection.SensorCalibrations[key] = ratio.ToString();
             else
-                store.XRaySection.aqp.Add(key, ratio.ToString());
+                store.XRaySection.SensorCalibrations.Add(key, ratio.ToString());
 
             store.SaveSettings();
         }
@@ -1046,16 +1046,16 @@ namespace MivaToNS
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
             // An empty or absent table leaves calibrationRatio unchanged.
-            if (store.XRaySection.aqp == null || store.XRaySection.aqp.Count <= 0)
+            if (store.XRaySection.SensorCalibrations == null || store.XRaySection.SensorCalibrations.Count <= 0)
                 return;
 
-            foreach (string key in store.XRaySection.aqp.Keys)
+            foreach (string key in store.XRaySection.SensorCalibrations.Keys)
             {
                 if (key.Equals(sensorName + ResourceStrings.bfv(8944) + serialNumber))
                 {
                     // If the text does not parse, TryParse sets calibrationRatio to 0, which the
                     // label then shows as uncalibrated.
-                    float.TryParse(store.XRaySection.aqp[key], out calibrationRatio);
+                    float.TryParse(store.XRaySection.SensorCalibrations[key], out calibrationRatio);
                     return;
                 }
             }

@@ -20,8 +20,8 @@ namespace MivaToMain.Settings
         internal Dictionary<string, string> FilterMappings = new Dictionary<string, string>();
 
         // Pixel size of the sensor in µm, and the ruler's calibration ratio per sensor.
-        internal int aqq;
-        internal Dictionary<string, string> aqp = new Dictionary<string, string>();
+        internal int PixelSize;
+        internal Dictionary<string, string> SensorCalibrations = new Dictionary<string, string>();
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public string GetTabName()
@@ -44,8 +44,8 @@ namespace MivaToMain.Settings
                {"Demo_Dict",FilterMappings},
                {"noPrompt",NoPrompt.ToString()},
                {"generateCompositeImage",GenerateCompositeImage.ToString()},
-               {"pixelSize",aqq.ToString()},
-               {"sensorCalibration",aqp},
+               {"pixelSize",PixelSize.ToString()},
+               {"sensorCalibration",SensorCalibrations},
             };
         }
 
@@ -85,10 +85,10 @@ namespace MivaToMain.Settings
                     bool.TryParse((string)objValue, out GenerateCompositeImage);
                     return;
                 case "pixelSize":
-                    int.TryParse((string)objValue, out aqq);
+                    int.TryParse((string)objValue, out PixelSize);
                     return;
                 case "sensorCalibration":
-                    aqp = (Dictionary<string, string>)objValue;
+                    SensorCalibrations = (Dictionary<string, string>)objValue;
                     return;
             }
         }
