@@ -35,7 +35,7 @@ namespace Traversal.Tests
         private static float Reading(RulerView view, double pixels, MeasureUnit unit)
         {
             double calibrated = pixels * Ui.Get<float>(view, "calibrationRatio");
-            return (float)Ui.Call(view, "pixelToAnyUnit", calibrated > 0 ? calibrated : pixels, unit);
+            return (float)Ui.Call(view, "PixelsToUnit", calibrated > 0 ? calibrated : pixels, unit);
         }
 
         private static void SetPixelSize(RulerView view, int microns)
@@ -45,7 +45,7 @@ namespace Traversal.Tests
                 Ui.Get<BelreTo.Controls.TwNumInputBoxNew>(d, "_TextPercentage").Value = microns;
                 Ui.Call(d, "BtnOk_Click", d, EventArgs.Empty);
             });
-            Ui.Call(view, "settingUM_Click", view, EventArgs.Empty);
+            Ui.Call(view, "btnPixelSize_Click", view, EventArgs.Empty);
         }
 
         [Fact]
@@ -92,7 +92,7 @@ namespace Traversal.Tests
                 SetPixelSize(view, 20);
                 Assert.Equal(20, SettingsXmlStore.Create().XRaySection.PixelSize);
                 Assert.Equal(2f, Reading(view, 100, MeasureUnit.Milimeter));
-                Ui.Call(view, "MillimetrMeters_Click", view, EventArgs.Empty);
+                Ui.Call(view, "millimeterItem_Click", view, EventArgs.Empty);
                 view.Refresh();
                 Assert.StartsWith("4", Ui.Get<Label>(view, "imageSizeLabel").Text);
 
@@ -114,7 +114,7 @@ namespace Traversal.Tests
             using (var view = Open())
             {
                 Assert.Equal(10, Ui.Get<int>(view, "pixelSize"));
-                Ui.Call(view, "MillimetrMeters_Click", view, EventArgs.Empty);
+                Ui.Call(view, "millimeterItem_Click", view, EventArgs.Empty);
                 Ui.Call(view, "btnCalibration_Click", view, EventArgs.Empty);
 
                 // A click without a drag opens no dialog and stores nothing.

@@ -42,12 +42,12 @@ namespace MivaToNS
         /// <summary>
         /// Класс выбранного цвета
         /// </summary>
-        ITwStyle stl;
+        ITwStyle style;
 
         /// <summary>
         /// Текущий режим линейки
         /// </summary>
-        RulerMode ruleMode;
+        RulerMode rulerMode;
 
         /// <summary>
         /// Признак перетаскивания мышью
@@ -118,11 +118,11 @@ namespace MivaToNS
         ToolStripButton btnShift;
         ToolStripButton btnDistance;
         ToolStripDropDownButton unitsDropDown;
-        ToolStripMenuItem MicronMeters;
-        ToolStripMenuItem MillimetrMeters;
-        ToolStripMenuItem InchMeters;
-        ToolStripMenuItem PixelMeters;
-        ToolStripButton ButtonParametrs;
+        ToolStripMenuItem micronItem;
+        ToolStripMenuItem millimeterItem;
+        ToolStripMenuItem inchItem;
+        ToolStripMenuItem pixelItem;
+        ToolStripButton btnPixelSize;
         ToolStripButton btnCalibration;
         ToolStripLabel calibrationLabel;
 
@@ -137,7 +137,7 @@ namespace MivaToNS
             measureFont = new Font(ResourceStrings.bfv(10406), 9f);
             // 18 µm, the bridge's own default, until the sensor or the settings give another.
             pixelSize = 18;
-            ruleMode = RulerMode.Shift;
+            rulerMode = RulerMode.Shift;
             rulerUnit = MeasureUnit.Pixel;
 
             picBox.Paint += picBox_Paint;
@@ -235,7 +235,7 @@ namespace MivaToNS
 
             // The calibration ratio is not applied while calibrating, so the user sees the raw
             // length that the new ratio will be based on.
-            if (ruleMode != RulerMode.Calibration && calibrationRatio > 0f)
+            if (rulerMode != RulerMode.Calibration && calibrationRatio > 0f)
                 distance *= calibrationRatio;
 
             Pen linePen = new Pen(Color.Red, 1f);
@@ -258,7 +258,7 @@ namespace MivaToNS
             e.Graphics.FillEllipse(Brushes.Red, new RectangleF(end.X - radius, end.Y - radius, (float)(radius * 2), (float)(radius * 2)));
 
             // Rounds the length to two decimals in pixels before the unit conversion.
-            string text = pixelToAnyUnit(Math.Round((double)distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
+            string text = PixelsToUnit(Math.Round((double)distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
                 UnitLabelProvider.GetUnitLabel(rulerUnit);
             SizeF textSize = e.Graphics.MeasureString(text, measureFont);
 
@@ -309,19 +309,19 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в выбранную единицу
         /// </summary>
-        private float pixelToAnyUnit(double px, MeasureUnit unit)
+        private float PixelsToUnit(double px, MeasureUnit unit)
         {
             // Unknown units fall back to plain pixels.
             switch (unit)
             {
                 case MeasureUnit.Micron:
-                    return pixelMicron(px);
+                    return PixelsToMicrons(px);
                 case MeasureUnit.Pixel:
                     return (float)px;
                 case MeasureUnit.Inch:
-                    return pixelInch(px);
+                    return PixelsToInches(px);
                 case MeasureUnit.Milimeter:
-                    return pixelMilliMeter(px);
+                    return PixelsToMillimeters(px);
                 default:
                     return (float)px;
             }
@@ -330,7 +330,7 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в миллиметры
         /// </summary>
-        private float pixelMilliMeter(double px)
+        private float PixelsToMillimeters(double px)
         {
             // Millimetres = px * microns per pixel / 1000. 150 px at 20 µm gives 3.00 mm.
             return (float)Math.Round((double)(float)(px * pixelSize / 1000d), 2);
@@ -339,7 +339,7 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в дюймы
         /// </summary>
-        private float pixelInch(double px)
+        private float PixelsToInches(double px)
         {
             // Inches = px * microns per pixel / 25400. 150 px at 20 µm gives 0.12 in.
             return (float)Math.Round((double)(float)(px * pixelSize / 25400d), 2);
@@ -348,7 +348,7 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в микроны
         /// </summary>
-        private float pixelMicron(double px)
+        private float PixelsToMicrons(double px)
         {
             // Not rounded, unlike the millimetre and inch conversions.
             return (float)(px * pixelSize);
@@ -527,8 +527,8 @@ namespace MivaToNS
                 double scale = (double)picBox.BackgroundImage.Height / picBox.Size.Height;
                 int imageX = (int)(imagePoint.X * scale);
                 int imageY = (int)(imagePoint.Y * scale);
-                coordinatesLabel.Text = pixelToAnyUnit(imageX, rulerUnit) + ResourceStrings.bfv(14292) +
-                    pixelToAnyUnit(imageY, rulerUnit) + ResourceStrings.bfv(14280) + UnitLabelProvider.GetUnitLabel(rulerUnit);
+                coordinatesLabel.Text = PixelsToUnit(imageX, rulerUnit) + ResourceStrings.bfv(14292) +
+                    PixelsToUnit(imageY, rulerUnit) + ResourceStrings.bfv(14280) + UnitLabelProvider.GetUnitLabel(rulerUnit);
             }
             else
             {
@@ -732,8 +732,8 @@ namespace MivaToNS
 
             // In calibration mode, releasing the button ends the segment and opens the calibration
             // dialog.
-            if (ruleMode == RulerMode.Calibration)
-                Calibrating();
+            if (rulerMode == RulerMode.Calibration)
+                Calibrate();
         }
 
         /// <summary>
@@ -743,7 +743,7 @@ namespace MivaToNS
         {
             if (isDragging)
             {
-                if (ruleMode == RulerMode.Distance || ruleMode == RulerMode.Calibration)
+                if (rulerMode == RulerMode.Distance || rulerMode == RulerMode.Calibration)
                 {
                     endpoints.SetEndPoint(ToImagePoint(picBox.PointToClient(Cursor.Position)));
                     picBox.Refresh();
@@ -782,7 +782,7 @@ namespace MivaToNS
 
             // Start and end are set to the same image point, so nothing is drawn until the mouse
             // moves.
-            if (ruleMode == RulerMode.Distance || ruleMode == RulerMode.Calibration)
+            if (rulerMode == RulerMode.Distance || rulerMode == RulerMode.Calibration)
             {
                 endpoints = new RulerEndpoints();
                 this.Cursor = Cursors.Cross;
@@ -833,7 +833,7 @@ namespace MivaToNS
         /// </summary>
         private void btnDistance_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Distance;
+            rulerMode = RulerMode.Distance;
             btnDistance.Checked = true;
             btnShift.Checked = false;
             btnCalibration.Checked = false;
@@ -844,7 +844,7 @@ namespace MivaToNS
         /// </summary>
         private void btnShift_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Shift;
+            rulerMode = RulerMode.Shift;
             btnDistance.Checked = false;
             btnShift.Checked = true;
             btnCalibration.Checked = false;
@@ -855,7 +855,7 @@ namespace MivaToNS
         /// </summary>
         private void btnCalibration_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Calibration;
+            rulerMode = RulerMode.Calibration;
             btnDistance.Checked = false;
             btnShift.Checked = false;
             btnCalibration.Checked = true;
@@ -868,17 +868,17 @@ namespace MivaToNS
         /// <summary>
         /// Открытие формы для настройки размера пикселя
         /// </summary>
-        private void settingUM_Click(object sender, EventArgs e)
+        private void btnPixelSize_Click(object sender, EventArgs e)
         {
-            MeasurementUnitDialog OFMyMeasurementDialog = new MeasurementUnitDialog();
-            OFMyMeasurementDialog.PixelSize = pixelSize;
+            MeasurementUnitDialog dialog = new MeasurementUnitDialog();
+            dialog.PixelSize = pixelSize;
             // A pixel size of zero or less is ignored, as LoadPixelSize ignores a stored one; it
             // would make the ruler step infinite.
-            if (OFMyMeasurementDialog.ShowDialog() != DialogResult.OK || OFMyMeasurementDialog.PixelSize <= 0)
+            if (dialog.ShowDialog() != DialogResult.OK || dialog.PixelSize <= 0)
                 return;
 
-            pixelSize = OFMyMeasurementDialog.PixelSize;
-            ButtonParametrs.Text = ResourceStrings.bfv(14152) + pixelSize + ResourceStrings.bfv(14192);
+            pixelSize = dialog.PixelSize;
+            btnPixelSize.Text = ResourceStrings.bfv(14152) + pixelSize + ResourceStrings.bfv(14192);
             viewPanel.Invalidate();
             picBox.Invalidate();
             UpdateImageSizeLabel();
@@ -890,31 +890,31 @@ namespace MivaToNS
         /// <summary>
         /// Установка единицы измерения
         /// </summary>
-        private void SetUnit(MeasureUnit oUnit)
+        private void SetUnit(MeasureUnit unit)
         {
-            PixelMeters.Checked = false;
-            InchMeters.Checked = false;
-            MillimetrMeters.Checked = false;
-            MicronMeters.Checked = false;
+            pixelItem.Checked = false;
+            inchItem.Checked = false;
+            millimeterItem.Checked = false;
+            micronItem.Checked = false;
 
-            switch (oUnit)
+            switch (unit)
             {
                 case MeasureUnit.Pixel:
-                    PixelMeters.Checked = true;
+                    pixelItem.Checked = true;
                     break;
                 case MeasureUnit.Micron:
-                    MicronMeters.Checked = true;
+                    micronItem.Checked = true;
                     break;
                 case MeasureUnit.Milimeter:
-                    MillimetrMeters.Checked = true;
+                    millimeterItem.Checked = true;
                     break;
                 case MeasureUnit.Inch:
-                    InchMeters.Checked = true;
+                    inchItem.Checked = true;
                     break;
             }
 
             // Stored after the menu checks are updated. Unknown units leave every item unchecked.
-            rulerUnit = oUnit;
+            rulerUnit = unit;
             viewPanel.Invalidate();
             picBox.Invalidate();
             UpdateImageSizeLabel();
@@ -928,8 +928,8 @@ namespace MivaToNS
             if (picBox.BackgroundImage == null)
                 return;
 
-            imageSizeLabel.Text = pixelToAnyUnit(picBox.BackgroundImage.Width, rulerUnit) + ResourceStrings.bfv(14300) +
-                pixelToAnyUnit(picBox.BackgroundImage.Height, rulerUnit) + ResourceStrings.bfv(14280) +
+            imageSizeLabel.Text = PixelsToUnit(picBox.BackgroundImage.Width, rulerUnit) + ResourceStrings.bfv(14300) +
+                PixelsToUnit(picBox.BackgroundImage.Height, rulerUnit) + ResourceStrings.bfv(14280) +
                 UnitLabelProvider.GetUnitLabel(rulerUnit);
         }
 
@@ -968,7 +968,7 @@ namespace MivaToNS
         /// <summary>
         /// Калибровка по измеренному отрезку
         /// </summary>
-        private void Calibrating()
+        private void Calibrate()
         {
             float distance = GetDistance(endpoints.GetStartPoint().X, endpoints.GetStartPoint().Y,
                 endpoints.GetEndPoint().X, endpoints.GetEndPoint().Y);
@@ -977,18 +977,18 @@ namespace MivaToNS
                 return;
             // Uses the raw, uncalibrated length so the dialog can derive a ratio against the known
             // length.
-            float reportedDistance = pixelToAnyUnit(Math.Round((double)distance, 2), rulerUnit);
+            float reportedDistance = PixelsToUnit(Math.Round((double)distance, 2), rulerUnit);
 
-            CalibrateDialog settingOfCalibrate = new CalibrateDialog();
-            settingOfCalibrate.ReportedDistance = reportedDistance;
-            settingOfCalibrate.Unit = rulerUnit;
+            CalibrateDialog dialog = new CalibrateDialog();
+            dialog.ReportedDistance = reportedDistance;
+            dialog.Unit = rulerUnit;
             // A cancelled dialog keeps the old ratio and leaves the drawn segment on screen.
-            if (settingOfCalibrate.ShowDialog() != DialogResult.OK)
+            if (dialog.ShowDialog() != DialogResult.OK)
                 return;
 
             // The segment is cleared only once a new ratio is accepted.
             endpoints = null;
-            calibrationRatio = settingOfCalibrate.CalibrationRatio;
+            calibrationRatio = dialog.CalibrationRatio;
             viewPanel.Invalidate();
             picBox.Invalidate();
             // Saved before the label is refreshed. The saved ratio is tied to the current sensor.
@@ -1087,11 +1087,11 @@ namespace MivaToNS
             this.btnShift = new ToolStripButton();
             this.btnDistance = new ToolStripButton();
             this.unitsDropDown = new ToolStripDropDownButton();
-            this.MicronMeters = new ToolStripMenuItem();
-            this.MillimetrMeters = new ToolStripMenuItem();
-            this.InchMeters = new ToolStripMenuItem();
-            this.PixelMeters = new ToolStripMenuItem();
-            this.ButtonParametrs = new ToolStripButton();
+            this.micronItem = new ToolStripMenuItem();
+            this.millimeterItem = new ToolStripMenuItem();
+            this.inchItem = new ToolStripMenuItem();
+            this.pixelItem = new ToolStripMenuItem();
+            this.btnPixelSize = new ToolStripButton();
             this.btnCalibration = new ToolStripButton();
             this.calibrationLabel = new ToolStripLabel();
             this.ContainterForm.SuspendLayout();
@@ -1229,7 +1229,7 @@ namespace MivaToNS
                 this.btnShift,
                 this.btnDistance,
                 this.unitsDropDown,
-                this.ButtonParametrs,
+                this.btnPixelSize,
                 this.btnCalibration,
                 this.calibrationLabel});
             this.toolStrip.Location = new Point(0, 0);
@@ -1264,10 +1264,10 @@ namespace MivaToNS
             // 
             this.unitsDropDown.DisplayStyle = ToolStripItemDisplayStyle.Text;
             this.unitsDropDown.DropDownItems.AddRange(new ToolStripItem[] {
-                this.MicronMeters,
-                this.MillimetrMeters,
-                this.InchMeters,
-                this.PixelMeters});
+                this.micronItem,
+                this.millimeterItem,
+                this.inchItem,
+                this.pixelItem});
             this.unitsDropDown.Image = (Image)resources.GetObject(ResourceStrings.bfv(14986));
             this.unitsDropDown.ImageTransparentColor = Color.Magenta;
             this.unitsDropDown.Name = ResourceStrings.bfv(15050);
@@ -1276,45 +1276,45 @@ namespace MivaToNS
             this.unitsDropDown.TextAlign = ContentAlignment.MiddleLeft;
             this.unitsDropDown.TextImageRelation = TextImageRelation.TextBeforeImage;
             // 
-            // MicronMeters
+            // micronItem
             // 
-            this.MicronMeters.Name = ResourceStrings.bfv(15132);
-            this.MicronMeters.Size = new Size(125, 22);
-            this.MicronMeters.Text = ResourceStrings.bfv(15182);
-            this.MicronMeters.Click += new EventHandler(this.MicronMeters_Click);
+            this.micronItem.Name = ResourceStrings.bfv(15132);
+            this.micronItem.Size = new Size(125, 22);
+            this.micronItem.Text = ResourceStrings.bfv(15182);
+            this.micronItem.Click += new EventHandler(this.MicronMeters_Click);
             // 
-            // MillimetrMeters
+            // millimeterItem
             // 
-            this.MillimetrMeters.Name = ResourceStrings.bfv(15198);
-            this.MillimetrMeters.Size = new Size(125, 22);
-            this.MillimetrMeters.Text = ResourceStrings.bfv(15254);
-            this.MillimetrMeters.Click += new EventHandler(this.MillimetrMeters_Click);
+            this.millimeterItem.Name = ResourceStrings.bfv(15198);
+            this.millimeterItem.Size = new Size(125, 22);
+            this.millimeterItem.Text = ResourceStrings.bfv(15254);
+            this.millimeterItem.Click += new EventHandler(this.MillimetrMeters_Click);
             // 
-            // InchMeters
+            // inchItem
             // 
-            this.InchMeters.Name = ResourceStrings.bfv(15276);
-            this.InchMeters.Size = new Size(125, 22);
-            this.InchMeters.Text = ResourceStrings.bfv(15322);
-            this.InchMeters.Click += new EventHandler(this.InchMeters_Click);
+            this.inchItem.Name = ResourceStrings.bfv(15276);
+            this.inchItem.Size = new Size(125, 22);
+            this.inchItem.Text = ResourceStrings.bfv(15322);
+            this.inchItem.Click += new EventHandler(this.InchMeters_Click);
             // 
-            // PixelMeters
+            // pixelItem
             // 
-            this.PixelMeters.Checked = true;
-            this.PixelMeters.CheckState = CheckState.Checked;
-            this.PixelMeters.Name = ResourceStrings.bfv(15334);
-            this.PixelMeters.Size = new Size(125, 22);
-            this.PixelMeters.Text = ResourceStrings.bfv(15382);
-            this.PixelMeters.Click += new EventHandler(this.PixelMeters_Click);
+            this.pixelItem.Checked = true;
+            this.pixelItem.CheckState = CheckState.Checked;
+            this.pixelItem.Name = ResourceStrings.bfv(15334);
+            this.pixelItem.Size = new Size(125, 22);
+            this.pixelItem.Text = ResourceStrings.bfv(15382);
+            this.pixelItem.Click += new EventHandler(this.PixelMeters_Click);
             // 
-            // ButtonParametrs
+            // btnPixelSize
             // 
-            this.ButtonParametrs.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            this.ButtonParametrs.Image = (Image)resources.GetObject(ResourceStrings.bfv(15396));
-            this.ButtonParametrs.ImageTransparentColor = Color.Magenta;
-            this.ButtonParametrs.Name = ResourceStrings.bfv(15460);
-            this.ButtonParametrs.Size = new Size(124, 22);
-            this.ButtonParametrs.Text = ResourceStrings.bfv(15512);
-            this.ButtonParametrs.Click += new EventHandler(this.settingUM_Click);
+            this.btnPixelSize.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            this.btnPixelSize.Image = (Image)resources.GetObject(ResourceStrings.bfv(15396));
+            this.btnPixelSize.ImageTransparentColor = Color.Magenta;
+            this.btnPixelSize.Name = ResourceStrings.bfv(15460);
+            this.btnPixelSize.Size = new Size(124, 22);
+            this.btnPixelSize.Text = ResourceStrings.bfv(15512);
+            this.btnPixelSize.Click += new EventHandler(this.btnPixelSize_Click);
             // 
             // btnCalibration
             // 
