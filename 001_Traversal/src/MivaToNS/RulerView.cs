@@ -254,17 +254,17 @@ namespace MivaToNS
             PointF end = new PointF(endpoints.GetEndPoint().X * zoom, endpoints.GetEndPoint().Y * zoom);
 
             e.Graphics.DrawLine(linePen, start, end);
-            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(start.X - radius, start.Y - radius, (float)(radius * 2), (float)(radius * 2)));
-            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(end.X - radius, end.Y - radius, (float)(radius * 2), (float)(radius * 2)));
+            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(start.X - radius, start.Y - radius, radius * 2, radius * 2));
+            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(end.X - radius, end.Y - radius, radius * 2, radius * 2));
 
             // Rounds the length to two decimals in pixels before the unit conversion.
-            string text = PixelsToUnit(Math.Round((double)distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
+            string text = PixelsToUnit(Math.Round(distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
                 UnitLabelProvider.GetUnitLabel(rulerUnit);
             SizeF textSize = e.Graphics.MeasureString(text, measureFont);
 
             // Angle of the segment in degrees, in the range -180 to 180, used to rotate the label
             // along the line.
-            float angle = (float)(Math.Atan2((double)(end.Y - start.Y), (double)(end.X - start.X)) * 180d / Math.PI);
+            float angle = (float)(Math.Atan2(end.Y - start.Y, end.X - start.X) * 180d / Math.PI);
             float length = GetDistance(start.X, start.Y, end.X, end.Y);
 
             // Rotates about the start point, so the label's x offset below is measured along the
@@ -333,7 +333,7 @@ namespace MivaToNS
         private float PixelsToMillimeters(double px)
         {
             // Millimetres = px * microns per pixel / 1000. 150 px at 20 µm gives 3.00 mm.
-            return (float)Math.Round((double)(float)(px * pixelSize / 1000d), 2);
+            return (float)Math.Round((float)(px * pixelSize / 1000d), 2);
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace MivaToNS
         private float PixelsToInches(double px)
         {
             // Inches = px * microns per pixel / 25400. 150 px at 20 µm gives 0.12 in.
-            return (float)Math.Round((double)(float)(px * pixelSize / 25400d), 2);
+            return (float)Math.Round((float)(px * pixelSize / 25400d), 2);
         }
 
         /// <summary>
@@ -494,7 +494,7 @@ namespace MivaToNS
         /// </summary>
         private void viewPanel_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(Brushes.White, new RectangleF(0f, 0f, (float)viewPanel.Width, 20f));
+            e.Graphics.FillRectangle(Brushes.White, new RectangleF(0f, 0f, viewPanel.Width, RulerSize));
             DrawRulerCorner(e);
             DrawHorizontalRuler(e);
             DrawVerticalRuler(e);
@@ -511,11 +511,11 @@ namespace MivaToNS
             Point cursor = viewPanel.PointToClient(Cursor.Position);
             float y = cursor.Y - RulerSize;
             if (y >= 0f)
-                e.Graphics.DrawLine(pen, 0f, y + 20f, 20f, y + 20f);
+                e.Graphics.DrawLine(pen, 0f, y + RulerSize, RulerSize, y + RulerSize);
 
             float x = cursor.X;
-            if (x >= 20f)
-                e.Graphics.DrawLine(pen, x, 0f, x, 20f);
+            if (x >= RulerSize)
+                e.Graphics.DrawLine(pen, x, 0f, x, RulerSize);
 
             Point imagePoint = picBox.PointToClient(Cursor.Position);
             // Coordinates appear only while the cursor is over the box. Otherwise the label is
@@ -559,22 +559,22 @@ namespace MivaToNS
             float halfPosition = position + spacing / 2f;
             float quarterPosition = position + spacing / 4f;
 
-            // Ticks left of the panel edge are skipped. The +20 shifts every mark past the
+            // Ticks left of the panel edge are skipped. The +RulerSize shifts every mark past the
             // vertical ruler.
             do
             {
                 if (position >= 0f)
                 {
-                    e.Graphics.DrawLine(pen, position + 20f, 20f, position + 20f, 0f);
-                    e.Graphics.DrawString(Math.Round((double)value, 2).ToString(), rulerFont, Brushes.Black,
-                        new PointF(position + 20f + 2f, 0f));
+                    e.Graphics.DrawLine(pen, position + RulerSize, RulerSize, position + RulerSize, 0f);
+                    e.Graphics.DrawString(Math.Round(value, 2).ToString(), rulerFont, Brushes.Black,
+                        new PointF(position + RulerSize + 2f, 0f));
                 }
 
                 if (halfPosition >= 0f)
-                    e.Graphics.DrawLine(pen, halfPosition + 20f, 8f, halfPosition + 20f, 20f);
+                    e.Graphics.DrawLine(pen, halfPosition + RulerSize, 8f, halfPosition + RulerSize, RulerSize);
 
                 if (quarterPosition >= 0f)
-                    e.Graphics.DrawLine(pen, quarterPosition + 20f, 12f, quarterPosition + 20f, 20f);
+                    e.Graphics.DrawLine(pen, quarterPosition + RulerSize, 12f, quarterPosition + RulerSize, RulerSize);
 
                 position += spacing;
                 halfPosition += spacing / 2f;
@@ -608,13 +608,13 @@ namespace MivaToNS
             {
                 if (position >= 0f)
                 {
-                    e.Graphics.DrawLine(pen, 0f, position + 20f, 20f, position + 20f);
+                    e.Graphics.DrawLine(pen, 0f, position + RulerSize, RulerSize, position + RulerSize);
 
                     SizeF textSize = e.Graphics.MeasureString(value.ToString(), rulerFont);
                     Matrix matrix = new Matrix();
                     // The text is rotated -90 degrees about a point one text width below the tick,
                     // so the rotated label ends just past the tick.
-                    PointF textPoint = new PointF(1f, position + 20f + textSize.Width + 2f);
+                    PointF textPoint = new PointF(1f, position + RulerSize + textSize.Width + 2f);
                     matrix.RotateAt(-90f, textPoint);
                     e.Graphics.Transform = matrix;
                     e.Graphics.DrawString(value.ToString(), rulerFont, Brushes.Black, textPoint);
@@ -623,10 +623,10 @@ namespace MivaToNS
                 }
 
                 if (halfPosition >= 0f)
-                    e.Graphics.DrawLine(pen, 8f, halfPosition + 20f, 20f, halfPosition + 20f);
+                    e.Graphics.DrawLine(pen, 8f, halfPosition + RulerSize, RulerSize, halfPosition + RulerSize);
 
                 if (quarterPosition >= 0f)
-                    e.Graphics.DrawLine(pen, 12f, quarterPosition + 20f, 20f, quarterPosition + 20f);
+                    e.Graphics.DrawLine(pen, 12f, quarterPosition + RulerSize, RulerSize, quarterPosition + RulerSize);
 
                 position += spacing;
                 halfPosition += spacing / 2f;
@@ -646,7 +646,7 @@ namespace MivaToNS
             // Base tick step from the pixel size, rounded to the nearest 0.5 and divided by zoom.
             // For pixelSize 20: 0.8*20/10*2 = 3.2, which rounds to 3, then /2 = 1.5 at 100% and
             // 0.75 at 200%.
-            float step = (float)Math.Round((double)(0.8f * pixelSize / 10f * 2f), MidpointRounding.AwayFromZero) / 2f / zoom;
+            float step = (float)Math.Round(0.8f * pixelSize / 10f * 2f, MidpointRounding.AwayFromZero) / 2f / zoom;
 
             // The default MeasureUnit value is scaled by 100 here. The other branches convert the
             // step to the selected unit.
@@ -704,10 +704,10 @@ namespace MivaToNS
             SizeF textSize = e.Graphics.MeasureString(UnitLabelProvider.GetUnitLabel(rulerUnit), font);
             float width = viewPanel.Width;
 
-            e.Graphics.DrawLine(pen, 20f, 20f, width + 20f, 20f);
-            e.Graphics.DrawLine(pen, 0f, 0f, width + 20f, 0f);
-            e.Graphics.DrawLine(pen, 20, 0, 20, 20);
-            e.Graphics.DrawLine(pen, 0, 20, 20, 20);
+            e.Graphics.DrawLine(pen, RulerSize, RulerSize, width + RulerSize, RulerSize);
+            e.Graphics.DrawLine(pen, 0f, 0f, width + RulerSize, 0f);
+            e.Graphics.DrawLine(pen, RulerSize, 0, RulerSize, RulerSize);
+            e.Graphics.DrawLine(pen, 0, RulerSize, RulerSize, RulerSize);
 
             // Centres the unit label in the 20×20 corner where the two rulers meet.
             float textX = 10f - textSize.Width / 2f;
@@ -769,7 +769,7 @@ namespace MivaToNS
         /// </summary>
         private float GetDistance(float x1, float y1, float x2, float y2)
         {
-            return (float)Math.Sqrt(Math.Pow((double)(x2 - x1), 2d) + Math.Pow((double)(y2 - y1), 2d));
+            return (float)Math.Sqrt(Math.Pow(x2 - x1, 2d) + Math.Pow(y2 - y1, 2d));
         }
 
         /// <summary>
@@ -807,9 +807,8 @@ namespace MivaToNS
             // Maps control pixels to image pixels by the width ratio. At 200% the scale is 0.5, so
             // (300,100) becomes (150,50). Storing image pixels keeps the segment fixed on the
             // image across zooms.
-            float scale = (float)picBox.BackgroundImage.Width / (float)picBox.Width;
-            point = new Point((int)(point.X * scale), (int)(point.Y * scale));
-            return point;
+            float scale = (float)picBox.BackgroundImage.Width / picBox.Width;
+            return new Point((int)(point.X * scale), (int)(point.Y * scale));
         }
 
         /// <summary>
@@ -977,7 +976,7 @@ namespace MivaToNS
                 return;
             // Uses the raw, uncalibrated length so the dialog can derive a ratio against the known
             // length.
-            float reportedDistance = PixelsToUnit(Math.Round((double)distance, 2), rulerUnit);
+            float reportedDistance = PixelsToUnit(Math.Round(distance, 2), rulerUnit);
 
             CalibrateDialog dialog = new CalibrateDialog();
             dialog.ReportedDistance = reportedDistance;
