@@ -118,8 +118,8 @@ namespace Traversal.Tests
                 menu.Close();
 
                 // A click marks the emptied slot to skip: no slot is free for the next capture.
-                Ui.Call(mount.preview, "New_ForEditContainer_Click", slots[0], EventArgs.Empty);
-                Assert.True(slots[0].IsDirty);
+                Ui.Call(mount.preview, "PictureBox_Click", slots[0], EventArgs.Empty);
+                Assert.True(slots[0].IsSkipped);
                 Assert.False(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
 
                 // One file per slot, then the composite.
@@ -134,7 +134,7 @@ namespace Traversal.Tests
             {
                 var mount = ShowBitewingsWithComposite(form);
                 // A click marks the first slot to skip, so the capture fills the rotated one.
-                Ui.Call(mount.preview, "New_ForEditContainer_Click", mount.preview.Controls[0], EventArgs.Empty);
+                Ui.Call(mount.preview, "PictureBox_Click", mount.preview.Controls[0], EventArgs.Empty);
                 Assert.True(mount.preview.ApplyImageToPages(new Bitmap(60, 40)));
                 Assert.Equal(new Size(60, 40), Ui.Get<Size>(mount.preview, "lastImageSize"));
                 // 60 px at 60% is narrower than the 120-wide slot: the composite is still built.

@@ -111,8 +111,7 @@ namespace ExamComponents
         private byte[] BitmapToByteArray(Image image)
         {
             ImageConverter imageConverter = new ImageConverter();
-            byte[] converted = (byte[])imageConverter.ConvertTo(image, typeof(byte[]));
-            return converted;
+            return (byte[])imageConverter.ConvertTo(image, typeof(byte[]));
         }
 
         /// <summary>
@@ -133,7 +132,7 @@ namespace ExamComponents
                 ExamPictureBox examPictureBox = (ExamPictureBox)(this.Controls[item.GetName()]);
 
                 // A marked slot counts as skipped and never takes a capture.
-                if (examPictureBox.IsDirty == true)
+                if (examPictureBox.IsSkipped == true)
                 {
                     continue;
                 }
@@ -145,7 +144,7 @@ namespace ExamComponents
 
                 // The displayed image is the same object as the argument, and WriteImage rotates
                 // it in place. The caller's bitmap is therefore changed too.
-                examPictureBox.Image = (System.Drawing.Image)(image);
+                examPictureBox.Image = image;
                 // The bytes are taken before any rotation or resize, so OriginalImage always keeps
                 // the untransformed capture. Swapping, the measuring view and storage all rebuild
                 // from it.
@@ -167,8 +166,8 @@ namespace ExamComponents
             // The order is rotation, then flip, then mirror. RotateFlip changes the image in
             // place, and the same order is used in the measuring view, the composite and storage
             // so they all match the screen.
-            ApplyFlipAndRot(pictureBox.Image, FindContainer(pictureBox.Name).GetRotation());
-            ApplyFlipAndRot(pictureBox.Image, FindContainer(pictureBox.Name).Flip);
+            ApplyRotation(pictureBox.Image, FindContainer(pictureBox.Name).GetRotation());
+            ApplyFlip(pictureBox.Image, FindContainer(pictureBox.Name).Flip);
             ApplyMirror(pictureBox.Image, FindContainer(pictureBox.Name).Mirror);
 
             // Scales the display copy to the slot size. OriginalImage keeps full resolution.
@@ -203,7 +202,7 @@ namespace ExamComponents
         /// </summary>
         /// <param name="img">The img which will be flipped.</param>
         /// <param name="upDown">Do flip.</param>
-        private void ApplyFlipAndRot(Image img, bool upDown)
+        private void ApplyFlip(Image img, bool upDown)
         {
             if (img == null)
             {
@@ -224,7 +223,7 @@ namespace ExamComponents
         /// </summary>
         /// <param name="img">The image which will be rotated.</param>
         /// <param name="rot">The rotation angle.</param>
-        private void ApplyFlipAndRot(Image img, LayoutItem.RotationAngle rot)
+        private void ApplyRotation(Image img, LayoutItem.RotationAngle rot)
         {
             if (img == null)
             {
@@ -270,29 +269,29 @@ namespace ExamComponents
         /// <summary>
         /// Default Creator for PicturBox.
         /// </summary>
-        /// <param name="dcs">The layout item.</param>
+        /// <param name="item">The layout item.</param>
         /// <returns></returns>
-        private ExamPictureBox GetExamPictureBox(LayoutItem dcs)
+        private ExamPictureBox GetExamPictureBox(LayoutItem item)
         {
             var pictureBox = new ExamPictureBox();
             pictureBox.Paint += new PaintEventHandler(PictureBox_Paint);
             pictureBox.DoubleClick += PictureBox_DoubleClick;
             // A click toggles the skip mark. The mark can only change while the slot has no image.
-            pictureBox.Click += New_ForEditContainer_Click;
+            pictureBox.Click += PictureBox_Click;
             pictureBox.MouseMove += PictureBox_MouseMove;
             pictureBox.MouseLeave += Control_MouseLeave;
             pictureBox.AllowDrop = true;
             pictureBox.DragOver += PictureBox_DragOver;
-            pictureBox.DragDrop += ForDragDrop_DragDrop;
+            pictureBox.DragDrop += PictureBox_DragDrop;
 
             pictureBox.SizeMode = PictureBoxSizeMode.StretchImage;
-            pictureBox.Name = dcs.GetName();
+            pictureBox.Name = item.GetName();
             pictureBox.BackColor = Color.LightGray;
 
             pictureBox.ContextMenuStrip = GetCtxMenuStrip();
             // Size and position come straight from the template, in control pixels.
-            pictureBox.Size = dcs.GetSize();
-            pictureBox.Location = dcs.GetPosition();
+            pictureBox.Size = item.GetSize();
+            pictureBox.Location = item.GetPosition();
             pictureBox.DrawNameLabel();
             return pictureBox;
         }
@@ -302,26 +301,26 @@ namespace ExamComponents
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void New_ForEditContainer_Click(object sender, EventArgs e)
+        private void PictureBox_Click(object sender, EventArgs e)
         {
 
-            ExamPictureBox ui = (ExamPictureBox)sender;
+            ExamPictureBox pictureBox = (ExamPictureBox)sender;
 
             // A filled slot cannot be marked. Its image must be cleared first.
-            if (ui.OriginalImage != null)
+            if (pictureBox.OriginalImage != null)
             {
                 return;
             }
 
-            if (ui.IsDirty == true)
+            if (pictureBox.IsSkipped == true)
             {
-                ui.IsDirty = false;
-                ui.DrawNameLabel();
+                pictureBox.IsSkipped = false;
+                pictureBox.DrawNameLabel();
                 return;
             }
 
-            ui.IsDirty = true;
-            ui.DrawCross();
+            pictureBox.IsSkipped = true;
+            pictureBox.DrawCross();
         }
 
         /// <summary>
@@ -414,7 +413,7 @@ namespace ExamComponents
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.Windows.Forms.DragEventArgs"/> instance containing the event data.</param>
-        private void ForDragDrop_DragDrop(object sender, DragEventArgs e)
+        private void PictureBox_DragDrop(object sender, DragEventArgs e)
         {
 
             ExamPictureBox pictureBox1, pictureBox2;
@@ -479,9 +478,8 @@ namespace ExamComponents
             {
                 // The stream is not disposed. GDI+ needs the stream to stay open for as long as
                 // the image is used.
-                var convertedBitmap = new MemoryStream(byteArrayIn);
-                var bitmapImage = (Bitmap)Image.FromStream(convertedBitmap);
-                return bitmapImage;
+                var stream = new MemoryStream(byteArrayIn);
+                return (Bitmap)Image.FromStream(stream);
             }
 
         }
@@ -527,11 +525,11 @@ namespace ExamComponents
         {
             ContextMenuStrip ctxMenuStrip = new ContextMenuStrip();
             // The first item opens the measuring view and the second clears the slot.
-            var item1 = ctxMenuStrip.Items.Add(w.ResourceStrings.GetString(9480));
-            var item2 = ctxMenuStrip.Items.Add(w.ResourceStrings.GetString(9506));
+            var rulerItem = ctxMenuStrip.Items.Add(w.ResourceStrings.GetString(9480));
+            var clearItem = ctxMenuStrip.Items.Add(w.ResourceStrings.GetString(9506));
 
-            item1.Click += New_QueryInfoCtxItem_Click;
-            item2.Click += New_ToolStripItem_Click;
+            rulerItem.Click += RulerViewMenuItem_Click;
+            clearItem.Click += ClearImageMenuItem_Click;
             return ctxMenuStrip;
         }
 
@@ -552,8 +550,8 @@ namespace ExamComponents
                     // A fresh full-resolution copy is used, so the view gets the same orientation
                     // as the slot without its reduced size.
                     var image = (Bitmap)GetPictureBoxImage(picBox.OriginalImage);
-                    ApplyFlipAndRot(image, FindContainer(picBox.Name).GetRotation());
-                    ApplyFlipAndRot(image, FindContainer(picBox.Name).Flip);
+                    ApplyRotation(image, FindContainer(picBox.Name).GetRotation());
+                    ApplyFlip(image, FindContainer(picBox.Name).Flip);
                     ApplyMirror(image, FindContainer(picBox.Name).Mirror);
 
                     RulerView rv = new RulerView(image);
@@ -573,12 +571,12 @@ namespace ExamComponents
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void New_QueryInfoCtxItem_Click(object sender, EventArgs e)
+        private void RulerViewMenuItem_Click(object sender, EventArgs e)
         {
             // The menu is opened from a picture box, so SourceControl is the slot that was
             // clicked.
-            Control asker = ((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).SourceControl;
-            MivaTo_MarkingTool(asker);
+            Control sourceControl = ((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).SourceControl;
+            MivaTo_MarkingTool(sourceControl);
         }
 
         /// <summary>
@@ -586,7 +584,7 @@ namespace ExamComponents
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
-        private void New_ToolStripItem_Click(object sender, EventArgs e)
+        private void ClearImageMenuItem_Click(object sender, EventArgs e)
         {
             var dest = ((ExamPictureBox)((ContextMenuStrip)((ToolStripItem)sender).GetCurrentParent()).SourceControl);
 
@@ -595,7 +593,7 @@ namespace ExamComponents
             dest.Image = null;
             dest.OriginalImage = null;
 
-            if (dest.IsDirty == true)
+            if (dest.IsSkipped == true)
             {
                 dest.DrawCross();
                 return;
@@ -676,7 +674,7 @@ namespace ExamComponents
             int scale = 0;
             Point minPosition = new Point(int.MaxValue, int.MaxValue);
             Bitmap resultImage = null;
-            Graphics grap = null;
+            Graphics graphics = null;
 
             foreach (LayoutItem item in this.examDefinition.GetItems())
             {
@@ -692,8 +690,8 @@ namespace ExamComponents
                     bitmap = ImageUtil.ScaleDownImageToPercent((Bitmap)CreateBlankImage(lastImageSize), percent);
                 }
 
-                ApplyFlipAndRot(bitmap, FindContainer(pBox.Name).GetRotation());
-                ApplyFlipAndRot(bitmap, FindContainer(pBox.Name).Flip);
+                ApplyRotation(bitmap, FindContainer(pBox.Name).GetRotation());
+                ApplyFlip(bitmap, FindContainer(pBox.Name).Flip);
                 ApplyMirror(bitmap, FindContainer(pBox.Name).Mirror);
 
                 // The layout-to-pixel factor is fixed by the first slot that gives a positive
@@ -715,7 +713,7 @@ namespace ExamComponents
 
                 // Grows the canvas before drawing, because its size is only known after each slot
                 // is placed.
-                CopyBitmapToGraphics(ref grap, ref resultImage, posXi, posYi, sizeXi, sizeYi);
+                EnsureCanvasSize(ref graphics, ref resultImage, posXi, posYi, sizeXi, sizeYi);
 
                 if (posXi < minPosition.X)
                 {
@@ -730,13 +728,13 @@ namespace ExamComponents
                 // Each image is stretched to its scaled slot rectangle, even if its aspect ratio
                 // differs.
                 bitmap = ResizeBitmap(bitmap, sizeXi, sizeYi);
-                grap.DrawImage(bitmap, new Rectangle(posXi, posYi, sizeXi, sizeYi), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
+                graphics.DrawImage(bitmap, new Rectangle(posXi, posYi, sizeXi, sizeYi), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel);
                 bitmap.Dispose();
             }
 
-            if (grap != null)
+            if (graphics != null)
             {
-                grap.Dispose();
+                graphics.Dispose();
             }
 
             // Null only when the template has no items.
@@ -759,37 +757,37 @@ namespace ExamComponents
         /// Makes sure the composed image is large enough to hold the given area,
         /// creating or enlarging it as needed.
         /// </summary>
-        /// <param name="grap">The graphics of the composed image.</param>
-        /// <param name="instance">The composed image.</param>
+        /// <param name="graphics">The graphics of the composed image.</param>
+        /// <param name="canvas">The composed image.</param>
         /// <param name="x">The left position of the area.</param>
         /// <param name="y">The top position of the area.</param>
         /// <param name="width">The width of the area.</param>
         /// <param name="height">The height of the area.</param>
-        private void CopyBitmapToGraphics(ref Graphics grap, ref Bitmap instance, int x, int y, int width, int height)
+        private void EnsureCanvasSize(ref Graphics graphics, ref Bitmap canvas, int x, int y, int width, int height)
         {
-            if (instance == null)
+            if (canvas == null)
             {
                 // The first canvas is just large enough for the first slot, measured from the
                 // origin, and is filled with black.
-                instance = new Bitmap(x + width, y + height);
-                grap = Graphics.FromImage(instance);
-                grap.Clear(Color.Black);
+                canvas = new Bitmap(x + width, y + height);
+                graphics = Graphics.FromImage(canvas);
+                graphics.Clear(Color.Black);
             }
             else
             {
-                int maxWidth = Math.Max(x + width, instance.Width);
-                int maxHeight = Math.Max(y + height, instance.Height);
+                int maxWidth = Math.Max(x + width, canvas.Width);
+                int maxHeight = Math.Max(y + height, canvas.Height);
 
-                if ((maxWidth > instance.Width) || (maxHeight > instance.Height))
+                if ((maxWidth > canvas.Width) || (maxHeight > canvas.Height))
                 {
                     // The enlarged copy keeps the old content at the top left and fills new area
                     // with black. The old graphics and bitmap are released, and the graphics are
                     // recreated on the enlarged bitmap.
-                    Bitmap extended = ExtendBitmap(instance, maxWidth, maxHeight);
-                    grap.Dispose();
-                    instance.Dispose();
-                    instance = extended;
-                    grap = Graphics.FromImage(instance);
+                    Bitmap extended = ExtendBitmap(canvas, maxWidth, maxHeight);
+                    graphics.Dispose();
+                    canvas.Dispose();
+                    canvas = extended;
+                    graphics = Graphics.FromImage(canvas);
                 }
             }
         }
@@ -826,8 +824,8 @@ namespace ExamComponents
 
                     // The same transform order as on screen. The stored image is full resolution,
                     // not the display copy.
-                    ApplyFlipAndRot(loadedImage, FindContainer(pBox.Name).GetRotation());
-                    ApplyFlipAndRot(loadedImage, FindContainer(pBox.Name).Flip);
+                    ApplyRotation(loadedImage, FindContainer(pBox.Name).GetRotation());
+                    ApplyFlip(loadedImage, FindContainer(pBox.Name).Flip);
                     ApplyMirror(loadedImage, FindContainer(pBox.Name).Mirror);
 
                     // A new GUID gives each image a unique storage key.

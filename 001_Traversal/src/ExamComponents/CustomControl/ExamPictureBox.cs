@@ -13,7 +13,7 @@ namespace ExamComponents.CustomControl
         /// <summary>
         /// This is a plain flag. Nothing in this class sets or reads it.
         /// </summary>
-        internal bool IsDirty;
+        internal bool IsSkipped;
         //Оригинальное изображение
         private byte[] originalImage;
         /// <summary>
