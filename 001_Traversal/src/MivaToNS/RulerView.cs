@@ -935,7 +935,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Пиксели"
         /// </summary>
-        private void PixelMeters_Click(object sender, EventArgs e)
+        private void pixelItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Pixel);
         }
@@ -943,7 +943,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Дюймы"
         /// </summary>
-        private void InchMeters_Click(object sender, EventArgs e)
+        private void inchItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Inch);
         }
@@ -951,7 +951,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Миллиметры"
         /// </summary>
-        private void MillimetrMeters_Click(object sender, EventArgs e)
+        private void millimeterItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Milimeter);
         }
@@ -959,7 +959,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Микроны"
         /// </summary>
-        private void MicronMeters_Click(object sender, EventArgs e)
+        private void micronItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Micron);
         }
@@ -1280,21 +1280,21 @@ namespace MivaToNS
             this.micronItem.Name = ResourceStrings.bfv(15132);
             this.micronItem.Size = new Size(125, 22);
             this.micronItem.Text = ResourceStrings.bfv(15182);
-            this.micronItem.Click += new EventHandler(this.MicronMeters_Click);
+            this.micronItem.Click += new EventHandler(this.micronItem_Click);
             // 
             // millimeterItem
             // 
             this.millimeterItem.Name = ResourceStrings.bfv(15198);
             this.millimeterItem.Size = new Size(125, 22);
             this.millimeterItem.Text = ResourceStrings.bfv(15254);
-            this.millimeterItem.Click += new EventHandler(this.MillimetrMeters_Click);
+            this.millimeterItem.Click += new EventHandler(this.millimeterItem_Click);
             // 
             // inchItem
             // 
             this.inchItem.Name = ResourceStrings.bfv(15276);
             this.inchItem.Size = new Size(125, 22);
             this.inchItem.Text = ResourceStrings.bfv(15322);
-            this.inchItem.Click += new EventHandler(this.InchMeters_Click);
+            this.inchItem.Click += new EventHandler(this.inchItem_Click);
             // 
             // pixelItem
             // 
@@ -1303,7 +1303,7 @@ namespace MivaToNS
             this.pixelItem.Name = ResourceStrings.bfv(15334);
             this.pixelItem.Size = new Size(125, 22);
             this.pixelItem.Text = ResourceStrings.bfv(15382);
-            this.pixelItem.Click += new EventHandler(this.PixelMeters_Click);
+            this.pixelItem.Click += new EventHandler(this.pixelItem_Click);
             // 
             // btnPixelSize
             // 
