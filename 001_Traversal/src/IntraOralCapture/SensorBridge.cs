@@ -133,7 +133,7 @@ namespace IntraOralCapture
                 SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(33242) + resolution + ResourceStrings.bfv(33316) + ex);
             }
             // Scales the parsed value by 1000, turning 0.018 into 18.
-            return num *= 1000.0;
+            return num * 1000.0;
         }
 
         /// <summary>
