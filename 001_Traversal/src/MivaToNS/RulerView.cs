@@ -42,12 +42,12 @@ namespace MivaToNS
         /// <summary>
         /// Класс выбранного цвета
         /// </summary>
-        ITwStyle stl;
+        ITwStyle style;
 
         /// <summary>
         /// Текущий режим линейки
         /// </summary>
-        RulerMode ruleMode;
+        RulerMode rulerMode;
 
         /// <summary>
         /// Признак перетаскивания мышью
@@ -118,11 +118,11 @@ namespace MivaToNS
         ToolStripButton btnShift;
         ToolStripButton btnDistance;
         ToolStripDropDownButton unitsDropDown;
-        ToolStripMenuItem MicronMeters;
-        ToolStripMenuItem MillimetrMeters;
-        ToolStripMenuItem InchMeters;
-        ToolStripMenuItem PixelMeters;
-        ToolStripButton ButtonParametrs;
+        ToolStripMenuItem micronItem;
+        ToolStripMenuItem millimeterItem;
+        ToolStripMenuItem inchItem;
+        ToolStripMenuItem pixelItem;
+        ToolStripButton btnPixelSize;
         ToolStripButton btnCalibration;
         ToolStripLabel calibrationLabel;
 
@@ -137,7 +137,7 @@ namespace MivaToNS
             measureFont = new Font(ResourceStrings.bfv(10406), 9f);
             // 18 µm, the bridge's own default, until the sensor or the settings give another.
             pixelSize = 18;
-            ruleMode = RulerMode.Shift;
+            rulerMode = RulerMode.Shift;
             rulerUnit = MeasureUnit.Pixel;
 
             picBox.Paint += picBox_Paint;
@@ -235,7 +235,7 @@ namespace MivaToNS
 
             // The calibration ratio is not applied while calibrating, so the user sees the raw
             // length that the new ratio will be based on.
-            if (ruleMode != RulerMode.Calibration && calibrationRatio > 0f)
+            if (rulerMode != RulerMode.Calibration && calibrationRatio > 0f)
                 distance *= calibrationRatio;
 
             Pen linePen = new Pen(Color.Red, 1f);
@@ -254,17 +254,17 @@ namespace MivaToNS
             PointF end = new PointF(endpoints.GetEndPoint().X * zoom, endpoints.GetEndPoint().Y * zoom);
 
             e.Graphics.DrawLine(linePen, start, end);
-            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(start.X - radius, start.Y - radius, (float)(radius * 2), (float)(radius * 2)));
-            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(end.X - radius, end.Y - radius, (float)(radius * 2), (float)(radius * 2)));
+            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(start.X - radius, start.Y - radius, radius * 2, radius * 2));
+            e.Graphics.FillEllipse(Brushes.Red, new RectangleF(end.X - radius, end.Y - radius, radius * 2, radius * 2));
 
             // Rounds the length to two decimals in pixels before the unit conversion.
-            string text = pixelToAnyUnit(Math.Round((double)distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
+            string text = PixelsToUnit(Math.Round(distance, 2), rulerUnit) + ResourceStrings.bfv(14280) +
                 UnitLabelProvider.GetUnitLabel(rulerUnit);
             SizeF textSize = e.Graphics.MeasureString(text, measureFont);
 
             // Angle of the segment in degrees, in the range -180 to 180, used to rotate the label
             // along the line.
-            float angle = (float)(Math.Atan2((double)(end.Y - start.Y), (double)(end.X - start.X)) * 180d / Math.PI);
+            float angle = (float)(Math.Atan2(end.Y - start.Y, end.X - start.X) * 180d / Math.PI);
             float length = GetDistance(start.X, start.Y, end.X, end.Y);
 
             // Rotates about the start point, so the label's x offset below is measured along the
@@ -309,19 +309,19 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в выбранную единицу
         /// </summary>
-        private float pixelToAnyUnit(double px, MeasureUnit unit)
+        private float PixelsToUnit(double px, MeasureUnit unit)
         {
             // Unknown units fall back to plain pixels.
             switch (unit)
             {
                 case MeasureUnit.Micron:
-                    return pixelMicron(px);
+                    return PixelsToMicrons(px);
                 case MeasureUnit.Pixel:
                     return (float)px;
                 case MeasureUnit.Inch:
-                    return pixelInch(px);
+                    return PixelsToInches(px);
                 case MeasureUnit.Milimeter:
-                    return pixelMilliMeter(px);
+                    return PixelsToMillimeters(px);
                 default:
                     return (float)px;
             }
@@ -330,25 +330,25 @@ namespace MivaToNS
         /// <summary>
         /// Перевод пикселей в миллиметры
         /// </summary>
-        private float pixelMilliMeter(double px)
+        private float PixelsToMillimeters(double px)
         {
             // Millimetres = px * microns per pixel / 1000. 150 px at 20 µm gives 3.00 mm.
-            return (float)Math.Round((double)(float)(px * pixelSize / 1000d), 2);
+            return (float)Math.Round((float)(px * pixelSize / 1000d), 2);
         }
 
         /// <summary>
         /// Перевод пикселей в дюймы
         /// </summary>
-        private float pixelInch(double px)
+        private float PixelsToInches(double px)
         {
             // Inches = px * microns per pixel / 25400. 150 px at 20 µm gives 0.12 in.
-            return (float)Math.Round((double)(float)(px * pixelSize / 25400d), 2);
+            return (float)Math.Round((float)(px * pixelSize / 25400d), 2);
         }
 
         /// <summary>
         /// Перевод пикселей в микроны
         /// </summary>
-        private float pixelMicron(double px)
+        private float PixelsToMicrons(double px)
         {
             // Not rounded, unlike the millimetre and inch conversions.
             return (float)(px * pixelSize);
@@ -494,7 +494,7 @@ namespace MivaToNS
         /// </summary>
         private void viewPanel_Paint(object sender, PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(Brushes.White, new RectangleF(0f, 0f, (float)viewPanel.Width, 20f));
+            e.Graphics.FillRectangle(Brushes.White, new RectangleF(0f, 0f, viewPanel.Width, RulerSize));
             DrawRulerCorner(e);
             DrawHorizontalRuler(e);
             DrawVerticalRuler(e);
@@ -511,11 +511,11 @@ namespace MivaToNS
             Point cursor = viewPanel.PointToClient(Cursor.Position);
             float y = cursor.Y - RulerSize;
             if (y >= 0f)
-                e.Graphics.DrawLine(pen, 0f, y + 20f, 20f, y + 20f);
+                e.Graphics.DrawLine(pen, 0f, y + RulerSize, RulerSize, y + RulerSize);
 
             float x = cursor.X;
-            if (x >= 20f)
-                e.Graphics.DrawLine(pen, x, 0f, x, 20f);
+            if (x >= RulerSize)
+                e.Graphics.DrawLine(pen, x, 0f, x, RulerSize);
 
             Point imagePoint = picBox.PointToClient(Cursor.Position);
             // Coordinates appear only while the cursor is over the box. Otherwise the label is
@@ -527,8 +527,8 @@ namespace MivaToNS
                 double scale = (double)picBox.BackgroundImage.Height / picBox.Size.Height;
                 int imageX = (int)(imagePoint.X * scale);
                 int imageY = (int)(imagePoint.Y * scale);
-                coordinatesLabel.Text = pixelToAnyUnit(imageX, rulerUnit) + ResourceStrings.bfv(14292) +
-                    pixelToAnyUnit(imageY, rulerUnit) + ResourceStrings.bfv(14280) + UnitLabelProvider.GetUnitLabel(rulerUnit);
+                coordinatesLabel.Text = PixelsToUnit(imageX, rulerUnit) + ResourceStrings.bfv(14292) +
+                    PixelsToUnit(imageY, rulerUnit) + ResourceStrings.bfv(14280) + UnitLabelProvider.GetUnitLabel(rulerUnit);
             }
             else
             {
@@ -559,22 +559,22 @@ namespace MivaToNS
             float halfPosition = position + spacing / 2f;
             float quarterPosition = position + spacing / 4f;
 
-            // Ticks left of the panel edge are skipped. The +20 shifts every mark past the
+            // Ticks left of the panel edge are skipped. The +RulerSize shifts every mark past the
             // vertical ruler.
             do
             {
                 if (position >= 0f)
                 {
-                    e.Graphics.DrawLine(pen, position + 20f, 20f, position + 20f, 0f);
-                    e.Graphics.DrawString(Math.Round((double)value, 2).ToString(), rulerFont, Brushes.Black,
-                        new PointF(position + 20f + 2f, 0f));
+                    e.Graphics.DrawLine(pen, position + RulerSize, RulerSize, position + RulerSize, 0f);
+                    e.Graphics.DrawString(Math.Round(value, 2).ToString(), rulerFont, Brushes.Black,
+                        new PointF(position + RulerSize + 2f, 0f));
                 }
 
                 if (halfPosition >= 0f)
-                    e.Graphics.DrawLine(pen, halfPosition + 20f, 8f, halfPosition + 20f, 20f);
+                    e.Graphics.DrawLine(pen, halfPosition + RulerSize, 8f, halfPosition + RulerSize, RulerSize);
 
                 if (quarterPosition >= 0f)
-                    e.Graphics.DrawLine(pen, quarterPosition + 20f, 12f, quarterPosition + 20f, 20f);
+                    e.Graphics.DrawLine(pen, quarterPosition + RulerSize, 12f, quarterPosition + RulerSize, RulerSize);
 
                 position += spacing;
                 halfPosition += spacing / 2f;
@@ -608,13 +608,13 @@ namespace MivaToNS
             {
                 if (position >= 0f)
                 {
-                    e.Graphics.DrawLine(pen, 0f, position + 20f, 20f, position + 20f);
+                    e.Graphics.DrawLine(pen, 0f, position + RulerSize, RulerSize, position + RulerSize);
 
                     SizeF textSize = e.Graphics.MeasureString(value.ToString(), rulerFont);
                     Matrix matrix = new Matrix();
                     // The text is rotated -90 degrees about a point one text width below the tick,
                     // so the rotated label ends just past the tick.
-                    PointF textPoint = new PointF(1f, position + 20f + textSize.Width + 2f);
+                    PointF textPoint = new PointF(1f, position + RulerSize + textSize.Width + 2f);
                     matrix.RotateAt(-90f, textPoint);
                     e.Graphics.Transform = matrix;
                     e.Graphics.DrawString(value.ToString(), rulerFont, Brushes.Black, textPoint);
@@ -623,10 +623,10 @@ namespace MivaToNS
                 }
 
                 if (halfPosition >= 0f)
-                    e.Graphics.DrawLine(pen, 8f, halfPosition + 20f, 20f, halfPosition + 20f);
+                    e.Graphics.DrawLine(pen, 8f, halfPosition + RulerSize, RulerSize, halfPosition + RulerSize);
 
                 if (quarterPosition >= 0f)
-                    e.Graphics.DrawLine(pen, 12f, quarterPosition + 20f, 20f, quarterPosition + 20f);
+                    e.Graphics.DrawLine(pen, 12f, quarterPosition + RulerSize, RulerSize, quarterPosition + RulerSize);
 
                 position += spacing;
                 halfPosition += spacing / 2f;
@@ -646,7 +646,7 @@ namespace MivaToNS
             // Base tick step from the pixel size, rounded to the nearest 0.5 and divided by zoom.
             // For pixelSize 20: 0.8*20/10*2 = 3.2, which rounds to 3, then /2 = 1.5 at 100% and
             // 0.75 at 200%.
-            float step = (float)Math.Round((double)(0.8f * pixelSize / 10f * 2f), MidpointRounding.AwayFromZero) / 2f / zoom;
+            float step = (float)Math.Round(0.8f * pixelSize / 10f * 2f, MidpointRounding.AwayFromZero) / 2f / zoom;
 
             // The default MeasureUnit value is scaled by 100 here. The other branches convert the
             // step to the selected unit.
@@ -704,10 +704,10 @@ namespace MivaToNS
             SizeF textSize = e.Graphics.MeasureString(UnitLabelProvider.GetUnitLabel(rulerUnit), font);
             float width = viewPanel.Width;
 
-            e.Graphics.DrawLine(pen, 20f, 20f, width + 20f, 20f);
-            e.Graphics.DrawLine(pen, 0f, 0f, width + 20f, 0f);
-            e.Graphics.DrawLine(pen, 20, 0, 20, 20);
-            e.Graphics.DrawLine(pen, 0, 20, 20, 20);
+            e.Graphics.DrawLine(pen, RulerSize, RulerSize, width + RulerSize, RulerSize);
+            e.Graphics.DrawLine(pen, 0f, 0f, width + RulerSize, 0f);
+            e.Graphics.DrawLine(pen, RulerSize, 0, RulerSize, RulerSize);
+            e.Graphics.DrawLine(pen, 0, RulerSize, RulerSize, RulerSize);
 
             // Centres the unit label in the 20×20 corner where the two rulers meet.
             float textX = 10f - textSize.Width / 2f;
@@ -732,8 +732,8 @@ namespace MivaToNS
 
             // In calibration mode, releasing the button ends the segment and opens the calibration
             // dialog.
-            if (ruleMode == RulerMode.Calibration)
-                Calibrating();
+            if (rulerMode == RulerMode.Calibration)
+                Calibrate();
         }
 
         /// <summary>
@@ -743,7 +743,7 @@ namespace MivaToNS
         {
             if (isDragging)
             {
-                if (ruleMode == RulerMode.Distance || ruleMode == RulerMode.Calibration)
+                if (rulerMode == RulerMode.Distance || rulerMode == RulerMode.Calibration)
                 {
                     endpoints.SetEndPoint(ToImagePoint(picBox.PointToClient(Cursor.Position)));
                     picBox.Refresh();
@@ -769,7 +769,7 @@ namespace MivaToNS
         /// </summary>
         private float GetDistance(float x1, float y1, float x2, float y2)
         {
-            return (float)Math.Sqrt(Math.Pow((double)(x2 - x1), 2d) + Math.Pow((double)(y2 - y1), 2d));
+            return (float)Math.Sqrt(Math.Pow(x2 - x1, 2d) + Math.Pow(y2 - y1, 2d));
         }
 
         /// <summary>
@@ -782,7 +782,7 @@ namespace MivaToNS
 
             // Start and end are set to the same image point, so nothing is drawn until the mouse
             // moves.
-            if (ruleMode == RulerMode.Distance || ruleMode == RulerMode.Calibration)
+            if (rulerMode == RulerMode.Distance || rulerMode == RulerMode.Calibration)
             {
                 endpoints = new RulerEndpoints();
                 this.Cursor = Cursors.Cross;
@@ -807,9 +807,8 @@ namespace MivaToNS
             // Maps control pixels to image pixels by the width ratio. At 200% the scale is 0.5, so
             // (300,100) becomes (150,50). Storing image pixels keeps the segment fixed on the
             // image across zooms.
-            float scale = (float)picBox.BackgroundImage.Width / (float)picBox.Width;
-            point = new Point((int)(point.X * scale), (int)(point.Y * scale));
-            return point;
+            float scale = (float)picBox.BackgroundImage.Width / picBox.Width;
+            return new Point((int)(point.X * scale), (int)(point.Y * scale));
         }
 
         /// <summary>
@@ -833,7 +832,7 @@ namespace MivaToNS
         /// </summary>
         private void btnDistance_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Distance;
+            rulerMode = RulerMode.Distance;
             btnDistance.Checked = true;
             btnShift.Checked = false;
             btnCalibration.Checked = false;
@@ -844,7 +843,7 @@ namespace MivaToNS
         /// </summary>
         private void btnShift_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Shift;
+            rulerMode = RulerMode.Shift;
             btnDistance.Checked = false;
             btnShift.Checked = true;
             btnCalibration.Checked = false;
@@ -855,7 +854,7 @@ namespace MivaToNS
         /// </summary>
         private void btnCalibration_Click(object sender, EventArgs e)
         {
-            ruleMode = RulerMode.Calibration;
+            rulerMode = RulerMode.Calibration;
             btnDistance.Checked = false;
             btnShift.Checked = false;
             btnCalibration.Checked = true;
@@ -868,17 +867,17 @@ namespace MivaToNS
         /// <summary>
         /// Открытие формы для настройки размера пикселя
         /// </summary>
-        private void settingUM_Click(object sender, EventArgs e)
+        private void btnPixelSize_Click(object sender, EventArgs e)
         {
-            MeasurementUnitDialog OFMyMeasurementDialog = new MeasurementUnitDialog();
-            OFMyMeasurementDialog.PixelSize = pixelSize;
+            MeasurementUnitDialog dialog = new MeasurementUnitDialog();
+            dialog.PixelSize = pixelSize;
             // A pixel size of zero or less is ignored, as LoadPixelSize ignores a stored one; it
             // would make the ruler step infinite.
-            if (OFMyMeasurementDialog.ShowDialog() != DialogResult.OK || OFMyMeasurementDialog.PixelSize <= 0)
+            if (dialog.ShowDialog() != DialogResult.OK || dialog.PixelSize <= 0)
                 return;
 
-            pixelSize = OFMyMeasurementDialog.PixelSize;
-            ButtonParametrs.Text = ResourceStrings.bfv(14152) + pixelSize + ResourceStrings.bfv(14192);
+            pixelSize = dialog.PixelSize;
+            btnPixelSize.Text = ResourceStrings.bfv(14152) + pixelSize + ResourceStrings.bfv(14192);
             viewPanel.Invalidate();
             picBox.Invalidate();
             UpdateImageSizeLabel();
@@ -890,31 +889,31 @@ namespace MivaToNS
         /// <summary>
         /// Установка единицы измерения
         /// </summary>
-        private void SetUnit(MeasureUnit oUnit)
+        private void SetUnit(MeasureUnit unit)
         {
-            PixelMeters.Checked = false;
-            InchMeters.Checked = false;
-            MillimetrMeters.Checked = false;
-            MicronMeters.Checked = false;
+            pixelItem.Checked = false;
+            inchItem.Checked = false;
+            millimeterItem.Checked = false;
+            micronItem.Checked = false;
 
-            switch (oUnit)
+            switch (unit)
             {
                 case MeasureUnit.Pixel:
-                    PixelMeters.Checked = true;
+                    pixelItem.Checked = true;
                     break;
                 case MeasureUnit.Micron:
-                    MicronMeters.Checked = true;
+                    micronItem.Checked = true;
                     break;
                 case MeasureUnit.Milimeter:
-                    MillimetrMeters.Checked = true;
+                    millimeterItem.Checked = true;
                     break;
                 case MeasureUnit.Inch:
-                    InchMeters.Checked = true;
+                    inchItem.Checked = true;
                     break;
             }
 
             // Stored after the menu checks are updated. Unknown units leave every item unchecked.
-            rulerUnit = oUnit;
+            rulerUnit = unit;
             viewPanel.Invalidate();
             picBox.Invalidate();
             UpdateImageSizeLabel();
@@ -928,15 +927,15 @@ namespace MivaToNS
             if (picBox.BackgroundImage == null)
                 return;
 
-            imageSizeLabel.Text = pixelToAnyUnit(picBox.BackgroundImage.Width, rulerUnit) + ResourceStrings.bfv(14300) +
-                pixelToAnyUnit(picBox.BackgroundImage.Height, rulerUnit) + ResourceStrings.bfv(14280) +
+            imageSizeLabel.Text = PixelsToUnit(picBox.BackgroundImage.Width, rulerUnit) + ResourceStrings.bfv(14300) +
+                PixelsToUnit(picBox.BackgroundImage.Height, rulerUnit) + ResourceStrings.bfv(14280) +
                 UnitLabelProvider.GetUnitLabel(rulerUnit);
         }
 
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Пиксели"
         /// </summary>
-        private void PixelMeters_Click(object sender, EventArgs e)
+        private void pixelItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Pixel);
         }
@@ -944,7 +943,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Дюймы"
         /// </summary>
-        private void InchMeters_Click(object sender, EventArgs e)
+        private void inchItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Inch);
         }
@@ -952,7 +951,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Миллиметры"
         /// </summary>
-        private void MillimetrMeters_Click(object sender, EventArgs e)
+        private void millimeterItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Milimeter);
         }
@@ -960,7 +959,7 @@ namespace MivaToNS
         /// <summary>
         /// Обработчик события, вызываемого после нажатия меню "Микроны"
         /// </summary>
-        private void MicronMeters_Click(object sender, EventArgs e)
+        private void micronItem_Click(object sender, EventArgs e)
         {
             SetUnit(MeasureUnit.Micron);
         }
@@ -968,7 +967,7 @@ namespace MivaToNS
         /// <summary>
         /// Калибровка по измеренному отрезку
         /// </summary>
-        private void Calibrating()
+        private void Calibrate()
         {
             float distance = GetDistance(endpoints.GetStartPoint().X, endpoints.GetStartPoint().Y,
                 endpoints.GetEndPoint().X, endpoints.GetEndPoint().Y);
@@ -977,18 +976,18 @@ namespace MivaToNS
                 return;
             // Uses the raw, uncalibrated length so the dialog can derive a ratio against the known
             // length.
-            float reportedDistance = pixelToAnyUnit(Math.Round((double)distance, 2), rulerUnit);
+            float reportedDistance = PixelsToUnit(Math.Round(distance, 2), rulerUnit);
 
-            CalibrateDialog settingOfCalibrate = new CalibrateDialog();
-            settingOfCalibrate.ReportedDistance = reportedDistance;
-            settingOfCalibrate.Unit = rulerUnit;
+            CalibrateDialog dialog = new CalibrateDialog();
+            dialog.ReportedDistance = reportedDistance;
+            dialog.Unit = rulerUnit;
             // A cancelled dialog keeps the old ratio and leaves the drawn segment on screen.
-            if (settingOfCalibrate.ShowDialog() != DialogResult.OK)
+            if (dialog.ShowDialog() != DialogResult.OK)
                 return;
 
             // The segment is cleared only once a new ratio is accepted.
             endpoints = null;
-            calibrationRatio = settingOfCalibrate.CalibrationRatio;
+            calibrationRatio = dialog.CalibrationRatio;
             viewPanel.Invalidate();
             picBox.Invalidate();
             // Saved before the label is refreshed. The saved ratio is tied to the current sensor.
@@ -1002,7 +1001,7 @@ namespace MivaToNS
         private void SavePixelSize(int value)
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
-            store.XRaySection.aqq = value;
+            store.XRaySection.PixelSize = value;
             store.SaveSettings();
         }
 
@@ -1013,8 +1012,8 @@ namespace MivaToNS
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
             // A stored value of zero or less is ignored, and pixelSize keeps its current value.
-            if (store.XRaySection.aqq > 0)
-                pixelSize = store.XRaySection.aqq;
+            if (store.XRaySection.PixelSize > 0)
+                pixelSize = store.XRaySection.PixelSize;
         }
 
         /// <summary>
@@ -1031,10 +1030,10 @@ namespace MivaToNS
             // ratio is never found again.
             string key = sensor.SensorName + ResourceStrings.bfv(8944) + sensor.SerialNumber;
             // Overwrites an existing entry instead of adding a duplicate key.
-            if (store.XRaySection.aqp.ContainsKey(key))
-                store.XRaySection.aqp[key] = ratio.ToString();
+            if (store.XRaySection.SensorCalibrations.ContainsKey(key))
+                store.XRaySection.SensorCalibrations[key] = ratio.ToString();
             else
-                store.XRaySection.aqp.Add(key, ratio.ToString());
+                store.XRaySection.SensorCalibrations.Add(key, ratio.ToString());
 
             store.SaveSettings();
         }
@@ -1046,16 +1045,16 @@ namespace MivaToNS
         {
             SettingsXmlStore store = SettingsXmlStore.Create();
             // An empty or absent table leaves calibrationRatio unchanged.
-            if (store.XRaySection.aqp == null || store.XRaySection.aqp.Count <= 0)
+            if (store.XRaySection.SensorCalibrations == null || store.XRaySection.SensorCalibrations.Count <= 0)
                 return;
 
-            foreach (string key in store.XRaySection.aqp.Keys)
+            foreach (string key in store.XRaySection.SensorCalibrations.Keys)
             {
                 if (key.Equals(sensorName + ResourceStrings.bfv(8944) + serialNumber))
                 {
                     // If the text does not parse, TryParse sets calibrationRatio to 0, which the
                     // label then shows as uncalibrated.
-                    float.TryParse(store.XRaySection.aqp[key], out calibrationRatio);
+                    float.TryParse(store.XRaySection.SensorCalibrations[key], out calibrationRatio);
                     return;
                 }
             }
@@ -1087,11 +1086,11 @@ namespace MivaToNS
             this.btnShift = new ToolStripButton();
             this.btnDistance = new ToolStripButton();
             this.unitsDropDown = new ToolStripDropDownButton();
-            this.MicronMeters = new ToolStripMenuItem();
-            this.MillimetrMeters = new ToolStripMenuItem();
-            this.InchMeters = new ToolStripMenuItem();
-            this.PixelMeters = new ToolStripMenuItem();
-            this.ButtonParametrs = new ToolStripButton();
+            this.micronItem = new ToolStripMenuItem();
+            this.millimeterItem = new ToolStripMenuItem();
+            this.inchItem = new ToolStripMenuItem();
+            this.pixelItem = new ToolStripMenuItem();
+            this.btnPixelSize = new ToolStripButton();
             this.btnCalibration = new ToolStripButton();
             this.calibrationLabel = new ToolStripLabel();
             this.ContainterForm.SuspendLayout();
@@ -1229,7 +1228,7 @@ namespace MivaToNS
                 this.btnShift,
                 this.btnDistance,
                 this.unitsDropDown,
-                this.ButtonParametrs,
+                this.btnPixelSize,
                 this.btnCalibration,
                 this.calibrationLabel});
             this.toolStrip.Location = new Point(0, 0);
@@ -1264,10 +1263,10 @@ namespace MivaToNS
             // 
             this.unitsDropDown.DisplayStyle = ToolStripItemDisplayStyle.Text;
             this.unitsDropDown.DropDownItems.AddRange(new ToolStripItem[] {
-                this.MicronMeters,
-                this.MillimetrMeters,
-                this.InchMeters,
-                this.PixelMeters});
+                this.micronItem,
+                this.millimeterItem,
+                this.inchItem,
+                this.pixelItem});
             this.unitsDropDown.Image = (Image)resources.GetObject(ResourceStrings.bfv(14986));
             this.unitsDropDown.ImageTransparentColor = Color.Magenta;
             this.unitsDropDown.Name = ResourceStrings.bfv(15050);
@@ -1276,45 +1275,45 @@ namespace MivaToNS
             this.unitsDropDown.TextAlign = ContentAlignment.MiddleLeft;
             this.unitsDropDown.TextImageRelation = TextImageRelation.TextBeforeImage;
             // 
-            // MicronMeters
+            // micronItem
             // 
-            this.MicronMeters.Name = ResourceStrings.bfv(15132);
-            this.MicronMeters.Size = new Size(125, 22);
-            this.MicronMeters.Text = ResourceStrings.bfv(15182);
-            this.MicronMeters.Click += new EventHandler(this.MicronMeters_Click);
+            this.micronItem.Name = ResourceStrings.bfv(15132);
+            this.micronItem.Size = new Size(125, 22);
+            this.micronItem.Text = ResourceStrings.bfv(15182);
+            this.micronItem.Click += new EventHandler(this.micronItem_Click);
             // 
-            // MillimetrMeters
+            // millimeterItem
             // 
-            this.MillimetrMeters.Name = ResourceStrings.bfv(15198);
-            this.MillimetrMeters.Size = new Size(125, 22);
-            this.MillimetrMeters.Text = ResourceStrings.bfv(15254);
-            this.MillimetrMeters.Click += new EventHandler(this.MillimetrMeters_Click);
+            this.millimeterItem.Name = ResourceStrings.bfv(15198);
+            this.millimeterItem.Size = new Size(125, 22);
+            this.millimeterItem.Text = ResourceStrings.bfv(15254);
+            this.millimeterItem.Click += new EventHandler(this.millimeterItem_Click);
             // 
-            // InchMeters
+            // inchItem
             // 
-            this.InchMeters.Name = ResourceStrings.bfv(15276);
-            this.InchMeters.Size = new Size(125, 22);
-            this.InchMeters.Text = ResourceStrings.bfv(15322);
-            this.InchMeters.Click += new EventHandler(this.InchMeters_Click);
+            this.inchItem.Name = ResourceStrings.bfv(15276);
+            this.inchItem.Size = new Size(125, 22);
+            this.inchItem.Text = ResourceStrings.bfv(15322);
+            this.inchItem.Click += new EventHandler(this.inchItem_Click);
             // 
-            // PixelMeters
+            // pixelItem
             // 
-            this.PixelMeters.Checked = true;
-            this.PixelMeters.CheckState = CheckState.Checked;
-            this.PixelMeters.Name = ResourceStrings.bfv(15334);
-            this.PixelMeters.Size = new Size(125, 22);
-            this.PixelMeters.Text = ResourceStrings.bfv(15382);
-            this.PixelMeters.Click += new EventHandler(this.PixelMeters_Click);
+            this.pixelItem.Checked = true;
+            this.pixelItem.CheckState = CheckState.Checked;
+            this.pixelItem.Name = ResourceStrings.bfv(15334);
+            this.pixelItem.Size = new Size(125, 22);
+            this.pixelItem.Text = ResourceStrings.bfv(15382);
+            this.pixelItem.Click += new EventHandler(this.pixelItem_Click);
             // 
-            // ButtonParametrs
+            // btnPixelSize
             // 
-            this.ButtonParametrs.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            this.ButtonParametrs.Image = (Image)resources.GetObject(ResourceStrings.bfv(15396));
-            this.ButtonParametrs.ImageTransparentColor = Color.Magenta;
-            this.ButtonParametrs.Name = ResourceStrings.bfv(15460);
-            this.ButtonParametrs.Size = new Size(124, 22);
-            this.ButtonParametrs.Text = ResourceStrings.bfv(15512);
-            this.ButtonParametrs.Click += new EventHandler(this.settingUM_Click);
+            this.btnPixelSize.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            this.btnPixelSize.Image = (Image)resources.GetObject(ResourceStrings.bfv(15396));
+            this.btnPixelSize.ImageTransparentColor = Color.Magenta;
+            this.btnPixelSize.Name = ResourceStrings.bfv(15460);
+            this.btnPixelSize.Size = new Size(124, 22);
+            this.btnPixelSize.Text = ResourceStrings.bfv(15512);
+            this.btnPixelSize.Click += new EventHandler(this.btnPixelSize_Click);
             // 
             // btnCalibration
             // 
