@@ -106,7 +106,7 @@ namespace MivaToNS
             SetTwStyle(new f.ColorScheme());
             KeyPreview = true;
             _history = new StackWalker();
-            _history.OnComplete = Init_Img2;
+            _history.OnReplayStart = Init_Img2;
             _undoButton.Enabled = false;
             imageViewer1.ContextMenuEnabled = true;
             _brightnessTrackBar.OnValueChanged += brightnessTrackBar_ValueChanged;
@@ -527,11 +527,11 @@ namespace MivaToNS
 
         private void _undoButton_Click(object sender, EventArgs e)
         {
-            // Set for the whole undo so that the Set* callbacks the drained entry runs do not add
+            // Set for the whole undo so that the Set* callbacks the undone entry runs do not add
             // new history entries. It must be cleared at the end, or later edits would stop being
             // recorded.
             _updateSettings = true;
-            _history.Drain();
+            _history.Undo();
             // Undo stays enabled only while the history still has entries.
             _undoButton.Enabled = _history.HasItems();
             UpdatePreviewImage();

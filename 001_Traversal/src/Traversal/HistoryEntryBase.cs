@@ -20,21 +20,21 @@ namespace Traversal
 
 		public delegate void PointPairAction(KeyValuePair<Point, Point> data);
 
-		protected HistoryEntryBase.IntAction zoomCallback;
+		protected HistoryEntryBase.IntAction intCallback;
 
-		protected HistoryEntryBase.IntPairAction positionCallback;
+		protected HistoryEntryBase.IntPairAction intPairCallback;
 
-		protected HistoryEntryBase.VoidAction completedCallback;
+		protected HistoryEntryBase.VoidAction voidCallback;
 
 		protected HistoryEntryBase.RectangleAction rectangleCallback;
 
 		protected HistoryEntryBase.PointPairAction pointPairCallback;
 
-		protected int originX;
+		protected int value;
 
-		protected int originY;
+		protected int secondValue;
 
-		protected RectangleF bounds;
+		protected RectangleF rectangle;
 
 		protected KeyValuePair<Point, Point> pointPair;
 
@@ -57,30 +57,23 @@ namespace Traversal
 		public void RunCallbacks()
 		{
 			// Every callback that is set runs, always in this order.
-			bool flag = this.zoomCallback != null;
-			if (flag)
+			if (this.intCallback != null)
 			{
-				// The zoom callback is given originX, so subclasses that zoom keep the zoom level
-				// in that field.
-				this.zoomCallback(this.originX);
+				this.intCallback(this.value);
 			}
-			bool flag2 = this.positionCallback != null;
-			if (flag2)
+			if (this.intPairCallback != null)
 			{
-				this.positionCallback(this.originX, this.originY);
+				this.intPairCallback(this.value, this.secondValue);
 			}
-			bool flag3 = this.completedCallback != null;
-			if (flag3)
+			if (this.voidCallback != null)
 			{
-				this.completedCallback();
+				this.voidCallback();
 			}
-			bool flag4 = this.rectangleCallback != null;
-			if (flag4)
+			if (this.rectangleCallback != null)
 			{
-				this.rectangleCallback(this.bounds);
+				this.rectangleCallback(this.rectangle);
 			}
-			bool flag5 = this.pointPairCallback != null;
-			if (flag5)
+			if (this.pointPairCallback != null)
 			{
 				this.pointPairCallback(this.pointPair);
 			}
@@ -114,29 +107,29 @@ namespace Traversal
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected HistoryEntryBase(HistoryEntryBase.IntAction callback, int value)
 		{
-			this.zoomCallback = callback;
-			this.originX = value;
+			this.intCallback = callback;
+			this.value = value;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected HistoryEntryBase(HistoryEntryBase.IntPairAction callback, int value, int value1)
 		{
-			this.positionCallback = callback;
-			this.originX = value;
-			this.originY = value1;
+			this.intPairCallback = callback;
+			this.value = value;
+			this.secondValue = value1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected HistoryEntryBase(HistoryEntryBase.RectangleAction callback, RectangleF rectangle)
 		{
 			this.rectangleCallback = callback;
-			this.bounds = rectangle;
+			this.rectangle = rectangle;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected HistoryEntryBase(HistoryEntryBase.VoidAction callback)
 		{
-			this.completedCallback = callback;
+			this.voidCallback = callback;
 		}
 	}
 }

@@ -5,7 +5,7 @@ namespace Traversal
   internal class LockedHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
 		/// <summary>
-		/// No code shown assigns this field, so it stays false.
+		/// Nothing assigns this field, so it stays false.
 		/// </summary>
 		private readonly bool locked;
 

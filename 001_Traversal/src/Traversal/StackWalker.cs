@@ -9,7 +9,7 @@ namespace Traversal
     internal class StackWalker
     {
         private Stack<IUndoableSettings> items = new Stack<IUndoableSettings>();
-        internal Callback OnComplete;
+        internal Callback OnReplayStart;
 
         public delegate void Callback();
 
@@ -32,7 +32,7 @@ namespace Traversal
             items.Push(item);
         }
 
-        internal void Drain()
+        internal void Undo()
         {
             if (items.Count <= 0)
             {
@@ -67,14 +67,14 @@ namespace Traversal
                 return;
             }
 
-            IUndoableSettings[] by = items.ToArray();
+            IUndoableSettings[] entries = items.ToArray();
             // ToArray yields top-first order; reversing makes the replay run oldest-first, e.g.
             // pushes A, B, C replay as A then B.
-            Array.Reverse(by);
-            // OnComplete runs before the replay loop, and it throws if no handler is set.
-            OnComplete();
+            Array.Reverse(entries);
+            // OnReplayStart runs before the replay loop, and it throws if no handler is set.
+            OnReplayStart();
 
-            foreach (IUndoableSettings entry in by)
+            foreach (IUndoableSettings entry in entries)
             {
                 Type type = entry.GetType();
                 if (type.Equals(typeof(PanHistoryEntry))
