@@ -30,17 +30,17 @@ namespace MivaToNS.Editor.History
 
         internal void Store(TwComboBox control)
         {
-            this.Store(control.Name, (object)control.SelectedIndex);
+            this.Store(control.Name, control.SelectedIndex);
         }
 
         internal void Store(TwTrackBar control)
         {
-            this.Store(control.Name, (object)control.Value);
+            this.Store(control.Name, control.Value);
         }
 
         internal void Store(TwNumInputBoxNew control)
         {
-            this.Store(control.Name, (object)control.Value);
+            this.Store(control.Name, control.Value);
         }
 
         /// <summary>
