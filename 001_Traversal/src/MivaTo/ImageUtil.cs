@@ -166,14 +166,14 @@ namespace MivaTo
 		{
 			// Percent is a fraction, not a percentage: 0.5 halves each side, and a 1000 x 800
 			// image becomes 500 x 400. The cast truncates.
-			var newWidth = (int)((float)image.Width * percent);
-			var newHeight = (int)((float)image.Height * percent);
-			var imagePanBitmap = new Bitmap(newWidth, newHeight);
-			var graphic = Graphics.FromImage(imagePanBitmap);
+			var newWidth = (int)(image.Width * percent);
+			var newHeight = (int)(image.Height * percent);
+			var result = new Bitmap(newWidth, newHeight);
+			var graphic = Graphics.FromImage(result);
 			graphic.InterpolationMode = InterpolationMode.HighQualityBicubic;
 			graphic.DrawImage(image, 0, 0, newWidth, newHeight);
 			graphic.Dispose();
-			return imagePanBitmap;
+			return result;
 		}
 
 		public static Bitmap ResizeBitmap(Bitmap b, int nWidth, int nHeight, bool preserveAspectRatio)
@@ -301,10 +301,9 @@ namespace MivaTo
 		{
 			if (bitmap == null)
 				return null;
-			Bitmap returnBitmap = bitmap;
 			bitmap.RotateFlip(isClockwise ? RotateFlipType.Rotate90FlipNone : RotateFlipType.Rotate270FlipNone);
 
-			return (Bitmap)returnBitmap;
+			return bitmap;
 		}
 
 		/// <summary>
@@ -401,8 +400,8 @@ namespace MivaTo
 			int height = original.Height;
 			IntPtr hbitmap = original.GetHbitmap();
 
-			IntPtr bits0;
-			Bitmap bm0;
+			IntPtr bits;
+			Bitmap result;
 
 			DibHeader bi = new DibHeader();
 
@@ -418,9 +417,9 @@ namespace MivaTo
 			bi.XPelsPerMeter = 1000000;
 			bi.YPelsPerMeter = 1000000;
 
-			uint num = 1u << bitCount;
-			bi.ColorsUsed = num;
-			bi.ColorsImportant = num;
+			uint colorCount = 1u << bitCount;
+			bi.ColorsUsed = colorCount;
+			bi.ColorsImportant = colorCount;
 			bi.Palette = new uint[256];
 
 			if (bitCount == 1)
@@ -431,16 +430,16 @@ namespace MivaTo
 			else
 			{
 				// Builds a linear gray ramp: entry i holds gray level i, from 0 to 255.
-				for (int i = 0; i < num; i++)
+				for (int i = 0; i < colorCount; i++)
 				{
 					bi.Palette[i] = PALETTEINDEX(i, i, i);
 				}
 			}
 
-			IntPtr h0;
+			IntPtr dibSection;
 			try
 			{
-				h0 = CreateDIBSection(IntPtr.Zero, ref bi, DIB_RGB_COLORS, out bits0, IntPtr.Zero, 0);
+				dibSection = CreateDIBSection(IntPtr.Zero, ref bi, DIB_RGB_COLORS, out bits, IntPtr.Zero, 0);
 			}
 			catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
 			{
@@ -449,25 +448,25 @@ namespace MivaTo
 			}
 
 			IntPtr screenDC = GetDC(IntPtr.Zero);
-			IntPtr ptr = CreateCompatibleDC(screenDC);
-			SelectObject(ptr, hbitmap);
-			IntPtr a = CreateCompatibleDC(screenDC);
-			SelectObject(a, h0);
+			IntPtr sourceDC = CreateCompatibleDC(screenDC);
+			SelectObject(sourceDC, hbitmap);
+			IntPtr targetDC = CreateCompatibleDC(screenDC);
+			SelectObject(targetDC, dibSection);
 			// BitBlt from the source bitmap into the indexed DIB section, so GDI maps each source
 			// color onto the palette.
-			BitBlt(a, 0, 0, width, height, ptr, 0, 0, SRCCOPY);
-			bm0 = System.Drawing.Image.FromHbitmap(h0);
+			BitBlt(targetDC, 0, 0, width, height, sourceDC, 0, 0, SRCCOPY);
+			result = System.Drawing.Image.FromHbitmap(dibSection);
 
 			// The device contexts are released before the bitmaps they hold are deleted.
-			// FromHbitmap has already copied h0, so deleting it does not affect bm0.
-			DeleteDC(ptr);
-			DeleteDC(a);
+			// FromHbitmap has already copied dibSection, so deleting it does not affect result.
+			DeleteDC(sourceDC);
+			DeleteDC(targetDC);
 			ReleaseDC(IntPtr.Zero, screenDC);
 
 			DeleteObject(hbitmap);
-			DeleteObject(h0);
+			DeleteObject(dibSection);
 
-			return bm0;
+			return result;
 		}
 	
 
@@ -524,47 +523,47 @@ namespace MivaTo
 		/// <returns></returns>
 		private static Bitmap GetThresholdImage(Bitmap b, int threshold)
 		{
-			Bitmap bNew = null;
+			Bitmap source = null;
 
 			if (b.PixelFormat != PixelFormat.Format32bppArgb)
 			{
 				// Create new object of Format32bppArgb.
-				bNew = new System.Drawing.Bitmap(b.Width, b.Height, PixelFormat.Format32bppArgb);
-				bNew.SetResolution(b.HorizontalResolution, b.VerticalResolution);
+				source = new System.Drawing.Bitmap(b.Width, b.Height, PixelFormat.Format32bppArgb);
+				source.SetResolution(b.HorizontalResolution, b.VerticalResolution);
 
 				// Convert it.
-				using (Graphics g = Graphics.FromImage(bNew))
+				using (Graphics g = Graphics.FromImage(source))
 					g.DrawImageUnscaled(b, 0, 0);
 			}
 			else
 			{
-				bNew = b;
+				source = b;
 			}
 
 			// BitmapData for the 32 bit Bitmap.
-			BitmapData bmData2 = bNew.LockBits(new Rectangle(0, 0, bNew.Width, bNew.Height),
+			BitmapData sourceData = source.LockBits(new Rectangle(0, 0, source.Width, source.Height),
 				   ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
 
 			// Get total byte size of the pixel data.
-			int pixelDataSize = bmData2.Stride * bmData2.Height;
+			int pixelDataSize = sourceData.Stride * sourceData.Height;
 
 			// Create a temporary memory area holding source pixels
 			byte[] sourcePix = new byte[pixelDataSize];
 
 			// Copy pixel data into the array
-			System.Runtime.InteropServices.Marshal.Copy(bmData2.Scan0, sourcePix, 0, pixelDataSize);
-			bNew.UnlockBits(bmData2);
+			System.Runtime.InteropServices.Marshal.Copy(sourceData.Scan0, sourcePix, 0, pixelDataSize);
+			source.UnlockBits(sourceData);
 
 			// Target Bitmap with 1 bit per pixel.
-			Bitmap target = new Bitmap(bNew.Width, bNew.Height, PixelFormat.Format1bppIndexed);
-			BitmapData bmData = target.LockBits(new Rectangle(0, 0, target.Width, target.Height),
+			Bitmap target = new Bitmap(source.Width, source.Height, PixelFormat.Format1bppIndexed);
+			BitmapData targetData = target.LockBits(new Rectangle(0, 0, target.Width, target.Height),
 				   ImageLockMode.WriteOnly, PixelFormat.Format1bppIndexed);
 
-			int targetDataSize = bmData.Stride * bmData.Height;
+			int targetDataSize = targetData.Stride * targetData.Height;
 			byte[] targetPix = new byte[targetDataSize];
 
-			int height = bNew.Height;
-			int width = bNew.Width;
+			int height = source.Height;
+			int width = source.Width;
 
 			// Compared with the sum of three bytes (0..765), so threshold 0 means the sum must
 			// exceed 500.
@@ -572,46 +571,46 @@ namespace MivaTo
 
 			for (int y = 0; y < height; y++)
 			{
-				int iter = y * bmData2.Stride;
-				int targetIndex = y * bmData.Stride;
-				byte temp = 0;  // temp storage for the current target byte
+				int sourceIndex = y * sourceData.Stride;
+				int targetIndex = y * targetData.Stride;
+				byte currentByte = 0;  // temp storage for the current target byte
 				// Bit mask for the current pixel. The leftmost pixel goes into the highest bit of
 				// each target byte.
-				int tmp = 128; // 1000 0000
+				int mask = 128; // 1000 0000
 
 				for (int x = 0; x < width; x++)
 				{
 					// Sums blue, green and red, bytes 0, 1 and 2 of each 4-byte pixel. A set bit
 					// (palette entry 1) marks a pixel above the threshold.
-					if ((sourcePix[iter] + sourcePix[iter + 1] + sourcePix[iter + 2]) > threshold)
+					if ((sourcePix[sourceIndex] + sourcePix[sourceIndex + 1] + sourcePix[sourceIndex + 2]) > threshold)
 					{
-						temp += (byte)tmp;
+						currentByte += (byte)mask;
 					}
 					// After 8 pixels the packed byte is stored and the mask restarts at the high
 					// bit.
-					if (tmp == 1)
+					if (mask == 1)
 					{
-						targetPix[targetIndex] = temp;
+						targetPix[targetIndex] = currentByte;
 						targetIndex++;
-						temp = 0;
-						tmp = 128; // 1000 0000
+						currentByte = 0;
+						mask = 128; // 1000 0000
 					}
 					else
 					{
-						tmp >>= 1;
+						mask >>= 1;
 					}
-					iter += 4;
+					sourceIndex += 4;
 				}
 
 				// Flushes the last partial byte of a row when the width is not a multiple of 8.
-				if (tmp != 128)
-					targetPix[targetIndex] = temp;
+				if (mask != 128)
+					targetPix[targetIndex] = currentByte;
 			}
 
 		   // Copy the Data blocks.
-		   Marshal.Copy(targetPix, 0, bmData.Scan0, targetDataSize);
+		   Marshal.Copy(targetPix, 0, targetData.Scan0, targetDataSize);
 		   // Unlock the target object
-		   target.UnlockBits(bmData);
+		   target.UnlockBits(targetData);
 
 		   // Return the result.
 		   return target;
@@ -899,25 +898,25 @@ namespace MivaTo
 		/// <returns>The bitmap, rotated when needed.</returns>
 		internal static Bitmap ApplyExifRotation(Bitmap b, string orientation)
 		{
-			EXIFextractor er = new EXIFextractor(ref b, "n");
+			EXIFextractor exif = new EXIFextractor(ref b, "n");
 
-			RotateFlipType rft, rftNew;
+			RotateFlipType exifRotation, givenRotation;
 			// The supplied orientation is used only when the image has no EXIF orientation tag.
 			// Either way the bitmap is rotated in place.
-			if (er["Orientation"] == null)
+			if (exif["Orientation"] == null)
 			{
 				if (orientation != null)
 				{
-					rftNew = GetProperRotation(orientation);
-					b.RotateFlip(rftNew);
+					givenRotation = GetProperRotation(orientation);
+					b.RotateFlip(givenRotation);
 				}
 			}
 			else
 			{
-				rft = GetProperRotation(er["Orientation"].ToString());
+				exifRotation = GetProperRotation(exif["Orientation"].ToString());
 
-				if (rft != RotateFlipType.RotateNoneFlipNone)
-					b.RotateFlip(rft);
+				if (exifRotation != RotateFlipType.RotateNoneFlipNone)
+					b.RotateFlip(exifRotation);
 			}
 
 			return b;
