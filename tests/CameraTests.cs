@@ -159,7 +159,7 @@ namespace Traversal.Tests
             // The camera is stopped after the capture.
             Assert.Null(Ui.Get<object>(Ui.Get<object>(Ui.Get<object>(TwainCapture2.CameraCapture.GetInstance(), "camera"), "cameraControl"), "cycler"));
 
-            string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
+            string folder = ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetSettingsFilePath()));
             string file = Directory.GetFiles(folder).Single();
             using (var image = new Bitmap(file)) AssertIsAFrame(image);
         }

@@ -116,7 +116,7 @@ namespace Traversal.Tests
         {
             Ui.UseTempAppData();
             var items = Items(2);
-            string userData = MivaTo.Helper.GetUserDataFolder();
+            string userData = MivaTo.Helper.GetSettingsFilePath();
             string userFolder = Path.GetDirectoryName(userData);
 
             string first = ImportService.GetInstance().GetSessionFolder(userFolder);
@@ -135,7 +135,7 @@ namespace Traversal.Tests
         public void ARunsFirstImportFollowsTheHighestSessionFolderOfEarlierRuns()
         {
             Ui.UseTempAppData();
-            string userData = MivaTo.Helper.GetUserDataFolder();
+            string userData = MivaTo.Helper.GetSettingsFilePath();
             string userFolder = Path.GetDirectoryName(userData);
             Directory.CreateDirectory(Path.Combine(userFolder, "Session9"));
             Directory.CreateDirectory(Path.Combine(userFolder, "Session12"));

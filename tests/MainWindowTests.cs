@@ -147,7 +147,7 @@ namespace Traversal.Tests
 
         private static string[] Imported()
         {
-            string folder = Storage.ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()));
+            string folder = Storage.ImportService.GetInstance().GetSessionFolder(Path.GetDirectoryName(MivaTo.Helper.GetSettingsFilePath()));
             return Directory.Exists(folder) ? Directory.GetFiles(folder) : new string[0];
         }
 
@@ -233,7 +233,7 @@ namespace Traversal.Tests
                 Assert.False(form.Visible);
                 Assert.All(mount.preview.Controls.OfType<ExamPictureBox>(), b => Assert.Null(b.OriginalImage));
                 // The import went into the session that has just ended.
-                Assert.NotEmpty(Directory.GetFiles(Path.GetDirectoryName(MivaTo.Helper.GetUserDataFolder()), "*.png", SearchOption.AllDirectories));
+                Assert.NotEmpty(Directory.GetFiles(Path.GetDirectoryName(MivaTo.Helper.GetSettingsFilePath()), "*.png", SearchOption.AllDirectories));
             }
         }
     }

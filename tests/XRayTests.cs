@@ -75,7 +75,7 @@ namespace Traversal.Tests
         /// <summary>Imports as Import All does without a prompt; returns how many files were written.</summary>
         private static int Import(List<BelreTo.Data.StorageItem> items)
         {
-            var files = Storage.StorageImporter.GetInstance().Import(items, MivaTo.Helper.GetUserDataFolder(), true);
+            var files = Storage.StorageImporter.GetInstance().Import(items, MivaTo.Helper.GetSettingsFilePath(), true);
             return files.Count(File.Exists);
         }
 

@@ -15,7 +15,7 @@ namespace Camera
         public static IImageSource GetCameraManager(MivaToMain.Camera.CameraManagerType camManagerType, Control control)
         {
             // Before Windows 7 the requested type is overridden and DirectShow is always used.
-            if (!MivaTo.Helper.IsWindows7OrLater())
+            if (!MivaTo.Helper.IsWindows8OrLater())
                 camManagerType = MivaToMain.Camera.CameraManagerType.DirectShow;
 
             if (camManagerType == MivaToMain.Camera.CameraManagerType.DirectShow)

@@ -66,7 +66,7 @@ namespace MivaTo
         /// </summary>
         /// <returns>True, if the OS version is later than 6.1.</returns>
         [MethodImpl (MethodImplOptions.NoInlining)]
-        internal static bool IsWindows7OrLater()
+        internal static bool IsWindows8OrLater()
         {
             if ( Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor > 1 )
             {
@@ -136,7 +136,7 @@ namespace MivaTo
         /// </summary>
         /// <returns>The path of the settings file.</returns>
         [MethodImpl (MethodImplOptions.NoInlining)]
-        internal static string GetUserDataFolder ()
+        internal static string GetSettingsFilePath ()
         {
             string folder = Path.Combine ( GetAPPDATA () , Application.ProductName );
             if ( !Directory.Exists ( folder ) )
@@ -265,9 +265,9 @@ namespace MivaTo
         [MethodImpl (MethodImplOptions.NoInlining)]
         internal static void DeleteSettingsFile ()
         {
-            if ( File.Exists ( GetUserDataFolder () ) )
+            if ( File.Exists ( GetSettingsFilePath () ) )
             {
-                File.Delete ( GetUserDataFolder () );
+                File.Delete ( GetSettingsFilePath () );
             }
         }
         #endregion

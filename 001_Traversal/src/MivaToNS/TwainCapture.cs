@@ -1108,7 +1108,7 @@ namespace MivaToNS
 
          try
          {
-            StorageImporter.GetInstance().Import(images, Helper.GetUserDataFolder(), isNoPrompt);
+            StorageImporter.GetInstance().Import(images, Helper.GetSettingsFilePath(), isNoPrompt);
          }
          catch (Exception e)
          {

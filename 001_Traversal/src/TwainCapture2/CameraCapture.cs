@@ -150,7 +150,7 @@ namespace TwainCapture2 {
 
             List<StorageItem> items = new List<StorageItem>();
             items.Add(item);
-            StorageImporter.GetInstance().Import(items, MivaTo.Helper.GetUserDataFolder(), false);
+            StorageImporter.GetInstance().Import(items, MivaTo.Helper.GetSettingsFilePath(), false);
 
             capturedImage.Dispose();
             // Clearing the image lets HandleImage accept a frame again on the next capture.

@@ -64,7 +64,7 @@ namespace MivaToNS.Persistence
         /// </summary>
         public static string SettingsSavePath
         {
-            get { return MivaTo.Helper.GetUserDataFolder(); }
+            get { return MivaTo.Helper.GetSettingsFilePath(); }
         }
     }
 }
