@@ -117,7 +117,7 @@ namespace Traversal.Tests
         {
             using (var e = new ImageEditor(Picture()))
             {
-                Ui.Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(40, 0, 40, 20)));
+                Ui.Call(e, "imageViewer1_OnImageCrop", null, new TALBEVANCropEventArgs(new RectangleF(40, 0, 40, 20)));
                 Assert.Equal(new Size(40, 20), e.GetPreviewImage().Size);
                 Assert.True(Preview(e).GetPixel(5, 5).B > 200);
                 var width = Ui.Get<TwNumInputBoxNew>(e, "_ukRectangleFrameSizeWidth");
@@ -183,7 +183,7 @@ namespace Traversal.Tests
             {
                 Ui.Get<TwToggleSwitch>(e, "_censorToggle").Value = true;
                 Assert.True(Ui.Get<TwImageView>(e, "imageViewer1").UseCensorTool);
-                Ui.Call(e, "imageViewer1_BrushCropEventArgs", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
+                Ui.Call(e, "imageViewer1_OnCensor", null, new TALBEVANBrushEventArgs(new KeyValuePair<Point, Point>(new Point(50, 10), new Point(70, 30))));
                 Ui.Call(e, "UpdatePreviewImage");
                 Assert.Equal(Color.Black.ToArgb(), Preview(e).GetPixel(60, 20).ToArgb());
                 // Ctrl+Z presses the Undo button, which answers once the window is shown.
@@ -199,7 +199,7 @@ namespace Traversal.Tests
             using (var e = new ImageEditor(Picture()))
             {
                 Key(e, Keys.R);
-                Ui.Call(e, "imageViewer1_OnImageSelected", null, new TALBEVANCropEventArgs(new RectangleF(0, 0, 20, 30)));
+                Ui.Call(e, "imageViewer1_OnImageCrop", null, new TALBEVANCropEventArgs(new RectangleF(0, 0, 20, 30)));
                 Assert.Equal(new Size(20, 30), e.GetPreviewImage().Size);
                 Click(e, "_undoButton");
                 Assert.Equal(new Size(40, 80), e.GetPreviewImage().Size);

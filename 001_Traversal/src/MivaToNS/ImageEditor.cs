@@ -27,11 +27,11 @@ namespace MivaToNS
         ITwStyle _style;
 
         StackWalker _history;
-        SettingsState _newSettings;
+        SettingsState _storedSettings;
 
-        MemoryStream _ms;
-        Image _img2;
-        bool _updateSettings;
+        MemoryStream _originalStream;
+        Image _workingImage;
+        bool _suppressHistory;
         List<KeyValuePair<Point, Point>> _rects;
 
         IContainer components;
@@ -61,7 +61,7 @@ namespace MivaToNS
         TwButton _resizeButton;
         TwButton _cancelButton;
         TwButton _undoButton;
-        TwButton _spareButton;
+        TwButton _applyButton;
         TwButton _okButton;
         TwTrackBar _unusedTrackBar;
         PictureBox _zoomIn;
@@ -83,13 +83,13 @@ namespace MivaToNS
         /// </summary>
         public ImageEditor(Image image) : this()
         {
-            _ms = new MemoryStream();
-            _Image = image;
-            Init_Img2();
-            imageViewer1.LoadImage(_Image2);
-            _updateSettings = true;
+            _originalStream = new MemoryStream();
+            OriginalImage = image;
+            LoadWorkingImage();
+            imageViewer1.LoadImage(WorkingImage);
+            _suppressHistory = true;
             UpdateSettings(image.PixelFormat);
-            _updateSettings = false;
+            _suppressHistory = false;
             StoreCurrentSettings();
             UpdatePreviewImage();
             ResetSizeValues(this, EventArgs.Empty);
@@ -106,25 +106,25 @@ namespace MivaToNS
             SetTwStyle(new f.ColorScheme());
             KeyPreview = true;
             _history = new StackWalker();
-            _history.OnReplayStart = Init_Img2;
+            _history.OnReplayStart = LoadWorkingImage;
             _undoButton.Enabled = false;
             imageViewer1.ContextMenuEnabled = true;
             _brightnessTrackBar.OnValueChanged += brightnessTrackBar_ValueChanged;
-            _contrastTrackBar.OnValueChanged += constTrackBar_ValueChanged;
-            _gammaTrackBar.OnValueChanged += gamTrackBar_ValueChanged;
-            _removeColorTrackBar.OnValueChanged += newSaturationTrackBar_ValueChanged;
+            _contrastTrackBar.OnValueChanged += contrastTrackBar_ValueChanged;
+            _gammaTrackBar.OnValueChanged += gammaTrackBar_ValueChanged;
+            _removeColorTrackBar.OnValueChanged += removeColorTrackBar_ValueChanged;
             _outputFormatComboBox.SelectedIndexChanged += _outputFormatComboBox_SelectedIndexChanged;
             deskewNumericUpDown.ValueChanged += deskewNumericUpDown_ValueChanged;
             _fitToPanelCheckBox.OnValueChanged += _fitToPanelCheckBox_OnValueChanged;
             _ukRectangleFrameSizeWidth.ValueChanged += _ukRectangleFrameSizeWidth_ValueChanged;
             _ukRectangleFrameSizeHeight.ValueChanged += _ukRectangleFrameSizeHeight_ValueChanged;
-            imageViewer1.OnCensor += imageViewer1_BrushCropEventArgs;
-            imageViewer1.OnImageCrop += imageViewer1_OnImageSelected;
+            imageViewer1.OnCensor += imageViewer1_OnCensor;
+            imageViewer1.OnImageCrop += imageViewer1_OnImageCrop;
             imageViewer1.OnImageResize += ResetSizeValues;
-            _goLeft.Paint += ApplySettings;
-            _zoomIn.Paint += ApplySettings;
-            _zoomOut.Paint += ApplySettings;
-            _goRight.Paint += ApplySettings;
+            _goLeft.Paint += DrawIconBorder;
+            _zoomIn.Paint += DrawIconBorder;
+            _zoomOut.Paint += DrawIconBorder;
+            _goRight.Paint += DrawIconBorder;
         }
 
         #region ILocalization Members
@@ -165,16 +165,16 @@ namespace MivaToNS
         /// <summary>
         /// Bucket memory stream
         /// </summary>
-        Image _Image
+        Image OriginalImage
         {
             set
             {
-                value.Save(_ms, ImageFormat.Bmp);
+                value.Save(_originalStream, ImageFormat.Bmp);
             }
 
             get
             {
-                return Image.FromStream(_ms);
+                return Image.FromStream(_originalStream);
             }
         }
 
@@ -182,24 +182,24 @@ namespace MivaToNS
         /// Working bitmap that every edit reads and replaces. The setter always stores a 32bpp ARGB
         /// copy.
         /// </summary>
-        Bitmap _Image2
+        Bitmap WorkingImage
         {
             set
             {
-                _img2 = TwUtil.Indexed2Image(value, PixelFormat.Format32bppArgb);
+                _workingImage = TwUtil.Indexed2Image(value, PixelFormat.Format32bppArgb);
             }
 
             get
             {
                 Bitmap bm;
 
-                bm = (Bitmap)_img2;
+                bm = (Bitmap)_workingImage;
 
                 // Until something has been assigned, the getter converts the bucket image again on
                 // every call and does not keep the result.
                 if (bm == null)
                 {
-                    bm = (Bitmap)TwUtil.Indexed2Image((Bitmap)_Image, PixelFormat.Format32bppArgb);
+                    bm = (Bitmap)TwUtil.Indexed2Image(OriginalImage, PixelFormat.Format32bppArgb);
                 }
 
                 return bm;
@@ -209,9 +209,9 @@ namespace MivaToNS
         /// <summary>
         /// Loads the working bitmap from the bucket stream.
         /// </summary>
-        void Init_Img2()
+        void LoadWorkingImage()
         {
-            _Image2 = (Bitmap)_Image;
+            WorkingImage = (Bitmap)OriginalImage;
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace MivaToNS
         /// width and height are reduced by one because DrawRectangle covers one pixel past the
         /// given size, so the full size would put the right and bottom edges outside the control.
         /// </summary>
-        void ApplySettings(object sender, PaintEventArgs e)
+        void DrawIconBorder(object sender, PaintEventArgs e)
         {
             Control box;
 
@@ -235,18 +235,18 @@ namespace MivaToNS
         /// </summary>
         void StoreCurrentSettings()
         {
-            if (_newSettings == null)
+            if (_storedSettings == null)
             {
-                _newSettings = new SettingsState();
+                _storedSettings = new SettingsState();
             }
-            _newSettings.Store(_brightnessTrackBar);
-            _newSettings.Store(_contrastTrackBar);
-            _newSettings.Store(_gammaTrackBar);
-            _newSettings.Store(deskewNumericUpDown);
-            _newSettings.Store(_outputFormatComboBox);
-            _newSettings.Store(_removeColorTrackBar);
-            _newSettings.Store(_ukRectangleFrameSizeHeight);
-            _newSettings.Store(_ukRectangleFrameSizeWidth);
+            _storedSettings.Store(_brightnessTrackBar);
+            _storedSettings.Store(_contrastTrackBar);
+            _storedSettings.Store(_gammaTrackBar);
+            _storedSettings.Store(deskewNumericUpDown);
+            _storedSettings.Store(_outputFormatComboBox);
+            _storedSettings.Store(_removeColorTrackBar);
+            _storedSettings.Store(_ukRectangleFrameSizeHeight);
+            _storedSettings.Store(_ukRectangleFrameSizeWidth);
         }
 
         void deskewNumericUpDown_ValueChanged(object sender, EventArgs e)
@@ -255,25 +255,25 @@ namespace MivaToNS
 
             // While undo replays an entry, its setter changes the control and raises this event.
             // The flag stops that change from being pushed back onto the history.
-            if (_updateSettings == true)
+            if (_suppressHistory == true)
                 return;
 
-            // _newSettings still holds the value from the last store, so Retrieve yields the
+            // _storedSettings still holds the value from the last store, so Retrieve yields the
             // deskew value from before this edit.
-            oldValue = Convert.ToInt32(_newSettings.Retrieve(deskewNumericUpDown));
+            oldValue = Convert.ToInt32(_storedSettings.Retrieve(deskewNumericUpDown));
             AddHistoryEntry(new CanvasHistoryEntry(new HistoryEntryBase.IntAction(SetDeskewValue), oldValue));
             UpdatePreviewImage();
         }
 
         /// <summary>
-        /// Records one undoable step. The entry receives a clone of _newSettings while it still
+        /// Records one undoable step. The entry receives a clone of _storedSettings while it still
         /// holds the values from before this change. StoreCurrentSettings then copies the current
         /// control values in. Swapping these two steps would give the entry the new state instead
         /// of the previous one.
         /// </summary>
         void AddHistoryEntry(IUndoableSettings entry)
         {
-            entry.SetSettingsState((SettingsState)_newSettings.Clone());
+            entry.SetSettingsState((SettingsState)_storedSettings.Clone());
             _history.PushItem(entry);
             StoreCurrentSettings();
             _undoButton.Enabled = true;
@@ -281,18 +281,18 @@ namespace MivaToNS
 
         void _outputFormatComboBox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (_updateSettings == false)
+            if (_suppressHistory == false)
             {
-                AddHistoryEntry(new ZoomHistoryEntry(new HistoryEntryBase.IntPairAction(SetOutputFormat), (int)_newSettings.Retrieve(_outputFormatComboBox), (int)_newSettings.Retrieve(_removeColorTrackBar)));
+                AddHistoryEntry(new ZoomHistoryEntry(new HistoryEntryBase.IntPairAction(SetOutputFormat), (int)_storedSettings.Retrieve(_outputFormatComboBox), (int)_storedSettings.Retrieve(_removeColorTrackBar)));
                 UpdatePreviewImage();
             }
         }
 
-        void newSaturationTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
+        void removeColorTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
         {
-            if (_updateSettings == false)
+            if (_suppressHistory == false)
             {
-                AddHistoryEntry(new ZoomHistoryEntry(new HistoryEntryBase.IntPairAction(SetOutputFormat), (int)_newSettings.Retrieve(_outputFormatComboBox), (int)_newSettings.Retrieve(_removeColorTrackBar)));
+                AddHistoryEntry(new ZoomHistoryEntry(new HistoryEntryBase.IntPairAction(SetOutputFormat), (int)_storedSettings.Retrieve(_outputFormatComboBox), (int)_storedSettings.Retrieve(_removeColorTrackBar)));
                 UpdatePreviewImage();
             }
         }
@@ -323,63 +323,63 @@ namespace MivaToNS
             }
         }
 
-        void gamTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
+        void gammaTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
         {
-            if (_updateSettings == false)
+            if (_suppressHistory == false)
             {
-                AddHistoryEntry(new FlipHistoryEntry(new HistoryEntryBase.IntAction(SetGammaValue), (int)_newSettings.Retrieve(_gammaTrackBar)));
+                AddHistoryEntry(new FlipHistoryEntry(new HistoryEntryBase.IntAction(SetGammaValue), (int)_storedSettings.Retrieve(_gammaTrackBar)));
                 UpdatePreviewImage();
             }
         }
 
-        void constTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
+        void contrastTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
         {
-            if (_updateSettings == false)
+            if (_suppressHistory == false)
             {
-                AddHistoryEntry(new CropHistoryEntry(new HistoryEntryBase.IntAction(SetContrastValue), (int)_newSettings.Retrieve(_contrastTrackBar)));
+                AddHistoryEntry(new CropHistoryEntry(new HistoryEntryBase.IntAction(SetContrastValue), (int)_storedSettings.Retrieve(_contrastTrackBar)));
                 UpdatePreviewImage(); 
             }
         }
 
         void brightnessTrackBar_ValueChanged(object sender, TALBEVANTrackBarEventArgs e)
         {
-            if (_updateSettings == false)
+            if (_suppressHistory == false)
             {
-                AddHistoryEntry(new ScaleHistoryEntry(new HistoryEntryBase.IntAction(SetBrightnessValue), (int)_newSettings.Retrieve(_brightnessTrackBar)));
+                AddHistoryEntry(new ScaleHistoryEntry(new HistoryEntryBase.IntAction(SetBrightnessValue), (int)_storedSettings.Retrieve(_brightnessTrackBar)));
                 UpdatePreviewImage();
             }
         }
 
         void UpdatePreviewImage()
         {
-            string oFormat;
-            int oFormatIndex;
+            string outputFormat;
+            int outputFormatIndex;
 
             // Stays empty when no output format item is selected.
-            oFormat = "";
-            oFormatIndex = _outputFormatComboBox.SelectedIndex;
+            outputFormat = "";
+            outputFormatIndex = _outputFormatComboBox.SelectedIndex;
             // Index 0 is BW, 1 is gray and 2 is colour, the same order as the combo box items.
             // Remove color is enabled only for BW.
-            if (oFormatIndex == 0)
+            if (outputFormatIndex == 0)
             {
-                oFormat = UtilityNS.GetText(TXT.ImageBWOutputFormat);
+                outputFormat = UtilityNS.GetText(TXT.ImageBWOutputFormat);
                 _removeColorTrackBar.Enabled = true;
             }
-            else if (oFormatIndex == 1)
+            else if (outputFormatIndex == 1)
             {
-                oFormat = UtilityNS.GetText(TXT.ImageGrayOutputFormat);
+                outputFormat = UtilityNS.GetText(TXT.ImageGrayOutputFormat);
                 _removeColorTrackBar.Enabled = false;
             }
-            else if (oFormatIndex == 2)
+            else if (outputFormatIndex == 2)
             {
-                oFormat = UtilityNS.GetText(TXT.ImageColorOutputFormat);
+                outputFormat = UtilityNS.GetText(TXT.ImageColorOutputFormat);
                 _removeColorTrackBar.Enabled = false;
             }
 
             // Brightness, contrast, gamma, format and colour removal are applied first, and deskew
-            // is applied to that result. The source is always _Image2, so the preview never feeds
+            // is applied to that result. The source is always WorkingImage, so the preview never feeds
             // back into later edits.
-            imageViewer1.PreviewImage = ImageUtil.ProcessImage(_Image2, _brightnessTrackBar.Value, _contrastTrackBar.Value, _gammaTrackBar.Value, oFormat, _removeColorTrackBar.Value);
+            imageViewer1.PreviewImage = ImageUtil.ProcessImage(WorkingImage, _brightnessTrackBar.Value, _contrastTrackBar.Value, _gammaTrackBar.Value, outputFormat, _removeColorTrackBar.Value);
             imageViewer1.PreviewImage = MivaToNS.Util.DeskewUtil.Deskew((Bitmap)imageViewer1.PreviewImage, (float)deskewNumericUpDown.Value);
             // Each preview pass allocates new full-size bitmaps, so a collection is forced after
             // every refresh.
@@ -408,41 +408,41 @@ namespace MivaToNS
             UpdateSelection();
         }
 
-        void imageViewer1_BrushCropEventArgs(object sender, TALBEVANBrushEventArgs e)
+        void imageViewer1_OnCensor(object sender, TALBEVANBrushEventArgs e)
         {
-            if (_updateSettings == true)
+            if (_suppressHistory == true)
             {
                 return;
             }
-            // The rectangle is recorded before it is drawn, and it is burned into _Image2 rather
+            // The rectangle is recorded before it is drawn, and it is burned into WorkingImage rather
             // than only overlaid on the preview.
-            AddHistoryEntry(new PointSelectionEntry(new HistoryEntryBase.PointPairAction(DrawSelectedReactangle), e.Path));
-            DrawSelectedReactangle(e.Path);
+            AddHistoryEntry(new PointSelectionEntry(new HistoryEntryBase.PointPairAction(DrawSelectedRectangle), e.Path));
+            DrawSelectedRectangle(e.Path);
         }
 
         /// <summary>
         /// Draw a rectangle overlay over a certain part of the image.
         /// </summary>
         /// <param name="keyValuePair"></param>
-        void DrawSelectedReactangle(KeyValuePair<Point, Point> keyValuePair)
+        void DrawSelectedRectangle(KeyValuePair<Point, Point> keyValuePair)
         {
-            _Image2 = this.imageViewer1.DrawRectangle(keyValuePair, _Image2);
+            WorkingImage = this.imageViewer1.DrawRectangle(keyValuePair, WorkingImage);
         }
 
-        private void imageViewer1_OnImageSelected(object sender, TALBEVANCropEventArgs e)
+        private void imageViewer1_OnImageCrop(object sender, TALBEVANCropEventArgs e)
         {
-            // Cropping replaces _Image2. The size boxes are refreshed after the preview so they
+            // Cropping replaces WorkingImage. The size boxes are refreshed after the preview so they
             // show the cropped dimensions.
-            AddHistoryEntry(new PanHistoryEntry(new HistoryEntryBase.RectangleAction(DrawCropRectangle), e.Data));
-            DrawCropRectangle(e.Data);
+            AddHistoryEntry(new PanHistoryEntry(new HistoryEntryBase.RectangleAction(CropWorkingImage), e.Data));
+            CropWorkingImage(e.Data);
             UpdatePreviewImage();
-            _ukRectangleFrameSizeHeight.Value = _Image2.Height;
-            _ukRectangleFrameSizeWidth.Value = _Image2.Width;
+            _ukRectangleFrameSizeHeight.Value = WorkingImage.Height;
+            _ukRectangleFrameSizeWidth.Value = WorkingImage.Width;
         }
 
-        void DrawCropRectangle(RectangleF rect)
+        void CropWorkingImage(RectangleF rect)
         {
-            _Image2 = ImageUtil.CropImage(_Image2, rect);
+            WorkingImage = ImageUtil.CropImage(WorkingImage, rect);
         }
 
         internal Image GetPreviewImage()
@@ -481,7 +481,7 @@ namespace MivaToNS
             _ukRectangleFrameSizeWidth.ValueChanged += new EventHandler(_ukRectangleFrameSizeWidth_ValueChanged);
         }
 
-        void _spareButton_Click(object sender, EventArgs e)
+        void _applyButton_Click(object sender, EventArgs e)
         {
         }
 
@@ -494,9 +494,9 @@ namespace MivaToNS
             UpdatePreviewImage();
         }
 
-        void ChangeImageSize(int d, int h)
+        void ChangeImageSize(int width, int height)
         {
-            _Image2 = ImageUtil.ResizeBitmap(_Image2, d, h, false);
+            WorkingImage = ImageUtil.ResizeBitmap(WorkingImage, width, height, false);
         }
 
         void SetDeskewValue(int value)
@@ -530,17 +530,17 @@ namespace MivaToNS
             // Set for the whole undo so that the Set* callbacks the undone entry runs do not add
             // new history entries. It must be cleared at the end, or later edits would stop being
             // recorded.
-            _updateSettings = true;
+            _suppressHistory = true;
             _history.Undo();
             // Undo stays enabled only while the history still has entries.
             _undoButton.Enabled = _history.HasItems();
             UpdatePreviewImage();
-            // Brings _newSettings in line with the restored controls, so the next edit's Retrieve
+            // Brings _storedSettings in line with the restored controls, so the next edit's Retrieve
             // calls return these values rather than the ones from before the undo.
             StoreCurrentSettings();
-            _ukRectangleFrameSizeWidth.Value = _Image2.Width;
-            _ukRectangleFrameSizeHeight.Value = _Image2.Height;
-            _updateSettings = false;
+            _ukRectangleFrameSizeWidth.Value = WorkingImage.Width;
+            _ukRectangleFrameSizeHeight.Value = WorkingImage.Height;
+            _suppressHistory = false;
         }
 
         private void _cancel_Click(object sender, EventArgs e)
@@ -588,20 +588,20 @@ namespace MivaToNS
 
         void RotateImageRight()
         {
-            _Image2 = TwUtil.RotateBitmap(_Image2, 90);
+            WorkingImage = TwUtil.RotateBitmap(WorkingImage, 90);
             UpdatePreviewImage();
             AdjustDynamicDesign();
-            _ukRectangleFrameSizeHeight.Value = _Image2.Height;
-            _ukRectangleFrameSizeWidth.Value = _Image2.Width;
+            _ukRectangleFrameSizeHeight.Value = WorkingImage.Height;
+            _ukRectangleFrameSizeWidth.Value = WorkingImage.Width;
         }
 
         void RotateImageLeft()
         {
-            _Image2 = TwUtil.RotateBitmap(_Image2, -90);
+            WorkingImage = TwUtil.RotateBitmap(WorkingImage, -90);
             UpdatePreviewImage();
             AdjustDynamicDesign();
-            _ukRectangleFrameSizeHeight.Value = _Image2.Height;
-            _ukRectangleFrameSizeWidth.Value = _Image2.Width;
+            _ukRectangleFrameSizeHeight.Value = WorkingImage.Height;
+            _ukRectangleFrameSizeWidth.Value = WorkingImage.Width;
         }
 
         void _goLeft_MouseEnter(object sender, EventArgs e)
@@ -756,7 +756,7 @@ namespace MivaToNS
             this._okButton = new TwButton();
             this._cancelButton = new TwButton();
             this._undoButton = new TwButton();
-            this._spareButton = new TwButton();
+            this._applyButton = new TwButton();
             this._resizeButton = new TwButton();
             this._keepRatioCheckBox = new TwCheckBox();
             this._heightLbl = new Label();
@@ -842,7 +842,7 @@ namespace MivaToNS
             this._settingsPanel.Controls.Add(this._okButton);
             this._settingsPanel.Controls.Add(this._cancelButton);
             this._settingsPanel.Controls.Add(this._undoButton);
-            this._settingsPanel.Controls.Add(this._spareButton);
+            this._settingsPanel.Controls.Add(this._applyButton);
             this._settingsPanel.Controls.Add(this._resizeButton);
             this._settingsPanel.Controls.Add(this._keepRatioCheckBox);
             this._settingsPanel.Controls.Add(this._heightLbl);
@@ -953,22 +953,22 @@ namespace MivaToNS
             this._undoButton.UseVisualStyleBackColor = true;
             this._undoButton.Click += new EventHandler(this._undoButton_Click);
             // 
-            // _spareButton
+            // _applyButton
             // 
-            this._spareButton.BackColor = Color.Silver;
-            this._spareButton.ConfirmButtonStyle = false;
-            this._spareButton.FlatAppearance.BorderSize = 0;
-            this._spareButton.FlatAppearance.MouseOverBackColor = Color.Silver;
-            this._spareButton.FlatStyle = FlatStyle.Flat;
-            this._spareButton.Font = new Font("Segoe UI", 9F);
-            this._spareButton.ForeColor = Color.Black;
-            this._spareButton.Location = new Point(137, 598);
-            this._spareButton.Name = "_spareButton";
-            this._spareButton.Size = new Size(103, 32);
-            this._spareButton.TabIndex = 21;
-            this._spareButton.Text = "Apply";
-            this._spareButton.UseVisualStyleBackColor = true;
-            this._spareButton.Click += new EventHandler(this._spareButton_Click);
+            this._applyButton.BackColor = Color.Silver;
+            this._applyButton.ConfirmButtonStyle = false;
+            this._applyButton.FlatAppearance.BorderSize = 0;
+            this._applyButton.FlatAppearance.MouseOverBackColor = Color.Silver;
+            this._applyButton.FlatStyle = FlatStyle.Flat;
+            this._applyButton.Font = new Font("Segoe UI", 9F);
+            this._applyButton.ForeColor = Color.Black;
+            this._applyButton.Location = new Point(137, 598);
+            this._applyButton.Name = "_applyButton";
+            this._applyButton.Size = new Size(103, 32);
+            this._applyButton.TabIndex = 21;
+            this._applyButton.Text = "Apply";
+            this._applyButton.UseVisualStyleBackColor = true;
+            this._applyButton.Click += new EventHandler(this._applyButton_Click);
             // 
             // _resizeButton
             // 
