@@ -283,7 +283,7 @@ namespace MivaTo
 			CustomColorMatrix ccm = new CustomColorMatrix();
 			// Value is scaled to the 0..1 range of a color matrix. 51 adds 0.2 to each channel and
 			// 255 pushes every pixel to white.
-			fValue = (((float)Value) / 255.0f);
+			fValue = Value / 255.0f;
 			ccm.Matrix = new float[][] {
 					new float[] {1, 0, 0, 0, 0},
 					new float[] {0, 1, 0, 0, 0},
