@@ -14,7 +14,7 @@ namespace Camera
         /// </summary>
         public static IImageSource GetCameraManager(MivaToMain.Camera.CameraManagerType camManagerType, Control control)
         {
-            // Before Windows 7 the requested type is overridden and DirectShow is always used.
+            // Before Windows 8 the requested type is overridden and DirectShow is always used.
             if (!MivaTo.Helper.IsWindows8OrLater())
                 camManagerType = MivaToMain.Camera.CameraManagerType.DirectShow;
 
