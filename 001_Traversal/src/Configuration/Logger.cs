@@ -24,7 +24,7 @@ namespace Configuration
         /// <summary>
         /// Makes a new logger, disabled until its settings enable it.
         /// </summary>
-        public static Logger aud()
+        public static Logger Create()
         {
             return new Logger();
         }
@@ -32,14 +32,14 @@ namespace Configuration
         /// <summary>
         /// The shared logger, writing to the temp folder.
         /// </summary>
-        public static Logger aue()
+        public static Logger GetShared()
         {
             if (shared == null)
             {
                 shared = new Logger();
-                shared.Settings.att(true);
-                shared.Settings.atd(AppDomain.CurrentDomain.FriendlyName + ".log");
-                shared.Settings.atf(Path.GetTempPath());
+                shared.Settings.SetEnabled(true);
+                shared.Settings.SetFileName(AppDomain.CurrentDomain.FriendlyName + ".log");
+                shared.Settings.SetFolder(Path.GetTempPath());
             }
             return shared;
         }
@@ -47,7 +47,7 @@ namespace Configuration
         /// <summary>
         /// Writes one timestamped line; append false starts the file anew.
         /// </summary>
-        public void aus(string message, LogLevel level, bool append)
+        public void Write(string message, LogLevel level, bool append)
         {
             if (!Settings.Enabled || level < Settings.Level || Settings.FileName == null)
                 return;
@@ -76,9 +76,9 @@ namespace Configuration
         public string Folder { get; private set; }
         public LogLevel Level { get; private set; }
 
-        public void att(bool enabled) { Enabled = enabled; }
-        public void atd(string fileName) { FileName = fileName; }
-        public void atf(string folder) { Folder = folder; }
-        public void atp(LogLevel level) { Level = level; }
+        public void SetEnabled(bool enabled) { Enabled = enabled; }
+        public void SetFileName(string fileName) { FileName = fileName; }
+        public void SetFolder(string folder) { Folder = folder; }
+        public void SetLevel(LogLevel level) { Level = level; }
     }
 }

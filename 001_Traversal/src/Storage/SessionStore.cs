@@ -54,12 +54,12 @@ namespace Storage
 
         private Logger CreateLogger()
         {
-            Logger a = Logger.aud();
+            Logger a = Logger.Create();
 
-            a.Settings.att(true);
-            a.Settings.atd(w.ResourceStrings.bfv(38252));
-            a.Settings.atf(GetOrCreateTempFolder());
-            a.Settings.atp(LogLevel.atz);
+            a.Settings.SetEnabled(true);
+            a.Settings.SetFileName(w.ResourceStrings.bfv(38252));
+            a.Settings.SetFolder(GetOrCreateTempFolder());
+            a.Settings.SetLevel(LogLevel.atz);
 
             return a;
         }
@@ -70,10 +70,10 @@ namespace Storage
         /// </summary>
         internal void LogMessage(String message)
         {
-            Logger.aue().aus(message, LogLevel.atz, true);
+            Logger.GetShared().Write(message, LogLevel.atz, true);
 
             if (logger != null)
-                logger.aus(message, LogLevel.atz, true);
+                logger.Write(message, LogLevel.atz, true);
         }
 
         internal void SaveImage(System.Drawing.Bitmap bitmap)
@@ -93,7 +93,7 @@ namespace Storage
             }
             catch (Exception ex)
             {
-                Logger.aue().aus(w.ResourceStrings.bfv(38308) + ex.Message, LogLevel.atz, true);
+                Logger.GetShared().Write(w.ResourceStrings.bfv(38308) + ex.Message, LogLevel.atz, true);
             }
         }
 
@@ -110,7 +110,7 @@ namespace Storage
             }
             catch (Exception ex)
             {
-                Logger.aue().aus(w.ResourceStrings.bfv(38374) + ex.Message, LogLevel.atz, true);
+                Logger.GetShared().Write(w.ResourceStrings.bfv(38374) + ex.Message, LogLevel.atz, true);
             }
         }
     }
