@@ -54,14 +54,14 @@ namespace Storage
 
         private Logger CreateLogger()
         {
-            Logger a = Logger.Create();
+            Logger sessionLogger = Logger.Create();
 
-            a.Settings.SetEnabled(true);
-            a.Settings.SetFileName(w.ResourceStrings.bfv(38252));
-            a.Settings.SetFolder(GetOrCreateTempFolder());
-            a.Settings.SetLevel(LogLevel.atz);
+            sessionLogger.Settings.SetEnabled(true);
+            sessionLogger.Settings.SetFileName(w.ResourceStrings.bfv(38252));
+            sessionLogger.Settings.SetFolder(GetOrCreateTempFolder());
+            sessionLogger.Settings.SetLevel(LogLevel.atz);
 
-            return a;
+            return sessionLogger;
         }
 
         /// <summary>
