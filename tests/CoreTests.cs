@@ -85,7 +85,7 @@ namespace Traversal.Tests
         [Fact]
         public void DocumentManagerKeepsCountsAndDeletesObjects()
         {
-            var documents = DocumentManager2.Instance();
+            var documents = DocumentManager.Instance();
             string key = Guid.NewGuid().ToString();
             byte[] data = Png(8, 8);
 
@@ -100,7 +100,7 @@ namespace Traversal.Tests
 
         private static List<StorageItem> Items(int count)
         {
-            var documents = DocumentManager2.Instance();
+            var documents = DocumentManager.Instance();
             var items = new List<StorageItem>();
             for (int i = 0; i < count; i++)
             {

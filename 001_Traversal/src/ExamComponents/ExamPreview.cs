@@ -832,8 +832,8 @@ namespace ExamComponents
 
                     // A new GUID gives each image a unique storage key.
                     string name = Guid.NewGuid().ToString();
-                    DocumentManager2.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(loadedImage));
-                    BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager2.Instance(), name, (Image)null);
+                    DocumentManager.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(loadedImage));
+                    BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager.Instance(), name, (Image)null);
                     storageItems.Add(storeItem);
 
                 }
@@ -856,8 +856,8 @@ namespace ExamComponents
                     if (compositeImage != null)
                     {
                         string name = Guid.NewGuid().ToString();
-                        DocumentManager2.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(compositeImage));
-                        BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager2.Instance(), name, (Image)null);
+                        DocumentManager.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(compositeImage));
+                        BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager.Instance(), name, (Image)null);
                         storageItems.Add(storeItem);
 
                         compositeImage.Dispose();

@@ -122,7 +122,7 @@ namespace MivaToNS
 
          FlatTabControl.ShowTabItems = false;
 
-         thumbnailList.DocumentManager = DocumentManager2.Instance();
+         thumbnailList.DocumentManager = DocumentManager.Instance();
 
          OnCollapsed += TwainCapture_Collapsed;
          OnSideButtonClick += TwainCapture_SideButtonClick;
@@ -735,11 +735,11 @@ namespace MivaToNS
                   // captures never overwrite each other.
                   var key = Guid.NewGuid().ToString();
 
-                  DocumentManager2.Instance().SetObject(key, TwUtil.ImageToByte(tempBitmap));
+                  DocumentManager.Instance().SetObject(key, TwUtil.ImageToByte(tempBitmap));
 
                   imported = new List<StorageItem>
                   {
-                     new StorageItem(DocumentManager2.Instance(), key, null)
+                     new StorageItem(DocumentManager.Instance(), key, null)
                   };
 
                   // The import shows dialogs and closes or hides the form, so it runs on the UI
@@ -879,7 +879,7 @@ namespace MivaToNS
          // path; null is returned when neither is available.
          if (!string.IsNullOrEmpty(imageKey.StorageKey))
          {
-            return Image.FromStream(new MemoryStream(DocumentManager2.Instance().GetObject(imageKey.StorageKey)));
+            return Image.FromStream(new MemoryStream(DocumentManager.Instance().GetObject(imageKey.StorageKey)));
          }
 
          if (File.Exists(imageKey.FileFullPath))

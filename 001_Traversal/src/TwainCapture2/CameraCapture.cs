@@ -145,8 +145,8 @@ namespace TwainCapture2 {
             // A fresh GUID key stores each capture as a separate item.
             Guid id = Guid.NewGuid();
             string key = id.ToString();
-            DocumentManager2.Instance().SetObject(key, TwUtil.ImageToByte(capturedImage));
-            StorageItem item = new StorageItem(DocumentManager2.Instance(), key, null);
+            DocumentManager.Instance().SetObject(key, TwUtil.ImageToByte(capturedImage));
+            StorageItem item = new StorageItem(DocumentManager.Instance(), key, null);
 
             List<StorageItem> items = new List<StorageItem>();
             items.Add(item);

@@ -17,7 +17,7 @@ namespace MivaToMain.Tabs.XRayExam
 
         public XRayControl()
         {
-            pageView = new ImageTransformPageView { Dock = DockStyle.Fill, DocumentManager = DocumentManager2.Instance(), EnableImageTransformMenu = true };
+            pageView = new ImageTransformPageView { Dock = DockStyle.Fill, DocumentManager = DocumentManager.Instance(), EnableImageTransformMenu = true };
             Controls.Add(pageView);
         }
 

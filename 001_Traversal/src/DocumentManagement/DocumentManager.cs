@@ -9,11 +9,11 @@ using w;
 
 namespace DocumentManagement
 {
-	internal class DocumentManager2 : IDocumentManager
+	internal class DocumentManager : IDocumentManager
 	{
         private IImageStorage imageStorage = new ImageStore();
 
-        private static DocumentManager2 instance;
+        private static DocumentManager instance;
 
         private static readonly object instanceLock;
 
@@ -24,7 +24,7 @@ namespace DocumentManagement
         /// inner test stops a second thread from creating another.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DocumentManager2 Instance()
+        public static DocumentManager Instance()
         {
             if (instance == null)
             {
@@ -32,7 +32,7 @@ namespace DocumentManagement
                 {
                     if (instance == null)
                     {
-                        instance = new DocumentManager2();
+                        instance = new DocumentManager();
                     }
                 }
             }
@@ -127,12 +127,12 @@ namespace DocumentManagement
         {
             // Page thumbnails are stored under a separate key built from the index, a separator
             // and the page number.
-            string index2 = index + ResourceStrings.bfv(33516) + page;
-            return this.GetThumbnail(index2, width, height);
+            string pageKey = index + ResourceStrings.bfv(33516) + page;
+            return this.GetThumbnail(pageKey, width, height);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        static DocumentManager2()
+        static DocumentManager()
         {
             instance = null;
             instanceLock = new object();
