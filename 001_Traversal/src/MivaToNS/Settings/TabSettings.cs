@@ -56,57 +56,33 @@ namespace MivaToNS.Settings
 			{
 				this.DefaultTab = (string)objValue;
 			}
-			else
+			else if (key == "SideBarCollapsed")
 			{
-				bool flag = key == "SideBarCollapsed";
-				if (flag)
-				{
-					// If parsing fails, TryParse sets the field to false, not to its previous
-					// value.
-					bool.TryParse((string)objValue, out this.SideBarCollapsed);
-				}
-				else
-				{
-					bool flag3 = key == "CameraDialogCollapsed";
-					if (flag3)
-					{
-						bool.TryParse((string)objValue, out this.CameraDialogCollapsed);
-					}
-					else
-					{
-						bool flag5 = key == "EnableTransparency";
-						if (flag5)
-						{
-							bool.TryParse((string)objValue, out this.EnableTransparency);
-						}
-						else
-						{
-							bool flag6 = key == "TransparencyAlpha";
-							if (flag6)
-							{
-								// If parsing fails, the alpha becomes 0. Its range is not checked
-								// here.
-								int.TryParse((string)objValue, out this.TransparencyAlpha);
-							}
-							else
-							{
-								bool flag7 = key == "RememberLastUsed";
-								if (flag7)
-								{
-									bool.TryParse((string)objValue, out this.RememberLastUsed);
-								}
-								else
-								{
-									bool flag9 = key == "LastUsed";
-									if (flag9)
-									{
-										this.LastUsed = (string)objValue;
-									}
-								}
-							}
-						}
-					}
-				}
+				// If parsing fails, TryParse sets the field to false, not to its previous
+				// value.
+				bool.TryParse((string)objValue, out this.SideBarCollapsed);
+			}
+			else if (key == "CameraDialogCollapsed")
+			{
+				bool.TryParse((string)objValue, out this.CameraDialogCollapsed);
+			}
+			else if (key == "EnableTransparency")
+			{
+				bool.TryParse((string)objValue, out this.EnableTransparency);
+			}
+			else if (key == "TransparencyAlpha")
+			{
+				// If parsing fails, the alpha becomes 0. Its range is not checked
+				// here.
+				int.TryParse((string)objValue, out this.TransparencyAlpha);
+			}
+			else if (key == "RememberLastUsed")
+			{
+				bool.TryParse((string)objValue, out this.RememberLastUsed);
+			}
+			else if (key == "LastUsed")
+			{
+				this.LastUsed = (string)objValue;
 			}
 		}
 	}
