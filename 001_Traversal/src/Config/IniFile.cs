@@ -26,14 +26,13 @@ namespace Config
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string ReadIniValue(string Section, string Key, string def = "")
 		{
-			StringBuilder temp = new StringBuilder(1024);
+			StringBuilder buffer = new StringBuilder(1024);
 			// A read of zero characters returns def, so a key that exists but is empty looks the
 			// same as a missing key. Values are read into a 1024-character buffer, so longer
 			// values come back cut short.
-			bool num = GetPrivateProfileString(Section, Key, "", temp, 1024, this.FilePath) > 0;
-			if (num)
+			if (GetPrivateProfileString(Section, Key, "", buffer, 1024, this.FilePath) > 0)
 			{
-				return temp.ToString();
+				return buffer.ToString();
 			}
 			return def;
 		}
