@@ -39,14 +39,13 @@ namespace MivaToNS.Settings
         {
             try
             {
-                var langNames = Directory.GetFiles(GetLanguageDirectory() + "/", "*.lang");
-                string[] output = new string[langNames.Length];
+                var langFiles = Directory.GetFiles(GetLanguageDirectory() + "/", "*.lang");
+                string[] output = new string[langFiles.Length];
 
-                for (int i = 0; i < langNames.Length; i++)
+                for (int i = 0; i < langFiles.Length; i++)
                 {
                     // Every ".lang" inside the file name is removed, not only the extension.
-                    string newLang = Path.GetFileName(langNames[i]).Replace(".lang", "");
-                    output[i] = newLang;
+                    output[i] = Path.GetFileName(langFiles[i]).Replace(".lang", "");
                 }
 
                 return output;
@@ -119,9 +118,9 @@ namespace MivaToNS.Settings
                 // file.
                 doneStrings.Clear();
 
-                foreach (Form imaForm in formList)
+                foreach (Form form in formList)
                 {
-                    SaveStringsFromFormToLangPackageXML(imaForm, resourceXML);
+                    SaveStringsFromFormToLangPackageXML(form, resourceXML);
                 }
 
                 SaveStaticFieldsFromClassToLanguageResources(resourceXML);
@@ -136,14 +135,14 @@ namespace MivaToNS.Settings
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static void ApplyLocalization(Control form, string language)
         {
-            LanguageManager handle = new LanguageManager();
+            LanguageManager manager = new LanguageManager();
 
-            if (handle.LocalizationFileExists(language))
+            if (manager.LocalizationFileExists(language))
             {
                 // Static texts are merged before controls are walked, so the whole tree sees
                 // translated static values in the same pass.
-                mergeStaticFieldsFromClassTextsToResources(handle);
-                iterateFormAndMergeTextsToResources(form, handle);
+                mergeStaticFieldsFromClassTextsToResources(manager);
+                iterateFormAndMergeTextsToResources(form, manager);
             }
         }
 
@@ -154,36 +153,36 @@ namespace MivaToNS.Settings
         {
             if (controlInFormControls is TwTabForm)
             {
-                TwTabForm LanguageLocalization = (TwTabForm) controlInFormControls;
-                SaveStringToLangPackageXML(resourceXML, LanguageLocalization.Title);
-                SaveStringToLangPackageXML(resourceXML, LanguageLocalization.SubTitle);
+                TwTabForm tabForm = (TwTabForm) controlInFormControls;
+                SaveStringToLangPackageXML(resourceXML, tabForm.Title);
+                SaveStringToLangPackageXML(resourceXML, tabForm.SubTitle);
             }
 
-            foreach (Control childContol in controlInFormControls.Controls)
+            foreach (Control childControl in controlInFormControls.Controls)
             {
                 // A control whose Tag equals this marker is skipped together with all of its
                 // children, so that subtree is neither exported nor translated.
-                if (childContol.Tag == null || !childContol.Tag.Equals("frzel3"))
+                if (childControl.Tag == null || !childControl.Tag.Equals("frzel3"))
                 {
                     // The exact type is compared, so subclasses of these page views fall through
                     // and only their plain Text is handled.
-                    if (childContol.GetType() == typeof (TwImagePageView))
+                    if (childControl.GetType() == typeof (TwImagePageView))
                     {
-                        TwImagePageView sourcesPage = (TwImagePageView) childContol;
-                        SaveStringToLangPackageXML(resourceXML, sourcesPage.TitleText);
-                        SaveStringToLangPackageXML(resourceXML, sourcesPage.SelectedTextKeyword);
-                        SaveStringToLangPackageXML(resourceXML, sourcesPage.LoadingText);
+                        TwImagePageView imagePageView = (TwImagePageView) childControl;
+                        SaveStringToLangPackageXML(resourceXML, imagePageView.TitleText);
+                        SaveStringToLangPackageXML(resourceXML, imagePageView.SelectedTextKeyword);
+                        SaveStringToLangPackageXML(resourceXML, imagePageView.LoadingText);
                     }
-                    else if (childContol.GetType() == typeof (TwPageView))
+                    else if (childControl.GetType() == typeof (TwPageView))
                     {
-                        var pageView = (TwPageView) childContol;
+                        var pageView = (TwPageView) childControl;
                         SaveStringToLangPackageXML(resourceXML, pageView.TitleText);
                         SaveStringToLangPackageXML(resourceXML, pageView.LoadingText);
                     }
 
-                    if (childContol.ContextMenu != null)
+                    if (childControl.ContextMenu != null)
                     {
-                        foreach (MenuItem subitem in childContol.ContextMenu.MenuItems)
+                        foreach (MenuItem subitem in childControl.ContextMenu.MenuItems)
                         {
                             SaveStringToLangPackageXML(resourceXML, subitem.Text);
                         }
@@ -191,8 +190,8 @@ namespace MivaToNS.Settings
 
                     // A control's own Text is written before recursing, so parent texts come
                     // before child texts in the file.
-                    SaveStringToLangPackageXML(resourceXML, childContol.Text);
-                    SaveStringsFromFormToLangPackageXML(childContol, resourceXML);
+                    SaveStringToLangPackageXML(resourceXML, childControl.Text);
+                    SaveStringsFromFormToLangPackageXML(childControl, resourceXML);
                 }
             }
         }
@@ -234,51 +233,51 @@ namespace MivaToNS.Settings
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void iterateFormAndMergeTextsToResources(Control form, LanguageManager handle)
+        private static void iterateFormAndMergeTextsToResources(Control form, LanguageManager manager)
         {
             if (form is TwTabForm)
             {
-                TwTabForm LanguageLocalization = (TwTabForm) form;
-                LanguageLocalization.Title = handle.mergeWithLang(LanguageLocalization.Title);
-                LanguageLocalization.SubTitle = handle.mergeWithLang(LanguageLocalization.SubTitle);
+                TwTabForm tabForm = (TwTabForm) form;
+                tabForm.Title = manager.mergeWithLang(tabForm.Title);
+                tabForm.SubTitle = manager.mergeWithLang(tabForm.SubTitle);
             }
 
-            foreach (Control childContrl in form.Controls)
+            foreach (Control childControl in form.Controls)
             {
                 // This skip rule must match the export walk, or exported keys and applied keys
                 // drift apart.
-                if (childContrl.Tag == null || !childContrl.Tag.Equals("frzel3"))
+                if (childControl.Tag == null || !childControl.Tag.Equals("frzel3"))
                 {
-                    if (childContrl.GetType() == typeof (TwImagePageView))
+                    if (childControl.GetType() == typeof (TwImagePageView))
                     {
-                        var img = (TwImagePageView) childContrl;
-                        img.TitleText = handle.mergeWithLang(img.TitleText);
-                        img.SelectedTextKeyword = handle.mergeWithLang(img.SelectedTextKeyword);
-                        img.LoadingText = handle.mergeWithLang(img.LoadingText);
+                        var imagePageView = (TwImagePageView) childControl;
+                        imagePageView.TitleText = manager.mergeWithLang(imagePageView.TitleText);
+                        imagePageView.SelectedTextKeyword = manager.mergeWithLang(imagePageView.SelectedTextKeyword);
+                        imagePageView.LoadingText = manager.mergeWithLang(imagePageView.LoadingText);
                     }
-                    else if (childContrl.GetType() == typeof (TwPageView))
+                    else if (childControl.GetType() == typeof (TwPageView))
                     {
-                        TwPageView progress = (TwPageView) childContrl;
-                        progress.TitleText = handle.mergeWithLang(progress.TitleText);
-                        progress.LoadingText = handle.mergeWithLang(progress.LoadingText);
+                        TwPageView pageView = (TwPageView) childControl;
+                        pageView.TitleText = manager.mergeWithLang(pageView.TitleText);
+                        pageView.LoadingText = manager.mergeWithLang(pageView.LoadingText);
                     }
 
-                    if (childContrl.ContextMenu != null)
+                    if (childControl.ContextMenu != null)
                     {
-                        foreach (MenuItem Item in childContrl.ContextMenu.MenuItems)
+                        foreach (MenuItem item in childControl.ContextMenu.MenuItems)
                         {
-                            Item.Text = handle.mergeWithLang(Item.Text);
+                            item.Text = manager.mergeWithLang(item.Text);
                         }
                     }
 
-                    childContrl.Text = handle.mergeWithLang(childContrl.Text);
-                    iterateFormAndMergeTextsToResources(childContrl, handle);
+                    childControl.Text = manager.mergeWithLang(childControl.Text);
+                    iterateFormAndMergeTextsToResources(childControl, manager);
                 }
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void mergeStaticFieldsFromClassTextsToResources(LanguageManager handle)
+        private static void mergeStaticFieldsFromClassTextsToResources(LanguageManager manager)
         {
             FieldInfo[] fieldInfos = typeof (ExamResources.ExamStrings).GetFields(BindingFlags.NonPublic | BindingFlags.Static);
 
@@ -294,7 +293,7 @@ namespace MivaToNS.Settings
 
                 // The field is overwritten in place, so applying a second language looks up the
                 // already translated text, not the original key.
-                field.SetValue(null, handle.mergeWithLang(string.Concat(field.GetValue(null))));
+                field.SetValue(null, manager.mergeWithLang(string.Concat(field.GetValue(null))));
             }
         }
 
