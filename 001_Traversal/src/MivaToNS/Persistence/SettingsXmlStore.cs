@@ -67,19 +67,19 @@ namespace MivaToNS.Persistence
 		/// </summary>
 		void loadSettings(XmlDocument document, ITabSettings settings)
 		{
-			Dictionary<string, object> keySet = settings.GetKeyValues();
-			foreach (string key in keySet.Keys)
+			Dictionary<string, object> keyValues = settings.GetKeyValues();
+			foreach (string key in keyValues.Keys)
 			{
 				// The type of the current value chooses the format: a string (or a value not set
 				// yet) is one text element, a dictionary is a list of child elements with an id
 				// attribute.
-				if (keySet[key] is string || keySet[key] == null)
+				if (keyValues[key] is string || keyValues[key] == null)
 				{
 					XmlNode node = document.DocumentElement.SelectSingleNode("/RemoteSettings/" + settings.GetTabName() + "/" + key);
 					if (node != null)
 						settings.SetKeyValue(key, node.InnerText);
 				}
-				else if (keySet[key] is Dictionary<string, string>)
+				else if (keyValues[key] is Dictionary<string, string>)
 				{
 					XmlNode nodes = document.DocumentElement.SelectSingleNode("/RemoteSettings/" + settings.GetTabName() + "/" + key);
 					if (nodes != null)
@@ -91,9 +91,9 @@ namespace MivaToNS.Persistence
 						{
 							if (node.Attributes["id"] != null)
 							{
-								string usage = node.Attributes["id"].Value;
-								string source = node.InnerText;
-								valuePairs.Add(usage, source);
+								string id = node.Attributes["id"].Value;
+								string value = node.InnerText;
+								valuePairs.Add(id, value);
 							}
 						}
 						// The loaded dictionary replaces the old one; it does not merge with it.
@@ -148,9 +148,9 @@ namespace MivaToNS.Persistence
 				}
 				else if (keyValues[key] is Dictionary<string, string>)
 				{
-					Dictionary<string, string> temp = (Dictionary<string, string>)keyValues[key];
+					Dictionary<string, string> valuePairs = (Dictionary<string, string>)keyValues[key];
 					writer.WriteStartElement(key);
-					foreach (KeyValuePair<string, string> valuePair in temp)
+					foreach (KeyValuePair<string, string> valuePair in valuePairs)
 					{
 						writer.WriteStartElement("valuePair");
 						writer.WriteAttributeString("id", valuePair.Key);
