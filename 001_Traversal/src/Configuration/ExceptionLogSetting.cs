@@ -32,7 +32,7 @@ namespace Configuration
         private Int32 maxFileCount;
 
         private Int32 maxFileSize;
-        private bool m_written;
+        private bool disabled;
         private Boolean writeSummary;
         private Boolean showThreadInfo;
         private String dumpFolder;
@@ -71,7 +71,7 @@ namespace Configuration
         /// </summary>
         public bool GetEnabled()
         {
-            return !m_written;
+            return !disabled;
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Configuration
         /// </summary>
         public void SetEnabled(bool value)
         {
-            m_written = !value;
+            disabled = !value;
         }
 
         public int MaxFileNumber { get { return maxFileCount; } set { maxFileCount = value; } }
