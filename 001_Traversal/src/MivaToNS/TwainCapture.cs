@@ -155,7 +155,7 @@ namespace MivaToNS
 
          // The handler is attached before RefreshDevices so devices found during the refresh
          // already raise capture events.
-         JoystickMonitor.GetInstance().StateChanged += JoysticksHelper_JoystickChanged;
+         JoystickMonitor.GetInstance().StateChanged += JoystickMonitor_StateChanged;
          JoystickMonitor.GetInstance().RefreshDevices();
 
          // The sidebar is restored after the settings were loaded in InitializeVariables.
@@ -232,7 +232,7 @@ namespace MivaToNS
       /// <summary>
       ///    Process a button press of the joystick.
       /// </summary>
-      private void JoysticksHelper_JoystickChanged()
+      private void JoystickMonitor_StateChanged()
       {
          // The joystick monitor raises this from its poll timer's tick, on the UI thread, so the
          // tab control is read directly before capturing.
@@ -272,7 +272,7 @@ namespace MivaToNS
          if (_setting.CameraSection.UseHardwareAcceleration)
             TakePhoto();
          else
-            callbackCaptureClicked();
+            CaptureShownFrame();
       }
 
       private void thumbnailList_OnItemSelectedChanged(object sender, EventArgs e)
@@ -636,7 +636,7 @@ namespace MivaToNS
 
             livingWindow.OnCollapsed += LivingWindow_Collapsed;
             livingWindow.OnCaptureClicked += LivingWindow_CaptureClicked;
-            livingWindow.OnImageCaptured += callbackImageReceived;
+            livingWindow.OnImageCaptured += LivingWindow_ImageCaptured;
             livingWindow.OnImageReceived += Cam_ImageReceived;
             livingWindow.OnCameraStop += ClearBackgroundImage;
 
@@ -703,12 +703,12 @@ namespace MivaToNS
       /// <param name="e">
       ///    The <see cref="ImageEventArgs" /> instance containing the event data.
       /// </param>
-      private void callbackImageReceived(object sender, ImageEventArgs e)
+      private void LivingWindow_ImageCaptured(object sender, ImageEventArgs e)
       {
          HandleReceivedImage((Bitmap)e.Data);
       }
 
-      private void callbackCaptureClicked()
+      private void CaptureShownFrame()
       {
          // The frame shown in the picture box is what gets captured; if no frame has arrived yet
          // it is null and HandleReceivedImage logs an empty image.
@@ -719,11 +719,9 @@ namespace MivaToNS
       {
          try
          {
-            var tempBitmap = receivedBitmap;
-
-            if (tempBitmap != null && tempBitmap.Width > 0 && tempBitmap.Height > 0)
+            if (receivedBitmap != null && receivedBitmap.Width > 0 && receivedBitmap.Height > 0)
             {
-               SessionStore.GetInstance().SaveImage(tempBitmap);
+               SessionStore.GetInstance().SaveImage(receivedBitmap);
 
                // Settings are reloaded from storage here, so an auto import toggle changed in the
                // settings dialog takes effect without restarting.
@@ -735,7 +733,7 @@ namespace MivaToNS
                   // captures never overwrite each other.
                   var key = Guid.NewGuid().ToString();
 
-                  DocumentManager.Instance().SetObject(key, TwUtil.ImageToByte(tempBitmap));
+                  DocumentManager.Instance().SetObject(key, TwUtil.ImageToByte(receivedBitmap));
 
                   imported = new List<StorageItem>
                   {
@@ -744,12 +742,12 @@ namespace MivaToNS
 
                   // The import shows dialogs and closes or hides the form, so it runs on the UI
                   // thread, like the thumbnails below.
-                  Invoke((MethodInvoker)delegate { VariousListMethod(imported, false, false); });
+                  Invoke((MethodInvoker)delegate { ImportImages(imported, false, false); });
                }
                else
                {
                   // thumbnail images
-                  thumbnailList.Invoke((MethodInvoker)delegate { thumbnailList.AddImage(tempBitmap); });
+                  thumbnailList.Invoke((MethodInvoker)delegate { thumbnailList.AddImage(receivedBitmap); });
                   // Both calls go through Invoke because this may run on a camera thread, and the
                   // list scrolls after the image is added.
                   thumbnailList.Invoke(new MethodInvoker(ScrollThumbnailsToEnd));
@@ -812,7 +810,7 @@ namespace MivaToNS
       {
          if (livingWindow != null)
          {
-            callbackCaptureClicked();
+            CaptureShownFrame();
          }
       }
 
@@ -954,15 +952,15 @@ namespace MivaToNS
          // NoPrompt setting; everywhere else it imports all thumbnails and always prompts.
          if (FlatTabControl.SelectedTab != null && FlatTabControl.SelectedTab.Name.Contains(ExamTab) && Visible)
          {
-            VariousListMethod(Template.GetCapturedImages(), false, _setting.XRaySection.NoPrompt);
+            ImportImages(Template.GetCapturedImages(), false, _setting.XRaySection.NoPrompt);
          }
          else if (FlatTabControl.SelectedTab != null && FlatTabControl.SelectedTab.Name.Contains(MountTab) && Visible)
          {
-            VariousListMethod(mountPosition.GetImagesToImport(), false, _setting.XRaySection.NoPrompt);
+            ImportImages(mountPosition.GetImagesToImport(), false, _setting.XRaySection.NoPrompt);
          }
          else
          {
-            VariousListMethod(thumbnailList.Items, false, false);
+            ImportImages(thumbnailList.Items, false, false);
          }
       }
 
@@ -977,7 +975,7 @@ namespace MivaToNS
       /// </param>
       private void btnImportSelected_Click(object sender, EventArgs e)
       {
-         VariousListMethod(thumbnailList.SelectedItems, false, false);
+         ImportImages(thumbnailList.SelectedItems, false, false);
       }
 
       /// <summary>
@@ -1001,7 +999,7 @@ namespace MivaToNS
             mountPosition.CancelSensor();
 
             // The closing import only runs when the user closes the window and doExit is set;
-            // hideComponent clears doExit after any import so that closing does not import twice.
+            // ResetAfterImport clears doExit after any import so that closing does not import twice.
             if (e.CloseReason == CloseReason.UserClosing && doExit)
             {
                SessionStore.GetInstance().LogMessage("Checking selected tab to know whether to import all images or not to");
@@ -1010,19 +1008,19 @@ namespace MivaToNS
                // fallback, the same as on the camera tab.
                if (FlatTabControl.SelectedTab == null || !Visible)
                {
-                  VariousListMethod(thumbnailList.Items, true, false);
+                  ImportImages(thumbnailList.Items, true, false);
                }
                else if (FlatTabControl.SelectedTab.Name.Contains(ExamTab))
                {
-                  VariousListMethod(Template.GetCapturedImages(), true, _setting.XRaySection.NoPrompt);
+                  ImportImages(Template.GetCapturedImages(), true, _setting.XRaySection.NoPrompt);
                }
                else if (FlatTabControl.SelectedTab.Name.Contains(MountTab))
                {
-                  VariousListMethod(mountPosition.GetImagesToImport(), true, _setting.XRaySection.NoPrompt);
+                  ImportImages(mountPosition.GetImagesToImport(), true, _setting.XRaySection.NoPrompt);
                }
                else
                {
-                  VariousListMethod(thumbnailList.Items, true, false);
+                  ImportImages(thumbnailList.Items, true, false);
                }
             }
 
@@ -1090,7 +1088,7 @@ namespace MivaToNS
       ///    Whether the form is already being hidden or closed.
       /// </param>
       /// <param name="isNoPrompt">Whether to prompt message</param>
-      private void VariousListMethod(List<StorageItem> images, bool hideForm, bool isNoPrompt = false)
+      private void ImportImages(List<StorageItem> images, bool hideForm, bool isNoPrompt = false)
       {
          // An empty list shows a "no images" message only when the form stays open; during close
          // or hide it returns silently so nothing pops up while the form is going away.
@@ -1119,7 +1117,7 @@ namespace MivaToNS
 
          // The form is reset or closed even when the import threw, since the error is only logged
          // and stored in ErrorState before this call.
-         hideComponent(hideForm);
+         ResetAfterImport(hideForm);
       }
 
       /// <summary>
@@ -1129,7 +1127,7 @@ namespace MivaToNS
       /// <param name="hideForm">
       ///    Whether the form is already being hidden or closed.
       /// </param>
-      private void hideComponent(bool hideForm)
+      private void ResetAfterImport(bool hideForm)
       {
          // In continuous mode the form is reused for the next session: captured images, thumbnails
          // and the preview are cleared and the form is hidden instead of closed.
@@ -1176,7 +1174,7 @@ namespace MivaToNS
          // are detached from the disposed form.
          if (disposing)
          {
-            JoystickMonitor.GetInstance().StateChanged -= JoysticksHelper_JoystickChanged;
+            JoystickMonitor.GetInstance().StateChanged -= JoystickMonitor_StateChanged;
             twainSource.MessageReceived -= TwainSource_MessageReceived;
          }
 
