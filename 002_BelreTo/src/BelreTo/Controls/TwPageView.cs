@@ -175,16 +175,16 @@ namespace BelreTo.Controls
             // The fonts, brush and pen of the previous style are released first.
             titleFont?.Dispose();
             sectionTitleFont?.Dispose();
-            statusTextFgBrush?.Dispose();
-            statusTextFgPen?.Dispose();
+            loadingDotBrush?.Dispose();
+            loadingDotPen?.Dispose();
             titleFont = new Font(TwStyle.GetFontFamily(), 18);
             sectionTitleFont = new Font(TwStyle.GetFontFamily(), 9);
 
             // The highlight colour from the default style is used for both the dot fill and its
             // outline.
-            statusTextBgColor = new TwDefaultStyle().GetControlHighlightColor();
-            statusTextFgBrush = new SolidBrush(statusTextBgColor);
-            statusTextFgPen = new Pen(statusTextBgColor);
+            loadingDotColor = new TwDefaultStyle().GetControlHighlightColor();
+            loadingDotBrush = new SolidBrush(loadingDotColor);
+            loadingDotPen = new Pen(loadingDotColor);
 
             Invalidate();
         }
@@ -410,11 +410,10 @@ namespace BelreTo.Controls
             int footerX = TwUtil.GetDPIScaledValue(FooterOffsetAll);
             int footerY = Height - TwUtil.GetDPIScaledValue(FooterOffsetAll) - TwUtil.GetDPIScaledValue(FooterHeight);
             int footerWidth = Width - TwUtil.GetDPIScaledValue(FooterOffsetAll) * 2;
-            int footerHeightValue = FooterHeight;
 
             using (var brush = new SolidBrush(TwStyle.GetControlForeColor()))
             {
-                g.FillRectangle(brush, footerX, footerY, footerWidth, footerHeightValue);
+                g.FillRectangle(brush, footerX, footerY, footerWidth, FooterHeight);
             }            
         }
 
@@ -540,7 +539,7 @@ namespace BelreTo.Controls
 
             while (currentCircleIndex < 5)
             {
-                float circleSize = 4f;
+                float circleSize = minimumCircleSize;
 
                 //Grow or shrink the active circle
                 if (currentCircleIndex == headerAnimationCircle.currentCircleIndex)
@@ -552,9 +551,9 @@ namespace BelreTo.Controls
                 //Move the circle position to the right
                 circleX += 14f;
 
-                g.FillPie(statusTextFgBrush, circleX, Height / 2 - circleSize / 2f, circleSize, circleSize, 0f, 360f);
+                g.FillPie(loadingDotBrush, circleX, Height / 2 - circleSize / 2f, circleSize, circleSize, 0f, 360f);
 
-                g.DrawEllipse(statusTextFgPen, circleX, Height / 2 - circleSize / 2f, circleSize, circleSize);
+                g.DrawEllipse(loadingDotPen, circleX, Height / 2 - circleSize / 2f, circleSize, circleSize);
 
                 currentCircleIndex++;
             }
@@ -562,7 +561,7 @@ namespace BelreTo.Controls
 
         private void StartLoadingBarAnimation()
         {
-            loadingBarTimer.Interval = 5;
+            loadingBarTimer.Interval = loadingBarRollFrequencyMS;
             // Removed first, so that starting again does not add a second handler.
             loadingBarTimer.Tick -= new EventHandler(loadingBarTimer_Tick);
             loadingBarTimer.Tick += new EventHandler(loadingBarTimer_Tick);
@@ -625,7 +624,7 @@ namespace BelreTo.Controls
             {
                 circleSize -= 0.06f;
 
-                if (circleSize <= 4f)
+                if (circleSize <= minimumCircleSize)
                 {
                     currentCircleIndex++;
                     circleSize = 7f;
@@ -676,9 +675,9 @@ namespace BelreTo.Controls
         private bool footerVisible;
         private bool customButtonVisible;
         private bool subHeaderVisible;
-        private Color statusTextBgColor;
-        private Brush statusTextFgBrush;
-        private Pen statusTextFgPen;
+        private Color loadingDotColor;
+        private Brush loadingDotBrush;
+        private Pen loadingDotPen;
         private bool showingLoadingBar;
         private bool headerBackgroundColorOverrideSet;
         private Color headerBackgroundColorOverride;
