@@ -17,8 +17,8 @@ namespace BelreTo.Controls
 {
     public class TwImageView : TwPanel
     {
-        #region maxFactor
-        const int maxFactor = 2;
+        #region minZoomFactor
+        const int minZoomFactor = 2;
         #endregion
 
         #region fileds
@@ -246,8 +246,8 @@ namespace BelreTo.Controls
 
             // The 20 pixels taken from each side keep a margin around the fitted picture. A panel
             // narrower than 20 gives a negative ratio.
-            double widthRes = (double)(Width - 20) / (double)_previewPicture.BackgroundImage.Width;
-            double heightRes = (double)(Height - 20) / (double)_previewPicture.BackgroundImage.Height;
+            double widthRes = (double)(Width - 20) / _previewPicture.BackgroundImage.Width;
+            double heightRes = (double)(Height - 20) / _previewPicture.BackgroundImage.Height;
 
             double zoomFactor = Math.Min(widthRes, heightRes);
             // Rounding to two decimals keeps the stored percentage a whole number; for example
@@ -326,10 +326,9 @@ namespace BelreTo.Controls
             if (_onDrawing == false)
                 return;
 
-            Point point = prevPoint;
             Point p = _previewPicture.PointToClient(Cursor.Position);
 
-            DrawRectangle(e.Graphics, PreviewImage.Size, point, p);
+            DrawRectangle(e.Graphics, PreviewImage.Size, prevPoint, p);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -365,10 +364,10 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PerformCensoring()
         {
-            EventHandler<TALBEVANBrushEventArgs> ouch = (EventHandler<TALBEVANBrushEventArgs>)brushEventDelegates[BrushEvent];
+            EventHandler<TALBEVANBrushEventArgs> handler = (EventHandler<TALBEVANBrushEventArgs>)brushEventDelegates[BrushEvent];
 
-            if (ouch != null)
-                ouch(this, new TALBEVANBrushEventArgs(previousRectangleData));
+            if (handler != null)
+                handler(this, new TALBEVANBrushEventArgs(previousRectangleData));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -467,15 +466,15 @@ namespace BelreTo.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private Point GetScaledPoint(Size imgSize, Point scrollVal)
+        private Point GetScaledPoint(Size imgSize, Point framePoint)
         {
 
             Point realImagePoint = new Point();
 
             // Maps a point on the shown frame to image pixels by the ratio of image size to frame
             // size, using integer division. Example: image width 2000, frame 500, X 120 gives 480.
-            realImagePoint.X = (imgSize.Width * scrollVal.X) / _previewPicture.Size.Width;
-            realImagePoint.Y = (imgSize.Height * scrollVal.Y) / _previewPicture.Size.Height;
+            realImagePoint.X = (imgSize.Width * framePoint.X) / _previewPicture.Size.Width;
+            realImagePoint.Y = (imgSize.Height * framePoint.Y) / _previewPicture.Size.Height;
 
             return realImagePoint;
         }
@@ -725,12 +724,12 @@ namespace BelreTo.Controls
             if (zoomIn)
             {
                 // Zooming in grows by 10 percent per step until the factor reaches 6400. Zooming
-                // out shrinks by 10 percent while it stays above maxFactor, so the factor never
+                // out shrinks by 10 percent while it stays above minZoomFactor, so the factor never
                 // falls far below 2.
                 if (_fZoomFactor < 6400)
                     _fZoomFactor *= 1.1f;
             }
-            else if (_fZoomFactor > maxFactor)
+            else if (_fZoomFactor > minZoomFactor)
             {
                 _fZoomFactor -= _fZoomFactor * 0.1f;
             }
