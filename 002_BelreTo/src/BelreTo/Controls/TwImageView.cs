@@ -173,7 +173,7 @@ namespace BelreTo.Controls
             if (_previewPicture == null)
                 return;
 
-            _previewPicture.AllowResizeOutsideImage = enabled;
+            _previewPicture.SelectionEnabled = enabled;
 
             if (!enabled)
                 _previewPicture.Unselect();
@@ -297,7 +297,7 @@ namespace BelreTo.Controls
         private void SetPreviewImage(Image tmpImage)
         {
             _previewPicture = new TwSelectablePictureBox();
-            _previewPicture.AllowResizeOutsideImage = false;
+            _previewPicture.SelectionEnabled = false;
             // Right button is reserved for selection, which leaves the left button free for
             // panning and censoring.
             _previewPicture.SelectionMouseButton = MouseButtons.Right;
@@ -334,7 +334,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseUp(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.AllowResizeOutsideImage)
+            if (_previewPicture.SelectionEnabled)
                 return;
 
             if (UseCensorTool == true && e.Button == MouseButtons.Left)
@@ -373,7 +373,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseDown(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.AllowResizeOutsideImage)
+            if (_previewPicture.SelectionEnabled)
                 return;
 
             if (UseCensorTool == true && e.Button == MouseButtons.Left)
@@ -401,7 +401,7 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void previewPicture_MouseMove(object sender, MouseEventArgs e)
         {
-            if (_previewPicture.AllowResizeOutsideImage)
+            if (_previewPicture.SelectionEnabled)
                 return;
 
             if (_onDrawing)

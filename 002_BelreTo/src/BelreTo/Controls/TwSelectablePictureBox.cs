@@ -29,7 +29,7 @@ namespace BelreTo.Controls
         RectangleF bottomLeftResizeRectangle;
         RectangleF leftMiddleResizeRectangle;
         RectangleF topLeftResizeRectangle;
-        RectangleF topLeftSelectable;
+        RectangleF selectionBox;
         Size selectionOriginalSize;
 
         ResizeAnchors pictureBoxResizeAnchor = ResizeAnchors.None;
@@ -37,7 +37,7 @@ namespace BelreTo.Controls
         readonly Size selectionBoxFixedSize;
         readonly Size resizeHandleSize;
 
-        Brush selectionDotQueBrush;
+        Brush selectionLineBrush;
         Brush selectionDotBrush;
         Brush selectedBrush;
         Point mouseClickLocation = new Point();
@@ -48,7 +48,7 @@ namespace BelreTo.Controls
 
         public TwSelectablePictureBox()
         {
-            selectionDotQueBrush = new SolidBrush(Color.Black);
+            selectionLineBrush = new SolidBrush(Color.Black);
             selectionDotBrush = new SolidBrush(Color.White);
             selectedBrush = new SolidBrush(Color.FromArgb(64, Color.White));
             selectionRightClickEventDelegates = new EventHandlerList();
@@ -95,17 +95,17 @@ namespace BelreTo.Controls
             // With no background image, or when display scale is requested, the box is returned in
             // control coordinates as it is.
             if (!IsOriginalImageScale || BackgroundImage == null)
-                return topLeftSelectable;
+                return selectionBox;
 
             // Image pixels per control pixel. Example: a 2000 px wide image in a 500 px wide
             // control gives 4, so a box at X 50 maps to X 200 in the image.
             originalWidthScale = (double)BackgroundImage.Size.Width / (double)Width;
             originalHeightScale = (double)BackgroundImage.Size.Height / (double)Height;
 
-            return new RectangleF((float)(topLeftSelectable.Location.X * originalWidthScale), 
-                                    (float)(topLeftSelectable.Location.Y * originalHeightScale), 
-                                    (float)(topLeftSelectable.Size.Width * originalWidthScale), 
-                                    (float)(topLeftSelectable.Size.Height * originalHeightScale));
+            return new RectangleF((float)(selectionBox.Location.X * originalWidthScale), 
+                                    (float)(selectionBox.Location.Y * originalHeightScale), 
+                                    (float)(selectionBox.Size.Width * originalWidthScale), 
+                                    (float)(selectionBox.Size.Height * originalHeightScale));
         }
 
         /// <summary>
@@ -116,7 +116,7 @@ namespace BelreTo.Controls
         {
             // Only the box is changed here. The handles and the display are not updated, so
             // callers need UpdateSelectionRectangles and Invalidate afterwards.
-            topLeftSelectable = location;
+            selectionBox = location;
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace BelreTo.Controls
         {
             // A zero-size box means no selection: OnPaint skips it and GetSelectionScaled returns
             // an empty rectangle.
-            topLeftSelectable = new RectangleF(0f, 0f, 0f, 0f);
+            selectionBox = new RectangleF(0f, 0f, 0f, 0f);
             Invalidate();
         }
 
@@ -150,7 +150,7 @@ namespace BelreTo.Controls
 
             scaledLocation = scaleSelectionToPictureBox(location);
 
-            topLeftSelectable = scaledLocation;
+            selectionBox = scaledLocation;
             // Handles must be moved after the box changes, or they are hit-tested and painted at
             // the old place.
             UpdateSelectionRectangles();
@@ -191,14 +191,14 @@ namespace BelreTo.Controls
 
             // A box with zero or negative width or height is treated as no selection, so nothing
             // is drawn, not even the handles.
-            if (topLeftSelectable.Width > 0f && topLeftSelectable.Height > 0f)
+            if (selectionBox.Width > 0f && selectionBox.Height > 0f)
             {
                 g = pe.Graphics;
                 // The connecting lines are drawn first so the fill and the handles are painted
                 // over them.
                 DrawRectangleLines(g);
 
-                g.FillRectangle(selectedBrush, topLeftSelectable);
+                g.FillRectangle(selectedBrush, selectionBox);
                 g.FillRectangle(selectionDotBrush, topLeftResizeRectangle);
                 g.FillRectangle(selectionDotBrush, topMiddleResizeRectangle);
                 g.FillRectangle(selectionDotBrush, topRightResizeRectangle);
@@ -221,7 +221,7 @@ namespace BelreTo.Controls
 
             // Only an existing box is rescaled. When no selection is drawn the size is still
             // recorded below.
-            if (topLeftSelectable.Size != new Size(0, 0))
+            if (selectionBox.Size != new Size(0, 0))
             {
                 currentSize = Size;
                 // Ratio of the new control size to the size recorded on the previous resize.
@@ -230,10 +230,10 @@ namespace BelreTo.Controls
                 originalWidthScale = (double)currentSize.Width / (double)selectionOriginalSize.Width;
                 originalHeightScale = (double)currentSize.Height / (double)selectionOriginalSize.Height;
 
-                topLeftSelectable = new RectangleF((float)(topLeftSelectable.X * originalWidthScale),
-                                                   (float)(topLeftSelectable.Y * originalHeightScale),
-                                                   (float)(topLeftSelectable.Width * originalWidthScale),
-                                                   (float)(topLeftSelectable.Height * originalHeightScale));
+                selectionBox = new RectangleF((float)(selectionBox.X * originalWidthScale),
+                                              (float)(selectionBox.Y * originalHeightScale),
+                                              (float)(selectionBox.Width * originalWidthScale),
+                                              (float)(selectionBox.Height * originalHeightScale));
                 UpdateSelectionRectangles();
                 Invalidate();
             }
@@ -258,7 +258,7 @@ namespace BelreTo.Controls
 
             // All selection handling is gated on this flag. When it is false the control acts as a
             // plain PictureBox.
-            if (AllowResizeOutsideImage)
+            if (SelectionEnabled)
             {
                 mouseCurrentPosition = e.Location;
                 CheckResizeSide(mouseCurrentPosition);
@@ -298,25 +298,25 @@ namespace BelreTo.Controls
                         resizeWidth = mouseDownLocation.X - mouseCurrentPosition.X;
                     }
 
-                    topLeftSelectable.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
+                    selectionBox.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
                     // No lower bound is applied, so dragging an edge past the opposite edge gives
                     // a negative width or height. OnPaint then draws nothing.
-                    topLeftSelectable.Size = new SizeF(preResizeLocation.Size.Width + resizeWidth, preResizeLocation.Size.Height + resizeHeight);
+                    selectionBox.Size = new SizeF(preResizeLocation.Size.Width + resizeWidth, preResizeLocation.Size.Height + resizeHeight);
                 }
                 else if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Move) && e.Button == MouseButtons.Left)
                 {
                     float diffLeft = mouseCurrentPosition.X - mouseDownLocation.X;
                     float diffTop = mouseCurrentPosition.Y - mouseDownLocation.Y;
 
-                    topLeftSelectable.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
+                    selectionBox.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
                 }
-                else if (e.Button == SelectionMouseButton && (pictureBoxResizeAnchorTemp == ResizeAnchors.None || !topLeftSelectable.Contains(e.Location)))
+                else if (e.Button == SelectionMouseButton && (pictureBoxResizeAnchorTemp == ResizeAnchors.None || !selectionBox.Contains(e.Location)))
                 {
                     // A drag that began away from the box follows the cursor, inward too. Min and
                     // Abs let the drag go in any direction and still give a top-left origin and a
                     // positive size.
-                    topLeftSelectable.Location = new Point(Math.Min(mouseDownLocation.X, mouseCurrentPosition.X), Math.Min(mouseDownLocation.Y, mouseCurrentPosition.Y));
-                    topLeftSelectable.Size = new Size(Math.Abs(mouseDownLocation.X - mouseCurrentPosition.X), Math.Abs(mouseDownLocation.Y - mouseCurrentPosition.Y));
+                    selectionBox.Location = new Point(Math.Min(mouseDownLocation.X, mouseCurrentPosition.X), Math.Min(mouseDownLocation.Y, mouseCurrentPosition.Y));
+                    selectionBox.Size = new Size(Math.Abs(mouseDownLocation.X - mouseCurrentPosition.X), Math.Abs(mouseDownLocation.Y - mouseCurrentPosition.Y));
                 }
 
                 UpdateSelectionRectangles();
@@ -334,20 +334,20 @@ namespace BelreTo.Controls
         {
             mouseDownOnPic = true;
 
-            if (AllowResizeOutsideImage)
+            if (SelectionEnabled)
             {
                 if (SelectionMouseButton == e.Button)
                 {
                     // Saves the box as it was at the press. Each move adds the total cursor offset
                     // to this saved box, so the offsets do not add up across events.
-                    preResizeLocation = topLeftSelectable;
+                    preResizeLocation = selectionBox;
 
                     // A press away from every handle and from the box starts a new selection, so
                     // the old box is collapsed to zero size.
                     if (pictureBoxResizeAnchor == ResizeAnchors.None)
                     {
                         Cursor = Cursors.Cross;
-                        topLeftSelectable.Size = new SizeF(0f, 0f);
+                        selectionBox.Size = new SizeF(0f, 0f);
                     }
                 }
 
@@ -368,27 +368,27 @@ namespace BelreTo.Controls
         protected override void OnMouseUp(MouseEventArgs e)
         {
             float areaToCheck;
-            EventHandler delegateOption;
+            EventHandler handler;
 
             mouseDownOnPic = false;
 
-            if (AllowResizeOutsideImage)
+            if (SelectionEnabled)
             {
                 if (e.Button == MouseButtons.Right)
                 {
                     // The area test keeps a right-click from raising the event on a collapsed or
                     // near-empty box.
-                    areaToCheck = topLeftSelectable.Width * topLeftSelectable.Height;
+                    areaToCheck = selectionBox.Width * selectionBox.Height;
 
-                    if (topLeftSelectable.Contains(e.Location) && areaToCheck > 1f)
+                    if (selectionBox.Contains(e.Location) && areaToCheck > 1f)
                     {
                         // Stored so ShowSelectionRightClickContextMenu can open the menu at the
                         // click point.
                         mouseClickLocation = e.Location;
-                        delegateOption = (EventHandler)selectionRightClickEventDelegates[TwSelectablePictureBox.selectionRightClickEventKey];
+                        handler = (EventHandler)selectionRightClickEventDelegates[TwSelectablePictureBox.selectionRightClickEventKey];
 
-                        if (delegateOption != null)
-                            delegateOption.Invoke("", e);
+                        if (handler != null)
+                            handler.Invoke("", e);
 
                         // Returns early so that a right-click on the box leaves the saved box and
                         // the anchor unchanged.
@@ -398,7 +398,7 @@ namespace BelreTo.Controls
                 }
 
                 // Saves the finished box as the base for the next drag.
-                preResizeLocation = topLeftSelectable;
+                preResizeLocation = selectionBox;
                 pictureBoxResizeAnchor = ResizeAnchors.None;
             }
 
@@ -415,7 +415,7 @@ namespace BelreTo.Controls
         #region Global variables
 
         Cursor defaultResizeCursor;
-        internal bool AllowResizeOutsideImage = false;
+        internal bool SelectionEnabled = false;
 
         #endregion Global variables
 
@@ -485,13 +485,13 @@ namespace BelreTo.Controls
                 Cursor = Cursors.SizeNS;
                 pictureBoxResizeAnchor = ResizeAnchors.Top;
             }
-            else if (topLeftSelectable.Contains(mouseLocation))
+            else if (selectionBox.Contains(mouseLocation))
             {
                 Cursor = Cursors.SizeAll;
                 pictureBoxResizeAnchor = ResizeAnchors.Move;
                 // The box is captured on hover so a move drag starts from where it was when the
                 // cursor entered it.
-                preResizeLocation = topLeftSelectable;
+                preResizeLocation = selectionBox;
             }
             else
             {
@@ -508,29 +508,29 @@ namespace BelreTo.Controls
             // Each handle is centred on its corner or edge midpoint by subtracting half the handle
             // size. The handle sizes are never set in this class, so the handles stay zero-sized
             // until something else sets them.
-            topLeftResizeRectangle.Location = new PointF(topLeftSelectable.Location.X - topLeftResizeRectangle.Size.Width / 2f,
-                                                         topLeftSelectable.Location.Y - topLeftResizeRectangle.Size.Height / 2f);
+            topLeftResizeRectangle.Location = new PointF(selectionBox.Location.X - topLeftResizeRectangle.Size.Width / 2f,
+                                                         selectionBox.Location.Y - topLeftResizeRectangle.Size.Height / 2f);
 
-            topMiddleResizeRectangle.Location = new PointF(topLeftSelectable.Location.X + topLeftSelectable.Size.Width / 2f - topMiddleResizeRectangle.Size.Width / 2f,
-                                                           topLeftSelectable.Location.Y - topMiddleResizeRectangle.Size.Height / 2f);
+            topMiddleResizeRectangle.Location = new PointF(selectionBox.Location.X + selectionBox.Size.Width / 2f - topMiddleResizeRectangle.Size.Width / 2f,
+                                                           selectionBox.Location.Y - topMiddleResizeRectangle.Size.Height / 2f);
 
-            topRightResizeRectangle.Location = new PointF(topLeftSelectable.Location.X + topLeftSelectable.Size.Width - topRightResizeRectangle.Size.Width / 2f,
-                                                          topLeftSelectable.Location.Y - topRightResizeRectangle.Size.Height / 2f);
+            topRightResizeRectangle.Location = new PointF(selectionBox.Location.X + selectionBox.Size.Width - topRightResizeRectangle.Size.Width / 2f,
+                                                          selectionBox.Location.Y - topRightResizeRectangle.Size.Height / 2f);
 
-            rightMiddleResizeRectangle.Location = new PointF(topLeftSelectable.Location.X + topLeftSelectable.Size.Width - rightMiddleResizeRectangle.Width / 2f,
-                                                             topLeftSelectable.Location.Y + topLeftSelectable.Size.Height / 2f - rightMiddleResizeRectangle.Height / 2f);
+            rightMiddleResizeRectangle.Location = new PointF(selectionBox.Location.X + selectionBox.Size.Width - rightMiddleResizeRectangle.Width / 2f,
+                                                             selectionBox.Location.Y + selectionBox.Size.Height / 2f - rightMiddleResizeRectangle.Height / 2f);
 
-            bottomRightResizeRectangle.Location = new PointF(topLeftSelectable.Location.X + topLeftSelectable.Size.Width - bottomRightResizeRectangle.Width / 2f,
-                                                             topLeftSelectable.Location.Y + topLeftSelectable.Size.Height - bottomRightResizeRectangle.Height / 2f);
+            bottomRightResizeRectangle.Location = new PointF(selectionBox.Location.X + selectionBox.Size.Width - bottomRightResizeRectangle.Width / 2f,
+                                                             selectionBox.Location.Y + selectionBox.Size.Height - bottomRightResizeRectangle.Height / 2f);
 
-            bottomMiddleResizeRectangle.Location = new PointF(topLeftSelectable.Location.X + topLeftSelectable.Size.Width / 2f - bottomMiddleResizeRectangle.Width / 2f,
-                                                              topLeftSelectable.Location.Y + topLeftSelectable.Size.Height - bottomMiddleResizeRectangle.Height / 2f);
+            bottomMiddleResizeRectangle.Location = new PointF(selectionBox.Location.X + selectionBox.Size.Width / 2f - bottomMiddleResizeRectangle.Width / 2f,
+                                                              selectionBox.Location.Y + selectionBox.Size.Height - bottomMiddleResizeRectangle.Height / 2f);
 
-            bottomLeftResizeRectangle.Location = new PointF(topLeftSelectable.Location.X - bottomLeftResizeRectangle.Width / 2f,
-                                                            topLeftSelectable.Location.Y + topLeftSelectable.Size.Height - bottomLeftResizeRectangle.Height / 2f);
+            bottomLeftResizeRectangle.Location = new PointF(selectionBox.Location.X - bottomLeftResizeRectangle.Width / 2f,
+                                                            selectionBox.Location.Y + selectionBox.Size.Height - bottomLeftResizeRectangle.Height / 2f);
 
-            leftMiddleResizeRectangle.Location = new PointF(topLeftSelectable.Location.X - leftMiddleResizeRectangle.Width / 2f,
-                                                            topLeftSelectable.Location.Y + topLeftSelectable.Size.Height / 2f - leftMiddleResizeRectangle.Height / 2f);
+            leftMiddleResizeRectangle.Location = new PointF(selectionBox.Location.X - leftMiddleResizeRectangle.Width / 2f,
+                                                            selectionBox.Location.Y + selectionBox.Size.Height / 2f - leftMiddleResizeRectangle.Height / 2f);
         }
         #endregion PictureBox Resizing Routines
 
@@ -549,7 +549,7 @@ namespace BelreTo.Controls
 
         void DrawRectangleLines(Graphics graphics)
         {
-            Pen pen = new Pen(selectionDotQueBrush, 1.5f);
+            Pen pen = new Pen(selectionLineBrush, 1.5f);
 
             DrawRectangleLines(graphics, pen, topLeftResizeRectangle, topMiddleResizeRectangle);
             // This call draws from a handle to itself, which gives a zero-length line.
