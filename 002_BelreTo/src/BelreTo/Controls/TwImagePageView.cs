@@ -45,7 +45,7 @@ namespace BelreTo.Controls
         private TwButton _CheckAllButton = new TwButton();
         private TwButton _ClearAllButton = new TwButton();
         private TwButton _ClearButton = new TwButton();
-        private TwButton _ConfirmButton = new TwButton();
+        private TwButton _DeleteAllButton = new TwButton();
         private TwDevider _ClearDevider = new TwDevider();
         private TwDevider _FileNameDevider = new TwDevider();
         private List<TwButton> _HeaderButtons = new List<TwButton>();
@@ -75,7 +75,7 @@ namespace BelreTo.Controls
         /// Static and shared by all instances. Each entry is a load batch GUID mapped to the next
         /// page number the loader thread will claim. Removing an entry stops that batch's loop.
         /// </summary>
-        private static Hashtable _HashKeys = Hashtable.Synchronized(new Hashtable());
+        private static Hashtable _LoadBatches = Hashtable.Synchronized(new Hashtable());
 
         private int _PDFResolution = Pdf.DefaultResolution;
 
@@ -273,8 +273,8 @@ namespace BelreTo.Controls
             #region AddHandler
             menuItem1.Click += new EventHandler(TransformImageContextMenu_RotateCounterClockwise_Click);
             menuItem2.Click += new EventHandler(TransformImageContextMenu_RotateClockwise_Click);
-            menuItem3.Click += new EventHandler(TransformImageContextMenu_RotateFlipXCounterClockwise_Click);
-            menuItem4.Click += new EventHandler(TransformImageContextMenu_RotateFlipXClockwise_Click);
+            menuItem3.Click += new EventHandler(TransformImageContextMenu_FlipHorizontal_Click);
+            menuItem4.Click += new EventHandler(TransformImageContextMenu_FlipVertical_Click);
             menuItem5.Click += new EventHandler(TransformImageContextMenu_Remove_Click);
             #endregion
         }
@@ -325,7 +325,7 @@ namespace BelreTo.Controls
         /// the same key. The box's thumbnail is then rebuilt from the transformed bitmap, so
         /// storage and display stay in step.
         /// </summary>
-        private void TransformImageContextMenu_Rotate_Click(PictureBox imageBox, RotateFlipType rotateFlip)
+        private void TransformImageContextMenu_RotateFlip(PictureBox imageBox, RotateFlipType rotateFlip)
         {
             string key = itemImage[imageBox.Name];
             Bitmap b = (Bitmap)Image.FromStream(new MemoryStream(DocumentManager.GetObject(key)));
@@ -354,16 +354,16 @@ namespace BelreTo.Controls
             imageBox.BackgroundImage = bImage;
         }
 
-        private void TransformImageContextMenu_RotateFlipXClockwise_Click(Object sender, EventArgs e)
+        private void TransformImageContextMenu_FlipVertical_Click(Object sender, EventArgs e)
         {
             PictureBox pbImageTransform = (PictureBox)((sender as MenuItem).GetContextMenu().SourceControl);
-            TransformImageContextMenu_Rotate_Click(pbImageTransform, RotateFlipType.Rotate180FlipX);
+            TransformImageContextMenu_RotateFlip(pbImageTransform, RotateFlipType.Rotate180FlipX);
         }
 
-        private void TransformImageContextMenu_RotateFlipXCounterClockwise_Click(object sender, EventArgs e)
+        private void TransformImageContextMenu_FlipHorizontal_Click(object sender, EventArgs e)
         {
             PictureBox pbImageTransform = (PictureBox)((sender as MenuItem).GetContextMenu().SourceControl);
-            TransformImageContextMenu_Rotate_Click(pbImageTransform, RotateFlipType.RotateNoneFlipX);
+            TransformImageContextMenu_RotateFlip(pbImageTransform, RotateFlipType.RotateNoneFlipX);
         }
 
         private void TransformImageContextMenu_RotateClockwise_Click(Object sender, EventArgs e)
@@ -397,7 +397,7 @@ namespace BelreTo.Controls
             {
                 // Passes the source key, not the box name, and no image, so the image comes from
                 // DocumentManager.
-                result.Add(new Data.StorageItem(DocumentManager, itemImage[key], (Image)null));
+                result.Add(new Data.StorageItem(DocumentManager, itemImage[key], null));
             }
             return result;
         }
@@ -439,12 +439,12 @@ namespace BelreTo.Controls
             _ClearButton.Click += new EventHandler(Clear);
             #endregion
 
-            #region _ConfirmButton
-            _ConfirmButton.Name = "buttonConfirm";
-            _ConfirmButton.Size = ADD_IMAGE_BUTTON_SIZE;
-            _ConfirmButton.Text = "Delete All";
-            _ConfirmButton.ConfirmButtonStyle = false;
-            _ConfirmButton.Click += new EventHandler(DeleteAllImages);
+            #region _DeleteAllButton
+            _DeleteAllButton.Name = "buttonConfirm";
+            _DeleteAllButton.Size = ADD_IMAGE_BUTTON_SIZE;
+            _DeleteAllButton.Text = "Delete All";
+            _DeleteAllButton.ConfirmButtonStyle = false;
+            _DeleteAllButton.Click += new EventHandler(DeleteAllImages);
             #endregion
 
             #region _FileNameDevider
@@ -457,14 +457,14 @@ namespace BelreTo.Controls
             GetFooterPanel().Controls.Add(_CheckAllButton);
             GetFooterPanel().Controls.Add(_ClearAllButton);
             GetFooterPanel().Controls.Add(_ClearButton);
-            GetFooterPanel().Controls.Add(_ConfirmButton);
+            GetFooterPanel().Controls.Add(_DeleteAllButton);
             GetFooterPanel().Controls.Add(_ClearDevider);
             GetFooterPanel().Controls.Add(_FileNameDevider);
 
             _HeaderButtons.Add(_CheckAllButton);
             _HeaderButtons.Add(_ClearAllButton);
             _HeaderButtons.Add(_ClearButton);
-            _HeaderButtons.Add(_ConfirmButton);
+            _HeaderButtons.Add(_DeleteAllButton);
         }
 
         private void InitializeViewControl()
@@ -589,7 +589,7 @@ namespace BelreTo.Controls
 
         public void DeleteAll()
         {
-            bool flag = false;
+            bool removed = false;
             for (int j = _ViewControl.Controls.Count - 1; j >= 0; j--)
             {
                 // Only page boxes carry the image prefix, so the add button is never deleted here.
@@ -598,14 +598,14 @@ namespace BelreTo.Controls
                     string Key = itemImage[_ViewControl.Controls[j].Name];
                     DocumentManager.DeleteObject(Key);
                     _ViewControl.Controls.RemoveAt(j);
-                    flag = true;
+                    removed = true;
                 }
             }
 
             itemImage.Clear();
             // Clears the batch table shared by all instances. Any loader thread still running sees
             // its batch gone and stops.
-            _HashKeys.Clear();
+            _LoadBatches.Clear();
             // Box names restart at prefix0. This is safe only because every box has just been
             // removed.
             _TempKey = 0;
@@ -616,7 +616,7 @@ namespace BelreTo.Controls
             // Align all image controls
             AlignImageBox();
 
-            if (flag)
+            if (removed)
             {
                 OnImageCountChangedHanlder();
             }
@@ -813,11 +813,11 @@ namespace BelreTo.Controls
             StatusText = SelectedTextKeyword + " (" + _SelectedItem.Count + "/" + itemImage.Count + ")";
         }
 
-        private void PlaceImageButton(int row, int width)
+        private void PlaceImageButton(int row, int column)
         {
             if (_AddImageButton != null)
             {
-                _AddImageButton.Location = new Point((TwUtil.GetDPIScaledValue(15) + TwUtil.GetDPIScaledValue(15) * width) + width * THUMBNAIL_SIZE.Width,
+                _AddImageButton.Location = new Point((TwUtil.GetDPIScaledValue(15) + TwUtil.GetDPIScaledValue(15) * column) + column * THUMBNAIL_SIZE.Width,
                     PIN_THUMBNIAL_POSITION_OFFSET_Y + (TwUtil.GetDPIScaledValue(15) * row) + row * THUMBNAIL_SIZE.Height);
             }
         }
@@ -852,7 +852,7 @@ namespace BelreTo.Controls
             {
                 if (p != null)
                 {
-                    ((IDisposable)p).Dispose();
+                    p.Dispose();
                 }
             }
             drawBrush.Dispose();
@@ -903,7 +903,7 @@ namespace BelreTo.Controls
         /// nothing.
         /// </summary>
         private void SetImageDocument(
-            List<IImageInfo> imageInfos, string key, string path)
+            List<IImageInfo> imageInfos, string key, string boxName)
         {
             string regexpattern_pdf = @"(.*" + Regex.Escape(Pdf.PdfFileExtension) + @")_(\d*)";
             string regexpattern_tif = @"(.+)" + Regex.Escape(Pdf.TifFileExtensionDot) + @"_(\d{9})";
@@ -1040,7 +1040,7 @@ namespace BelreTo.Controls
             batchKey = Guid.NewGuid();
             // The counter starts at 0. PDF boxes are numbered from 1, so the first claimed number
             // matches no box and is skipped.
-            _HashKeys.Add(batchKey, 0);
+            _LoadBatches.Add(batchKey, 0);
             pageCount = DocumentManager.GetNumberOfPages(file);
 
             Thread thread = new Thread(new ParameterizedThreadStart(LoadPdfPagesThread));
@@ -1070,7 +1070,7 @@ namespace BelreTo.Controls
             {
                 // Runs until the counter passes pageCount, the batch is removed, or CancelLoad is
                 // called.
-                while (_HashKeys.ContainsKey(batchKey) && !_cancelLoad)
+                while (_LoadBatches.ContainsKey(batchKey) && !_cancelLoad)
                 {
                     int pageNum = 1;
                     string key = "";
@@ -1078,9 +1078,9 @@ namespace BelreTo.Controls
                     // number is claimed twice.
                     lock (_ThreadSafeObject)
                     {
-                        pageNum = (int)_HashKeys[batchKey];
+                        pageNum = (int)_LoadBatches[batchKey];
                         key = file + Pdf.ImageFilePrefix + pageNum;
-                        _HashKeys[batchKey] = pageNum + 1;
+                        _LoadBatches[batchKey] = pageNum + 1;
                     }
 
                     if (pageNum <= pageCount)
@@ -1093,7 +1093,7 @@ namespace BelreTo.Controls
                     }
                     else
                     {
-                        _HashKeys.Remove(batchKey);
+                        _LoadBatches.Remove(batchKey);
                         break;
                     }
                 }
@@ -1343,12 +1343,12 @@ namespace BelreTo.Controls
             }
         }
 
-        private void AddImageToPanel(string url, Image thumbnailImage)
+        private void AddImageToPanel(string boxName, Image thumbnailImage)
         {
             PictureBox imageBox = null;
             Image newImage = null;
 
-            if (!_ViewControl.Controls.ContainsKey(url))
+            if (!_ViewControl.Controls.ContainsKey(boxName))
             {
                 return;
             }
@@ -1358,7 +1358,7 @@ namespace BelreTo.Controls
             newImage = (Image)thumbnailImage.Clone();
             newImage = ResizeImageThumbailImage((Bitmap)newImage);
 
-            imageBox = (PictureBox)_ViewControl.Controls[url];
+            imageBox = (PictureBox)_ViewControl.Controls[boxName];
 
             // Loader threads call this, and a box's image may only be set on its owning thread.
             if (imageBox != null && imageBox.InvokeRequired)
@@ -1402,14 +1402,12 @@ namespace BelreTo.Controls
         {
             Image thumbImage;
             string key;
-            Guid ukey;
 
             ResizeViewControl();
 
             thumbImage = TwUtil.ResizeBitmap(image, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, true, PixelFormat.Format32bppArgb);
 
-            ukey = Guid.NewGuid();
-            key = ukey.ToString();
+            key = Guid.NewGuid().ToString();
 
             // A new GUID is used as the storage key, so images added directly never collide with
             // file-based keys.
@@ -1426,26 +1424,25 @@ namespace BelreTo.Controls
 
         private void AddImageToList(string key, Image thumb)
         {
-            string playlistItemKey;
+            string boxName;
 
-            playlistItemKey = AddImageBox(thumb);
+            boxName = AddImageBox(thumb);
             // The map entry is added right after the box, so the box name and the map key always
             // match.
-            itemImage.Add(playlistItemKey, key);
+            itemImage.Add(boxName, key);
             OnImageCountChangedHanlder();
         }
 
-        private string AddImageBox(Image editImage)
+        private string AddImageBox(Image thumbnail)
         {
             PictureBox imageBox;
-            string key;
             imageBox = new PictureBox();
             {
                 // The name embeds the running _TempKey, so names stay unique until DeleteAll or an
                 // emptying DeleteSelected resets the counter.
                 imageBox.Name = Pdf.ImageFilePrefix + _TempKey;
                 imageBox.Size = THUMBNAIL_SIZE;
-                imageBox.BackgroundImage = editImage;
+                imageBox.BackgroundImage = thumbnail;
                 imageBox.BackgroundImageLayout = ImageLayout.Center;
                 imageBox.BorderStyle = BorderStyle.None;
                 imageBox.BackColor = Color.White;
@@ -1459,8 +1456,7 @@ namespace BelreTo.Controls
             }
             _TempKey++;
 
-            key = imageBox.Name;
-            return key;
+            return imageBox.Name;
         }
 
         private void ImageBox_Paint(object sender, PaintEventArgs e)
