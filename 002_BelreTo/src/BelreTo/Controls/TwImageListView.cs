@@ -1414,30 +1414,30 @@ namespace BelreTo.Controls
 		/// <summary>
 		/// Selects the clicked tile and shows the matching context menu on a right click.
 		/// </summary>		
-		/// <param name="a">The ImageControl that was clicked.</param>
-		/// <param name="b">The mouse event data.</param>
-		private void OnTileClick(object a, EventArgs b)
+		/// <param name="sender">The ImageControl that was clicked.</param>
+		/// <param name="e">The mouse event data.</param>
+		private void OnTileClick(object sender, EventArgs e)
 		{			
-			OnTileSelect(a, b);
+			OnTileSelect(sender, e);
 			
 			// OnTileSelect has already updated the selection, so the menu chosen here matches the
 			// count after a right click.
-			if(((MouseEventArgs)b).Button == MouseButtons.Right)
+			if(((MouseEventArgs)e).Button == MouseButtons.Right)
 			{
 				if (selectedItems.Count == 1)
-					OnMultiRightClick(SubItemContextMenu, a, b);
+					OnMultiRightClick(SubItemContextMenu, sender, e);
 				else if (selectedItems.Count > 1)
-					OnMultiRightClick(SubItemMultiContextMenu, a, b);
+					OnMultiRightClick(SubItemMultiContextMenu, sender, e);
 			}
 		}
 		
-		private void OnMultiRightClick(ContextMenu menu, object a, EventArgs e)
+		private void OnMultiRightClick(ContextMenu menu, object tile, EventArgs e)
 		{
 			if ( menu == null )
 				return;
 			// The menu is shown at the cursor, converted into the tile's own coordinates.
-			Point posn = ((Control)a).PointToClient(Cursor.Position);
-			menu.Show((Control)a, posn);
+			Point posn = ((Control)tile).PointToClient(Cursor.Position);
+			menu.Show((Control)tile, posn);
 		}
 
 		/// <summary>
