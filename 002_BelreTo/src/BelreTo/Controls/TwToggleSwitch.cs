@@ -17,7 +17,7 @@ namespace BelreTo.Controls
         private readonly int _outerCircleWidth = TwUtil.GetDPIScaledValue(30);
         private readonly int _innerCircleWidth = TwUtil.GetDPIScaledValue(20);
         private ToolTip toolTip;
-        private ITwStyle iwsm_themeManager;
+        private ITwStyle themeManager;
 
         private bool _value;
         private bool _hover;
@@ -75,11 +75,11 @@ namespace BelreTo.Controls
             {
                 // Only the delegate stored under EventValueChanged is raised; the list must be
                 // created before any handler is added.
-                var ce = valueChangedEventDelegates[EventValueChanged] as EventHandler;
+                var handler = valueChangedEventDelegates[EventValueChanged] as EventHandler;
 
-                if (ce != null)
+                if (handler != null)
                 {
-                    ce(this, new EventArgs());
+                    handler(this, new EventArgs());
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace BelreTo.Controls
             base.OnPaint(pe);
         }
 
-        private Color GetOpacity()
+        private Color GetMouseOverColor()
         {
             if (_hover && !_down)
             {
@@ -175,7 +175,7 @@ namespace BelreTo.Controls
         private void OnThemeChanged(object sender, EventArgs e)
         {
             this.Invalidate();
-            this.BackColor = iwsm_themeManager.GetControlForeColor();
+            this.BackColor = themeManager.GetControlForeColor();
         }
         /// <summary>
         /// Composite Click event for the control
