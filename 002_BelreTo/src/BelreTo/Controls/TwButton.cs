@@ -16,7 +16,7 @@ namespace BelreTo.Controls
     public class TwButton : Button
     {
         private bool m_Hover;
-        private SolidBrush OuterBorderPen;
+        private SolidBrush outerBorderBrush;
         protected ITwStyle TwStyle;
         private bool m_Confirmation;
 
@@ -95,10 +95,10 @@ namespace BelreTo.Controls
         private void UpdateBorderBrush()
         {
             if (m_Confirmation)
-                OuterBorderPen = new SolidBrush(Color.DarkSlateBlue);
+                outerBorderBrush = new SolidBrush(Color.DarkSlateBlue);
 
             else
-                OuterBorderPen = new SolidBrush(TwStyle.GetControlBorderDarkColor());
+                outerBorderBrush = new SolidBrush(TwStyle.GetControlBorderDarkColor());
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace BelreTo.Controls
             // A 2 px pen is centred on the path, so starting at 1 and shrinking by 2.5 keeps both
             // edges inside the client area; on a 100 x 30 button the rectangle spans 1..98.5 by
             // 1..28.5.
-            using (Pen highlightBorder = new Pen(OuterBorderPen, 2))
+            using (Pen highlightBorder = new Pen(outerBorderBrush, 2))
                 graphic.DrawRectangle(highlightBorder, 1, 1, Width - 2.5f, Height - 2.5f);
         }
 
