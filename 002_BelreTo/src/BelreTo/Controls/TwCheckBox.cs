@@ -15,7 +15,7 @@ namespace BelreTo.Controls
 
 		private readonly int LabelOffset;
 
-		private ToolTip toolTip1;
+		private ToolTip toolTip;
 
 		public ITwStyle TwStyle;
 
@@ -48,7 +48,7 @@ namespace BelreTo.Controls
 				// both, so the zeros only ask for a resize that fits the new text.
 				SetBoundsCore(base.Location.X, base.Location.Y, 0, 0, BoundsSpecified.Width);
 				OnResize(EventArgs.Empty);
-				toolTip1.SetToolTip(this, _text);
+				toolTip.SetToolTip(this, _text);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace BelreTo.Controls
 		{
 			CheckBoxSize = TwUtil.GetDPIScaledValue(16);
 			LabelOffset = TwUtil.GetDPIScaledValue(30);
-			toolTip1 = new ToolTip();
+			toolTip = new ToolTip();
 			valueChangedEventDelegates = new EventHandlerList();
 			InitializeComponent();
 		}
@@ -175,7 +175,7 @@ namespace BelreTo.Controls
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// The box is painted before the label, and base painting comes last.
-			PaintCheckmark(e);
+			PaintBox(e);
 			PaintLabel(e);
 			base.OnPaint(e);
 		}
@@ -192,7 +192,7 @@ namespace BelreTo.Controls
 			}
 			// Centers the label vertically, one pixel lower; with Height 32 and a text height of
 			// 15 this gives 16 - 7.5 + 1 = 9.5.
-			float y = (float)(base.Height / 2) - sizeF.Height / 2f + 1f;
+			float y = base.Height / 2 - sizeF.Height / 2f + 1f;
 			StringFormat format = new StringFormat();
 			graphics.DrawString(_text, Font, solidBrush, LabelOffset, y, format);
 			solidBrush.Dispose();
@@ -209,7 +209,7 @@ namespace BelreTo.Controls
 			return Color.FromArgb(204, Color.Black);
 		}
 
-		private void PaintCheckmark(PaintEventArgs paint)
+		private void PaintBox(PaintEventArgs paint)
 		{
 			// BackColor is copied from the parent on every paint, so painting needs a parent.
 			BackColor = base.Parent.BackColor;
