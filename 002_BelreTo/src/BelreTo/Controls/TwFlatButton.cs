@@ -57,9 +57,8 @@ namespace BelreTo.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            int ImageWidth, ImageHeight, x;
+            int ImageWidth, ImageHeight, captionTop;
             int LocX;
-            SizeF imgF;
             TextFormatFlags tf;
 
             base.OnPaint(e);
@@ -75,9 +74,8 @@ namespace BelreTo.Controls
 
             if (ButtonImage != null)
             {
-                imgF = ButtonImage.Size;
-                ImageWidth = TwUtil.GetDPIScaledValue((int)imgF.Width);
-                ImageHeight = TwUtil.GetDPIScaledValue((int)imgF.Height);
+                ImageWidth = TwUtil.GetDPIScaledValue(ButtonImage.Width);
+                ImageHeight = TwUtil.GetDPIScaledValue(ButtonImage.Height);
 
                 // Centres on the scaled width: a 100 px button with a 32 px scaled image gives
                 // LocX = 50 - 16 = 34.
@@ -102,9 +100,9 @@ namespace BelreTo.Controls
 
                 strSz = TextRenderer.MeasureText(g, Text, Font, strSz, tf);
                 // Puts the caption on the bottom edge, one scaled pixel above it.
-                x = this.Height - strSz.Height - TwUtil.GetDPIScaledValue(1);
+                captionTop = this.Height - strSz.Height - TwUtil.GetDPIScaledValue(1);
 
-                Rectangle rec = new Rectangle(0, x, this.Width, strSz.Height);
+                Rectangle rec = new Rectangle(0, captionTop, this.Width, strSz.Height);
 
                 Color textColor = mITwStyle.GetButtonTextNormalColor();
 
