@@ -103,7 +103,7 @@ namespace BelreTo.Controls
 
 		#endregion
 
-		#region "    _commboboxMethods"
+		#region Methods
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DrawPromptText(Graphics graphics)
@@ -288,9 +288,9 @@ namespace BelreTo.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void DrawHoverBorder(PaintEventArgs a)
+		private void DrawHoverBorder(PaintEventArgs e)
 		{
-			Graphics graphics = a.Graphics;
+			Graphics graphics = e.Graphics;
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
 			using (Brush borderBrush = new SolidBrush(Color.FromArgb(0x42, 0, 0, 0)))
