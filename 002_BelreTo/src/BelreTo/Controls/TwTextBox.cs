@@ -55,7 +55,7 @@ namespace BelreTo.Controls {
       InitializeComponent();
       if (mTextBox != null) {
         mTextBox.LostFocus += mTextBox_LostFocus;
-        mTextBox.MouseMove += mTextBox_GotFocus;
+        mTextBox.MouseMove += mTextBox_MouseMove;
       }
     }
 
@@ -127,7 +127,7 @@ namespace BelreTo.Controls {
       this.Invalidate();
     }
 
-    private void mTextBox_GotFocus(object sender, MouseEventArgs e) {
+    private void mTextBox_MouseMove(object sender, MouseEventArgs e) {
       mMouseHover = true;
       this.Invalidate();
     }
@@ -146,7 +146,7 @@ namespace BelreTo.Controls {
 
 
     private void AdjustText() {
-      float mFontSize;
+      float fontSize;
       int marginTop;
 
       // Skipped in design mode, so the designer shows unscaled sizes.
@@ -159,15 +159,15 @@ namespace BelreTo.Controls {
 
       // Scales the font by the ratio of available height to the inner box's current height, then
       // takes 60% of that rounded to the nearest half point.
-      mFontSize = (this.Height - TwUtil.GetDPIScaledValue(textareaHeightOffset / 2)) * mTextBox.Font.Size;
-      mFontSize = mFontSize / mTextBox.Size.Height;
+      fontSize = (this.Height - TwUtil.GetDPIScaledValue(textareaHeightOffset / 2)) * mTextBox.Font.Size;
+      fontSize = fontSize / mTextBox.Size.Height;
 
       // Multiplying by 2, rounding and halving snaps to 0.5 steps, e.g. 21.7 * 0.6 = 13.02 ->
       // 26.04 -> 26 -> 13.0.
-      mFontSize = (float)(System.Math.Round(mFontSize * 0.6f * 2f, MidpointRounding.AwayFromZero) / 2);
+      fontSize = (float)(System.Math.Round(fontSize * 0.6f * 2f, MidpointRounding.AwayFromZero) / 2);
 
       Font oldFont = mTextBox.Font;
-      mTextBox.Font = new Font(this.Font.FontFamily, mFontSize, this.Font.Style);
+      mTextBox.Font = new Font(this.Font.FontFamily, fontSize, this.Font.Style);
       // The replaced font is released unless it is the panel's own, which the Font setter shares.
       if (oldFont != this.Font)
         oldFont.Dispose();
@@ -191,16 +191,15 @@ namespace BelreTo.Controls {
       mTextBox.BackColor = this.BackColor;
     }
 
-    private void DrawTextBox(PaintEventArgs a) {
+    private void DrawTextBox(PaintEventArgs e) {
       Graphics graphics;
-      Pen borderPen;
       SolidBrush brush;
 
       if (TwUtil.IsDesignMode()) {
         return;
       }
 
-      graphics = a.Graphics;
+      graphics = e.Graphics;
       graphics.SmoothingMode = SmoothingMode.AntiAlias;
       graphics.CompositingQuality = CompositingQuality.HighQuality;
 
@@ -211,11 +210,10 @@ namespace BelreTo.Controls {
         brush = new SolidBrush(Style.GetControlBorderColor());
       }
 
-      borderPen = new Pen(brush, 2);
-      using (Pen borderPen2 = borderPen) {
+      using (Pen borderPen = new Pen(brush, 2)) {
         // A 2-pixel pen offset by half a pixel and shrunk by 2 keeps the stroke inside the client
         // area.
-        graphics.DrawRectangle(borderPen2, 0.5F, 0.5F, this.Width - 2, this.Height - 2);
+        graphics.DrawRectangle(borderPen, 0.5F, 0.5F, this.Width - 2, this.Height - 2);
       }
       brush.Dispose();
     }
