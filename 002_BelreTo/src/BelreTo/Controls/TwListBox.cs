@@ -26,7 +26,7 @@ namespace BelreTo.Controls {
         private ITwStyle twStyle;
         private Pen lineBorderPen;
         private Font headerFont, itemFont;
-        private SolidBrush itemTextColorBrush;
+        private SolidBrush selectionBrush;
         private Brush menuButtonBackColorBrush;
         private bool checkboxEnabled;
         private bool headerVisible;
@@ -45,15 +45,15 @@ namespace BelreTo.Controls {
             lineBorderPen = new Pen(twStyle.GetControlBorderColor());
             headerFont = new Font(twStyle.GetFontFamily(), 10F, FontStyle.Bold);
             itemFont = new Font(twStyle.GetFontFamily(), 9F);
-            itemTextColorBrush = new SolidBrush(twStyle.GetListItemSelectionColor());
+            selectionBrush = new SolidBrush(twStyle.GetListItemSelectionColor());
             menuButtonBackColorBrush = new SolidBrush(twStyle.GetControlForeColor());
             selectedIndex = -1;
             selectedIndexChangedEventDelegates = new EventHandlerList();
             buttonClickEventDelegates = new EventHandlerList();
             verticalScroll = new VScrollBar();
-            verticalScroll.Scroll += Vertscroll_Scroll;
+            verticalScroll.Scroll += VerticalScroll_Scroll;
             horizontalScroll = new HScrollBar();
-            horizontalScroll.Scroll += Horbscroll_Scroll;
+            horizontalScroll.Scroll += HorizontalScroll_Scroll;
             Controls.Add(verticalScroll);
             Controls.Add(horizontalScroll);
         }
@@ -130,7 +130,7 @@ namespace BelreTo.Controls {
             set {
                 itemsChecked.Clear();
                 items = new List<String>(value);
-                InitialHideShow();
+                LayoutScrollBars();
             }
         }
 
@@ -247,17 +247,17 @@ namespace BelreTo.Controls {
             return -1;
         }
 
-        private void Vertscroll_Scroll(object sender, ScrollEventArgs e) {
+        private void VerticalScroll_Scroll(object sender, ScrollEventArgs e) {
             Invalidate();
         }
 
-        private void Horbscroll_Scroll(object sender, ScrollEventArgs e) {
+        private void HorizontalScroll_Scroll(object sender, ScrollEventArgs e) {
             Invalidate();
         }
 
         protected override void OnHandleCreated(EventArgs e) {
             base.OnHandleCreated(e);
-            InitialHideShow();
+            LayoutScrollBars();
         }
 
         private StringFormat SimpleStringFormat() {
@@ -343,9 +343,9 @@ namespace BelreTo.Controls {
                 if (num == selectedIndex) {
                     items.RemoveAt(num);
                     // Drops the checked entry stored under the removed index and moves the later ones down.
-                    ClearSelectedItem(num);
+                    RemoveCheckedState(num);
                     this.selectedIndex = -1;
-                    InitialHideShow();
+                    LayoutScrollBars();
                     Invalidate();
                     return;
                 }
@@ -381,8 +381,8 @@ namespace BelreTo.Controls {
                     selectedIndex = num;
                     // A left click on a row both selects it and toggles its checked state. A click
                     // outside every row clears the selection without raising the event.
-                    SetSelectedItem(selectedIndex);
-                    SelectedIndexChangedEventHandler();
+                    ToggleItemChecked(selectedIndex);
+                    RaiseSelectedIndexChanged();
                     Invalidate();
                     return;
                 }
@@ -391,7 +391,7 @@ namespace BelreTo.Controls {
             Invalidate();
         }
 
-        private void SelectedIndexChangedEventHandler() {
+        private void RaiseSelectedIndexChanged() {
             EventHandler<TwListEventArgs> eventHandler = (EventHandler<TwListEventArgs>)selectedIndexChangedEventDelegates[selectedIndexChangedEventKey];
             if (eventHandler != null) {
                 // The selection event carries an empty string. Handlers read SelectedIndex
@@ -404,15 +404,15 @@ namespace BelreTo.Controls {
         /// The first toggle of an index with no entry stores true. Later toggles flip the stored
         /// value.
         /// </summary>
-        private void SetSelectedItem(int selIndex) {
-            if (!itemsChecked.ContainsKey(selIndex)) {
-                itemsChecked.Add(selIndex, true);
+        private void ToggleItemChecked(int index) {
+            if (!itemsChecked.ContainsKey(index)) {
+                itemsChecked.Add(index, true);
                 return;
             }
-            itemsChecked[selIndex] = !itemsChecked[selIndex];
+            itemsChecked[index] = !itemsChecked[index];
         }
 
-        private void ClearSelectedItem(int index) {
+        private void RemoveCheckedState(int index) {
             if (itemsChecked.ContainsKey(index))
                 itemsChecked.Remove(index);
             // The checked states of the later items move down one index with their items.
@@ -439,7 +439,7 @@ namespace BelreTo.Controls {
             Invalidate();
         }
 
-        private void InitialHideShow() {
+        private void LayoutScrollBars() {
             SetupScrollBars();
             SetupHorizontalScrollBars();
         }
@@ -570,7 +570,7 @@ namespace BelreTo.Controls {
         /// </summary>
         protected override void NotifyInvalidate(Rectangle invalidatedArea) {
             base.NotifyInvalidate(invalidatedArea);
-            InitialHideShow();
+            LayoutScrollBars();
         }
 
         protected override void OnPaint(PaintEventArgs e) {
@@ -612,7 +612,7 @@ namespace BelreTo.Controls {
                 Rectangle itemRectangle = new Rectangle(0, r.Y, Width, itemElevationFromTop);
                 itemRectangles.Add(i, itemRectangle);
                 if (i == selectedIndex) {
-                    g.FillRectangle(itemTextColorBrush, itemRectangle);
+                    g.FillRectangle(selectionBrush, itemRectangle);
                 }
                 Rectangle textRectangle = r;
                 textRectangle.X += GetDefaultItemIconWidth();
@@ -667,7 +667,7 @@ namespace BelreTo.Controls {
             for (int num = 0; num < text.Length; num++) {
                 string result = text.Substring(0, num) + "...";
                 SizeF sizeF = g.MeasureString(result, itemFont);
-                if (sizeF.Width >= (float)(rect.Width - rect.X)) {
+                if (sizeF.Width >= rect.Width - rect.X) {
                     return result;
                 }
             }
@@ -720,19 +720,19 @@ namespace BelreTo.Controls {
 
         private void DrawNotCheckedIcon(Graphics g, Rectangle r) {
             // A fresh brush and pen are created on each call and disposed afterwards.
-            Brush brush = new SolidBrush(GetNoteCheckedColor());
+            Brush brush = new SolidBrush(GetNotCheckedColor());
             Pen pen = new Pen(brush, 2f);
             try {
                 g.DrawRectangle(pen, r.X + 8, 5 + r.Y, r.Height - 10, r.Height - 10);
             } finally {
                 if (pen != null) {
-                    ((IDisposable)pen).Dispose();
+                    pen.Dispose();
                 }
             }
             brush.Dispose();
         }
 
-        private Color GetNoteCheckedColor() {
+        private Color GetNotCheckedColor() {
             return Color.FromArgb(204, 0, 0, 0);
         }
 
