@@ -12,7 +12,7 @@ namespace BelreTo.Controls
    {
       #region Private variable      
 
-      private readonly int originX;
+      private readonly int headerHeight;
 
       private TwonlyColorListView listView;
       private ITwStyle style;
@@ -37,7 +37,7 @@ namespace BelreTo.Controls
 
       public TwListViewEx()
       {
-         originX = TwUtil.GetDPIScaledValue(30);
+         headerHeight = TwUtil.GetDPIScaledValue(30);
          style = new TwDefaultStyle();
          borderPen = new Pen(style.GetControlBorderColor());
          backgroundBrush = new SolidBrush(style.GetControlForeColor());
@@ -259,20 +259,20 @@ namespace BelreTo.Controls
       /// </summary>
       private void RefreshUILayout()
       {
-         var yAxis = 0;
+         var reservedHeight = 0;
 
          if (View == View.Details)
          {
-            listView.Location = new Point(1, originX);
-            yAxis = buttonIcons.Count > 0 ? originX * 2 : originX;
+            listView.Location = new Point(1, headerHeight);
+            reservedHeight = buttonIcons.Count > 0 ? headerHeight * 2 : headerHeight;
          }
          else
          {
             listView.Location = new Point(1, 1);
-            if (buttonIcons.Count > 0) yAxis = originX;
+            if (buttonIcons.Count > 0) reservedHeight = headerHeight;
          }
 
-         listView.Size = new Size(Width - 2, Height - yAxis - 2);
+         listView.Size = new Size(Width - 2, Height - reservedHeight - 2);
       }
 
       protected override void OnCreateControl()
@@ -287,7 +287,7 @@ namespace BelreTo.Controls
          base.OnResize(e);
       }
 
-      private StringFormat SetFormatFlag()
+      private StringFormat TitleFormat()
       {
          return new StringFormat
          {
@@ -300,7 +300,7 @@ namespace BelreTo.Controls
 
       protected override void OnPaint(PaintEventArgs e)
       {
-         var height = originX;
+         var height = headerHeight;
 
          void drawTitleDividingLine()
          {
@@ -310,31 +310,31 @@ namespace BelreTo.Controls
                // Each title starts 6 pixels right of its column's left edge and is clipped 4
                // pixels short of the column width; with no wrapping or trimming, long titles are
                // simply cut off.
-               var rect = new Rectangle(1 + x + 5, TwUtil.GetDPIScaledValue(10), column.Width - 4, originX);
-               using (var format = SetFormatFlag())
+               var rect = new Rectangle(1 + x + 5, TwUtil.GetDPIScaledValue(10), column.Width - 4, headerHeight);
+               using (var format = TitleFormat())
                   e.Graphics.DrawString(column.Text, Font, Brushes.Black, rect, format);
                // Columns are laid out with a 1-pixel gap, so for widths 100 and 80 at offset 0 the
                // dividers sit at x = 102 and x = 183.
                x += column.Width + 1;
 
                using (var pen = new Pen(Color.LightGray, 2))
-                  e.Graphics.DrawLine(pen, 1 + x, 1, 1 + x, originX);
+                  e.Graphics.DrawLine(pen, 1 + x, 1, 1 + x, headerHeight);
 
                // The grab area for a divider is 3 pixels wide starting at x, and its index in the
                // list matches the column to its left.
-               var trapRect = new Rectangle(x, 1, 3, originX);
+               var trapRect = new Rectangle(x, 1, 3, headerHeight);
                columnSplitterRect.Add(trapRect);
             }
          }
 
          void drawTitleBackGround()
          {
-            e.Graphics.FillRectangle(backgroundBrush, 1, 1, Width - 2, originX);
+            e.Graphics.FillRectangle(backgroundBrush, 1, 1, Width - 2, headerHeight);
          }
 
          void drawBottomBackGround()
          {
-            e.Graphics.FillRectangle(backgroundBrush, 1, Height - originX - 1, Width - 2, height);
+            e.Graphics.FillRectangle(backgroundBrush, 1, Height - headerHeight - 1, Width - 2, height);
          }
 
          void drawOutLine()
@@ -358,7 +358,7 @@ namespace BelreTo.Controls
 
          if (buttonIcons.Count > 0)
          {
-            if (View == View.Details) height = originX * 2;
+            if (View == View.Details) height = headerHeight * 2;
             drawBottomBackGround();
          }
 
@@ -380,8 +380,7 @@ namespace BelreTo.Controls
 
          if (Cursor == Cursors.VSplit && e.Button == MouseButtons.Left)
          {
-            Point temp = e.Location;
-            int shiftPixel = temp.X - originalPoint.X;
+            int shiftPixel = e.Location.X - originalPoint.X;
 
             // A drag that would bring the width to 1 pixel or less is ignored, so a column can
             // never collapse to zero.
