@@ -61,7 +61,7 @@ namespace BelreTo
 
             // This only takes effect when no SmallImageList is set yet. A 1 x 24 image list makes
             // each row at least 24 pixels high.
-            SetHeaderHeight(24);
+            SetDefaultRowHeight(24);
 
             base.OnHandleCreated(e);
         }
@@ -78,7 +78,7 @@ namespace BelreTo
             };
         }
 
-        private void SetHeaderHeight(int newHeight)
+        private void SetDefaultRowHeight(int newHeight)
         {
             if (SmallImageList == null)
             {
@@ -98,8 +98,8 @@ namespace BelreTo
             int IconWidth = 0;
             int ImagePadding = 2;
 
-            Bitmap RedrawByWitdt = new Bitmap(e.Item.Bounds.Width, e.Item.Bounds.Height);
-            Graphics g = Graphics.FromImage(RedrawByWitdt);
+            Bitmap rowBitmap = new Bitmap(e.Item.Bounds.Width, e.Item.Bounds.Height);
+            Graphics g = Graphics.FromImage(rowBitmap);
 
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             using (Brush back = new SolidBrush(this.BackColor))
@@ -109,11 +109,11 @@ namespace BelreTo
             {
                 // The icon is drawn square, as wide as the row is tall, but never wider than
                 // column 0. For example, a 24 px row with a 16 px column gives a 16 px icon.
-                int ColumnoukWidth = e.Bounds.Height;
-                if (Columns[0].Width < ColumnoukWidth)
-                    ColumnoukWidth = Columns[0].Width;
+                int drawnIconWidth = e.Bounds.Height;
+                if (Columns[0].Width < drawnIconWidth)
+                    drawnIconWidth = Columns[0].Width;
 
-                g.DrawImage(e.Item.ImageList.Images[e.Item.ImageIndex], new System.Drawing.Rectangle(e.Bounds.X + ImagePadding, 2, ColumnoukWidth, e.Bounds.Height - 2), new System.Drawing.Rectangle(e.Bounds.X, 0, ColumnoukWidth, e.Bounds.Height), GraphicsUnit.Pixel);
+                g.DrawImage(e.Item.ImageList.Images[e.Item.ImageIndex], new System.Drawing.Rectangle(e.Bounds.X + ImagePadding, 2, drawnIconWidth, e.Bounds.Height - 2), new System.Drawing.Rectangle(e.Bounds.X, 0, drawnIconWidth, e.Bounds.Height), GraphicsUnit.Pixel);
 
                 // Text in the first column is shifted by the source image's width plus padding,
                 // not by the drawn width.
@@ -124,18 +124,18 @@ namespace BelreTo
             // over the icon on selected rows.
             if (e.Item.Selected)
                 using (Brush selection = new SolidBrush(Theme.GetListItemSelectionColor()))
-                    g.FillRectangle(selection, new Rectangle(0, 0, RedrawByWitdt.Width, RedrawByWitdt.Height));
+                    g.FillRectangle(selection, new Rectangle(0, 0, rowBitmap.Width, rowBitmap.Height));
 
-            int it = 0;
+            int columnIndex = 0;
             Rectangle DrawBounds;
 
-            foreach (ListViewItem.ListViewSubItem ExtraItem in e.Item.SubItems)
+            foreach (ListViewItem.ListViewSubItem subItem in e.Item.SubItems)
             {
                 // Text is inset by 2 px on each side and by 3 px from the top. Y is relative to
                 // the bitmap, not to the control.
-                DrawBounds = new Rectangle(ExtraItem.Bounds.X + 2, 3, Columns[it].Width - 4, e.Bounds.Height - 4);
+                DrawBounds = new Rectangle(subItem.Bounds.X + 2, 3, Columns[columnIndex].Width - 4, e.Bounds.Height - 4);
 
-                if (it == 0)
+                if (columnIndex == 0)
                 {
                     DrawBounds.X += IconWidth;
                     DrawBounds.Width -= IconWidth;
@@ -144,18 +144,18 @@ namespace BelreTo
                 System.Drawing.Size textSize = new System.Drawing.Size(DrawBounds.Width, DrawBounds.Height);
                 // This measured size is not used afterwards; clipping and the ellipsis come from
                 // the StringFormat.
-                textSize = TextRenderer.MeasureText(g, ExtraItem.Text, this.Font, textSize, formatFlags);
+                textSize = TextRenderer.MeasureText(g, subItem.Text, this.Font, textSize, formatFlags);
 
                 using (StringFormat format = GetStringFormatFlags())
-                    g.DrawString(ExtraItem.Text, this.Font, System.Drawing.Brushes.Black, DrawBounds, format);
+                    g.DrawString(subItem.Text, this.Font, System.Drawing.Brushes.Black, DrawBounds, format);
 
-                it++;
+                columnIndex++;
             }
 
-            e.Graphics.DrawImage(RedrawByWitdt, new System.Drawing.Point(0, e.Item.Bounds.Location.Y));
+            e.Graphics.DrawImage(rowBitmap, new System.Drawing.Point(0, e.Item.Bounds.Location.Y));
 
             g.Dispose();
-            RedrawByWitdt.Dispose();
+            rowBitmap.Dispose();
         }
 
         private StringFormat GetStringFormatFlags()
@@ -204,17 +204,17 @@ namespace BelreTo
         {
             return listView;
         }
-        private void control(ListView a)
+        private void control(ListView listView)
         {
-            listView = a;
+            this.listView = listView;
         }
         public int headerHeight()
         {
             return headerSize;
         }
-        internal void headerHeight(int a)
+        internal void headerHeight(int height)
         {
-            headerSize = a;
+            headerSize = height;
         }
         /// <summary>
         /// Header messages are intercepted here. On HDM_LAYOUT the header is given zero height and
@@ -232,7 +232,7 @@ namespace BelreTo
 
                 // This Graphics is created and disposed without being used; the values written
                 // below do not depend on it.
-                using (Graphics alloutGraph = control().CreateGraphics())
+                using (Graphics graphics = control().CreateGraphics())
                 {
                     wndpos.hwnd = Handle;
                     wndpos.hwndInsertAfter = IntPtr.Zero;
