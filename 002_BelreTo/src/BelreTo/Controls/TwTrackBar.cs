@@ -205,7 +205,7 @@ namespace BelreTo.Controls
                 // Maps pixels to values over the width less the scaled 5 px inset on each side, as
                 // the thumb is drawn. With Min 0, Max 100 and Width 110 at 100 %, each pixel is
                 // worth 1, so x = 55 gives 55.
-                float unit = (float)(maxValue - minValue) / (float)(Width - TwUtil.GetDPIScaledValue(5) * 2);
+                float unit = (float)(maxValue - minValue) / (float)(Width - TwUtil.GetDPIScaledValue(TrackInset) * 2);
                 Value = (int)(x * unit + minValue);
                 // Reading Value here returns the clamped result of the setter; each reassignment
                 // raises OnValueChanged again.
@@ -236,7 +236,7 @@ namespace BelreTo.Controls
         {
             // Any requested height is discarded, so the control keeps a fixed scaled height
             // whatever layout or designer asks for.
-            height = TwUtil.GetDPIScaledValue(32);
+            height = TwUtil.GetDPIScaledValue(DefaultHeight);
             base.SetBoundsCore(x, y, width, height, specified);
         }
 
@@ -297,10 +297,10 @@ namespace BelreTo.Controls
         {
             // Multiplying before dividing keeps integer precision. With Value 50, Min 0, Max 100,
             // Width 110 and an inset of 5, x = 50 * 100 / 100 = 50.
-            int num = (Value - minValue) * (Width - TwUtil.GetDPIScaledValue(5) * 2) / (maxValue - minValue);
+            int x = (Value - minValue) * (Width - TwUtil.GetDPIScaledValue(TrackInset) * 2) / (maxValue - minValue);
             // Vertically centres the scaled image on the track line.
-            int num2 = Height / 2 - TwUtil.GetDPIScaledValue(GetIndicatorImage().Height) / 2;
-            return new Point(num, num2);
+            int y = Height / 2 - TwUtil.GetDPIScaledValue(GetIndicatorImage().Height) / 2;
+            return new Point(x, y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -334,15 +334,15 @@ namespace BelreTo.Controls
             // The part of the track left of the indicator gets the style colour and the rest is
             // gray. Each brush is disposed after its pen.
             Brush brush = new SolidBrush(GetWidgetColor());
-            using (Pen pen = new Pen(brush, (float)TwUtil.GetDPIScaledValue(2)))
+            using (Pen pen = new Pen(brush, TwUtil.GetDPIScaledValue(2)))
             {
-                e.Graphics.DrawLine(pen, 5, Height / 2, indicatorLocation.X, Height / 2);
+                e.Graphics.DrawLine(pen, TrackInset, Height / 2, indicatorLocation.X, Height / 2);
             }
             brush.Dispose();
             brush = new SolidBrush(Color.Gray);
-            using (Pen pen = new Pen(brush, (float)TwUtil.GetDPIScaledValue(2)))
+            using (Pen pen = new Pen(brush, TwUtil.GetDPIScaledValue(2)))
             {
-                e.Graphics.DrawLine(pen, indicatorLocation.X, Height / 2, Width - 5, Height / 2);
+                e.Graphics.DrawLine(pen, indicatorLocation.X, Height / 2, Width - TrackInset, Height / 2);
             }
             brush.Dispose();
         }
