@@ -87,9 +87,9 @@ namespace App.Controls
 			}
 		}
 
-		protected override void OnHandleCreated(EventArgs a)
+		protected override void OnHandleCreated(EventArgs e)
 		{
-			base.OnHandleCreated(a);
+			base.OnHandleCreated(e);
 			// Entering the parent means the pointer has left this control, so hover highlights are
 			// cleared there. This needs Parent to be set before the handle exists.
 			Parent.MouseEnter += ParentMouseEnter;
@@ -99,20 +99,20 @@ namespace App.Controls
 			textBox.MouseEnter += TextBoxMouseEnter;
 			// Hit areas use the size at handle creation; OnResize does not recompute them. With
 			// Width 113 the up area spans x 94 to 111, around the icon drawn at x 97.
-			upButtonBounds = new Rectangle(base.Width - 4 - 12 - 3, 1, 17, 14);
-			downButtonBounds = new Rectangle(base.Width - 4 - 12 - 3, base.Height - 12 - 4 - 1, 17, 15);
+			upButtonBounds = new Rectangle(base.Width - ButtonMargin - ButtonWidth - 3, 1, 17, 14);
+			downButtonBounds = new Rectangle(base.Width - ButtonMargin - ButtonWidth - 3, base.Height - ButtonHeight - ButtonMargin - 1, 17, 15);
 		}
 
-		protected override void ScaleControl(SizeF a, BoundsSpecified b)
+		protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
 		{
-			base.ScaleControl(a, b);
+			base.ScaleControl(factor, specified);
 		}
 
 		/// <summary>
 		/// Unparsable text is reset from Value, which parses the same text and falls back to 0, so
 		/// a lone "-" or pasted letters become "0".
 		/// </summary>
-		private void TextBoxTextChanged(object a, EventArgs b)
+		private void TextBoxTextChanged(object sender, EventArgs e)
 		{
 			int num;
 			if (int.TryParse(textBox.Text, out num))
@@ -120,7 +120,7 @@ namespace App.Controls
 				// Value = num runs SetValue, whose flag is restored before OnValueChanged runs, so
 				// listeners are notified once here.
 				Value = num;
-				OnValueChanged(b);
+				OnValueChanged(e);
 			}
 			else
 			{
@@ -128,7 +128,7 @@ namespace App.Controls
 			}
 		}
 
-		private void OnValueChanged(EventArgs a)
+		private void OnValueChanged(EventArgs e)
 		{
 			if (!raiseValueChanged)
 			{
@@ -138,7 +138,7 @@ namespace App.Controls
 			if (eventHandler != null)
 			{
 				// Listeners receive an empty string as the sender, not this control.
-				eventHandler("", a);
+				eventHandler("", e);
 			}
 		}
 
@@ -152,47 +152,47 @@ namespace App.Controls
 			// With the default 113 by 32 size this gives 88 by 28, placed at y 4.
 			textBox.Size = new Size(base.Width - 12 - 13, base.Height - 4);
 			int top = (base.Height - textBox.Size.Height) / 2;
-			textBox.Location = new Point(6, top + 2);
+			textBox.Location = new Point(TextLeft, top + 2);
 		}
 
-		protected override void OnResize(EventArgs a)
+		protected override void OnResize(EventArgs e)
 		{
 			LayoutTextBox();
 			ApplyLayout();
-			base.OnResize(a);
+			base.OnResize(e);
 		}
 
-		protected override void OnPaint(PaintEventArgs a)
+		protected override void OnPaint(PaintEventArgs e)
 		{
-			a.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-			a.Graphics.CompositingQuality = CompositingQuality.HighQuality;
-			base.OnPaint(a);
-			DrawBorder(a);
-			DrawButtons(a);
+			e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+			e.Graphics.CompositingQuality = CompositingQuality.HighQuality;
+			base.OnPaint(e);
+			DrawBorder(e);
+			DrawButtons(e);
 		}
 
-		private void TextBoxMouseWheel(object a, MouseEventArgs b)
+		private void TextBoxMouseWheel(object sender, MouseEventArgs e)
 		{
 			// 120 is one wheel notch. Smaller deltas are ignored, and a multi-notch delta still
 			// moves by only one.
-			if (b.Delta >= 120)
+			if (e.Delta >= 120)
 			{
 				Increment();
 			}
-			else if (b.Delta <= -120)
+			else if (e.Delta <= -120)
 			{
 				Decrement();
 			}
 		}
 
-		protected override void OnMouseWheel(MouseEventArgs a)
+		protected override void OnMouseWheel(MouseEventArgs e)
 		{
-			base.OnMouseWheel(a);
-			if (a.Delta >= 120)
+			base.OnMouseWheel(e);
+			if (e.Delta >= 120)
 			{
 				Increment();
 			}
-			else if (a.Delta <= -120)
+			else if (e.Delta <= -120)
 			{
 				Decrement();
 			}
@@ -200,65 +200,65 @@ namespace App.Controls
 
 		private void Decrement()
 		{
-			int a;
+			int value;
 			// A failed parse yields 0, so empty text steps to "1" or "-1". int.MaxValue + 1 wraps
 			// to int.MinValue in the default unchecked context.
-			int.TryParse(textBox.Text, out a);
-			textBox.Text = (a - 1).ToString();
+			int.TryParse(textBox.Text, out value);
+			textBox.Text = (value - 1).ToString();
 		}
 
 		private void Increment()
 		{
-			int a;
-			int.TryParse(textBox.Text, out a);
-			textBox.Text = (a + 1).ToString();
+			int value;
+			int.TryParse(textBox.Text, out value);
+			textBox.Text = (value + 1).ToString();
 		}
 
-		private void DrawBorder(PaintEventArgs a)
+		private void DrawBorder(PaintEventArgs e)
 		{
-			Graphics graphics = a.Graphics;
+			Graphics graphics = e.Graphics;
 			Brush brush = new SolidBrush(style.GetControlBorderColor());
 			using (Pen pen = new Pen(brush, 1.5f))
 			{
 				// A 1.5 pen inset by 1 with Width - 3 keeps the whole stroke inside the client
 				// area.
-				graphics.DrawRectangle(pen, 1f, 1f, (float)base.Width - 3f, (float)base.Height - 3f);
+				graphics.DrawRectangle(pen, 1f, 1f, base.Width - 3f, base.Height - 3f);
 			}
 			brush.Dispose();
 		}
 
-		private void DrawButtons(PaintEventArgs a)
+		private void DrawButtons(PaintEventArgs e)
 		{
 			Brush brush = new SolidBrush(style.GetControlBorderColor());
 			if (upButtonHovered)
 			{
 				// Hover fills are drawn before the icons so the arrows stay visible on top.
-				a.Graphics.FillRectangle(brush, upButtonBounds);
+				e.Graphics.FillRectangle(brush, upButtonBounds);
 			}
 			if (downButtonHovered)
 			{
-				a.Graphics.FillRectangle(brush, downButtonBounds);
+				e.Graphics.FillRectangle(brush, downButtonBounds);
 			}
 			brush.Dispose();
-			a.Graphics.DrawImage(TALBEVANResources.NumInputUp, base.Width - 4 - 12, 4, 12, 12);
-			a.Graphics.DrawImage(TALBEVANResources.NumInputDown, base.Width - 4 - 12, base.Height - 12 - 4, 12, 12);
+			e.Graphics.DrawImage(TALBEVANResources.NumInputUp, base.Width - ButtonMargin - ButtonWidth, ButtonMargin, ButtonWidth, ButtonHeight);
+			e.Graphics.DrawImage(TALBEVANResources.NumInputDown, base.Width - ButtonMargin - ButtonWidth, base.Height - ButtonHeight - ButtonMargin, ButtonWidth, ButtonHeight);
 		}
 
-		private void TextBoxKeyPress(object a, KeyPressEventArgs b)
+		private void TextBoxKeyPress(object sender, KeyPressEventArgs e)
 		{
 			// Control characters pass so Backspace and clipboard shortcuts work. '-' is accepted
 			// at any position, so text like "5-" can appear and then fails to parse.
-			if (char.IsDigit(b.KeyChar) || b.KeyChar == '-' || char.IsControl(b.KeyChar))
+			if (char.IsDigit(e.KeyChar) || e.KeyChar == '-' || char.IsControl(e.KeyChar))
 			{
-				b.Handled = false;
+				e.Handled = false;
 			}
 			else
 			{
-				b.Handled = true;
+				e.Handled = true;
 			}
 		}
 
-		private void UpButtonClick(object a, EventArgs b)
+		private void UpButtonClick(object sender, EventArgs e)
 		{
 			if (IsEmpty(textBox.Text))
 			{
@@ -274,20 +274,20 @@ namespace App.Controls
 			}
 		}
 
-		public void SetValue(int a)
+		public void SetValue(int value)
 		{
 			// ValueChanged is dropped only while the text is being assigned; the flag is back to
 			// true afterwards.
 			raiseValueChanged = false;
-			textBox.Text = a.ToString();
+			textBox.Text = value.ToString();
 			raiseValueChanged = true;
 			textBox.Invalidate();
 			Invalidate();
 		}
 
-		public void UpdateValue(int a)
+		public void UpdateValue(int value)
 		{
-			SetValue(a);
+			SetValue(value);
 		}
 
 		public int GetTextValue()
@@ -297,18 +297,18 @@ namespace App.Controls
 			return result;
 		}
 
-		private bool IsInteger(string a)
+		private bool IsInteger(string text)
 		{
 			int num;
-			return int.TryParse(a, out num);
+			return int.TryParse(text, out num);
 		}
 
-		private bool IsEmpty(string a)
+		private bool IsEmpty(string text)
 		{
-			return a == null || a == string.Empty;
+			return text == null || text == string.Empty;
 		}
 
-		private void DownButtonClick(object a, EventArgs b)
+		private void DownButtonClick(object sender, EventArgs e)
 		{
 			if (IsEmpty(textBox.Text))
 			{
@@ -324,9 +324,9 @@ namespace App.Controls
 			}
 		}
 
-		protected override void OnMouseClick(MouseEventArgs a)
+		protected override void OnMouseClick(MouseEventArgs e)
 		{
-			base.OnMouseClick(a);
+			base.OnMouseClick(e);
 			// Both areas are tested against the current cursor position rather than the event
 			// location.
 			if (upButtonBounds.Contains(PointToClient(Cursor.Position)))
@@ -361,9 +361,9 @@ namespace App.Controls
 			}
 		}
 
-		protected override void OnMouseMove(MouseEventArgs a)
+		protected override void OnMouseMove(MouseEventArgs e)
 		{
-			base.OnMouseMove(a);
+			base.OnMouseMove(e);
 			// At most one button is marked as hovered, and every move repaints.
 			if (upButtonBounds.Contains(PointToClient(Cursor.Position)))
 			{
@@ -393,59 +393,59 @@ namespace App.Controls
 			Invalidate();
 		}
 
-		private void ParentMouseEnter(object a, EventArgs b)
+		private void ParentMouseEnter(object sender, EventArgs e)
 		{
 			ResetButtonHover();
-			base.OnLeave(b);
+			base.OnLeave(e);
 		}
 
-		protected override void OnLeave(EventArgs a)
+		protected override void OnLeave(EventArgs e)
 		{
 			ResetButtonHover();
-			base.OnLeave(a);
+			base.OnLeave(e);
 		}
 
-		protected override void OnMouseCaptureChanged(EventArgs a)
+		protected override void OnMouseCaptureChanged(EventArgs e)
 		{
 			ResetButtonHover();
-			base.OnMouseCaptureChanged(a);
+			base.OnMouseCaptureChanged(e);
 		}
 
-		protected override void OnLostFocus(EventArgs a)
+		protected override void OnLostFocus(EventArgs e)
 		{
 			ResetButtonHover();
-			base.OnLostFocus(a);
+			base.OnLostFocus(e);
 		}
 
-		private void TextBoxMouseEnter(object a, EventArgs b)
+		private void TextBoxMouseEnter(object sender, EventArgs e)
 		{
 			ResetButtonHover();
-			base.OnLostFocus(b);
+			base.OnLostFocus(e);
 		}
 
-		private void NoOpMouseHandler(object a, MouseEventArgs b)
+		private void NoOpMouseHandler(object sender, MouseEventArgs e)
 		{
 		}
 
-		private void NoOpHandler(object a, EventArgs b)
+		private void NoOpHandler(object sender, EventArgs e)
 		{
 		}
 
-		private void NoOpMouseHandler2(object a, MouseEventArgs b)
+		private void NoOpMouseHandler2(object sender, MouseEventArgs e)
 		{
 		}
 
-		private void NoOpHandler2(object a, EventArgs b)
+		private void NoOpHandler2(object sender, EventArgs e)
 		{
 		}
 
-		protected override void Dispose(bool a)
+		protected override void Dispose(bool disposing)
 		{
-			if (a && components != null)
+			if (disposing && components != null)
 			{
 				components.Dispose();
 			}
-			base.Dispose(a);
+			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
