@@ -165,8 +165,8 @@ namespace BelreTo.Forms
                 Size s = Size;
                 // The low word of LParam is the screen X and the high word is Y. They are mapped
                 // to client coordinates so they can be compared with the rectangles below.
-                Point b = new Point(m.LParam.ToInt32());
-                Point screenPoint = PointToClient(b);
+                Point screenPoint = new Point(m.LParam.ToInt32());
+                Point clientPoint = PointToClient(screenPoint);
                 // Each edge gets a 10 px strip, with the corners carved out of the strips. For an
                 // 800x450 window, HTBOTTOM is (10, 440, 780, 10) and HTBOTTOMRIGHT is (790, 440,
                 // 10, 10).
@@ -174,19 +174,19 @@ namespace BelreTo.Forms
                 {
                     {
                         HTBOTTOMLEFT,
-                        new Rectangle(0, s.Height - BORDER_WIDTH, 10, 10)
+                        new Rectangle(0, s.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTBOTTOM,
-                        new Rectangle(10, s.Height - BORDER_WIDTH, s.Width - 20, 10)
+                        new Rectangle(BORDER_WIDTH, s.Height - BORDER_WIDTH, s.Width - 20, BORDER_WIDTH)
                     },
                     {
                         HTBOTTOMRIGHT,
-                        new Rectangle(s.Width - BORDER_WIDTH, s.Height - BORDER_WIDTH, 10, 10)
+                        new Rectangle(s.Width - BORDER_WIDTH, s.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTRIGHT,
-                        new Rectangle(s.Width - BORDER_WIDTH, 10, BORDER_WIDTH, s.Height - 20)
+                        new Rectangle(s.Width - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH, s.Height - 20)
                     },
                     {
                         HTTOPRIGHT,
@@ -194,11 +194,11 @@ namespace BelreTo.Forms
                     },
                     {
                         HTTOP,
-                        new Rectangle(10, 0, s.Width - 20, BORDER_WIDTH)
+                        new Rectangle(BORDER_WIDTH, 0, s.Width - 20, BORDER_WIDTH)
                     },
                     {
                         HTTOPLEFT,
-                        new Rectangle(0, 0, BORDER_WIDTH, 10)
+                        new Rectangle(0, 0, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTLEFT,
@@ -209,14 +209,14 @@ namespace BelreTo.Forms
                 foreach (var hit in hitTests)
                 {
                     var rect = hit.Value;
-                    if (!rect.Contains(screenPoint))
+                    if (!rect.Contains(clientPoint))
                     {
                         continue;
                     }
 
-                    // While Enable_Dwm is true, a matching edge is skipped, so the message falls
+                    // While IsSizingDisabled is true, a matching edge is skipped, so the message falls
                     // through to the default handling and no resize code is returned.
-                    if (Enable_Dwm())
+                    if (IsSizingDisabled())
                     {
                         continue;
                     }
@@ -321,7 +321,7 @@ namespace BelreTo.Forms
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool Enable_Dwm()
+        private bool IsSizingDisabled()
         {
             // True for every border style other than Sizable and SizableToolWindow.
             if (FormBorderStyleExt == FormBorderStyle.Sizable || FormBorderStyleExt == FormBorderStyle.SizableToolWindow)
@@ -336,7 +336,7 @@ namespace BelreTo.Forms
             _shadowForm = new TwSizableAeroForm();
             _shadowForm._ChildForm = this;
             _shadowForm.Text = Text;
-            _shadowForm._ShownFlag = Enable_Dwm();
+            _shadowForm._SizingDisabled = IsSizingDisabled();
             // The companion is 16 px wider and 9 px taller and sits 8 px left and 1 px up. That
             // leaves 8 px on each side, 1 px above and 8 px below. For 800x450 at (100,100) it is
             // 816x459 at (92,99).

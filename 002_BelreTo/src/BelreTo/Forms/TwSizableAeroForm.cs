@@ -16,7 +16,7 @@ namespace BelreTo.Forms
         #region Declarations
         internal Form _ChildForm;
 
-        internal bool _ShownFlag;
+        internal bool _SizingDisabled;
         bool _Resizing;
         private IContainer _components = null;
 
@@ -27,7 +27,7 @@ namespace BelreTo.Forms
             InitializeComponent();
             Load += TwSizableAeroForm_Load;
             Move += TwSizableAeroForm_Move;
-            ResizeEnd += AeroSharp_ResizeEnd;
+            ResizeEnd += TwSizableAeroForm_ResizeEnd;
         }
 
         /// <summary>
@@ -82,7 +82,7 @@ namespace BelreTo.Forms
         /// <param name="sender">Event sender</param>
         /// <param name="e">Event arguments</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void AeroSharp_ResizeEnd(object sender, EventArgs e)
+        private void TwSizableAeroForm_ResizeEnd(object sender, EventArgs e)
         {
             // This form is resized back to the child plus 16x9 before the shadow is reapplied,
             // which reverses the inset used in _ChildPlaceFit.
@@ -195,7 +195,7 @@ namespace BelreTo.Forms
         protected override void WndProc(ref Message m)
         {
             // WM_NCHITTEST
-            if (m.Msg == 132 && _ShownFlag)
+            if (m.Msg == 132 && _SizingDisabled)
             {
                 return;
             }

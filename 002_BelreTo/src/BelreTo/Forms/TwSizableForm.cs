@@ -84,7 +84,7 @@ namespace BelreTo.Forms
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void WndProc(ref Message m)
         {
-            bool allocated = false;
+            bool handled = false;
 
             // Non-client painting goes straight to the default handler and skips the hit-test
             // logic below.
@@ -103,8 +103,8 @@ namespace BelreTo.Forms
                 // The packed screen coordinates in lParam are unpacked as low word X and high word
                 // Y; PointToClient then makes them relative to this form, so the rectangles below
                 // can be tested directly.
-                Point ApplicationPointer = new Point(lParam.ToInt32());
-                Point ClientPoint = PointToClient(ApplicationPointer);
+                Point screenPoint = new Point(lParam.ToInt32());
+                Point clientPoint = PointToClient(screenPoint);
 
                 // Each edge band is 10 px wide and the corners are 10x10 squares. The top and
                 // bottom bands start at 10 and are Width-20 long so they never overlap a corner.
@@ -125,7 +125,7 @@ namespace BelreTo.Forms
                 {
                     Rectangle value = hitTest.Value;
 
-                    if (!value.Contains(ClientPoint))
+                    if (!value.Contains(clientPoint))
                     {
                         continue;
                     }
@@ -134,12 +134,12 @@ namespace BelreTo.Forms
                     // the borderless form resize from its edges. Points outside every band fall
                     // through to the default handling.
                     m.Result = (IntPtr)(long)hitTest.Key;
-                    allocated = true;
+                    handled = true;
                     break;
                 }
             }
 
-            if (allocated)
+            if (handled)
             {
                 return;
             }
