@@ -106,7 +106,7 @@ namespace BelreTo.Forms
 			return type;
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void FrmSelectExportTwPage_Load(object sender, EventArgs e)
+		private void TwBlankForm_Load(object sender, EventArgs e)
 		{
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -128,9 +128,9 @@ namespace BelreTo.Forms
 				{
 					// Tab pages are walked through TabPages so the controls inside each page get
 					// styled.
-					foreach (System.Windows.Forms.Control control2 in ((TwFlatTabControl)control).TabPages)
+					foreach (System.Windows.Forms.Control tabPage in ((TwFlatTabControl)control).TabPages)
 					{
-						this.LoadSubControlsStyle(control2.Controls);
+						this.LoadSubControlsStyle(tabPage.Controls);
 					}
 				}
 				else

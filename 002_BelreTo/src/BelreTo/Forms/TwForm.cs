@@ -213,7 +213,7 @@ namespace BelreTo.Forms
 			}
 			// This runs after base.OnLoad, so controls added by derived forms are already present
 			// when the style is passed on.
-			this.updateTexts(this.Controls);
+			this.updateStyles(this.Controls);
 		}
 
 		protected override void OnHandleCreated(EventArgs e)
@@ -286,15 +286,15 @@ namespace BelreTo.Forms
 		/// no style. Tab page contents are visited and the recursion also reaches every nested
 		/// child.
 		/// </summary>
-		private void updateTexts(Control.ControlCollection controls)
+		private void updateStyles(Control.ControlCollection controls)
 		{
 			foreach (Control c in controls)
 			{
 				if (c.GetType() == typeof(TwFlatTabControl))
 				{
-					foreach (Control cc in ((TwFlatTabControl)c).TabPages)
+					foreach (Control tabPage in ((TwFlatTabControl)c).TabPages)
 					{
-						updateTexts(cc.Controls);
+						updateStyles(tabPage.Controls);
 					}
 				}
 				else if(c.GetType() == typeof(TwGroupControl)
@@ -306,7 +306,7 @@ namespace BelreTo.Forms
 				{
 					((TwButton)c).SetTwStyle(this.styleHelper);
 				}
-				updateTexts(c.Controls);
+				updateStyles(c.Controls);
 			}
 		}
 

@@ -14,28 +14,28 @@ namespace BelreTo.Forms.Design
     /// </summary>
     public class TwLangComponentDesigner : System.ComponentModel.Design.ComponentDesigner
     {
-        private DesignerVerbCollection _actionLists;
+        private DesignerVerbCollection _verbs;
 
-        private Form _formdesignToEdit;
+        private Form _designedForm;
 
-        private System.ComponentModel.IComponent _myObj;
+        private System.ComponentModel.IComponent _component;
 
         private string _rootDesignerClass;
 
         public override void Initialize(System.ComponentModel.IComponent component)
         {
             base.Initialize(component);
-            _myObj = component;
+            _component = component;
 
             IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
 
             // The root class name becomes the default export file name, giving one XML file per
             // form.
             _rootDesignerClass = host.RootComponentClassName;
-            _formdesignToEdit = host.RootComponent as Form;
+            _designedForm = host.RootComponent as Form;
             // Failing here stops the designer from loading on non-form roots, so OnExport can
             // assume a form is present.
-            if (_formdesignToEdit == null)
+            if (_designedForm == null)
             {
                 throw new ApplicationException("RootComponent must be a Form");
             }
@@ -47,16 +47,16 @@ namespace BelreTo.Forms.Design
             {
                 // Built once and cached so the designer sees the same verb collection on every
                 // read.
-                if (_actionLists == null)
+                if (_verbs == null)
                 {
-                    _actionLists = new DesignerVerbCollection();
-                    _actionLists.Add(new DesignerVerb("Export", new EventHandler(OnExport)));
+                    _verbs = new DesignerVerbCollection();
+                    _verbs.Add(new DesignerVerb("Export", new EventHandler(OnExport)));
 
-                    _actionLists[0].Visible = true;
-                    _actionLists[0].Enabled = true;
+                    _verbs[0].Visible = true;
+                    _verbs[0].Enabled = true;
                 }
 
-                return _actionLists;
+                return _verbs;
             }
         }
 
@@ -67,13 +67,13 @@ namespace BelreTo.Forms.Design
                 MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             string strings = "";
             // The collected text is not passed on; the export below reads the form itself.
-            strings = GetChildControlData(_formdesignToEdit, strings);
+            strings = GetChildControlData(_designedForm, strings);
             SaveFileDialog dlg = new SaveFileDialog();
             dlg.FileName = _rootDesignerClass + ".xml";
             if (dlg.ShowDialog() == DialogResult.OK)
             {
                 List<Form> forms = new List<Form>();
-                forms.Add(_formdesignToEdit);
+                forms.Add(_designedForm);
                 // Types that fail to resolve are reported and dropped, so the export still runs
                 // with the rest.
                 List<Type> typesToExport = GetTypesToExport();
