@@ -75,21 +75,21 @@ namespace BelreTo
         {
             // The embedded data is added once; a name it does not hold must not load it again.
             if (collection.Families.Length == 0)
-                BurnFontFamily();
+                AddEmbeddedFont();
         }
 
-        static private void BurnFontFamily()
+        static private void AddEmbeddedFont()
         {
-            int fontSize;
+            int fontLength;
             IntPtr ptrFont;
-            fontSize = BelreTo.Properties.TALBEVANResources.Segoe_UI.Length;
+            fontLength = BelreTo.Properties.TALBEVANResources.Segoe_UI.Length;
             byte[] fontData = BelreTo.Properties.TALBEVANResources.Segoe_UI;
 
-            ptrFont = Marshal.AllocCoTaskMem(fontSize);
-            Marshal.Copy(fontData, 0, ptrFont, fontSize);
+            ptrFont = Marshal.AllocCoTaskMem(fontLength);
+            Marshal.Copy(fontData, 0, ptrFont, fontLength);
             // The collection reads the font from this unmanaged block, so the block must stay
             // allocated while families taken from it are in use.
-            collection.AddMemoryFont(ptrFont, fontSize);
+            collection.AddMemoryFont(ptrFont, fontLength);
         }
     }
 }

@@ -38,13 +38,13 @@ namespace BelreTo.Styles
             // The family is resolved once per instance and reused by every later call.
             if (fontFamily != null)
                 return fontFamily;
-            name = GetPreferedFontName(fontName);
+            name = GetPreferredFontName(fontName);
             // Without the font on the system or in the embedded data, the generic family is used.
             fontFamily = PrivateFontLoader.GetFontFamily(name) ?? FontFamily.GenericSansSerif;
             return fontFamily;
         }
 
-        private string GetPreferedFontName(string name)
+        private string GetPreferredFontName(string name)
         {
             // A major version above 5 means Windows Vista or later, where the name is used as
             // given. On older systems "Segoe UI" is replaced by "Tahoma".
@@ -75,7 +75,7 @@ namespace BelreTo.Styles
             return Color.LightGray;
         }
 
-        public virtual Color GetButtonTextHighlightlColor()
+        public virtual Color GetButtonTextHighlightColor()
         {
             return Color.White;
         }
