@@ -74,17 +74,17 @@ namespace BelreTo
             [MethodImpl(MethodImplOptions.NoInlining)]
             public static Bitmap CropImage(Bitmap src, RectangleF cropRect)
             {
-                var bitmap1 = new Bitmap((int)cropRect.Width, (int)cropRect.Height);
-                var graphics = Graphics.FromImage(bitmap1);
+                var cropped = new Bitmap((int)cropRect.Width, (int)cropRect.Height);
+                var graphics = Graphics.FromImage(cropped);
                 try
                 {
-                    graphics.DrawImage(src, new Rectangle(0, 0, bitmap1.Width, bitmap1.Height), cropRect, GraphicsUnit.Pixel);
+                    graphics.DrawImage(src, new Rectangle(0, 0, cropped.Width, cropped.Height), cropRect, GraphicsUnit.Pixel);
                 }
                 finally
                 {
                     graphics?.Dispose();
                 }
-                return bitmap1;
+                return cropped;
             }
 
             /// <summary>
@@ -94,10 +94,9 @@ namespace BelreTo
             [MethodImpl(MethodImplOptions.NoInlining)]
             public static int GetProportionalHeight(int width, Size imageSize)
             {
-                int baseInt = imageSize.Width;
                 // The image width is read as a float, so the division is done in floating point
                 // rather than as integer division.
-                float coefficient = float.Parse(baseInt.ToString()) / imageSize.Height;
+                float coefficient = float.Parse(imageSize.Width.ToString()) / imageSize.Height;
 
                 var result = Math.Round(width / coefficient);
                 return int.Parse(result.ToString());
@@ -157,8 +156,7 @@ namespace BelreTo
             [MethodImpl(MethodImplOptions.NoInlining)]
             public static int GetProportionalWidth(int height, Size imageSize)
             {
-                int baseInt = imageSize.Width;
-                float coefficient = float.Parse(baseInt.ToString()) / imageSize.Height;
+                float coefficient = float.Parse(imageSize.Width.ToString()) / imageSize.Height;
 
                 var result = Math.Round(height * coefficient);
                 return int.Parse(result.ToString());
@@ -170,39 +168,39 @@ namespace BelreTo
             /// untouched.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static Bitmap RotateBitmap(Bitmap tmpImage, int imageRotation)
+            public static Bitmap RotateBitmap(Bitmap image, int imageRotation)
             {
                 switch (imageRotation)
                 {
                     case 180:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                        return image;
 
                     case -180:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate180FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                        return image;
 
                     case -90:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                        return image;
 
                     case -270:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                        return image;
 
                     case 270:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                        return image;
 
                     case 0:
-                        return tmpImage;
+                        return image;
 
                     case 90:
-                        tmpImage.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                        return tmpImage;
+                        image.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                        return image;
 
                     default:
-                        return tmpImage;
+                        return image;
                 }
             }
 
@@ -252,8 +250,8 @@ namespace BelreTo
             [MethodImpl(MethodImplOptions.NoInlining)]
             internal static Size ScaleSize(Size originalSize, Size boundsSize, int padding)
             {
-                float num2;
-                float num;
+                float widthRatio;
+                float heightRatio;
                 float scale;
                 int width;
                 int height;
@@ -262,18 +260,18 @@ namespace BelreTo
                 // 200x200 into 190x190.
                 originalSize = new Size(originalSize.Width - padding * 2, originalSize.Height - padding * 2);
 
-                num2 = (float)boundsSize.Width / (float)originalSize.Width;
-                num = (float)boundsSize.Height / (float)originalSize.Height;
+                widthRatio = (float)boundsSize.Width / originalSize.Width;
+                heightRatio = (float)boundsSize.Height / originalSize.Height;
 
                 // Both ratios are zero only when boundsSize is 0x0. The padded size then comes
                 // back unchanged instead of being divided by a zero scale.
-                if (num2 == 0 && num == 0)
+                if (widthRatio == 0 && heightRatio == 0)
                     return originalSize;
 
-                if (num > num2)
-                    scale = num;
+                if (heightRatio > widthRatio)
+                    scale = heightRatio;
                 else
-                    scale = num2;
+                    scale = widthRatio;
 
                 width = (int)(boundsSize.Width / scale);
                 height = (int)(boundsSize.Height / scale);
@@ -363,59 +361,59 @@ namespace BelreTo
             /// smaller one, 0.25, is used, so the picture is drawn 100x100 at destX 50.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static Image ResizeImageWithAspect(Image imgPhoto, int Width, int Height, PixelFormat pixelFormat)
+            public static Image ResizeImageWithAspect(Image imgPhoto, int width, int height, PixelFormat pixelFormat)
             {
                 Bitmap result = null;
-                var num = 0;
+                var attempt = 0;
                 // Up to five attempts are made. Each OutOfMemoryException forces a collection and
                 // waits one second before trying again. If every attempt fails, the result is
                 // null.
-                while (num < 5)
+                while (attempt < 5)
                 {
                     try
                     {
-                        var baseInt1 = imgPhoto.Width;
-                        var baseInt = imgPhoto.Height;
+                        var sourceWidth = imgPhoto.Width;
+                        var sourceHeight = imgPhoto.Height;
                         int sourceX = 0;
                         int sourceY = 0;
                         int destX = 0;
                         int destY = 0;
 
-                        float coefficient = 0;
-                        float coefficient2 = 0;
-                        float coefficient3 = 0;
+                        float scale = 0;
+                        float widthRatio = 0;
+                        float heightRatio = 0;
 
-                        coefficient2 = (float)Width / (float)baseInt1;
-                        coefficient3 = (float)Height / (float)baseInt;
+                        widthRatio = (float)width / sourceWidth;
+                        heightRatio = (float)height / sourceHeight;
 
-                        if (coefficient3 < coefficient2)
+                        if (heightRatio < widthRatio)
                         {
-                            coefficient = coefficient3;
+                            scale = heightRatio;
                             // Convert.ToInt16 throws OverflowException when the offset is outside
                             // the Int16 range. That exception is not the one caught below, so it
                             // reaches the caller.
-                            destX = Convert.ToInt16((Width - baseInt1 * coefficient) / 2);
+                            destX = Convert.ToInt16((width - sourceWidth * scale) / 2);
                         }
                         else
                         {
-                            coefficient = coefficient2;
-                            destY = Convert.ToInt16((Height - baseInt * coefficient) / 2);
+                            scale = widthRatio;
+                            destY = Convert.ToInt16((height - sourceHeight * scale) / 2);
                         }
 
-                        int destWidth = (int)(baseInt1 * coefficient);
-                        int destHeight = (int)(baseInt * coefficient);
+                        int destWidth = (int)(sourceWidth * scale);
+                        int destHeight = (int)(sourceHeight * scale);
 
-                        result = new Bitmap(Width, Height, pixelFormat);
+                        result = new Bitmap(width, height, pixelFormat);
                         // Copying the source DPI keeps the physical print size in step with the
                         // source image.
                         result.SetResolution(imgPhoto.HorizontalResolution, imgPhoto.VerticalResolution);
 
-                        var result7 = Graphics.FromImage(result);
-                        result7.Clear(Color.White);
-                        result7.InterpolationMode = InterpolationMode.Bilinear;
-                        result7.CompositingQuality = CompositingQuality.HighSpeed;
-                        result7.DrawImage(imgPhoto, new Rectangle(destX, destY, destWidth, destHeight), new Rectangle(sourceX, sourceY, baseInt1, baseInt), GraphicsUnit.Pixel);
-                        result7.Dispose();
+                        var graphics = Graphics.FromImage(result);
+                        graphics.Clear(Color.White);
+                        graphics.InterpolationMode = InterpolationMode.Bilinear;
+                        graphics.CompositingQuality = CompositingQuality.HighSpeed;
+                        graphics.DrawImage(imgPhoto, new Rectangle(destX, destY, destWidth, destHeight), new Rectangle(sourceX, sourceY, sourceWidth, sourceHeight), GraphicsUnit.Pixel);
+                        graphics.Dispose();
                         GC.Collect();
                         return result;
                     }
@@ -426,7 +424,7 @@ namespace BelreTo
                         GC.WaitForPendingFinalizers();
                         Thread.Sleep(1000);
                     }
-                    num++;
+                    attempt++;
                 }
 
                 return result;
@@ -459,17 +457,17 @@ namespace BelreTo
                     // render does not stop the others being painted.
                     try
                     {
-                        Control ii = parentControls[i];
-                        Rectangle iibounds = ii.Bounds;
+                        Control sibling = parentControls[i];
+                        Rectangle siblingBounds = sibling.Bounds;
 
-                        if (iibounds.IntersectsWith(parentOrigControlRect))
+                        if (siblingBounds.IntersectsWith(parentOrigControlRect))
                         {
                             // The bitmap is created only once the first overlap is found, so
                             // controls with nothing behind them allocate nothing.
                             if (bmp == null)
                                 bmp = new Bitmap(parent.Width, parent.Height);
 
-                            ii.DrawToBitmap(bmp, iibounds);
+                            sibling.DrawToBitmap(bmp, siblingBounds);
                         }
                     }
                     catch (Exception)
@@ -500,11 +498,9 @@ namespace BelreTo
             [MethodImpl(MethodImplOptions.NoInlining)]
             private static int getOSVersion()
             {
-                OSVERSIONINFOEX osVersionInfo;
-                OSVERSIONINFOEX osInfo = new OSVERSIONINFOEX();
+                OSVERSIONINFOEX osVersionInfo = new OSVERSIONINFOEX();
 
-                osInfo.dwOSVersionInfoSize = Marshal.SizeOf(typeof(OSVERSIONINFOEX));
-                osVersionInfo = osInfo;
+                osVersionInfo.dwOSVersionInfoSize = Marshal.SizeOf(typeof(OSVERSIONINFOEX));
 
                 if (RtlGetVersion(ref osVersionInfo) == 0)
                     return osVersionInfo.dwMajorVersion;
