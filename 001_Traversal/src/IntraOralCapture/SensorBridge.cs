@@ -111,29 +111,29 @@ namespace IntraOralCapture
         {
             // Fallback used when the text is missing its number or cannot be parsed; the result is
             // always scaled by 1000 below, so 0.018 becomes 18.
-            double num = 0.018;
+            double pixelSize = 0.018;
             try
             {
                 // Only the part before the first backslash is parsed, so "0.020\x" yields 0.020
                 // and then 20.
-                string[] array = resolution.Split(new char[] { '\\' });
+                string[] parts = resolution.Split(new char[] { '\\' });
                 // Invariant culture first; a comma decimal is retried after swapping ',' for '.',
                 // so "0,025" becomes 0.025 and then 25.
-                if (!double.TryParse(array[0], NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num)
-                    && !double.TryParse(array[0].Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out num))
+                if (!double.TryParse(parts[0], NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out pixelSize)
+                    && !double.TryParse(parts[0].Replace(',', '.'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out pixelSize))
                 {
-                    // A failed TryParse sets num to 0, so the default has to be restored here.
-                    num = 0.018;
+                    // A failed TryParse sets pixelSize to 0, so the default has to be restored here.
+                    pixelSize = 0.018;
                 }
             }
             catch (Exception ex)
             {
-                // A null resolution throws in Split and lands here; num still holds 0.018, so the
+                // A null resolution throws in Split and lands here; pixelSize still holds 0.018, so the
                 // caller gets 18.
                 SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(33242) + resolution + ResourceStrings.bfv(33316) + ex);
             }
             // Scales the parsed value by 1000, turning 0.018 into 18.
-            return num * 1000.0;
+            return pixelSize * 1000.0;
         }
 
         /// <summary>
@@ -175,20 +175,20 @@ namespace IntraOralCapture
         [MethodImpl(MethodImplOptions.NoInlining)]
         public List<string> GetSensorNames()
         {
-            List<string> list = new List<string>();
+            List<string> sensorNames = new List<string>();
             // Stays an empty list when the bridge returns null or no entries, so callers never get
             // null.
-            string[] array = new string[0];
-            GetSensorList(out array);
-            if (array != null && array.Length > 0)
+            string[] names = new string[0];
+            GetSensorList(out names);
+            if (names != null && names.Length > 0)
             {
-                list = new List<string>(array);
+                sensorNames = new List<string>(names);
             }
-            foreach (string current in list)
+            foreach (string name in sensorNames)
             {
-                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(33448) + current);
+                SessionStore.GetInstance().LogMessage(ResourceStrings.bfv(33448) + name);
             }
-            return list;
+            return sensorNames;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
