@@ -176,24 +176,24 @@ namespace MivaTo
 			return result;
 		}
 
-		public static Bitmap ResizeBitmap(Bitmap b, int nWidth, int nHeight, bool preserveAspectRatio)
+		public static Bitmap ResizeBitmap(Bitmap bitmap, int nWidth, int nHeight, bool preserveAspectRatio)
 		{
-			if (b == null)
-				return b;
+			if (bitmap == null)
+				return bitmap;
 
 			// A zero width or height returns the input instance itself, not a copy. Callers must
 			// not dispose both.
 			if (nWidth == 0)
-				return b;
+				return bitmap;
 
 			if (nHeight == 0)
-				return b;
+				return bitmap;
 
 			if (preserveAspectRatio)
 			{
 				// When the aspect ratio is kept, the requested size becomes a bounding box and the
 				// result can be smaller on one axis.
-				Size newSize = ScaleToFit(new Size(nWidth, nHeight), b.Size, 0);
+				Size newSize = ScaleToFit(new Size(nWidth, nHeight), bitmap.Size, 0);
 				nWidth = newSize.Width;
 				nHeight = newSize.Height;
 			}
@@ -202,7 +202,7 @@ namespace MivaTo
 			// dropped (Mono's PictureBox does not draw a 24bpp image of its own size).
 			Bitmap result = new Bitmap(nWidth, nHeight, PixelFormat.Format32bppRgb);
 			using (Graphics g = Graphics.FromImage(result))
-				g.DrawImage(b, 0, 0, nWidth, nHeight);
+				g.DrawImage(bitmap, 0, 0, nWidth, nHeight);
 			GC.Collect();
 			return result;
 		}
@@ -250,40 +250,40 @@ namespace MivaTo
 		/// Order matters: brightness, then contrast (both in FreeImage), then saturation, then the
 		/// color-type conversion, which sees the adjusted pixels.
 		/// </summary>
-		internal static Image ProcessImage(Bitmap b, int brightness, int contrast, int saturation, string colorType, int threshold)
+		internal static Image ProcessImage(Bitmap bitmap, int brightness, int contrast, int saturation, string colorType, int threshold)
 		{
-			if (b == null)
+			if (bitmap == null)
 				return null;
 
-			FreeImageBitmap fi = new FreeImageBitmap(b);
+			FreeImageBitmap fi = new FreeImageBitmap(bitmap);
 
 			fi.AdjustBrightness(brightness);
 			fi.AdjustContrast(contrast);
 
-			b = fi.ToBitmap();
+			bitmap = fi.ToBitmap();
 			 
-			b = (Bitmap)SaturateImage(b, saturation);
+			bitmap = (Bitmap)SaturateImage(bitmap, saturation);
 			 
-			b = ImageUtil.ChangeColorType(b, colorType, threshold); 
+			bitmap = ImageUtil.ChangeColorType(bitmap, colorType, threshold); 
 
 			fi.Dispose();
-			return b;
+			return bitmap;
 
 		}
 
 		/// <summary>
 		/// Changes the Brightness value of an image
 		/// </summary>
-		/// <param name="Image"></param>
-		/// <param name="Value"></param>
+		/// <param name="image"></param>
+		/// <param name="value"></param>
 		/// <returns></returns>
-		public static Bitmap AdjustBrightness(Bitmap Image, int Value)
+		public static Bitmap AdjustBrightness(Bitmap image, int value)
 		{
 			float fValue = 0;
 			CustomColorMatrix ccm = new CustomColorMatrix();
-			// Value is scaled to the 0..1 range of a color matrix. 51 adds 0.2 to each channel and
+			// The value is scaled to the 0..1 range of a color matrix. 51 adds 0.2 to each channel and
 			// 255 pushes every pixel to white.
-			fValue = Value / 255.0f;
+			fValue = value / 255.0f;
 			ccm.Matrix = new float[][] {
 					new float[] {1, 0, 0, 0, 0},
 					new float[] {0, 1, 0, 0, 0},
@@ -291,7 +291,7 @@ namespace MivaTo
 					new float[] {0, 0, 0, 1, 0},
 					new float[] {fValue, fValue, fValue, 1, 1}
 				};
-			return ccm.Apply(Image);
+			return ccm.Apply(image);
 		}
 
 		/// <summary>
@@ -357,10 +357,10 @@ namespace MivaTo
 			orig = new Size(orig.Width - margin * 2, orig.Height - margin * 2);
 
 			//Determine the correct scaling factor
-			float horizRatio = (float)given.Width / (float)orig.Width;
+			float horizRatio = (float)given.Width / orig.Width;
 			// The larger of the two ratios is kept, so both sides fit. Example: space 150 x 300
 			// and image 600 x 400 give ratios 4 and 1.33, so the result is 150 x 100.
-			float vertRatio = (float)given.Height / (float)orig.Height;
+			float vertRatio = (float)given.Height / orig.Height;
 
 			// A 0 x 0 image returns the available space unchanged.
 			if (horizRatio == 0 && vertRatio == 0)
@@ -518,26 +518,26 @@ namespace MivaTo
 		/// <summary>
 		/// Returns a 1 bit black/white image, pixels brighter than the threshold become white.
 		/// </summary>
-		/// <param name="b"></param>
+		/// <param name="bitmap"></param>
 		/// <param name="threshold"></param>
 		/// <returns></returns>
-		private static Bitmap GetThresholdImage(Bitmap b, int threshold)
+		private static Bitmap GetThresholdImage(Bitmap bitmap, int threshold)
 		{
 			Bitmap source = null;
 
-			if (b.PixelFormat != PixelFormat.Format32bppArgb)
+			if (bitmap.PixelFormat != PixelFormat.Format32bppArgb)
 			{
 				// Create new object of Format32bppArgb.
-				source = new System.Drawing.Bitmap(b.Width, b.Height, PixelFormat.Format32bppArgb);
-				source.SetResolution(b.HorizontalResolution, b.VerticalResolution);
+				source = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, PixelFormat.Format32bppArgb);
+				source.SetResolution(bitmap.HorizontalResolution, bitmap.VerticalResolution);
 
 				// Convert it.
 				using (Graphics g = Graphics.FromImage(source))
-					g.DrawImageUnscaled(b, 0, 0);
+					g.DrawImageUnscaled(bitmap, 0, 0);
 			}
 			else
 			{
-				source = b;
+				source = bitmap;
 			}
 
 			// BitmapData for the 32 bit Bitmap.
@@ -782,9 +782,9 @@ namespace MivaTo
 		/// <summary>
 		/// Retrieves a Grayscaled Version of a given picture
 		/// </summary>
-		/// <param name="b">Colored image</param>
+		/// <param name="bitmap">Colored image</param>
 		/// <returns>Grayscale image</returns>
-		private static Bitmap ColorToGreyscale(Bitmap b)
+		private static Bitmap ColorToGreyscale(Bitmap bitmap)
 		{
 			Bitmap newBitmap;
 			Graphics g;
@@ -803,9 +803,9 @@ namespace MivaTo
 			ImageAttributes attributes = new ImageAttributes();
 			attributes.SetColorMatrix(monoMatrix);
 
-			newBitmap = new Bitmap(b.Width, b.Height);
+			newBitmap = new Bitmap(bitmap.Width, bitmap.Height);
 			g = Graphics.FromImage(newBitmap);
-			g.DrawImage(b, new Rectangle(0, 0, b.Width, b.Height), 0, 0, b.Width, b.Height, GraphicsUnit.Pixel, attributes);
+			g.DrawImage(bitmap, new Rectangle(0, 0, bitmap.Width, bitmap.Height), 0, 0, bitmap.Width, bitmap.Height, GraphicsUnit.Pixel, attributes);
 			g.Dispose();
 
 			return newBitmap;
@@ -856,14 +856,14 @@ namespace MivaTo
 		/// <summary>
 		/// Based on the EXIF orientation flag, returns the correct rotation value
 		/// </summary>
-		/// <param name="flag"></param>
+		/// <param name="orientation"></param>
 		/// <returns></returns>
-		private static RotateFlipType GetProperRotation(string flag)
+		private static RotateFlipType GetProperRotation(string orientation)
 		{
 			// Int32.Parse throws on non-numeric text. Numbers outside 1..8 fall to no rotation.
-			int iFlag = Int32.Parse(flag);
+			int orientationValue = Int32.Parse(orientation);
 
-			switch (iFlag)
+			switch (orientationValue)
 			{
 				// The standard EXIF orientation values 1..8 mapped to the rotation or flip that
 				// brings the image upright.
@@ -893,12 +893,12 @@ namespace MivaTo
 		/// Corrects the photo orientation based on the EXIF orientation flag,
 		/// or on the given orientation when the image has no such flag.
 		/// </summary>
-		/// <param name="b">Incoming bitmap image.</param>
+		/// <param name="bitmap">Incoming bitmap image.</param>
 		/// <param name="orientation">Orientation to use when the image has no EXIF orientation.</param>
 		/// <returns>The bitmap, rotated when needed.</returns>
-		internal static Bitmap ApplyExifRotation(Bitmap b, string orientation)
+		internal static Bitmap ApplyExifRotation(Bitmap bitmap, string orientation)
 		{
-			EXIFextractor exif = new EXIFextractor(ref b, "n");
+			EXIFextractor exif = new EXIFextractor(ref bitmap, "n");
 
 			RotateFlipType exifRotation, givenRotation;
 			// The supplied orientation is used only when the image has no EXIF orientation tag.
@@ -908,7 +908,7 @@ namespace MivaTo
 				if (orientation != null)
 				{
 					givenRotation = GetProperRotation(orientation);
-					b.RotateFlip(givenRotation);
+					bitmap.RotateFlip(givenRotation);
 				}
 			}
 			else
@@ -916,10 +916,10 @@ namespace MivaTo
 				exifRotation = GetProperRotation(exif["Orientation"].ToString());
 
 				if (exifRotation != RotateFlipType.RotateNoneFlipNone)
-					b.RotateFlip(exifRotation);
+					bitmap.RotateFlip(exifRotation);
 			}
 
-			return b;
+			return bitmap;
 		}
 		#endregion
 	}
