@@ -39,21 +39,21 @@ namespace ImageTransformViews
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        protected override void ImageBox_DoubleClick(object obj, EventArgs eventArgs)
+        protected override void ImageBox_DoubleClick(object sender, EventArgs e)
         {
             // The base double-click behaviour runs first, and the ruler dialog opens only after it
             // returns.
-            base.ImageBox_DoubleClick(obj, eventArgs);
-            ShowRulerView(obj);
+            base.ImageBox_DoubleClick(sender, e);
+            ShowRulerView(sender);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private void ShowRulerView(object obj)
+        private void ShowRulerView(object imageBox)
         {
             string imageKey = null;
             try
             {
-                PictureBox pictureBox = (PictureBox)obj;
+                PictureBox pictureBox = (PictureBox)imageBox;
                 // The PictureBox name is the lookup key; a name missing from itemImage throws and
                 // ends up in the catch below.
                 imageKey = itemImage[pictureBox.Name];
