@@ -81,7 +81,7 @@ namespace DocumentManagement
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetObject(string index, object obj)
+        public void SetObject(string index, object value)
         {
             if (this.imageStorage.ContainsKey(index))
             {
@@ -89,7 +89,7 @@ namespace DocumentManagement
             }
             else
             {
-                this.imageStorage.SetObject(index, obj);
+                this.imageStorage.SetObject(index, value);
             }
         }
 

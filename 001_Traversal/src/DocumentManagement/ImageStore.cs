@@ -108,7 +108,7 @@ namespace DocumentManagement
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetObject(string index, object obj)
+		public void SetObject(string index, object value)
 		{
 			lock (this.syncRoot)
 			{
@@ -119,7 +119,7 @@ namespace DocumentManagement
 					return;
 				}
 				ImageStore.CacheEntry entry = new ImageStore.CacheEntry();
-				entry.SetValue(obj);
+				entry.SetValue(value);
 				// A new entry starts with one reference; it takes a matching number of
 				// DeleteObject calls to remove it.
 				entry.SetReferenceCount(1);
