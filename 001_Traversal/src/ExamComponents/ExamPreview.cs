@@ -416,17 +416,17 @@ namespace ExamComponents
         private void PictureBox_DragDrop(object sender, DragEventArgs e)
         {
 
-            ExamPictureBox pictureBox1, pictureBox2;
-            pictureBox2 = (ExamPictureBox)sender;
+            ExamPictureBox source, target;
+            target = (ExamPictureBox)sender;
 
             if ((e.Data.GetDataPresent(typeof(ExamPictureBox))))
             {
 
-                pictureBox1 = (ExamPictureBox)e.Data.GetData(typeof(ExamPictureBox));
+                source = (ExamPictureBox)e.Data.GetData(typeof(ExamPictureBox));
                 // Dropping a slot onto itself does nothing.
-                if (!pictureBox1.Equals(pictureBox2))
+                if (!source.Equals(target))
                 {
-                    SwapPictureBoxImages(pictureBox1, pictureBox2);
+                    SwapPictureBoxImages(source, target);
                 }
 
             }
@@ -831,7 +831,7 @@ namespace ExamComponents
                     // A new GUID gives each image a unique storage key.
                     string name = Guid.NewGuid().ToString();
                     DocumentManager.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(loadedImage));
-                    BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager.Instance(), name, (Image)null);
+                    BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem(DocumentManager.Instance(), name, null);
                     storageItems.Add(storeItem);
 
                 }
@@ -855,7 +855,7 @@ namespace ExamComponents
                     {
                         string name = Guid.NewGuid().ToString();
                         DocumentManager.Instance().SetObject(name, BelreTo.Utils.TwUtil.ImageToByte(compositeImage));
-                        BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem((BelreTo.Interface.IDocumentManager)DocumentManager.Instance(), name, (Image)null);
+                        BelreTo.Data.StorageItem storeItem = new BelreTo.Data.StorageItem(DocumentManager.Instance(), name, null);
                         storageItems.Add(storeItem);
 
                         compositeImage.Dispose();
