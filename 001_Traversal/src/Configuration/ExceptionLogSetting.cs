@@ -37,8 +37,8 @@ namespace Configuration
         private Boolean showThreadInfo;
         private String dumpFolder;
         private String dumpPrefix;
-        private String incluedModules;
-        private String excluedModules;
+        private String includedModules;
+        private String excludedModules;
         private String dumpFileName;
         private Boolean isReady;
 
@@ -46,16 +46,16 @@ namespace Configuration
 
         public String ExcludedModules
         {
-            get { return excluedModules; }
-            set { excluedModules = value; }
+            get { return excludedModules; }
+            set { excludedModules = value; }
         }
 
         public string IncludedModules
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return incluedModules; }
+            get { return includedModules; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { incluedModules = value; }
+            set { includedModules = value; }
         }
 
         public String GetDumpPrefix() { return dumpPrefix; }
