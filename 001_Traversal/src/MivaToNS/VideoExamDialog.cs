@@ -59,7 +59,7 @@ namespace MivaToNS
 		private static readonly object _OnCaptureClicked = new object();
 		protected EventHandlerList captureButtonDelegates = new EventHandlerList();
 		private IImageSource camera;
-		private Dictionary<string, CameraResolution> table = new Dictionary<string, CameraResolution>();
+		private Dictionary<string, CameraResolution> cameraResolutions = new Dictionary<string, CameraResolution>();
 		private SettingsXmlStore app_info;
 		private IContainer components;
 		private TwButton CameraButton;
@@ -213,11 +213,11 @@ namespace MivaToNS
 			// earlier call, because imageBuffer is never cleared.
 			return imageBuffer;
 		}
-		private void OnImageBuffer(Image img)
+		private void OnImageBuffer(Image image)
 		{
 			if (isVideoFilling)
 			{
-				imageBuffer = img;
+				imageBuffer = image;
 			}
 		}
 		private void UpdateCamera()
@@ -475,7 +475,7 @@ namespace MivaToNS
 				Invoke(new MethodInvoker(ListCameras));
 				return;
 			}
-			foreach (string cameraName in table.Keys)
+			foreach (string cameraName in cameraResolutions.Keys)
 			{
 				CbCameras.Items.Add(cameraName);
 			}
@@ -496,9 +496,9 @@ namespace MivaToNS
 			Resolution.Items.Clear();
 			try
 			{
-				// A null selection or a camera missing from the table throws here. The exception
+				// A null selection or a camera missing from cameraResolutions throws here. The exception
 				// is only logged, and the resolution list stays empty.
-				string[] resolutions = table[(string)CbCameras.SelectedItem].Resolutions;
+				string[] resolutions = cameraResolutions[(string)CbCameras.SelectedItem].Resolutions;
 				for (index = 0; index < resolutions.Length; index++)
 				{
 					Resolution.Items.Add(resolutions[index]);
@@ -545,9 +545,9 @@ namespace MivaToNS
 					cameraResolution.Resolutions = GetCamera().GetSources(cameraName);
 					// A repeated device name keeps its first resolution list. Later duplicates are
 					// dropped.
-					if (!table.ContainsKey(cameraName))
+					if (!cameraResolutions.ContainsKey(cameraName))
 					{
-						table.Add(cameraName, cameraResolution);
+						cameraResolutions.Add(cameraName, cameraResolution);
 					}
 				}
 				ListCameras();
