@@ -88,11 +88,11 @@ namespace Camera
 			// The media type is looked up by exact, case-sensitive string match against the
 			// camera's current list. If no entry matches, index 0 is used, so the first listed
 			// format is started.
-			List<string> list = cameraControl.GetMediaTypeList(strId);
+			List<string> mediaTypes = cameraControl.GetMediaTypeList(strId);
 			int index = 0;
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < mediaTypes.Count; i++)
 			{
-				if (list[i].Equals(strMediaType))
+				if (mediaTypes[i].Equals(strMediaType))
 				{
 					index = i;
 					break;
