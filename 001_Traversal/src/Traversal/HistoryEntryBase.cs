@@ -12,13 +12,13 @@ namespace Traversal
 	{
 		public delegate void IntAction(int value);
 
-		public delegate void IntPairAction(int value, int value1);
+		public delegate void IntPairAction(int value, int secondValue);
 
 		public delegate void VoidAction();
 
 		public delegate void RectangleAction(RectangleF rectangle);
 
-		public delegate void PointPairAction(KeyValuePair<Point, Point> data);
+		public delegate void PointPairAction(KeyValuePair<Point, Point> pointPair);
 
 		protected HistoryEntryBase.IntAction intCallback;
 
@@ -112,11 +112,11 @@ namespace Traversal
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected HistoryEntryBase(HistoryEntryBase.IntPairAction callback, int value, int value1)
+		protected HistoryEntryBase(HistoryEntryBase.IntPairAction callback, int value, int secondValue)
 		{
 			this.intPairCallback = callback;
 			this.value = value;
-			this.secondValue = value1;
+			this.secondValue = secondValue;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,7 +8,7 @@ namespace Traversal
   internal class RotateHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public RotateHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int value1) : base(callback, value, value1)
+		public RotateHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int secondValue) : base(callback, value, secondValue)
 		{
 		}
 	}

@@ -8,7 +8,7 @@ namespace Traversal
   internal class ZoomHistoryEntry : HistoryEntryBase, IUndoableSettings
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public ZoomHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int value1) : base(callback, value, value1)
+		public ZoomHistoryEntry(HistoryEntryBase.IntPairAction callback, int value, int secondValue) : base(callback, value, secondValue)
 		{
 		}
 	}
