@@ -423,10 +423,10 @@ namespace MivaToNS
         /// <summary>
         /// Draw a rectangle overlay over a certain part of the image.
         /// </summary>
-        /// <param name="keyValuePair"></param>
-        void DrawSelectedRectangle(KeyValuePair<Point, Point> keyValuePair)
+        /// <param name="pointPair"></param>
+        void DrawSelectedRectangle(KeyValuePair<Point, Point> pointPair)
         {
-            WorkingImage = this.imageViewer1.DrawRectangle(keyValuePair, WorkingImage);
+            WorkingImage = this.imageViewer1.DrawRectangle(pointPair, WorkingImage);
         }
 
         private void imageViewer1_OnImageCrop(object sender, TALBEVANCropEventArgs e)
