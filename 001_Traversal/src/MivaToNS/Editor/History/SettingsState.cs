@@ -134,18 +134,18 @@ namespace MivaToNS.Editor.History
         public object Clone()
         {
             Dictionary<string, object> copy = new Dictionary<string, object>();
-            foreach (KeyValuePair<string, object> keyValuePair in this.parameters)
+            foreach (KeyValuePair<string, object> parameter in this.parameters)
             {
-                copy.Add(keyValuePair.Key, keyValuePair.Value);
+                copy.Add(parameter.Key, parameter.Value);
             }
             return new SettingsState(copy);
         }
 
         internal void PrintAll()
         {
-            foreach (KeyValuePair<string, object> keyValuePair in this.parameters)
+            foreach (KeyValuePair<string, object> parameter in this.parameters)
             {
-                Console.Write(keyValuePair.Key + w.ResourceStrings.bfv(25266) + keyValuePair.Value + w.ResourceStrings.bfv(25272));
+                Console.Write(parameter.Key + w.ResourceStrings.bfv(25266) + parameter.Value + w.ResourceStrings.bfv(25272));
             }
             Console.WriteLine(w.ResourceStrings.bfv(25277));
         }
