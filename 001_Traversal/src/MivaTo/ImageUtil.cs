@@ -147,12 +147,12 @@ namespace MivaTo
 
 			// The factor passed on is saturation / 100, so 100 yields the identity matrix and 0
 			// yields pure luminance gray.
-			ImageAttributes dma = GetGrayColorImageAttribute(float.Parse(saturation.ToString()) / 100);
+			ImageAttributes grayAttributes = GetGrayColorImageAttribute(saturation / 100);
 
 			// Drawing happens on a copy, so the source image is left unchanged.
 			Bitmap newSource = new Bitmap(source);
 			using (Graphics g = Graphics.FromImage(newSource))
-				g.DrawImage(source, new Rectangle(0, 0, source.Width, source.Height), 0, 0, source.Width, source.Height, GraphicsUnit.Pixel, dma);
+				g.DrawImage(source, new Rectangle(0, 0, source.Width, source.Height), 0, 0, source.Width, source.Height, GraphicsUnit.Pixel, grayAttributes);
 			return newSource;
 		}
 
