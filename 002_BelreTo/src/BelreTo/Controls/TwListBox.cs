@@ -168,12 +168,12 @@ namespace BelreTo.Controls {
         /// Adds an entry for each new index and overwrites existing ones. Duplicate indexes simply
         /// apply the same value twice.
         /// </summary>
-        public void SetItemsChecked(int[] items, bool itemChecked) {
-            foreach (int num in items) {
-                if (itemsChecked.ContainsKey(num)) {
-                    itemsChecked[num] = itemChecked;
+        public void SetItemsChecked(int[] indexes, bool itemChecked) {
+            foreach (int index in indexes) {
+                if (itemsChecked.ContainsKey(index)) {
+                    itemsChecked[index] = itemChecked;
                 } else {
-                    itemsChecked.Add(num, itemChecked);
+                    itemsChecked.Add(index, itemChecked);
                 }
             }
             Invalidate();
@@ -208,18 +208,18 @@ namespace BelreTo.Controls {
         /// as unchecked.
         /// </summary>
         public IEnumerable<string> CheckedItems() {
-            List<string> list = new List<string>();
+            List<string> checkedItems = new List<string>();
             for (int i = 0; i < Items.Length; i++) {
                 if (itemsChecked.ContainsKey(i) && itemsChecked[i]) {
-                    list.Add(Items[i]);
+                    checkedItems.Add(Items[i]);
                 }
             }
-            return list.ToArray();
+            return checkedItems.ToArray();
         }
 
         public bool ContainsItem(String findString) {
-            foreach (String text in Items) {
-                if (text.Equals(findString))
+            foreach (String item in Items) {
+                if (item.Equals(findString))
                     return true;
             }
             return false;
@@ -276,14 +276,14 @@ namespace BelreTo.Controls {
         }
 
         private void SetMenuButtons() {
-            int num = 0;
+            int slot = 0;
             // Dictionary enumeration order sets each button's slot, and the slot number sets its x
             // position.
             using (Dictionary<String, Bitmap>.KeyCollection.Enumerator enumerator = keyNameButtons.Keys.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
-                    String text = enumerator.Current;
-                    SetupMenuButton(text, keyNameButtons[text], num);
-                    num++;
+                    String name = enumerator.Current;
+                    SetupMenuButton(name, keyNameButtons[name], slot);
+                    slot++;
                 }
             }
         }
@@ -305,12 +305,12 @@ namespace BelreTo.Controls {
         }
 
         private void SetupMenuButton(String icontext, Image icon, int index) {
-            String text = menuButtonNamePrefix + icontext;
-            PictureBox pictureBox = GetMenuButton(text);
+            String buttonName = menuButtonNamePrefix + icontext;
+            PictureBox pictureBox = GetMenuButton(buttonName);
             // Slot spacing is 35 px. Example: slot 2 sits at scaled(15) + 70.
             int x = TwUtil.GetDPIScaledValue(15) + (itemIconSize + 15) * index;
             int y = Height - TwUtil.GetDPIScaledValue(itemIconSize + 1);
-            pictureBox.Name = text;
+            pictureBox.Name = buttonName;
             pictureBox.Size = new Size(TwUtil.GetDPIScaledValue(16), 16);
             pictureBox.Location = new Point(x, y);
             pictureBox.BackgroundImage = icon;
@@ -333,17 +333,17 @@ namespace BelreTo.Controls {
             this.Invalidate();
         }
 
-        public void RemoveItem(int selectedIndex) {
-            if (selectedIndex < 0) {
+        public void RemoveItem(int index) {
+            if (index < 0) {
                 return;
             }
             // Scans downward from Count to find the matching index. Negative indexes return early
             // and leave everything unchanged.
-            for (int num = items.Count; num >= 0; num--) {
-                if (num == selectedIndex) {
-                    items.RemoveAt(num);
+            for (int i = items.Count; i >= 0; i--) {
+                if (i == index) {
+                    items.RemoveAt(i);
                     // Drops the checked entry stored under the removed index and moves the later ones down.
-                    RemoveCheckedState(num);
+                    RemoveCheckedState(i);
                     this.selectedIndex = -1;
                     LayoutScrollBars();
                     Invalidate();
@@ -376,9 +376,9 @@ namespace BelreTo.Controls {
             }
             // itemRectangles holds only the rows drawn in the last paint, keyed by item index, so
             // a click can only hit a visible row.
-            foreach (int num in itemRectangles.Keys) {
-                if (itemRectangles[num].Contains(e.Location)) {
-                    selectedIndex = num;
+            foreach (int index in itemRectangles.Keys) {
+                if (itemRectangles[index].Contains(e.Location)) {
+                    selectedIndex = index;
                     // A left click on a row both selects it and toggles its checked state. A click
                     // outside every row clears the selection without raising the event.
                     ToggleItemChecked(selectedIndex);
@@ -445,23 +445,23 @@ namespace BelreTo.Controls {
         }
 
         private int GetMaxHorzItemWidth() {
-            int num = 0;
-            String[] array = Items;
-            for (int i = 0; i < array.Length; i++) {
-                int width = CalculateStringWidthUsingFont(array[i], Width - GetDefaultItemIconWidth());
-                if (width > num) {
-                    num = width;
+            int widestOverflow = 0;
+            String[] allItems = Items;
+            for (int i = 0; i < allItems.Length; i++) {
+                int width = CalculateStringWidthUsingFont(allItems[i], Width - GetDefaultItemIconWidth());
+                if (width > widestOverflow) {
+                    widestOverflow = width;
                 }
             }
             // The widest overflow in pixels, divided by 10, becomes the horizontal scroll range.
-            return num / 10;
+            return widestOverflow / 10;
         }
 
         private bool NeedsHorzScrollBar() {
-            foreach (String text in Items) {
+            foreach (String item in Items) {
                 // A horizontal bar is needed as soon as any single item overflows the space to the
                 // right of the icon column.
-                if (CalculateStringWidthUsingFont(text, Width - GetDefaultItemIconWidth()) > 0) {
+                if (CalculateStringWidthUsingFont(item, Width - GetDefaultItemIconWidth()) > 0) {
                     return true;
                 }
             }
@@ -501,20 +501,20 @@ namespace BelreTo.Controls {
         /// height also loses the button strip and the horizontal bar when those are present.
         /// </summary>
         private void SetupScrollBars() {
-            int num = 0;
+            int top = 0;
             if (headerVisible) {
-                num += 25;
+                top += 25;
             }
             if (NeedsVertScrollBar()) {
                 verticalScroll.Width = 17;
-                verticalScroll.Height = Height - num;
+                verticalScroll.Height = Height - top;
                 if (keyNameButtons.Count > 0) {
-                    verticalScroll.Height = Height - num - buttonHeight;
+                    verticalScroll.Height = Height - top - buttonHeight;
                 }
                 if (NeedsHorzScrollBar()) {
                     verticalScroll.Height -= horizontalScroll.Height;
                 }
-                verticalScroll.Location = new Point(Width - verticalScroll.Width, num);
+                verticalScroll.Location = new Point(Width - verticalScroll.Width, top);
                 // With LargeChange 1, Value runs from 0 to Maximum and is the index of the top
                 // drawn row. Example: 10 items with 7 visible gives Maximum 3, and Value 3 shows
                 // items 3 to 9.
@@ -537,18 +537,18 @@ namespace BelreTo.Controls {
         /// gives (200 - 1) / 28 = 7 rows.
         /// </summary>
         private int GetMaximumNumberOfItemsVisible() {
-            int num = Height;
-            num--;
+            int availableHeight = Height;
+            availableHeight--;
             if (headerVisible) {
-                num -= headerRectangle.Height;
+                availableHeight -= headerRectangle.Height;
             }
             if (keyNameButtons.Count > 0) {
-                num -= buttonHeight;
+                availableHeight -= buttonHeight;
             }
             if (NeedsHorzScrollBar()) {
-                num -= horizontalScroll.Height;
+                availableHeight -= horizontalScroll.Height;
             }
-            return num / itemElevationFromTop;
+            return availableHeight / itemElevationFromTop;
         }
 
         /// <summary>
@@ -648,10 +648,10 @@ namespace BelreTo.Controls {
             Graphics graphics = Graphics.FromImage(image);
             // A scratch bitmap the size of the control supplies a Graphics for measuring. Both are
             // disposed before returning.
-            for (int num = text.Length; num > 0; num--) {
-                SizeF sizeF = graphics.MeasureString(text.Substring(0, num), itemFont);
-                if (sizeF.Width >= width) {
-                    result = (int)(sizeF.Width - width);
+            for (int length = text.Length; length > 0; length--) {
+                SizeF textSize = graphics.MeasureString(text.Substring(0, length), itemFont);
+                if (textSize.Width >= width) {
+                    result = (int)(textSize.Width - width);
                     break;
                 }
             }
@@ -664,10 +664,10 @@ namespace BelreTo.Controls {
             if (text == null || text.Length <= 0) {
                 return text;
             }
-            for (int num = 0; num < text.Length; num++) {
-                string result = text.Substring(0, num) + "...";
-                SizeF sizeF = g.MeasureString(result, itemFont);
-                if (sizeF.Width >= rect.Width - rect.X) {
+            for (int length = 0; length < text.Length; length++) {
+                string result = text.Substring(0, length) + "...";
+                SizeF textSize = g.MeasureString(result, itemFont);
+                if (textSize.Width >= rect.Width - rect.X) {
                     return result;
                 }
             }
