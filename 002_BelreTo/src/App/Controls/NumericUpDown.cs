@@ -114,12 +114,12 @@ namespace App.Controls
 		/// </summary>
 		private void TextBoxTextChanged(object sender, EventArgs e)
 		{
-			int num;
-			if (int.TryParse(textBox.Text, out num))
+			int parsed;
+			if (int.TryParse(textBox.Text, out parsed))
 			{
-				// Value = num runs SetValue, whose flag is restored before OnValueChanged runs, so
+				// Value = parsed runs SetValue, whose flag is restored before OnValueChanged runs, so
 				// listeners are notified once here.
-				Value = num;
+				Value = parsed;
 				OnValueChanged(e);
 			}
 			else
@@ -299,8 +299,8 @@ namespace App.Controls
 
 		private bool IsInteger(string text)
 		{
-			int num;
-			return int.TryParse(text, out num);
+			int parsed;
+			return int.TryParse(text, out parsed);
 		}
 
 		private bool IsEmpty(string text)
