@@ -573,13 +573,13 @@ namespace TwLanguage
 			return h1 + h2 * 1566083941;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static string GenerateStringHash(string str, string hashText)
+		private static string GenerateStringHash(string name, string text)
 		{
-			// A key is "abs(hash(str))" + HashSeparator + "abs(hash(hashText))". Callers pass the
+			// A key is "abs(hash(name))" + HashSeparator + "abs(hash(text))". Callers pass the
 			// owner's Name and the display text, so the same text under two names gets two keys.
-			// Math.Abs throws OverflowException if a hash equals int.MinValue. A null str or
-			// hashText throws when the hash reads its Length.
-			return string.Concat(Math.Abs(LanguageManager.ComputeStringHash(str)), LanguageStrings.HashSeparator, Math.Abs(LanguageManager.ComputeStringHash(hashText)));
+			// Math.Abs throws OverflowException if a hash equals int.MinValue. A null name or
+			// text throws when the hash reads its Length.
+			return string.Concat(Math.Abs(LanguageManager.ComputeStringHash(name)), LanguageStrings.HashSeparator, Math.Abs(LanguageManager.ComputeStringHash(text)));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void ExportControl(Control control, XmlWriter writer, bool designMode)
