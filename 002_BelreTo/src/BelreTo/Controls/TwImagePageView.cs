@@ -55,7 +55,7 @@ namespace BelreTo.Controls
         private TwPanel _ViewControl = new TwPanel();
         private PictureBox _AddImageButton;
 
-        private long _TempKey = 0;
+        private long _NextBoxNumber = 0;
         private bool _ImageButtonVisible;
         private bool _cancelLoad = false;
 
@@ -65,7 +65,7 @@ namespace BelreTo.Controls
         /// </summary>
         private List<string> _SelectedItem = new List<string>();
         /// <summary>
-        /// Maps each box name (prefix plus _TempKey) to its source key. A source key is a file
+        /// Maps each box name (prefix plus _NextBoxNumber) to its source key. A source key is a file
         /// path, a file path plus prefix plus page number, or a GUID string from AddImage. Box
         /// names are unique, but several boxes can share one source key.
         /// </summary>
@@ -288,9 +288,9 @@ namespace BelreTo.Controls
             PictureBox pbImageTransform = (PictureBox)((sender as MenuItem).GetContextMenu().SourceControl);
             int count = _ViewControl.Controls.Count;
             // Loops backwards because RemoveAt shifts the indexes of the controls after it.
-            for (int j = _ViewControl.Controls.Count - 1; j >= 0; j--)
+            for (int i = _ViewControl.Controls.Count - 1; i >= 0; i--)
             {
-                string name = _ViewControl.Controls[j].Name;
+                string name = _ViewControl.Controls[i].Name;
                 if (name == pbImageTransform.Name)
                 {
                     if (itemImage.ContainsKey(name))
@@ -301,7 +301,7 @@ namespace BelreTo.Controls
                     {
                         _SelectedItem.Remove(name);
                     }
-                    _ViewControl.Controls.RemoveAt(j);
+                    _ViewControl.Controls.RemoveAt(i);
                 }
             }
             // Align all image controls
@@ -328,30 +328,28 @@ namespace BelreTo.Controls
         private void TransformImageContextMenu_RotateFlip(PictureBox imageBox, RotateFlipType rotateFlip)
         {
             string key = itemImage[imageBox.Name];
-            Bitmap b = (Bitmap)Image.FromStream(new MemoryStream(DocumentManager.GetObject(key)));
+            Bitmap bitmap = (Bitmap)Image.FromStream(new MemoryStream(DocumentManager.GetObject(key)));
 
-            b.RotateFlip(rotateFlip);
+            bitmap.RotateFlip(rotateFlip);
 
             // Deletes before SetObject so the same key can be written again.
             DocumentManager.DeleteObject(key);
-            DocumentManager.SetObject(key, TwUtil.ImageToByte(b));
+            DocumentManager.SetObject(key, TwUtil.ImageToByte(bitmap));
 
-            Image bImage = TwUtil.ResizeImageWithAspect(b, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, PixelFormat.Format16bppRgb555);
-            imageBox.BackgroundImage = bImage;
+            imageBox.BackgroundImage = TwUtil.ResizeImageWithAspect(bitmap, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, PixelFormat.Format16bppRgb555);
         }
 
         private void TransformImageContextMenu_RotateByDegree(PictureBox imageBox, int degree)
         {
             string key = itemImage[imageBox.Name];
-            Bitmap b = (Bitmap)Image.FromStream(new MemoryStream(DocumentManager.GetObject(key)));
+            Bitmap bitmap = (Bitmap)Image.FromStream(new MemoryStream(DocumentManager.GetObject(key)));
 
             // The degree is passed as given: 90 rotates clockwise, -90 counterclockwise.
-            TwUtil.RotateBitmap(b, degree);
+            TwUtil.RotateBitmap(bitmap, degree);
             DocumentManager.DeleteObject(key);
-            DocumentManager.SetObject(key, TwUtil.ImageToByte(b));
+            DocumentManager.SetObject(key, TwUtil.ImageToByte(bitmap));
 
-            Image bImage = TwUtil.ResizeImageWithAspect(b, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, PixelFormat.Format16bppRgb555);
-            imageBox.BackgroundImage = bImage;
+            imageBox.BackgroundImage = TwUtil.ResizeImageWithAspect(bitmap, THUMBNAIL_SIZE.Width, THUMBNAIL_SIZE.Height, PixelFormat.Format16bppRgb555);
         }
 
         private void TransformImageContextMenu_FlipVertical_Click(Object sender, EventArgs e)
@@ -590,14 +588,14 @@ namespace BelreTo.Controls
         public void DeleteAll()
         {
             bool removed = false;
-            for (int j = _ViewControl.Controls.Count - 1; j >= 0; j--)
+            for (int i = _ViewControl.Controls.Count - 1; i >= 0; i--)
             {
                 // Only page boxes carry the image prefix, so the add button is never deleted here.
-                if (_ViewControl.Controls[j].Name.StartsWith(Pdf.ImageFilePrefix))
+                if (_ViewControl.Controls[i].Name.StartsWith(Pdf.ImageFilePrefix))
                 {
-                    string Key = itemImage[_ViewControl.Controls[j].Name];
-                    DocumentManager.DeleteObject(Key);
-                    _ViewControl.Controls.RemoveAt(j);
+                    string key = itemImage[_ViewControl.Controls[i].Name];
+                    DocumentManager.DeleteObject(key);
+                    _ViewControl.Controls.RemoveAt(i);
                     removed = true;
                 }
             }
@@ -608,7 +606,7 @@ namespace BelreTo.Controls
             _LoadBatches.Clear();
             // Box names restart at prefix0. This is safe only because every box has just been
             // removed.
-            _TempKey = 0;
+            _NextBoxNumber = 0;
 
             InvalidateImageBoxes();
             DeselectAll();
@@ -624,24 +622,24 @@ namespace BelreTo.Controls
 
         private void DeleteSelected()
         {
-            int j;
+            int i;
             int count = _ViewControl.Controls.Count;
             // deleting
-            for (j = _ViewControl.Controls.Count - 1; j >= 0; j--)
+            for (i = _ViewControl.Controls.Count - 1; i >= 0; i--)
             {
                 // if ImageBox
-                if (_ViewControl.Controls[j].Name.StartsWith(Pdf.ImageFilePrefix))
+                if (_ViewControl.Controls[i].Name.StartsWith(Pdf.ImageFilePrefix))
                 {
                     // Only selected boxes are deleted, and their stored objects go with them.
-                    if (_SelectedItem.Contains(_ViewControl.Controls[j].Name))
+                    if (_SelectedItem.Contains(_ViewControl.Controls[i].Name))
                     {
-                        string key = itemImage[_ViewControl.Controls[j].Name];
-                        if (itemImage.ContainsKey(_ViewControl.Controls[j].Name))
+                        string key = itemImage[_ViewControl.Controls[i].Name];
+                        if (itemImage.ContainsKey(_ViewControl.Controls[i].Name))
                         {
-                            itemImage.Remove(_ViewControl.Controls[j].Name);
+                            itemImage.Remove(_ViewControl.Controls[i].Name);
                         }
-                        _SelectedItem.Remove(_ViewControl.Controls[j].Name);
-                        _ViewControl.Controls.RemoveAt(j);
+                        _SelectedItem.Remove(_ViewControl.Controls[i].Name);
+                        _ViewControl.Controls.RemoveAt(i);
                         DocumentManager.DeleteObject(key);
                     }
                 }
@@ -657,7 +655,7 @@ namespace BelreTo.Controls
             // ones.
             if (itemImage.Count == 0)
             {
-                _TempKey = 0;
+                _NextBoxNumber = 0;
             }
 
             if (count != _ViewControl.Controls.Count)
@@ -744,15 +742,14 @@ namespace BelreTo.Controls
         {
             // Integer division. For example, a 1000 px wide control with 150 px thumbnails at
             // scale 1 gives 1000 / 168 = 5 columns. A control narrower than one cell gives 0.
-            int numOfImageShow = this.Width / (THUMBNAIL_SIZE.Width + TwUtil.GetDPIScaledValue(18));
-            return numOfImageShow;
+            return this.Width / (THUMBNAIL_SIZE.Width + TwUtil.GetDPIScaledValue(18));
         }
 
         private void AlignImageBox()
         {
             int numOfImageShow = GetNumOfColumn();
 
-            int j = 0;
+            int column = 0;
             int row = 0;
 
             // Scrolls to the top first, so the locations below are absolute within the panel and
@@ -772,22 +769,22 @@ namespace BelreTo.Controls
                 if (c.Name.StartsWith(Pdf.ImageFilePrefix))
                 {
                     ((PictureBox)c).Location = new Point(
-                        TwUtil.GetDPIScaledValue(15) + TwUtil.GetDPIScaledValue(15) * j + j * THUMBNAIL_SIZE.Width,
+                        TwUtil.GetDPIScaledValue(15) + TwUtil.GetDPIScaledValue(15) * column + column * THUMBNAIL_SIZE.Width,
                         PIN_THUMBNIAL_POSITION_OFFSET_Y + TwUtil.GetDPIScaledValue(15) * row + row * THUMBNAIL_SIZE.Height);
-                    j++;
+                    column++;
                     // With 0 columns this still wraps after every box, so each thumbnail gets its
                     // own row.
-                    if (j >= numOfImageShow)
+                    if (column >= numOfImageShow)
                     {
-                        j = 0;
+                        column = 0;
                         row++;
                     }
                 }
             }
 
-            // j and row now point to the cell after the last thumbnail, which is where the add
+            // column and row now point to the cell after the last thumbnail, which is where the add
             // button goes.
-            PlaceImageButton(row, j);
+            PlaceImageButton(row, column);
             UpdateSelectedCounterString();
             this.Invalidate(false);
 
@@ -1438,9 +1435,9 @@ namespace BelreTo.Controls
             PictureBox imageBox;
             imageBox = new PictureBox();
             {
-                // The name embeds the running _TempKey, so names stay unique until DeleteAll or an
+                // The name embeds the running _NextBoxNumber, so names stay unique until DeleteAll or an
                 // emptying DeleteSelected resets the counter.
-                imageBox.Name = Pdf.ImageFilePrefix + _TempKey;
+                imageBox.Name = Pdf.ImageFilePrefix + _NextBoxNumber;
                 imageBox.Size = THUMBNAIL_SIZE;
                 imageBox.BackgroundImage = thumbnail;
                 imageBox.BackgroundImageLayout = ImageLayout.Center;
@@ -1454,7 +1451,7 @@ namespace BelreTo.Controls
                 // add pictureBox to panel
                 _ViewControl.Controls.Add(imageBox);
             }
-            _TempKey++;
+            _NextBoxNumber++;
 
             return imageBox.Name;
         }
