@@ -243,13 +243,13 @@ namespace BelreTo.Forms
 				string[] types = LanguageComponent.TranslationStringsTypes;
 				// A type that cannot be found is skipped. A failure for one type is logged and
 				// does not stop the others.
-				for (int x = 0; x < types.Length; x++)
+				for (int i = 0; i < types.Length; i++)
 				{
-					string type = types[x];
+					string typeName = types[i];
 					try{
-						Type t = GetType(type);
-						if (t != null)
-							LanguageManager.TranslateConstantClass(t, LanguageComponent.RegistryId);
+						Type type = GetType(typeName);
+						if (type != null)
+							LanguageManager.TranslateConstantClass(type, LanguageComponent.RegistryId);
 					}catch(Exception e) {
 						Console.WriteLine("LMD: " + e.Message);
 					}
