@@ -99,8 +99,8 @@ namespace BelreTo.Controls
 
             // Image pixels per control pixel. Example: a 2000 px wide image in a 500 px wide
             // control gives 4, so a box at X 50 maps to X 200 in the image.
-            originalWidthScale = (double)BackgroundImage.Size.Width / (double)Width;
-            originalHeightScale = (double)BackgroundImage.Size.Height / (double)Height;
+            originalWidthScale = (double)BackgroundImage.Size.Width / Width;
+            originalHeightScale = (double)BackgroundImage.Size.Height / Height;
 
             return new RectangleF((float)(selectionBox.Location.X * originalWidthScale), 
                                     (float)(selectionBox.Location.Y * originalHeightScale), 
@@ -146,11 +146,7 @@ namespace BelreTo.Controls
         /// <param name="location">The location to place the selection box</param>
         internal void SetSelectionLocationScaled(RectangleF location)
         {
-            RectangleF scaledLocation;
-
-            scaledLocation = scaleSelectionToPictureBox(location);
-
-            selectionBox = scaledLocation;
+            selectionBox = scaleSelectionToPictureBox(location);
             // Handles must be moved after the box changes, or they are hit-tested and painted at
             // the old place.
             UpdateSelectionRectangles();
@@ -227,8 +223,8 @@ namespace BelreTo.Controls
                 // Ratio of the new control size to the size recorded on the previous resize.
                 // Example: width 400 to 600 gives 1.5, so a box at X 40, width 100 becomes X 60,
                 // width 150.
-                originalWidthScale = (double)currentSize.Width / (double)selectionOriginalSize.Width;
-                originalHeightScale = (double)currentSize.Height / (double)selectionOriginalSize.Height;
+                originalWidthScale = (double)currentSize.Width / selectionOriginalSize.Width;
+                originalHeightScale = (double)currentSize.Height / selectionOriginalSize.Height;
 
                 selectionBox = new RectangleF((float)(selectionBox.X * originalWidthScale),
                                               (float)(selectionBox.Y * originalHeightScale),
@@ -263,10 +259,10 @@ namespace BelreTo.Controls
                 mouseCurrentPosition = e.Location;
                 CheckResizeSide(mouseCurrentPosition);
 
-                resizingSide = HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Top)
-                    || HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Bottom)
-                    || HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Right)
-                    || HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Left);
+                resizingSide = HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Top)
+                    || HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Bottom)
+                    || HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Right)
+                    || HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Left);
 
                 if (resizingSide && e.Button == MouseButtons.Left)
                 {
@@ -278,21 +274,21 @@ namespace BelreTo.Controls
                     // Top and Left handles move the near edge: the origin shifts by the cursor
                     // offset and the size shrinks by the same amount, so the far edge stays put.
                     // Example: box Y 100, height 50, drag up 10 gives Y 90, height 60.
-                    if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Top))
+                    if (HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Top))
                     {
                         diffTop = mouseCurrentPosition.Y - mouseDownLocation.Y;
                         resizeHeight = mouseDownLocation.Y - mouseCurrentPosition.Y;
                     }
-                    else if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Bottom))
+                    else if (HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Bottom))
                     {
                         resizeHeight = mouseCurrentPosition.Y - mouseDownLocation.Y;
                     }
 
-                    if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Right))
+                    if (HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Right))
                     {
                         resizeWidth = mouseCurrentPosition.X - mouseDownLocation.X;
                     }
-                    else if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Left))
+                    else if (HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Left))
                     {
                         diffLeft = mouseCurrentPosition.X - mouseDownLocation.X;
                         resizeWidth = mouseDownLocation.X - mouseCurrentPosition.X;
@@ -303,14 +299,14 @@ namespace BelreTo.Controls
                     // a negative width or height. OnPaint then draws nothing.
                     selectionBox.Size = new SizeF(preResizeLocation.Size.Width + resizeWidth, preResizeLocation.Size.Height + resizeHeight);
                 }
-                else if (HasAnchor(pictureBoxResizeAnchorTemp, ResizeAnchors.Move) && e.Button == MouseButtons.Left)
+                else if (HasAnchor(pictureBoxResizeAnchorAtPress, ResizeAnchors.Move) && e.Button == MouseButtons.Left)
                 {
                     float diffLeft = mouseCurrentPosition.X - mouseDownLocation.X;
                     float diffTop = mouseCurrentPosition.Y - mouseDownLocation.Y;
 
                     selectionBox.Location = new PointF(preResizeLocation.X + diffLeft, preResizeLocation.Y + diffTop);
                 }
-                else if (e.Button == SelectionMouseButton && (pictureBoxResizeAnchorTemp == ResizeAnchors.None || !selectionBox.Contains(e.Location)))
+                else if (e.Button == SelectionMouseButton && (pictureBoxResizeAnchorAtPress == ResizeAnchors.None || !selectionBox.Contains(e.Location)))
                 {
                     // A drag that began away from the box follows the cursor, inward too. Min and
                     // Abs let the drag go in any direction and still give a top-left origin and a
@@ -353,7 +349,7 @@ namespace BelreTo.Controls
 
                 // The anchor is copied at press time. OnMouseMove reads only this copy, and
                 // OnMouseUp clears the live anchor but not the copy.
-                pictureBoxResizeAnchorTemp = pictureBoxResizeAnchor;
+                pictureBoxResizeAnchorAtPress = pictureBoxResizeAnchor;
                 mouseDownLocation = e.Location;
                 this.Invalidate();
             }
@@ -421,7 +417,7 @@ namespace BelreTo.Controls
 
         #region PictureBox Resizing Routines
 
-        ResizeAnchors pictureBoxResizeAnchorTemp;
+        ResizeAnchors pictureBoxResizeAnchorAtPress;
 
         internal bool IsResizeAnchorSet()
         {
@@ -537,14 +533,14 @@ namespace BelreTo.Controls
         #region Painting
         void DrawRectangleLines(Graphics graphics, Pen pen, RectangleF rectangleIn, RectangleF rectangleOut)
         {
-            PointF drawLocation, drawLocation1;
+            PointF lineStart, lineEnd;
 
             // Each line joins the centres of two handles. Handles are centred on the box edges, so
             // these lines trace the box outline.
-            drawLocation = new PointF(rectangleIn.Location.X + rectangleIn.Width / 2f, rectangleIn.Location.Y + rectangleIn.Height / 2f);
-            drawLocation1 = new PointF(rectangleOut.Location.X + rectangleOut.Width / 2f, rectangleOut.Location.Y + rectangleOut.Height / 2f);
+            lineStart = new PointF(rectangleIn.Location.X + rectangleIn.Width / 2f, rectangleIn.Location.Y + rectangleIn.Height / 2f);
+            lineEnd = new PointF(rectangleOut.Location.X + rectangleOut.Width / 2f, rectangleOut.Location.Y + rectangleOut.Height / 2f);
 
-            graphics.DrawLine(pen, drawLocation, drawLocation1);
+            graphics.DrawLine(pen, lineStart, lineEnd);
         }
 
         void DrawRectangleLines(Graphics graphics)
