@@ -108,7 +108,6 @@ namespace BelreTo.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DrawPromptText(Graphics graphics)
 		{
-			Color backColor = BackColor;
 			Color textColor = Color.Black;
 			if (!Enabled) {
 				textColor = disabledForeColor;
@@ -116,7 +115,7 @@ namespace BelreTo.Controls
 
 			// The width leaves 20 pixels on the right, where the drop-down arrow image is drawn.
 			Rectangle textBounds = new Rectangle(2, 2, Width - 20, Height - 4);
-			TextRenderer.DrawText(graphics, promptText, Font, textBounds, textColor, backColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
+			TextRenderer.DrawText(graphics, promptText, Font, textBounds, textColor, BackColor, TextFormatFlags.EndEllipsis | TextFormatFlags.VerticalCenter);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,7 +175,7 @@ namespace BelreTo.Controls
 
 			if ((e.State & DrawItemState.Selected) == DrawItemState.Selected && DroppedDown) {
 				using (SolidBrush highlightBrush = new SolidBrush(Color.Silver)) {
-					e.Graphics.FillRectangle(highlightBrush, new Rectangle(e.Bounds.Left, e.Bounds.Top, e.Bounds.Width, e.Bounds.Height));
+					e.Graphics.FillRectangle(highlightBrush, e.Bounds);
 				}
 			} else {
 				using (SolidBrush backBrush = new SolidBrush(backColor)) {
