@@ -65,9 +65,9 @@ namespace BelreTo.Controls
         /// </summary>
         private List<string> _SelectedItem = new List<string>();
         /// <summary>
-        /// Maps each box name (prefix plus _NextBoxNumber) to its source key. A source key is a file
-        /// path, a file path plus prefix plus page number, or a GUID string from AddImage. Box
-        /// names are unique, but several boxes can share one source key.
+        /// Maps each box name (prefix plus _NextBoxNumber) to its source key. A source key is a
+        /// file path, a file path plus prefix plus page number, or a GUID string from AddImage.
+        /// Box names are unique, but several boxes can share one source key.
         /// </summary>
         protected Dictionary<string, string> itemImage = new Dictionary<string, string>();
         private static object _ThreadSafeObject = new object();
@@ -831,41 +831,41 @@ namespace BelreTo.Controls
 
         private void AddImageButton_Paint(object sender, PaintEventArgs e)
         {
-            Control c = (PictureBox)sender;
+            Control button = (PictureBox)sender;
             Graphics g = e.Graphics;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
             // Alpha 51 on gray gives a faint outline, and the same color is used for the label
             // text.
-            Color bkclr = Color.FromArgb(51, 112, 112, 112);
-            SolidBrush drawBrush = new SolidBrush(bkclr);
+            Color outlineColor = Color.FromArgb(51, 112, 112, 112);
+            SolidBrush drawBrush = new SolidBrush(outlineColor);
 
-            Pen p = new Pen(drawBrush, TwUtil.GetDPIScaledValue(1));
+            Pen pen = new Pen(drawBrush, TwUtil.GetDPIScaledValue(1));
             try
             {
-                g.DrawRectangle(p, 0, 0, c.Width - TwUtil.GetDPIScaledValue(1), c.Height - TwUtil.GetDPIScaledValue(1));
+                g.DrawRectangle(pen, 0, 0, button.Width - TwUtil.GetDPIScaledValue(1), button.Height - TwUtil.GetDPIScaledValue(1));
             }
             finally
             {
-                if (p != null)
+                if (pen != null)
                 {
-                    p.Dispose();
+                    pen.Dispose();
                 }
             }
             drawBrush.Dispose();
 
             // Only the text height is used. The label band is 28 px from the bottom, across the
             // full width.
-            SizeF pageFileStrSize = e.Graphics.MeasureString(c.Text, _FileNameLabelFont);
+            SizeF pageFileStrSize = e.Graphics.MeasureString(button.Text, _FileNameLabelFont);
 
-            var pageFileRect = new Rectangle(0, c.Height - TwUtil.GetDPIScaledValue(28), c.Width, (int)pageFileStrSize.Height);
+            var pageFileRect = new Rectangle(0, button.Height - TwUtil.GetDPIScaledValue(28), button.Width, (int)pageFileStrSize.Height);
 
             TextRenderer.DrawText(
                 e.Graphics,
-                c.Text,
+                button.Text,
                 _FileNameLabelFont,
                 pageFileRect,
-                bkclr,
+                outlineColor,
                 BackColor,
                 TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.WordEllipsis);
         }
@@ -1435,8 +1435,8 @@ namespace BelreTo.Controls
             PictureBox imageBox;
             imageBox = new PictureBox();
             {
-                // The name embeds the running _NextBoxNumber, so names stay unique until DeleteAll or an
-                // emptying DeleteSelected resets the counter.
+                // The name embeds the running _NextBoxNumber, so names stay unique until DeleteAll
+                // or an emptying DeleteSelected resets the counter.
                 imageBox.Name = Pdf.ImageFilePrefix + _NextBoxNumber;
                 imageBox.Size = THUMBNAIL_SIZE;
                 imageBox.BackgroundImage = thumbnail;
