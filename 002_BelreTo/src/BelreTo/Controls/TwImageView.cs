@@ -25,7 +25,7 @@ namespace BelreTo.Controls
         private double _fZoomFactor;
         private ITwStyle _sTheme;
         private TwSelectablePictureBox _previewPicture;
-        private MemoryStream _ms;
+        private MemoryStream _originalImageStream;
         private bool _fitToPanel;
         private bool onBitmap;
         private Point _newMousePosition;
@@ -44,7 +44,7 @@ namespace BelreTo.Controls
         public TwImageView()
         {
             lockingObject = new Object();
-            _ms = new MemoryStream();
+            _originalImageStream = new MemoryStream();
             SetupCropCM();
         }
 
@@ -160,8 +160,8 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetToOriginal()
         {
-            _ms.Position = 0;
-            LoadImage(Image.FromStream(_ms));
+            _originalImageStream.Position = 0;
+            LoadImage(Image.FromStream(_originalImageStream));
         }
         #endregion
 
@@ -217,8 +217,8 @@ namespace BelreTo.Controls
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Image GetOriginalImage()
         {
-            _ms.Position = 0;
-            return Image.FromStream(_ms);
+            _originalImageStream.Position = 0;
+            return Image.FromStream(_originalImageStream);
         }
 
         #endregion
@@ -226,16 +226,16 @@ namespace BelreTo.Controls
         #region Cropping of image
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void LoadImage(Image tmpImage)
+        public void LoadImage(Image image)
         {
-            // The incoming image is kept in a new _ms as BMP, for ResetToOriginal and
-            // GetOriginalImage, which decode it from the start.
-            _ms = new MemoryStream();
-            tmpImage.Save(_ms, ImageFormat.Bmp);
+            // The incoming image is kept in a new _originalImageStream as BMP, for ResetToOriginal
+            // and GetOriginalImage, which decode it from the start.
+            _originalImageStream = new MemoryStream();
+            image.Save(_originalImageStream, ImageFormat.Bmp);
             // The old picture box is removed and disposed before a new one is built, so its event
             // handlers go with it.
             ClearPictures();
-            SetPreviewImage(tmpImage);
+            SetPreviewImage(image);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -256,9 +256,9 @@ namespace BelreTo.Controls
 
             if (FitToPanel)
             {
-                int hg = Convert.ToInt32(_previewPicture.BackgroundImage.Height * zoomFactor);
-                int wd = Convert.ToInt32(_previewPicture.BackgroundImage.Width * zoomFactor);
-                _previewPicture.Size = new Size(wd, hg);
+                int height = Convert.ToInt32(_previewPicture.BackgroundImage.Height * zoomFactor);
+                int width = Convert.ToInt32(_previewPicture.BackgroundImage.Width * zoomFactor);
+                _previewPicture.Size = new Size(width, height);
 
                 ICenterImage();
                 Invalidate();
@@ -294,7 +294,7 @@ namespace BelreTo.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SetPreviewImage(Image tmpImage)
+        private void SetPreviewImage(Image image)
         {
             _previewPicture = new TwSelectablePictureBox();
             _previewPicture.SelectionEnabled = false;
@@ -302,10 +302,10 @@ namespace BelreTo.Controls
             // panning and censoring.
             _previewPicture.SelectionMouseButton = MouseButtons.Right;
             _previewPicture.BackgroundImageLayout = ImageLayout.Stretch;
-            _previewPicture.Size = tmpImage.Size;
+            _previewPicture.Size = image.Size;
             // The clone is converted to 32bpp ARGB so Graphics.FromImage works on it; indexed
             // pixel formats cannot host a Graphics.
-            _previewPicture.BackgroundImage = TwUtil.Indexed2Image((Image)tmpImage.Clone(), PixelFormat.Format32bppArgb);
+            _previewPicture.BackgroundImage = TwUtil.Indexed2Image((Image)image.Clone(), PixelFormat.Format32bppArgb);
 
             _previewPicture.MouseWheel += previewPicture_MouseWheel;
             _previewPicture.MouseMove += previewPicture_MouseMove;
@@ -326,9 +326,9 @@ namespace BelreTo.Controls
             if (_onDrawing == false)
                 return;
 
-            Point p = _previewPicture.PointToClient(Cursor.Position);
+            Point cursorPoint = _previewPicture.PointToClient(Cursor.Position);
 
-            DrawRectangle(e.Graphics, PreviewImage.Size, prevPoint, p);
+            DrawRectangle(e.Graphics, PreviewImage.Size, prevPoint, cursorPoint);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -342,13 +342,13 @@ namespace BelreTo.Controls
                 // The drag's start and end points are turned into image coordinates before
                 // drawing, because PreviewImage holds full-resolution pixels, not the zoomed
                 // frame.
-                Point p = GetScaledPoint(PreviewImage.Size, prevPoint);
-                Point point = GetScaledPoint(PreviewImage.Size, _previewPicture.PointToClient(Cursor.Position));
+                Point start = GetScaledPoint(PreviewImage.Size, prevPoint);
+                Point end = GetScaledPoint(PreviewImage.Size, _previewPicture.PointToClient(Cursor.Position));
 
                 // The black box is burned into the preview bitmap itself, so only ResetToOriginal
                 // can undo it.
                 Graphics gr = Graphics.FromImage(PreviewImage);
-                DrawRectangle(gr, PreviewImage.Size, p, point);
+                DrawRectangle(gr, PreviewImage.Size, start, end);
 
                 PerformCensoring();
                 _onDrawing = false;
