@@ -59,11 +59,10 @@ namespace BelreTo
         static private FontFamily GetCustomFontFamily(string name)
         {
 
-            FontFamily[] list;
-            list = collection.Families;
-            for (int i = 0; i < list.Length; i++)
+            FontFamily[] families = collection.Families;
+            for (int i = 0; i < families.Length; i++)
             {
-                FontFamily font = list[i];
+                FontFamily font = families[i];
                 if (name.Equals(font.Name))
                     return font;
             }
