@@ -595,8 +595,8 @@ namespace BelreTo.Controls {
         }
 
         private void DrawItems(Graphics g) {
-            Rectangle r = headerRectangle;
-            r.Y += r.Height;
+            Rectangle rowBounds = headerRectangle;
+            rowBounds.Y += rowBounds.Height;
             int maxVisible = GetMaximumNumberOfItemsVisible();
             int drawn = 0;
             itemRectangles.Clear();
@@ -604,17 +604,17 @@ namespace BelreTo.Controls {
                 if (drawn >= maxVisible) {
                     break;
                 }
-                r.Height = itemElevationFromTop;
+                rowBounds.Height = itemElevationFromTop;
                 // Each horizontal scroll step shifts the text and icons 20 px to the left.
-                r.X = -(horizontalScroll.Value * 20);
+                rowBounds.X = -(horizontalScroll.Value * 20);
                 // The hit and highlight rectangle always spans the full width from x = 0, whatever
                 // the horizontal offset.
-                Rectangle itemRectangle = new Rectangle(0, r.Y, Width, itemElevationFromTop);
+                Rectangle itemRectangle = new Rectangle(0, rowBounds.Y, Width, itemElevationFromTop);
                 itemRectangles.Add(i, itemRectangle);
                 if (i == selectedIndex) {
                     g.FillRectangle(selectionBrush, itemRectangle);
                 }
-                Rectangle textRectangle = r;
+                Rectangle textRectangle = rowBounds;
                 textRectangle.X += GetDefaultItemIconWidth();
                 textRectangle.Width -= GetDefaultItemIconWidth();
                 // With NoWrap, the extra 1024 px keeps long text from being clipped at the control
@@ -625,11 +625,11 @@ namespace BelreTo.Controls {
                 // When a default icon is set it replaces the checkbox, even if checkboxes are
                 // enabled.
                 if (DefaultItemIcon != null) {
-                    DrawDefaultItemIcon(g, r);
+                    DrawDefaultItemIcon(g, rowBounds);
                 } else {
-                    DrawItemCheckbox(g, i, r);
+                    DrawItemCheckbox(g, i, rowBounds);
                 }
-                r.Y += itemElevationFromTop;
+                rowBounds.Y += itemElevationFromTop;
                 drawn++;
             }
         }
@@ -674,8 +674,8 @@ namespace BelreTo.Controls {
             return text;
         }
 
-        private void DrawDefaultItemIcon(Graphics g, Rectangle r) {
-            g.DrawImage(DefaultItemIcon, r.X + 10, r.Y + 3);
+        private void DrawDefaultItemIcon(Graphics g, Rectangle rowBounds) {
+            g.DrawImage(DefaultItemIcon, rowBounds.X + 10, rowBounds.Y + 3);
         }
 
         private void DrawBorder(Graphics g) {
@@ -696,14 +696,14 @@ namespace BelreTo.Controls {
             }
         }
 
-        private void DrawItemCheckbox(Graphics g, int index, Rectangle r) {
+        private void DrawItemCheckbox(Graphics g, int index, Rectangle rowBounds) {
             if (!CheckboxEnabled) {
                 return;
             }
             if (IsCheckedAt(index)) {
-                DrawCheckIcon(g, r);
+                DrawCheckIcon(g, rowBounds);
             } else {
-                DrawNotCheckedIcon(g, r);
+                DrawNotCheckedIcon(g, rowBounds);
             }
         }
 
@@ -711,19 +711,19 @@ namespace BelreTo.Controls {
             return itemsChecked.ContainsKey(index) && itemsChecked[index];
         }
 
-        private void DrawCheckIcon(Graphics g, Rectangle r) {
+        private void DrawCheckIcon(Graphics g, Rectangle rowBounds) {
             // The check glyph fills a square of row height minus 10, which is 18 px for a 28 px
             // row, inset 8 px from the left and 5 px from the top. The unchecked outline uses the
             // same square.
-            g.DrawImage(GetChecked(), r.X + 8, 5 + r.Y, r.Height - 10, r.Height - 10);
+            g.DrawImage(GetChecked(), rowBounds.X + 8, 5 + rowBounds.Y, rowBounds.Height - 10, rowBounds.Height - 10);
         }
 
-        private void DrawNotCheckedIcon(Graphics g, Rectangle r) {
+        private void DrawNotCheckedIcon(Graphics g, Rectangle rowBounds) {
             // A fresh brush and pen are created on each call and disposed afterwards.
             Brush brush = new SolidBrush(GetNotCheckedColor());
             Pen pen = new Pen(brush, 2f);
             try {
-                g.DrawRectangle(pen, r.X + 8, 5 + r.Y, r.Height - 10, r.Height - 10);
+                g.DrawRectangle(pen, rowBounds.X + 8, 5 + rowBounds.Y, rowBounds.Height - 10, rowBounds.Height - 10);
             } finally {
                 if (pen != null) {
                     pen.Dispose();
