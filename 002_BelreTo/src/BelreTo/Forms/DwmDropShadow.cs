@@ -162,7 +162,7 @@ namespace BelreTo.Forms
 
             if (m.Msg == WM_NCHITTEST)
             {
-                Size s = Size;
+                Size size = Size;
                 // The low word of LParam is the screen X and the high word is Y. They are mapped
                 // to client coordinates so they can be compared with the rectangles below.
                 Point screenPoint = new Point(m.LParam.ToInt32());
@@ -174,27 +174,27 @@ namespace BelreTo.Forms
                 {
                     {
                         HTBOTTOMLEFT,
-                        new Rectangle(0, s.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
+                        new Rectangle(0, size.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTBOTTOM,
-                        new Rectangle(BORDER_WIDTH, s.Height - BORDER_WIDTH, s.Width - 20, BORDER_WIDTH)
+                        new Rectangle(BORDER_WIDTH, size.Height - BORDER_WIDTH, size.Width - 20, BORDER_WIDTH)
                     },
                     {
                         HTBOTTOMRIGHT,
-                        new Rectangle(s.Width - BORDER_WIDTH, s.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
+                        new Rectangle(size.Width - BORDER_WIDTH, size.Height - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTRIGHT,
-                        new Rectangle(s.Width - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH, s.Height - 20)
+                        new Rectangle(size.Width - BORDER_WIDTH, BORDER_WIDTH, BORDER_WIDTH, size.Height - 20)
                     },
                     {
                         HTTOPRIGHT,
-                        new Rectangle(s.Width - BORDER_WIDTH, 0, BORDER_WIDTH, BORDER_WIDTH)
+                        new Rectangle(size.Width - BORDER_WIDTH, 0, BORDER_WIDTH, BORDER_WIDTH)
                     },
                     {
                         HTTOP,
-                        new Rectangle(BORDER_WIDTH, 0, s.Width - 20, BORDER_WIDTH)
+                        new Rectangle(BORDER_WIDTH, 0, size.Width - 20, BORDER_WIDTH)
                     },
                     {
                         HTTOPLEFT,
@@ -202,7 +202,7 @@ namespace BelreTo.Forms
                     },
                     {
                         HTLEFT,
-                        new Rectangle(0, BORDER_WIDTH, BORDER_WIDTH, s.Height - 20)
+                        new Rectangle(0, BORDER_WIDTH, BORDER_WIDTH, size.Height - 20)
                     }
                 };
 
