@@ -127,8 +127,8 @@ namespace BelreTo.Controls
 			// hand.
 			Image image = new Bitmap(1, 1);
 			Graphics graphics = Graphics.FromImage(image);
-			SizeF sizeF = graphics.MeasureString(_text, Font);
-			int result = LabelOffset + (int)sizeF.Width;
+			SizeF textSize = graphics.MeasureString(_text, Font);
+			int result = LabelOffset + (int)textSize.Width;
 			graphics.Dispose();
 			image.Dispose();
 			return result;
@@ -184,7 +184,7 @@ namespace BelreTo.Controls
 		{
 			Graphics graphics = paint.Graphics;
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
-			SizeF sizeF = graphics.MeasureString(_text, Font);
+			SizeF textSize = graphics.MeasureString(_text, Font);
 			SolidBrush solidBrush = new SolidBrush(Color.Black);
 			if (!Enabled)
 			{
@@ -192,7 +192,7 @@ namespace BelreTo.Controls
 			}
 			// Centers the label vertically, one pixel lower; with Height 32 and a text height of
 			// 15 this gives 16 - 7.5 + 1 = 9.5.
-			float y = base.Height / 2 - sizeF.Height / 2f + 1f;
+			float y = base.Height / 2 - textSize.Height / 2f + 1f;
 			StringFormat format = new StringFormat();
 			graphics.DrawString(_text, Font, solidBrush, LabelOffset, y, format);
 			solidBrush.Dispose();
