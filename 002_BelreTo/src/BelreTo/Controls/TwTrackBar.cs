@@ -200,12 +200,11 @@ namespace BelreTo.Controls
             base.OnMouseMove(e);
             if (Capture && e.Button == MouseButtons.Left)
             {
-                Point location = e.Location;
-                int x = location.X;
+                int x = e.Location.X;
                 // Maps pixels to values over the width less the scaled 5 px inset on each side, as
                 // the thumb is drawn. With Min 0, Max 100 and Width 110 at 100 %, each pixel is
                 // worth 1, so x = 55 gives 55.
-                float unit = (float)(maxValue - minValue) / (float)(Width - TwUtil.GetDPIScaledValue(TrackInset) * 2);
+                float unit = (float)(maxValue - minValue) / (Width - TwUtil.GetDPIScaledValue(TrackInset) * 2);
                 Value = (int)(x * unit + minValue);
                 // Reading Value here returns the clamped result of the setter; each reassignment
                 // raises OnValueChanged again.
