@@ -98,7 +98,7 @@ namespace BelreTo.Controls
 
                     // Fill width is proportional to Value over the range from Minimum to Maximum,
                     // e.g. 50 of 0..100 on 200 pixels gives 100; an empty range is not guarded.
-                    rect.Width = (int)(rect.Width * ((double)(Value - Minimum) / (double)(Maximum - Minimum)));
+                    rect.Width = (int)(rect.Width * ((double)(Value - Minimum) / (Maximum - Minimum)));
 
                     e.Graphics.FillRectangle(Brushes.Silver, 0, 0, e.ClipRectangle.Width, e.ClipRectangle.Height);
                     e.Graphics.FillRectangle(progressBrush, 0,
