@@ -260,7 +260,7 @@ namespace BelreTo.Controls
                 int width = Convert.ToInt32(_previewPicture.BackgroundImage.Width * zoomFactor);
                 _previewPicture.Size = new Size(width, height);
 
-                ICenterImage();
+                CenterImage();
                 Invalidate();
             }
             else
@@ -270,7 +270,7 @@ namespace BelreTo.Controls
                 // so the zoom is 50.
                 _fZoomFactor = (int)(zoomFactor * 100);
                 ZoomBase(_fZoomFactor);
-                ICenterImage();
+                CenterImage();
             }
 
             PerformLayout();
@@ -315,7 +315,7 @@ namespace BelreTo.Controls
             _previewPicture.OnSelectionRightClick += _previewPicture_OnSelectionRightClick;
 
             this.Controls.Add(_previewPicture);
-            ICenterImage();
+            CenterImage();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -490,7 +490,7 @@ namespace BelreTo.Controls
             _menu = new ContextMenu();
             mnuCrop = _menu.MenuItems.Add("Crop Image");
             mnuCropMax = _menu.MenuItems.Add("Crop to Maximum");
-            mnuCrop.Click += IMenuCropClick;
+            mnuCrop.Click += CropMenuItemClick;
             mnuCropMax.Click += mnuCropMax_Click;
         }
 
@@ -498,11 +498,11 @@ namespace BelreTo.Controls
         public void CropImage(RectangleF rectangle)
         {
             _previewPicture.Unselect();
-            ICenterImage();
+            CenterImage();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void IMenuCropClick(object sender, EventArgs e)
+        private void CropMenuItemClick(object sender, EventArgs e)
         {
             PerformCrop();
         }
@@ -670,7 +670,7 @@ namespace BelreTo.Controls
         #region centering
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ICenterImage()
+        private void CenterImage()
         {
             int x_offset, y_offset;
 
