@@ -40,7 +40,7 @@ namespace Traversal.Tests
         public void ExtractPage(string index, int sourcePageIndex, int destPageIndex) { }
         public void DeleteObject(string index) { objects.Remove(index); }
         public byte[] GetObject(string index) { return objects[index]; }
-        public void SetObject(string index, object obj) { objects[index] = (byte[])obj; }
+        public void SetObject(string index, object value) { objects[index] = (byte[])value; }
         public void AddObjectRef(string index) { }
         public bool ContainsKey(string index) { return objects.ContainsKey(index); }
         public byte[] GetThumbnail(string index, int width, int height) { return objects[index]; }

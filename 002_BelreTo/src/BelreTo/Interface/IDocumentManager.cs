@@ -10,7 +10,7 @@ namespace BelreTo.Interface
         void ExtractPage(string index, int sourcePageIndex, int destPageIndex);
         void DeleteObject(string index);
         byte[] GetObject(string index);
-        void SetObject(string index, object obj);
+        void SetObject(string index, object value);
         void AddObjectRef(string index);
         bool ContainsKey(string index);
         byte[] GetThumbnail(string index, int width, int height);
@@ -25,7 +25,7 @@ namespace BelreTo.Interface
         bool ContainsKey(string index);
         void DeleteObject(string index);
         object GetObject(string index);
-        void SetObject(string index, object obj);
+        void SetObject(string index, object value);
         void AddObjectRef(string index);
     }
 }
