@@ -300,8 +300,10 @@ namespace Traversal.Tests
             }
         }
 
-        [Fact]
-        public void FlatTabControlRaisesOnMenuButtonClickThroughItsMessageFilter()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void FlatTabControlRaisesOnMenuButtonClickThroughItsMessageFilter(bool handlerRepaints)
         {
             using (var form = new TwForm { Size = new Size(500, 300) })
             using (var closer = new Timer { Interval = 5000 })
@@ -311,7 +313,8 @@ namespace Traversal.Tests
                 tabs.AddTopMenuButton(new Bitmap(40, 40), "menu");
                 AddToContent(form, tabs);
                 string clicked = null;
-                tabs.OnMenuButtonClick += (s, e) => { clicked = e.ItemName; form.Close(); };
+                // A handler's dialog repaints the control in its message loop, as Refresh does here.
+                tabs.OnMenuButtonClick += (s, e) => { if (handlerRepaints) tabs.Refresh(); clicked = e.ItemName; form.Close(); };
                 closer.Tick += (s, e) => form.Close();
                 EventHandler release = null;
                 release = (s, e) =>
